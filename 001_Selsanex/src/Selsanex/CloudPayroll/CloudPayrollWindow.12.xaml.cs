@@ -1,0 +1,50 @@
+using Selsanex.Core.Extensions;
+
+namespace Selsanex.CloudPayroll
+{
+    using Selsanex.Core;
+    using System;
+    using System.ComponentModel;
+    using System.Net.Mail;
+    using System.Windows;
+    using System.Windows.Controls;
+    using Selsanex.Database.Db;
+    using Selsanex.Shared;
+    using NLog;
+    using AttendanceDeviceLog = Selsanex.Database.Db.AttendanceDeviceLog;
+    using PayrollDepartment = Selsanex.Database.Db.PayrollDepartment;
+    using user = Selsanex.Database.Db.user;
+    using Selsanex.CloudPayroll.Popups;
+    using Selsanex.Database.Properties;
+    using Selsanex.Core.Implementations;
+    using MahApps.Metro.Controls.Dialogs;
+    using Microsoft.Reporting.WinForms;
+    using LocalReport = Microsoft.Reporting.WinForms.LocalReport;
+    using Exception = System.Exception;
+    using ReportParameter = Microsoft.Reporting.WinForms.ReportParameter;
+    using MessageBox = System.Windows.MessageBox;
+    using Selsanex.Database.Implementations;
+    using Syncfusion.Licensing;
+    using Microsoft.Win32;
+
+    /// <summary>
+    /// Interaction logic for CloudPayrollWindow.xaml
+    /// </summary>
+    public partial class CloudPayrollWindow : INotifyPropertyChanged
+    {
+        /// <summary>
+        /// Record pairing a description with an amount for the payroll summary totals. It is only a
+        /// data holder, with no logic of its own.
+        /// </summary>
+        public class DescriptionAmount
+        {
+            public string description { get; set; }
+            /// <summary>
+            /// Nullable, so a line can carry a description with no amount. Any code summing these
+            /// must allow for null.
+            /// </summary>
+            public decimal? amount { get; set; }
+        }
+    }
+
+}

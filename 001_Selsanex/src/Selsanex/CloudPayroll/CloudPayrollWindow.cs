@@ -1,0 +1,615 @@
+namespace Selsanex.CloudPayroll
+{
+    using Selsanex.Core.Extensions;
+    using Selsanex.Database;
+    using Selsanex.Database.Db;
+    using Selsanex.Database.Models;
+    using Selsanex.Database.Properties;
+    using Selsanex.Logic;
+    using Selsanex.Shared.ViewModels.Payroll;
+    using NorraZo;
+    using System;
+    using System.Collections;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.Data;
+    using System.Linq;
+    using System.Runtime.CompilerServices;
+    using System.Windows;
+    using System.Windows.Controls;
+    using System.Windows.Data;
+    using System.Windows.Documents;
+    using System.Windows.Input;
+    using BioMetrixCore;
+    using MahApps.Metro.Controls;
+    using MahApps.Metro.Controls.Dialogs;
+    using Microsoft.Win32;
+    using NLog;
+
+    /// <summary>
+    ///   Interaction logic for CloudPayrollWindow.xaml
+    /// </summary>
+    public partial class CloudPayrollWindow : MetroWindow, INotifyPropertyChanged
+    {
+      private void mPayrollDepartment_Click(object sender, RoutedEventArgs e)
+      {
+         this.updateThreshold();
+         this.tbPayrollDepartment.IsOpen = true;
+      }
+
+      private void mnProcessPayroll_Click(object sender, RoutedEventArgs e)
+      {
+         this.tbPayroll.Show();
+         this.gPayrollPayments = this.logic.getPayrollPayment(this.gCompany.CompanyId);
+         // The payroll grid stays disabled while tbPayroll is open, and tbPayroll_Closing enables
+         // it again.
+         this.grdAllPayroll.IsEnabled = false;
+      }
+
+      private void mnAttendanceLogs_Click(object sender, RoutedEventArgs e)
+      {
+         this.tbDetail.IsOpen = true;
+      }
+
+      private void mnProcessedPayroll_Click(object sender, RoutedEventArgs e)
+      {
+         this.tbSummary.IsOpen = true;
+      }
+
+      private async void mnPayrollSetting_Click(object sender, RoutedEventArgs e)
+      {
+         this.cwPaymentDeduction.IsOpen = true;
+         this.gLicense = await LicenseLogic.getLicense(this.gCompany);
+         // A missing cycle limit is treated as 999999.
+         int limit = this.gLicense.CycleLimit.HasValue ? this.gLicense.CycleLimit.Value : 999999;
+         this.payrollSetupViewModel = new PayrollSetupViewModel(this.gCompany, limit);
+         // Reaching the limit only shows a message. The view model is still bound as the window's
+         // DataContext.
+         if (this.payrollSetupViewModel.thresholdCollection.Count == limit)
+            CMessage.Show("Cycle Limit Reached");
+         ((FrameworkElement)this).DataContext = (object)this.payrollSetupViewModel;
+      }
+
+      private void tbPayroll_Closing(object sender, CancelEventArgs e) => this.grdAllPayroll.IsEnabled = true;
+
+      private void DataGridRow_MouseDown(object sender, MouseButtonEventArgs e)
+      {
+      }
+
+      private void cbSetThreshold_SelectionChanged(object sender, SelectionChangedEventArgs e)
+      {
+         if (!(sender is ComboBox comboBox) || comboBox.SelectedItem == null)
+            return;
+         this.loadPayrollType(((payrollThreshold)comboBox.SelectedItem).CalculatedBy);
+      }
+
+      private void dgCheckBox_Click(object sender, RoutedEventArgs e)
+      {
+         if (sender is CheckBox cb)
+         {
+            // The checkbox name picks the grid. Any other name selects or clears rows in the
+            // summary grid.
+            if (cb.Name == "dgCheckBoxDet")
+               this.dgUserPayrollDet.Items.Cast<UserPayrollView>().ForEachIn<UserPayrollView>((Action<UserPayrollView>)(d =>
+               {
+                  d.IsSelected = cb.IsChecked == true;
+               }));
+            else if (cb.Name == "dgCheckBoxUser")
+               this.dgUserWork.Items.Cast<user>().ForEachIn<user>((Action<user>)(d =>
+               {
+                  d.IsSelected = cb.IsChecked == true;
+               }));
+            else
+               this.dgUserPayrollSum.Items.Cast<userPayrollSummary>().ForEachIn<userPayrollSummary>((Action<userPayrollSummary>)(d =>
+               {
+                  d.IsSelected = cb.IsChecked == true;
+               }));
+         }
+      }
+
+      private void RaiseDeviceEvent(object sender, string actionType)
+      {
+         switch (actionType)
+         {
+            case "Disconnected":
+               CMessage.Show($"Device is Off");
+               break;
+         }
+      }
+
+      private void btnTestAttConn_Click(object sender, RoutedEventArgs e)
+      {
+         string iPAddress = this.txtAttDeviceIP.Text.Trim();
+         bool isValidIp = UniversalStatic.ValidateIP(iPAddress);
+         if (!isValidIp)
+         {
+            CMessage.Show("Invalid IP Address");
+            return;
+         }
+
+         // Only a successful ping shows a message. An unreachable device shows nothing.
+         isValidIp = UniversalStatic.PingTheDevice(iPAddress);
+         if (isValidIp)
+         {
+            CMessage.Show("Device Active");
+            return;
+         }
+      }
+
+      /// <summary>
+      /// No change notification is raised for this property, so the list is cleared and refilled in
+      /// place rather than replaced.
+      /// </summary>
+      public ObservableCollection<AttendanceDevice> AttendanceDeviceCollection => this.gAttendanceDevices;
+
+      public AttendanceDevice gAttendanceDevice
+      {
+         get => this.abz;
+         set
+         {
+            // Assigning an equal device raises no PropertyChanged.
+            if (object.Equals((object)this.abz, (object)value))
+               return;
+            this.abz = value;
+            this.OnPropertyChanged(nameof(gAttendanceDevice));
+         }
+      }
+
+      private void btnAddAttDevice_Click(object sender, RoutedEventArgs e)
+      {
+         // Every saved device gets port 4370, overwriting any entered port.
+         this.gAttendanceDevice.Port = new int?(4370);
+         this.gAttendanceDevice.CompanyId = new int?(this.gCompany.CompanyId);
+         this.logic.createUpdateAttendanceDevice(this.gAttendanceDevice);
+         // The list is reloaded from the store after saving, so the grid shows the persisted
+         // devices.
+         this.gAttendanceDevices.Clear();
+         this.logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+      }
+
+      private void mnAttDevice_Click(object sender, RoutedEventArgs e)
+      {
+         this.gAttendanceDevices.Clear();
+         this.gAttendanceDevice = new AttendanceDevice();
+         this.grpAttDevice.Show();
+         this.logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+      }
+
+      private void btnAttConnect_Click(object sender, RoutedEventArgs e)
+      {
+         if (this.gAttendanceDevice == null)
+         {
+            CMessage.Show("No Device selected");
+            return;
+         }
+
+         // A new client is created on each connect, and it reports disconnection through
+         // RaiseDeviceEvent.
+         this.objZkeeper = new ZkemClient(new Action<object, string>(RaiseDeviceEvent));
+         // Port.Value throws if the selected device has no port. Devices saved through
+         // btnAddAttDevice_Click always have one.
+         this.gAttendanceDevice.isConnected = this.objZkeeper.Connect_Net(this.gAttendanceDevice.IPAddress, this.gAttendanceDevice.Port.Value);
+         if (!this.gAttendanceDevice.isConnected)
+            CMessage.Show("Connection Failed");
+         else
+            CMessage.Show("Connection Success");
+      }
+
+      private void btnAttGetLog_Click(object sender, RoutedEventArgs e)
+      {
+         // The question is asked on the UI thread before the worker starts, because the worker
+         // only reads the stored answer.
+         this.IncludeToday = CMessage.Show("Include logs for today?", "Logs", MessageBoxButton.YesNo) == MessageBoxResult.Yes;
+         this.deviceLogs = new List<AttendanceDeviceLog>();
+         this.load = new BackgroundWorker();
+         this.load.DoWork += new DoWorkEventHandler(Load_DoWork);
+         this.load.ProgressChanged += new ProgressChangedEventHandler(Load_ProgressChanged);
+         this.load.RunWorkerCompleted += new RunWorkerCompletedEventHandler(Load_RunWorkerCompleted);
+         this.load.WorkerReportsProgress = true;
+         this.load.RunWorkerAsync();
+      }
+
+      private void Load_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+      {
+         if (this.deviceLogs.Count > 0)
+         {
+            this.dgAttDeviceLog.ItemsSource = (IEnumerable)this.deviceLogs;
+            CMessage.Show("Attendance Logs Loaded!");
+            // Every log added in Load_DoWork has DataDateTime set, so Value does not throw here.
+            // The period is the earliest to the latest imported punch.
+            this.gPeriodStart = this.deviceLogs.Min<AttendanceDeviceLog, DateTime>((Func<AttendanceDeviceLog, DateTime>)(d => d.DataDateTime.Value));
+            this.gPeriodEnd = this.deviceLogs.Max<AttendanceDeviceLog, DateTime>((Func<AttendanceDeviceLog, DateTime>)(d => d.DataDateTime.Value));
+            this.txtPayStart2.SelectedDate = new DateTime?(this.gPeriodStart);
+            this.txtPayEnd2.SelectedDate = new DateTime?(this.gPeriodEnd);
+         }
+
+         // This always rebinds the grid to getDeviceLog, so that list is what stays shown whether
+         // or not anything was imported.
+         this.dgAttDeviceLog.ItemsSource = (IEnumerable)this.logic.getDeviceLog();
+      }
+
+      private void Load_ProgressChanged(object sender, ProgressChangedEventArgs e) => this.cbProgress.Value = (double)e.ProgressPercentage;
+
+      /// <summary>
+      /// Runs on the BackgroundWorker thread, so it must not touch controls; results go to
+      /// deviceLogs and progress. Any exception, such as a non-numeric enroll number or an invalid
+      /// date, is logged at Info level and ends the loop, so no later records are read in that run.
+      /// </summary>
+      private void Load_DoWork(object sender, DoWorkEventArgs e)
+      {
+         try
+         {
+            string sEnrollNumber = "";
+            int idwVerifyMode = 0;
+            int idwInOutMode = 0;
+            int idwYear = 0;
+            int idwMonth = 0;
+            int idwDay = 0;
+            int idwHour = 0;
+            int idwMinute = 0;
+            int idwSecond = 0;
+            int idwWorkcode = 0;
+            this.objZkeeper.ReadAllGLogData(this.gAttendanceDevice.Id);
+            int cur = 0;
+            while (this.objZkeeper.SSR_GetGeneralLogData(this.gAttendanceDevice.Id, out sEnrollNumber, out idwVerifyMode, out idwInOutMode, out idwYear, out idwMonth, out idwDay, out idwHour, out idwMinute, out idwSecond, ref idwWorkcode))
+            {
+               ++cur;
+               
+               DateTime logDate = new DateTime(idwYear, idwMonth, idwDay, idwHour, idwMinute, idwSecond);
+
+               AttendanceDeviceLog deviceLog = new AttendanceDeviceLog()
+               {
+                  DataDateTime = new DateTime?(logDate),
+                  UserId = new int?(int.Parse(sEnrollNumber)),
+                  EnrollMode = new int?(idwInOutMode),
+                  DeviceId = new int?(this.gAttendanceDevice.Id),
+                  DeviceDescription = this.gAttendanceDevice.Description
+               };
+
+               // Logs dated today are skipped unless the user chose to include them. IncludeToday
+               // is tested first, so AddDeviceLog is not called for them at all.
+               if (deviceLog.DataDateTime.Value.Date == DateTime.Now.Date)
+               {
+                  if (this.IncludeToday && this.logic.AddDeviceLog(deviceLog))
+                  {
+                     // A log is added here and removed again if AddTimeLog rejects it. deviceLogs
+                     // therefore holds only logs that both AddDeviceLog and AddTimeLog accepted.
+                     this.deviceLogs.Add(deviceLog);
+                     if (this.logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
+                        this.logic.SyncDeviceLog(deviceLog);
+                     else
+                        this.deviceLogs.Remove(deviceLog);
+                  }
+               }
+               else if (this.logic.AddDeviceLog(deviceLog))
+               {
+                  this.deviceLogs.Add(deviceLog);
+                  if (this.logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
+                     this.logic.SyncDeviceLog(deviceLog);
+                  else
+                  {
+                     this.deviceLogs.Remove(deviceLog);
+                  }
+               }
+               // Reports the running count of records read, not a percentage, and the progress bar
+               // value is set straight from it.
+               this.load.ReportProgress(cur);
+            }
+         }
+         catch (Exception ex)
+         {
+            Logger log = this.logic.getLog();
+            LogLevel info = LogLevel.Info;
+            string message1 = "Method: Load_DoWork Exception: " + ex.Message + Environment.NewLine + "Inner: " + ex.InnerException?.ToString();
+            log.Log(info, message1);
+         }
+      }
+
+      private void dgAttDevice_SelectionChanged(object sender, SelectionChangedEventArgs e) => this.gAttendanceDevice = this.dgAttDevice.SelectedItem as AttendanceDevice;
+
+      private void btnAttDevUserUpload_Click(object sender, RoutedEventArgs e)
+      {
+         this.userLoad = new BackgroundWorker();
+         this.userLoad.DoWork += new DoWorkEventHandler(UserLoad_DoWork);
+         this.userLoad.ProgressChanged += new ProgressChangedEventHandler(Load_ProgressChanged);
+         this.userLoad.RunWorkerCompleted += new RunWorkerCompletedEventHandler(UserLoad_RunWorkerCompleted);
+         this.userLoad.WorkerReportsProgress = true;
+         this.userLoad.RunWorkerAsync();
+      }
+
+      private void UserLoad_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => CMessage.Show("User info uploaded to Attendance Device!");
+
+      private void UserLoad_DoWork(object sender, DoWorkEventArgs e)
+      {
+         try
+         {
+            string sdwEnrollNumber = string.Empty;
+            string sName = string.Empty;
+            int iPrivilege = 0;
+            string sPassword = "";
+            bool bEnabled = false;
+            // The device stays disabled while users are written and is enabled again only after
+            // the last one. An exception skips the re-enable and is rethrown to the worker.
+            this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, false);
+            List<user> users = this.logic.getUsersForUpload(this.gCompany);
+            int cnt = 0;
+            users.ForEachIn<user>((Action<user>)(u =>
+            {
+               sdwEnrollNumber = u.userId.ToString();
+               sName = u.firstname + " " + u.lastname;
+               // The device password is the enroll number left-padded to four digits: userId 7
+               // becomes "0007", and 12345 stays "12345".
+               sPassword = sdwEnrollNumber.PadLeft(4, '0');
+               bEnabled = true;
+               this.objZkeeper.SSR_SetUserInfo(this.gAttendanceDevice.Id, sdwEnrollNumber, sName, sPassword, iPrivilege, bEnabled);
+               this.objZkeeper.RefreshData(this.gAttendanceDevice.Id);
+               // The percentage is taken before cnt is incremented. For 4 users the reports are 0,
+               // 25, 50 and 75. An empty list never runs the lambda, so there is no division by
+               // zero.
+               int percent = cnt * 100 / users.Count;
+               this.userLoad.ReportProgress(percent);
+               ++cnt;
+            }));
+            this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, true);
+         }
+         catch (Exception exception)
+         {
+            throw exception;
+         }
+      }
+
+      private void cbLogMultiple_Click(object sender, RoutedEventArgs e)
+      {
+         if (this.cbLogMultiple.IsChecked == true)
+         {
+            this.dgUserPayrollDet.Columns[0].Visibility = Visibility.Visible;
+            // In multi-select mode the checkbox column is shown and row details are collapsed.
+            // Otherwise details appear for the selected row.
+            this.dgUserPayrollDet.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.Collapsed;
+         }
+         else
+         {
+            this.dgUserPayrollDet.Columns[0].Visibility = Visibility.Hidden;
+            this.dgUserPayrollDet.RowDetailsVisibilityMode = DataGridRowDetailsVisibilityMode.VisibleWhenSelected;
+         }
+      }
+
+      public ObservableCollection<UserPayrollTask> gPayrollTask { get; }
+
+      public user gTaskWorker
+      {
+         get => this.aca;
+         set
+         {
+            if (object.Equals((object)this.aca, (object)value))
+               return;
+            this.aca = value;
+            this.OnPropertyChanged(nameof(gTaskWorker));
+         }
+      }
+
+      private void btnTaskDetail_Click(object sender, RoutedEventArgs e)
+      {
+         try
+         {
+            this.gPayrollTask.Clear();
+            UserPayrollView selectedItem = this.dgUserPayrollDet.SelectedItem as UserPayrollView;
+            // An empty selection throws here, and the exception is logged at Info level.
+            userPayroll userPayroll = this.logic.getUserPayroll(selectedItem.userpayrollid);
+            DateTime? dateid = userPayroll.dateid;
+            this.gTaskWorker = userPayroll.user;
+            userPayroll.UserPayrollTasks.ForEachIn<UserPayrollTask>((Action<UserPayrollTask>)(p =>
+            {
+               // Each task is stamped with the payroll date and worker before display.
+               p.TaskDate = dateid;
+               p.UserId = new int?(this.gTaskWorker.userId);
+               this.gPayrollTask.Add(p);
+            }));
+            // The dialog opens only when the payroll has tasks.
+            if (this.gPayrollTask.Count <= 0)
+               return;
+            this.grpAddTaskWrk.Show();
+         }
+         catch (Exception ex)
+         {
+            Logger log = this.logic.getLog();
+            LogLevel info = LogLevel.Info;
+            string message1 = "Method: btnTaskDetail_Click Exception: " + ex.Message + " Inner " + ex.InnerException?.ToString();
+            log.Log(info, message1);
+         }
+      }
+
+      private void btnLogAdjustClock_Click(object sender, RoutedEventArgs e)
+      {
+         Button button = sender as Button;
+         // IN takes its date from the clock-out time and OUT from the clock-in time. Value throws
+         // if that time is null.
+         if (button.Content.ToString().Contains("IN"))
+         {
+            this.txtInOutIndicate.Content = (object)"IN";
+            this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockouttime.Value.Date);
+         }
+         else
+         {
+            this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockintime.Value.Date);
+            this.txtInOutIndicate.Content = (object)"OUT";
+         }
+         // Rows whose modifiedBy is in leave, such as absence reasons, keep the date set above but
+         // do not open the edit dialog.
+         if (this.leave.Contains(this.gPayrollLog.modifiedBy))
+            return;
+         this.cwAddTime.Show();
+      }
+
+      public ObservableCollection<user> usersCollection => this.gAllUsers;
+
+      private void txtWrSearch_TextChanged(object sender, TextChangedEventArgs e)
+      {
+         this._searchTerm = (sender as TextBox).Text;
+         // Both search boxes set the Filter of the same default view and share _searchTerm, so
+         // whichever box was typed into last decides the filter.
+         CollectionViewSource.GetDefaultView((object)this.usersCollection).Filter = new Predicate<object>(this.searchUserAdd);
+      }
+
+      private void btnAddAbsence_Click(object sender, RoutedEventArgs e)
+      {
+         var selectedUsers = this.dgUserWork2.SelectedItems;
+
+         // The chained assignment also sets gPeriodStart and gPeriodEnd, which the loops and grid
+         // refreshes below read. Value throws if either picker is empty.
+         var firstDate     = this.gPeriodStart = this.dpAbsenseStart.SelectedDate.Value;
+         var endDate       = this.gPeriodEnd = this.dpAbsenseEnd.SelectedDate.Value;
+
+         var remarks       = this.cbAbsenseReason.SelectionBoxItem.ToString();
+
+         // For one day update
+         if (firstDate.Equals(endDate))
+         {
+            foreach (user user in selectedUsers)
+            {
+               userPayroll userPayroll = new userPayroll()
+               {
+                  userid = new int?(user.userId),
+                  dateid = new DateTime?(this.gPeriodStart.Date),
+                  clockintime = new DateTime?(this.gPeriodStart.AddHours(8.0)),
+                  clockouttime = new DateTime?(this.gPeriodStart.AddHours(16.0))
+               };
+               // The clock times are fixed at 08:00 and 16:00, so TimeSpan.Hours is 8 and both
+               // totals are stored as 8.
+               TimeSpan timeSpan = Convert.ToDateTime((object)userPayroll.clockouttime) - Convert.ToDateTime((object)userPayroll.clockintime);
+               userPayroll.totalworked      = new decimal?((decimal)timeSpan.Hours);
+               userPayroll.TotalHours       = new decimal?((decimal)timeSpan.Hours);
+               // modifiedBy carries the absence reason. btnLogAdjustClock_Click compares it
+               // against leave to decide whether the row may be edited.
+               userPayroll.modifiedBy       = remarks;
+               this.logic.createUpdateUserPayroll(userPayroll);
+            }
+
+            var date = this.gPeriodStart;
+            DateTime? nullable = new DateTime?();
+            this.updateUserPayrollGrid(date, nullable, null);
+         }
+         else if (firstDate.Date.CompareTo(endDate.Date) < 0)
+         {
+            foreach (user user in selectedUsers)
+            {
+               // The range includes both ends: the 1st to the 3rd gives days = 2, and the loop
+               // writes 3 records for each selected user.
+               var days = (gPeriodEnd - gPeriodStart).Days;
+               for (double day = 0; day <= days; day++)
+               {
+                  DateTime newDate  = this.gPeriodStart.AddDays(day);
+                  userPayroll userPayroll = new userPayroll()
+                  {
+                     userid = new int?(user.userId),
+                     dateid = new DateTime?(newDate.Date),
+                     clockintime = new DateTime?(newDate.AddHours(8.0)),
+                     clockouttime = new DateTime?(newDate.AddHours(16.0))
+                  };
+                  TimeSpan timeSpan = Convert.ToDateTime((object)userPayroll.clockouttime) - Convert.ToDateTime((object)userPayroll.clockintime);
+                  userPayroll.totalworked = new decimal?((decimal)timeSpan.Hours);
+                  userPayroll.TotalHours = new decimal?((decimal)timeSpan.Hours);
+                  userPayroll.modifiedBy = remarks;
+                  this.logic.createUpdateUserPayroll(userPayroll);
+               }
+            }
+
+            updateUserTimeLogGrid(gPeriodStart, new DateTime?(gPeriodEnd));
+         }
+         else
+         {
+            CMessage.Show("Invalid selection");
+         }
+      }
+
+      public bool searchUserAdd(object item)
+      {
+         try
+         {
+            user user = (user)item;
+            if (user == null)
+               return false;
+            bool flag = false;
+            if (this.cbDepartmentAdd.SelectedIndex >= 0 && !string.IsNullOrWhiteSpace(this._searchTerm))
+            {
+               PayrollDepartment selectedItem = this.cbDepartmentAdd.SelectedItem as PayrollDepartment;
+               int? departmentId = user.UserDepartment.DepartmentId;
+               int payrollid = selectedItem.payrollid;
+               // The department test requires HasValue, so a user with no department never
+               // matches, even when payrollid is 0. This branch always uses Contains, whatever
+               // FlexSearch is set to.
+               flag = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue && ((user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper()));
+            }
+            else if (this.cbDepartmentAdd.SelectedIndex >= 0)
+            {
+               PayrollDepartment selectedItem = this.cbDepartmentAdd.SelectedItem as PayrollDepartment;
+               int? departmentId = user.UserDepartment.DepartmentId;
+               int payrollid = selectedItem.payrollid;
+               flag = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue;
+            }
+            else if (!string.IsNullOrWhiteSpace(this._searchTerm))
+            {
+               if (Settings.Default.FlexSearch == "Yes")
+                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
+               else
+                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
+            }
+            else
+               flag = true;
+            // A null name field throws, is caught below and hides the user rather than failing the
+            // view.
+            return flag;
+         }
+         catch (Exception ex)
+         {
+            Logger log = this.logic.getLog();
+            LogLevel info = LogLevel.Info;
+            string message = "Method: searchUserPayroll Exception: " + ex.Message;
+            log.Log(info, message);
+            return false;
+         }
+      }
+
+      private void txtTaskSearch_TextChanged(object sender, TextChangedEventArgs e)
+      {
+         this._searchTerm = (sender as TextBox).Text;
+         CollectionViewSource.GetDefaultView((object)this.usersCollection).Filter = new Predicate<object>(this.searchUserTask);
+      }
+
+      public bool searchUserTask(object item)
+      {
+         try
+         {
+            user user = (user)item;
+            if (user == null)
+               return false;
+            bool flag = false;
+            if (!string.IsNullOrWhiteSpace(this._searchTerm))
+            {
+               if (Settings.Default.FlexSearch == "Yes")
+                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
+               else
+                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
+            }
+            // Unlike searchUserAdd, an empty search term hides every user here.
+            return flag;
+         }
+         catch (Exception ex)
+         {
+            Logger log = this.logic.getLog();
+            LogLevel info = LogLevel.Info;
+            string message = "Method: searchUserPayroll Exception: " + ex.Message;
+            log.Log(info, message);
+            return false;
+         }
+      }
+
+      private void btnAddLogUpload_Click(object sender, RoutedEventArgs e)
+      {
+         List<AttendanceDeviceLog> list = this.dgAttDeviceLog.Items.Cast<AttendanceDeviceLog>().ToList<AttendanceDeviceLog>();
+      }
+
+      private void dgUserWork1_SelectionChanged(object sender, SelectionChangedEventArgs e) => this.gTaskWorker = this.dgUserWork1.SelectedItem as user;
+    }
+}

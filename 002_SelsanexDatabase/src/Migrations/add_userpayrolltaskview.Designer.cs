@@ -1,0 +1,27 @@
+namespace Selsanex.Database.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class add_userpayrolltaskview : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(add_userpayrolltaskview));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202401261516300_add_userpayrolltaskview"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

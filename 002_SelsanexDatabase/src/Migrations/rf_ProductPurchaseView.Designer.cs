@@ -1,0 +1,23 @@
+namespace Selsanex.Database.Migrations {
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class rf_ProductPurchaseView : IMigrationMetadata {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(rf_ProductPurchaseView));
+        
+        string IMigrationMetadata.Id {
+            get { return "202311050132455_rf_ProductPurchaseView"; }
+        }
+        
+        string IMigrationMetadata.Source {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

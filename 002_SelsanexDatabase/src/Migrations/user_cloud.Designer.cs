@@ -1,0 +1,28 @@
+namespace Selsanex.Database.Migrations
+{
+    using System.CodeDom.Compiler;
+    using System.Data.Entity.Migrations;
+    using System.Data.Entity.Migrations.Infrastructure;
+    using System.Resources;
+    
+    [GeneratedCode("EntityFramework.Migrations", "6.4.4")]
+    public sealed partial class user_cloud : IMigrationMetadata
+    {
+        private readonly ResourceManager Resources = new ResourceManager(typeof(user_cloud));
+        
+        string IMigrationMetadata.Id
+        {
+            get { return "202401260448035_user_cloud"; }
+        }
+        
+        string IMigrationMetadata.Source
+        {
+            get { return null; }
+        }
+        
+        string IMigrationMetadata.Target
+        {
+            get { return Resources.GetString("Target"); }
+        }
+    }
+}

@@ -1,0 +1,92 @@
+using Selsanex.Core.Extensions;
+using Selsanex.Database.Db;
+using Selsanex.Database.KalHR;
+using Selsanex.Database.Redeemer;
+using Microsoft.PointOfService;
+using System;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Data.Entity.Core.Mapping;
+using System.Linq;
+using System.Windows;
+
+
+namespace Selsanex.Shared
+{
+    public static partial class CSLogic
+    {
+
+
+        /// <summary>
+        /// Returns the next sequence number for a new line item: 1 for an empty order, otherwise
+        /// the highest saleIndex plus one. For example, indices 1, 2 and 5 give 6.
+        /// </summary>
+        public static int getSaleIndex(ObservableCollection<ProductSaleTransaction> gProductSale)
+        {
+            if (gProductSale.Count() == 0)
+            {
+                return 1;
+            }
+
+            // saleIndex is nullable, so Max skips nulls; if every index is null the sum is null
+            // and 1 is returned.
+            var maxProductIndex = gProductSale.Max(max => max.saleIndex) + 1;
+            return maxProductIndex.GetValueOrDefault(1);
+        }
+
+
+        public static void addProductSaleTransaction(ObservableCollection<ProductSaleTransaction> gProductSale, ProductSaleTransaction p, Product pr)
+        {
+            p.saleIndex = getSaleIndex(gProductSale);
+
+
+            // The whole tendered quantity counts as sent to the kitchen.
+            p.amountSentToKitchen = p.quantityTendered;
+
+
+            gProductSale.Add(p);
+        }
+
+        public static void addProductSaleTransactionMultiple(ObservableCollection<ProductSaleTransaction> gProductSale, ProductSaleTransaction p)
+        {
+            p.saleIndex = getSaleIndex(gProductSale);
+
+            p.amountSentToKitchen = p.quantityTendered;
+
+            gProductSale.Add(p);
+        }
+
+
+        public static void sortSubGroupProductSaleTransactions(ObservableCollection<ProductSaleTransaction> gProductSale, ProductSaleTransaction p, ProductSaleTransaction gSelectedItem)
+        {
+            var lastItem = gProductSale.Where(i => i.parentSaleIndex == gSelectedItem.saleIndex);
+            // Places the add-on after the parent's last existing add-on, or else at the parent's
+            // saleIndex used as a list position.
+            int indexToInsert = lastItem.Count() > 0 ? gProductSale.IndexOf(lastItem.Last()) : gSelectedItem.saleIndex.Value;
+
+            indexToInsert++;
+            p.saleIndex = indexToInsert;
+
+            p.amountSentToKitchen = p.quantityTendered;
+
+            p.parentSaleIndex = gSelectedItem.saleIndex;
+            gProductSale.Insert(indexToInsert, p);
+
+
+            var newIndex = indexToInsert;
+            // Items numbered above the new one are renumbered consecutively in their existing
+            // order.
+            gProductSale.Where(s => s.saleIndex > newIndex).OrderBy(i => i.saleIndex)
+                .ForEachIn(a =>
+                {
+                    newIndex++;
+                    a.saleIndex = newIndex;
+                });
+        }
+
+
+      
+    }
+
+
+}
