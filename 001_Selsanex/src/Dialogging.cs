@@ -13,7 +13,6 @@ using System.Windows.Input;
 using Selsanex.Database.Properties;
 using System.Windows;
 using MahApps.Metro.Controls;
-using MahApps.Metro;
 using System.Windows.Media;
 
 public static class Dialogging

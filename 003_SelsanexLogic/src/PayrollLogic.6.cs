@@ -13,7 +13,6 @@ using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Database.Extensions;
 using Selsanex.Database.Scripts;
-using Company = Selsanex.Database.Db.Company;
 using DatabaseConnectionType = Selsanex.Core.DatabaseConnectionType;
 
 #endregion

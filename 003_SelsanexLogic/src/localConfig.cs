@@ -13,7 +13,6 @@ using System.Security.Cryptography;
 using Selsanex.Core;
 using Selsanex.Database;
 using Selsanex.Database.Properties;
-using Selsanex.Database.sync;
 
 namespace Selsanex.Logic
 {

@@ -2,7 +2,6 @@ using Selsanex.Core;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Database.Properties;
-using Selsanex.Logic.DataTransfer;
 using System;
 using System.Collections.Generic;
 using System.Data;

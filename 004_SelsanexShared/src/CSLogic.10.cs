@@ -1,7 +1,5 @@
 using Selsanex.Core.Extensions;
 using Selsanex.Database.Db;
-using Selsanex.Database.KalHR;
-using Selsanex.Database.Redeemer;
 using Microsoft.PointOfService;
 using System;
 using System.Collections.ObjectModel;

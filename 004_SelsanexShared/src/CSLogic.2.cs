@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Data.Entity;
 using System.Linq;
-using static Selsanex.Database.Db.DBConnector;
 
 namespace Selsanex.Shared
 {

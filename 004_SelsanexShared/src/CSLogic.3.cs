@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static Selsanex.Database.Db.Company;
 
 namespace Selsanex.Shared
 {

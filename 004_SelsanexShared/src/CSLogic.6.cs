@@ -5,18 +5,10 @@ using System.Linq;
 using System.Windows.Controls;
 using System.Windows.Threading;
 using Selsanex.Core;
-using Selsanex.PeripheralController;
 using Selsanex.Core.Extensions;
 using Selsanex.Shared.Helpers;
-using Selsanex.Core.Commands;
-using Selsanex.Core.Utils;
-using Selsanex.Core.WebExtensions;
-using Selsanex.Core.ViewModels;
-using Selsanex.EmailController;
 using Selsanex.Database.Db;
 using Selsanex.Database.Properties;
-using Selsanex.TwilioSMS;
-using Selsanex.Core.Models;
 
 namespace Selsanex.Shared
 {

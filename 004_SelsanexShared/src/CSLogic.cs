@@ -12,7 +12,6 @@ using Selsanex.Core;
 using Selsanex.Database.Db;
 using Selsanex.Logic;
 using System.Data.Entity;
-using Selsanex.Core.Resources;
 using System.Drawing.Imaging;
 using System.ComponentModel;
 using Selsanex.Core.Extensions;

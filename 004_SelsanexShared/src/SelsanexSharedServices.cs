@@ -15,7 +15,6 @@ using System.Text;
 using System.Threading.Tasks;
 using Selsanex.Database.Db;
 using System.IO;
-using KeepAutomation.Barcode.Bean;
 using System.ServiceModel.Syndication;
 using System.Xml;
 

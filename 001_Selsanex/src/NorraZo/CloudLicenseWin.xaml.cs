@@ -1,11 +1,9 @@
-using AutoUpdaterDotNET;
 using Selsanex.Database;
 using Selsanex.Database.Db;
 using Selsanex.Database.Models;
 using Selsanex.Logic;
 using Selsanex.Core;
 using Selsanex.CloudPayroll.ui;
-using MahApps.Metro.Controls.Dialogs;
 using PropertyChanged;
 using System;
 using System.Linq;

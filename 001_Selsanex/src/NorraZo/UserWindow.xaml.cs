@@ -22,12 +22,9 @@ using System.Windows.Data;
 using System.Collections.Specialized;
 using Selsanex.Database;
 using Selsanex.Database.Properties;
-using MahApps.Metro.SimpleChildWindow;
 using UIElement = System.Windows.UIElement;
 using System.Threading.Tasks;
 using System.Media;
-using Selsanex.Database.RetailRepositories;
-using Selsanex.Database.Repositories;
 using System.Diagnostics;
 
 namespace NorraZo

@@ -1,4 +1,3 @@
-using Selsanex.Core.Models;
 using System.Data.Entity;
 
 namespace Selsanex.Database.Context

@@ -1,4 +1,3 @@
-using Selsanex.Core.Models;
 using PropertyChanged;
 using System.ComponentModel.DataAnnotations;
 using System.ComponentModel.DataAnnotations.Schema;

@@ -1,4 +1,3 @@
-using Selsanex.Core.Models;
 using PropertyChanged;
 using System;
 using System.ComponentModel.DataAnnotations;

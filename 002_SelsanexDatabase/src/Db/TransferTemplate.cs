@@ -1,6 +1,5 @@
 namespace Selsanex.Database.Db
 {
-    using Selsanex.Core.Utility;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;
     using System.Data.Entity.Spatial;

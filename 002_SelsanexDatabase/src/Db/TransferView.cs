@@ -1,6 +1,5 @@
 namespace Selsanex.Database.Db
 {
-    using Selsanex.Core.Utility;
     using System;
     using System.ComponentModel.DataAnnotations;
     using System.ComponentModel.DataAnnotations.Schema;

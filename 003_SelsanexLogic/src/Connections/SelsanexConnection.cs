@@ -1,5 +1,4 @@
 using Selsanex.Core;
-using Selsanex.Core.Interfaces;
 using Selsanex.Database.Properties;
 using System;
 using System.Data.SqlClient;

@@ -2,7 +2,6 @@ using NorraZo;
 using Selsanex.Core.Core;
 using Selsanex.Database;
 using Selsanex.Database.Db;
-using Selsanex.Database.Enums;
 using Selsanex.Database.Models;
 using Selsanex.Logic;
 using System;

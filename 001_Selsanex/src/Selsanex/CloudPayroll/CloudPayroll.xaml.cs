@@ -1,12 +1,7 @@
 using Selsanex.Core;
-using Selsanex.Core.ExtraClasses;
-using Selsanex.Core.Services;
-using Selsanex.Core.Tasks;
 using Selsanex.Database.Db;
 using Selsanex.Database.Properties;
-using Selsanex.Local;
 using Selsanex.Logic;
-using Selsanex.Mobile;
 using Selsanex.Shared;
 using NorraZo;
 using Microsoft.Reporting.WinForms;
@@ -23,15 +18,11 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Collections.Concurrent;
 using MahApps.Metro.Controls;
-using Microsoft.AppCenter.Analytics;
 using NLog;
 using Button = System.Windows.Controls.Button;
 using TextBox = System.Windows.Controls.TextBox;
 using static Selsanex.Core.Extensions.Extensions;
 using Selsanex.Core.Core;
-using Syncfusion.Licensing;
-using Selsanex.Core.Documents;
-using Selsanex.Core.MIT;
 
 namespace Selsanex.CloudPayroll
 {

@@ -15,11 +15,9 @@ using System.IO.Packaging;
 using System.Windows.Documents;
 using System.IO;
 using System.Threading.Tasks;
-using GreatControls.MessageBox;
 using EntityState = System.Data.Entity.EntityState;
 using MahApps.Metro.Controls;
 using Selsanex.Shared;
-using Selsanex.Logging;
 using Selsanex.Core.Extensions;
 namespace Selsanex.CloudPayroll
 {

@@ -12,19 +12,12 @@ namespace Selsanex.CloudPayroll
     using Selsanex.Shared;
     using NLog;
     using AttendanceDeviceLog = Selsanex.Database.Db.AttendanceDeviceLog;
-    using PayrollDepartment = Selsanex.Database.Db.PayrollDepartment;
     using user = Selsanex.Database.Db.user;
-    using Selsanex.CloudPayroll.Popups;
     using Selsanex.Database.Properties;
-    using Selsanex.Core.Implementations;
-    using MahApps.Metro.Controls.Dialogs;
     using Microsoft.Reporting.WinForms;
-    using LocalReport = Microsoft.Reporting.WinForms.LocalReport;
     using Exception = System.Exception;
-    using ReportParameter = Microsoft.Reporting.WinForms.ReportParameter;
     using MessageBox = System.Windows.MessageBox;
     using Selsanex.Database.Implementations;
-    using Syncfusion.Licensing;
     using Microsoft.Win32;
 
     /// <summary>

@@ -1,4 +1,3 @@
-using AutoUpdaterDotNET;
 using DateTimeExtensions;
 using Selsanex.Core.Extensions;
 using Selsanex.Database.Db;

@@ -1,4 +1,3 @@
-using Selsanex.Logic.Common;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -10,7 +9,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Runtime.CompilerServices;
 using NorraZo;
-using Selsanex.Logic.Logs;
 using Selsanex.Database.Properties;
 using Selsanex.Database.Db;
 using Microsoft.Reporting.WinForms;

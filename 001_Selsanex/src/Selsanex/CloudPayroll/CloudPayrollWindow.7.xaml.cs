@@ -19,21 +19,15 @@ using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Input;
 using Selsanex.Logic;
-using JLCommands;
-using static Selsanex.Core.Commands.BankFileUtility;
 using Binding = System.Windows.Data.Binding;
 using Cursors = System.Windows.Input.Cursors;
 using Button = System.Windows.Controls.Button;
 using MenuItem = System.Windows.Controls.MenuItem;
-using Microsoft.AppCenter.Analytics;
-using Microsoft.AppCenter.Crashes;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 using Image = System.Windows.Controls.Image;
 using System.Windows.Controls.Primitives;
 using System.ComponentModel;
-using Selsanex.Core.Commands;
 using Selsanex.Core;
-using Selsanex.Logic.DAO;
 #endregion
 
 namespace Selsanex.CloudPayroll

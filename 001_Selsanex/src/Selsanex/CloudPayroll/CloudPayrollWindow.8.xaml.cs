@@ -1,7 +1,6 @@
 using Selsanex.Core.Extensions;
 using NorraZo;
 using MahApps.Metro.Controls;
-using MaterialDesignThemes.Wpf;
 using NLog;
 using Microsoft.Reporting.WinForms;
 using System;
@@ -19,7 +18,6 @@ using System.Text;
 using Selsanex.Database.Db;
 using Selsanex.Database;
 using Selsanex.Logic;
-using Microsoft.AppCenter.Crashes;
 using Selsanex.Database.Properties;
 
 namespace Selsanex.CloudPayroll

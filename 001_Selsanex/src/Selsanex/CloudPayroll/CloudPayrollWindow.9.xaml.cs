@@ -1,4 +1,3 @@
-using AutoUpdaterDotNET;
 using Selsanex.Core;
 using Selsanex.Core.Extensions;
 using Selsanex.Database.Db;
@@ -13,11 +12,9 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
 using Microsoft.Reporting.WinForms;
-using Xceed.Wpf.Toolkit.PropertyGrid;
 using System.Resources;
 using MahApps.Metro.Controls;
 using System.ComponentModel;
-using Microsoft.AppCenter.Analytics;
 using NLog;
 using DateTimeExtensions;
 using System.Collections.ObjectModel;

@@ -23,7 +23,6 @@ namespace Selsanex.CloudPayroll
     using System.Windows.Input;
     using BioMetrixCore;
     using MahApps.Metro.Controls;
-    using MahApps.Metro.Controls.Dialogs;
     using Microsoft.Win32;
     using NLog;
 

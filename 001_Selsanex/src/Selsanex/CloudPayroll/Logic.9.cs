@@ -7,21 +7,16 @@ using System.Collections.Generic;
 using System.Windows;
 
 using System.Runtime.CompilerServices;
-using Selsanex.Cloud.POS.Helpers;
 using System.Windows.Media.Imaging;
 using System.Windows.Media;
 using Selsanex.Logic;
-using AutoUpdaterDotNET;
 using System.Security.Cryptography;
-using Selsanex.Cloud.Models.Pos;
 using System.Data.Entity;
 using System.Windows.Forms;
 using System.Text;
 using System.IO;
 using System.Data.SqlTypes;
 using System.Linq;
-using Selsanex.Cloud.ProcessedModels;
-using static Selsanex.Cloud.POS.Helpers.iParser;
 
 namespace Selsanex.CloudPayroll
 {

@@ -1,7 +1,6 @@
 using Selsanex.Core;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
-using Selsanex.Shared.Class;
 using NLog;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 #region using
 
 using Selsanex.Core.Extensions;
-using Selsanex.Core.Models;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Logic;

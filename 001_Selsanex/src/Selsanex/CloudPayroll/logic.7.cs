@@ -1,4 +1,3 @@
-using Selsanex.CloudPayroll.AccountsClasses;
 using System;
 using System.Collections.Generic;
 using System.Data;

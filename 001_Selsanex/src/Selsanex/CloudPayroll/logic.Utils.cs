@@ -2,12 +2,10 @@ using Selsanex.Database.Db;
 using Selsanex.Database.Context;
 using System.Collections.Generic;
 using System.Data.SqlClient;
-using User = Selsanex.Database.Db.User;
 using System.Security.Principal;
 using Selsanex.Logic;
 using System.Data.Entity;
 using Selsanex.Core;
-using MaterialDesignThemes.Wpf;
 using NLog;
 #pragma warning disable CS0162
 #pragma warning disable CS0219 // Variable is assigned but its value is never used

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Threading.Tasks;
-using User = Selsanex.Database.Db.User;
 using Selsanex.Core;
 using NLog;
 using Selsanex.Logic;

@@ -1,7 +1,6 @@
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Logic.Connections;
-using Selsanex.Shared.Core;
 using Selsanex.Core.Extensions;
 using NLog;
 using System;

@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using System.Threading;
-using MahApps.Metro.Controls.Dialogs;
 using NLog;
 using System.Windows.Media;
 using System;

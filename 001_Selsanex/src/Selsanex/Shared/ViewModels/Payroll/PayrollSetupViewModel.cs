@@ -7,7 +7,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using System.Windows.Input;
-using MahApps.Metro.Controls.Dialogs;
 using Selsanex.Database;
 using Selsanex.Shared;
 using Selsanex.Logic;
@@ -15,7 +14,6 @@ using Selsanex.Core;
 using Selsanex.CloudPayroll;
 using Selsanex.Database.Implementations;
 using Selsanex.Core.Extensions;
-using Selsanex.CloudPayroll.ATT002;
 using DateTimeExtensions;
 using System.Windows;
 
