@@ -611,6 +611,7 @@ namespace Selsanex.CloudPayroll
         /// </summary>
         private void InitializeComponent()
         {
+            BuildLayout();
             this.Loaded += Window_Loaded;
 
             this.mPayrollDepartment.Click += mPayrollDepartment_Click;
@@ -632,6 +633,7 @@ namespace Selsanex.CloudPayroll
             this.cbProcessedPaid.SelectionChanged += cbProcessedPaid_SelectionChanged;
             System.Windows.Controls.Button btnRemSummary = new System.Windows.Controls.Button();
             btnRemSummary.Click += btnRemSummary_Click;
+            Place(btnSumPrint.Parent, btnRemSummary, "Remove Selected");
             this.btnSumPrint.Click += btnSumPrint_Click;
             this.btnSummaryBankUpload.Click += btnSummaryBankUpload_Click;
 
@@ -641,6 +643,7 @@ namespace Selsanex.CloudPayroll
             {
                 System.Windows.Controls.MenuItem mnLogTimeReport = new System.Windows.Controls.MenuItem();
                 mnLogTimeReport.Click += btnLogTimeReport_Click;
+                Place(mnLogReports, mnLogTimeReport, LogReportHeaders[i]);
             }
             this.btnAddWrk.Click += btnAddWrk_Click;
             this.btnAddTaskWrk.Click += btnAddWrk_Click;
@@ -649,8 +652,10 @@ namespace Selsanex.CloudPayroll
             this.mnAttDevice.Click += mnAttDevice_Click;
             System.Windows.Controls.MenuItem mnAttDevice2 = new System.Windows.Controls.MenuItem();
             mnAttDevice2.Click += mnAttDevice_Click;
+            Place(mnDevices, mnAttDevice2, "Device Logs");
             System.Windows.Controls.MenuItem mnAttDevLoad = new System.Windows.Controls.MenuItem();
             mnAttDevLoad.Click += btnAttDevLoad_Click;
+            Place(mnDevices, mnAttDevLoad, "Load Device Attendance");
             this.txtPayStart2.SelectedDateChanged += txtPayEnd2_SelectedDateChanged;
             this.txtPayEnd2.SelectedDateChanged += txtPayEnd2_SelectedDateChanged;
             this.btnClearDepartment.Click += btnClearDepartment_Click;
@@ -663,6 +668,7 @@ namespace Selsanex.CloudPayroll
             this.btnClearTask.Click += btnClearTask_Click;
             System.Windows.Controls.Button btnRemWorker = new System.Windows.Controls.Button();
             btnRemWorker.Click += btnRemWorker_Click;
+            Place(btnLogReset.Parent, btnRemWorker, "REMOVE SELECTED");
             this.dgUserPayrollDet.SelectionChanged += dgUserPayrollDet_SelectionChanged;
             this.dgUserPayrollDet.CellEditEnding += DgUserPayrollDet_CellEditEnding;
 
@@ -680,8 +686,10 @@ namespace Selsanex.CloudPayroll
             this.btnAttDevUserUpload.Click += btnAttDevUserUpload_Click;
             System.Windows.Controls.Button btnAttConnect = new System.Windows.Controls.Button();
             btnAttConnect.Click += btnAttConnect_Click;
+            Place(btnTestAttConn.Parent, btnAttConnect, "CONNECT");
             System.Windows.Controls.Button btnAttGetLog = new System.Windows.Controls.Button();
             btnAttGetLog.Click += btnAttGetLog_Click;
+            Place(btnTestAttConn.Parent, btnAttGetLog, "GET LOGS");
 
             // Task work
             this.txtWrSearch1.TextChanged += txtTaskSearch_TextChanged;
