@@ -64,5 +64,8 @@ namespace Selsanex.Database.Db
         public virtual PayrollDepartment PayrollDepartment { get; set; }
 
         public virtual user user { get; set; }
+
+        [NotMapped]
+        public string Department { get { return PayrollDepartment?.Department; } }
     }
 }

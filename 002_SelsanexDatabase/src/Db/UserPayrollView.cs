@@ -43,6 +43,7 @@ namespace Selsanex.Database.Db
         public DateTime? dateid { get; set; }
         public DateTime? clockintime { get; set; }
         public DateTime? clockouttime { get; set; }
+        public bool? isDeleted { get; set; }
         public decimal? hoursworked { get; set; }
         public decimal? overtimeworked { get; set; }
         public decimal? totalworked { get; set; }

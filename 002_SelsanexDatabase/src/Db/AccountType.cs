@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("AccountType")]
+    public class AccountType
+    {
+        public string AccountChart { get; set; }
+        public int ChartId { get; set; }
+        public string Type { get; set; }
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("ExpAccount")]
+    public class ExpAccount
+    {
+        public string account { get; set; }
+        public string accountFull { get; set; }
+        public string subAccount { get; set; }
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("Expense")]
+    public class Expense
+    {
+        public decimal? Tax { get; set; }
+        public decimal? TaxRate { get; set; }
+        public decimal? Total { get; set; }
+        public decimal? amount { get; set; }
+        public decimal? balance { get; set; }
+        public DateTime? dateAdded { get; set; }
+        public DateTime? dateDue { get; set; }
+        public DateTime dateReceived { get; set; }
+        [Key]
+        public int id { get; set; }
+        public string paymentStatus { get; set; }
+        public string referenceNumber { get; set; }
+        public int? vendorId { get; set; }
+    }
+}

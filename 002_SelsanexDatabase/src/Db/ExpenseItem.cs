@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("ExpenseItem")]
+    public class ExpenseItem
+    {
+        public decimal? Tax { get; set; }
+        public int? accountId { get; set; }
+        public decimal? amount { get; set; }
+        public string expAccount { get; set; }
+        public int expenseId { get; set; }
+        [Key]
+        public int id { get; set; }
+        public string note { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("Note")]
+    public class Note
+    {
+        public string deleted { get; set; }
+        [Key]
+        public int id { get; set; }
+        public string note1 { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("OrderItem")]
+    public class OrderItem
+    {
+        public decimal? AmountSold { get; set; }
+        public string Barcode { get; set; }
+        public decimal? GrandTotal { get; set; }
+        public int Id { get; set; }
+        public string ItemDescription { get; set; }
+        public int? ProductId { get; set; }
+        public decimal? SubTotal { get; set; }
+        public decimal? TaxRate { get; set; }
+        public decimal? TotalTax { get; set; }
+        public decimal? UnitPrice { get; set; }
+        public int? OrderId { get; set; }
+    }
+}

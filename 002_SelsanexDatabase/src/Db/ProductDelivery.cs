@@ -1,0 +1,17 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("ProductDelivery")]
+    public class ProductDelivery
+    {
+        public string Product { get; set; }
+        public int? ProductId { get; set; }
+        public decimal? Quantity { get; set; }
+        public int Id { get; set; }
+        public int? DeliveryId { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("ProductPackage")]
+    public class ProductPackage
+    {
+        public string Deleted { get; set; }
+        public int? packageId { get; set; }
+        [Key]
+        public int productPackageId { get; set; }
+    }
+}

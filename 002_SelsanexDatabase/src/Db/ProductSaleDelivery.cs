@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("ProductSaleDelivery")]
+    public class ProductSaleDelivery
+    {
+        public int transactionId { get; set; }
+        public int Id { get; set; }
+    }
+}

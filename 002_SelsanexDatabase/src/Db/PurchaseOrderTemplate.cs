@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("PurchaseOrderTemplate")]
+    public class PurchaseOrderTemplate
+    {
+        public int? supplierId { get; set; }
+        public int Id { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace Selsanex.Database.Db
+{
+    [Table("payrollDeductions")]
+    public class payrollDeduction
+    {
+        public string dedType { get; set; }
+        [Key]
+        public int deductionid { get; set; }
+        public string description { get; set; }
+        public decimal? dollar { get; set; }
+        public int? payrollId { get; set; }
+        public decimal? percentage { get; set; }
+    }
+}
