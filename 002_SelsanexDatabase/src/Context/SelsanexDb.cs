@@ -141,6 +141,33 @@ namespace Selsanex.Database.Context
 
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
+            // Relationships whose foreign key EF cannot find by name.
+            modelBuilder.Entity<user>().HasOptional(e => e.UserDepartment).WithRequired(e => e.user);
+            modelBuilder.Entity<user>().HasMany(e => e.payrollLogSummaries).WithOptional().HasForeignKey(e => e.userid);
+            modelBuilder.Entity<user>().HasMany(e => e.userPayrollSummaries).WithOptional(e => e.user).HasForeignKey(e => e.userid);
+            modelBuilder.Entity<RefundTransaction>().HasOptional(e => e.Transaction).WithMany().HasForeignKey(e => e.billTransactionId);
+            modelBuilder.Entity<RefundTransaction>().HasOptional(e => e.Transaction1).WithMany().HasForeignKey(e => e.refundTransactionId);
+            modelBuilder.Entity<RecPayment>().HasOptional(e => e.Transaction).WithMany().HasForeignKey(e => e.billTransactionId);
+            modelBuilder.Entity<AccountCategory>().HasMany(e => e.AccountingTransactions).WithOptional().HasForeignKey(e => e.AccountId);
+            modelBuilder.Entity<AccountCategory>().HasMany(e => e.AccountingTransactions1).WithOptional().HasForeignKey(e => e.CategoryId);
+            modelBuilder.Entity<AccountCategory>().HasMany(e => e.AccountCategoryBalances).WithOptional(e => e.AccountCategory).HasForeignKey(e => e.CategoryId);
+            modelBuilder.Entity<AccountCategory>().HasMany(e => e.AccountReconciliations).WithOptional(e => e.AccountCategory).HasForeignKey(e => e.AccountId);
+            modelBuilder.Entity<AccountCategory>().HasMany(e => e.ExpenseItems).WithOptional().HasForeignKey(e => e.accountId);
+            modelBuilder.Entity<AccountCategory>().HasOptional(e => e.AccountType).WithMany().HasForeignKey(e => e.TypeId);
+            modelBuilder.Entity<AccountType>().HasOptional(e => e.AccountChart).WithMany().HasForeignKey(e => e.ChartId);
+            modelBuilder.Entity<AttendanceDeviceLog>().HasOptional(e => e.AttendanceDevice).WithMany(e => e.AttendanceDeviceLogs).HasForeignKey(e => e.DeviceId);
+            modelBuilder.Entity<ProductIngredient>().HasOptional(e => e.Product).WithMany().HasForeignKey(e => e.productId);
+            modelBuilder.Entity<ProductLocation>().HasOptional(e => e.InventoryLocation).WithMany(e => e.ProductLocations).HasForeignKey(e => e.LocationId);
+            modelBuilder.Entity<userPayroll>().HasOptional(e => e.PayrollDepartment).WithMany().HasForeignKey(e => e.DepartmentId);
+            modelBuilder.Entity<userPayroll>().HasMany(e => e.UserPayrollTasks).WithOptional().HasForeignKey(e => e.UserPayrollId);
+            modelBuilder.Entity<UserDepartment>().HasOptional(e => e.PayrollDepartment).WithMany(e => e.UserDepartments).HasForeignKey(e => e.DepartmentId);
+            modelBuilder.Entity<PayrollDepartment>().HasOptional(e => e.payrollThreshold).WithMany(e => e.PayrollDepartments).HasForeignKey(e => e.ThresholdId);
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userDeductions).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollPayments).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollYTDs).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
+            modelBuilder.Entity<userPayment>().HasMany(e => e.userDeductions).WithOptional(e => e.userPayment).HasForeignKey(e => e.SalaryDeductionId);
+            modelBuilder.Entity<userPayment>().HasMany(e => e.userPayrollPayments).WithOptional(e => e.userPayment).HasForeignKey(e => e.SalaryDeductionId);
+            modelBuilder.Entity<userPayrollPayment>().HasOptional(e => e.payrollPayment).WithMany().HasForeignKey(e => e.PaymentId);
         }
     }
 }

@@ -8,8 +8,8 @@ namespace Selsanex.Database.Db
     [Table("AccountType")]
     public class AccountType
     {
-        public string AccountChart { get; set; }
-        public int ChartId { get; set; }
+        public virtual AccountChart AccountChart { get; set; }
+        public int? ChartId { get; set; }
         public string Type { get; set; }
         public int Id { get; set; }
     }

@@ -12,7 +12,7 @@ namespace Selsanex.Database.Db
         public int? AccountId { get; set; }
         public string Category { get; set; }
         public int? CategoryId { get; set; }
-        public int CreditAmount { get; set; }
+        public decimal? CreditAmount { get; set; }
         public decimal? DebitAmount { get; set; }
         public string Description { get; set; }
         public int Id { get; set; }

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("ClientTransactionView")]
     public class ClientTransactionView
     {
-        public int ClientId { get; set; }
+        public int? ClientId { get; set; }
         [NotMapped]
         public bool IsSelected { get; set; }
         public decimal? grandTotal { get; set; }

@@ -39,7 +39,7 @@ namespace Selsanex.Database.Db
         public decimal? HoursAdjusted { get; set; }
         public decimal? LunchHourAdjusted { get; set; }
         public decimal? TotalHours { get; set; }
-        public decimal GrossPayout { get; set; }
-        public decimal TaskGrossPayout { get; set; }
+        public decimal? GrossPayout { get; set; }
+        public decimal? TaskGrossPayout { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("PayrollDeductionsView")]
     public class PayrollDeductionsView
     {
-        public int balance { get; set; }
+        public int? balance { get; set; }
         public int? companyId { get; set; }
         public int? periodEnd { get; set; }
         public int? periodStart { get; set; }

@@ -13,13 +13,13 @@ namespace Selsanex.Database.Db
         public DateTime? dateEnd { get; set; }
         public DateTime? dateStart { get; set; }
         public string deductionDesc { get; set; }
-        public int deductionid { get; set; }
+        public int? deductionid { get; set; }
         public string firstname { get; set; }
         public decimal? grosspay { get; set; }
         public string lastname { get; set; }
         public decimal? netpay { get; set; }
-        public int payrollEnd { get; set; }
-        public int payrollStart { get; set; }
+        public int? payrollEnd { get; set; }
+        public int? payrollStart { get; set; }
         public decimal? periodNet { get; set; }
         public string trn { get; set; }
         public int? userid { get; set; }

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("ProductDelivery")]
     public class ProductDelivery
     {
-        public string Product { get; set; }
+        public virtual Product Product { get; set; }
         public int? ProductId { get; set; }
         public decimal? Quantity { get; set; }
         public int Id { get; set; }

@@ -17,12 +17,12 @@ namespace Selsanex.Database.Db
         public string barcode { get; set; }
         public string description { get; set; }
         public string isPackage { get; set; }
-        public int packageId { get; set; }
+        public int? packageId { get; set; }
         public string taxable { get; set; }
         public decimal? GCT { get; set; }
         public decimal? sellingPrice { get; set; }
         public decimal? Quantity { get; set; }
-        public int AmountInPackage { get; set; }
+        public int? AmountInPackage { get; set; }
         public string AsignedTo { get; set; }
         public string DeliveryStatus { get; set; }
     }

@@ -13,6 +13,6 @@ namespace Selsanex.Database.Db
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int purchaseOrderId { get; set; }
-        public int supplierId { get; set; }
+        public int? supplierId { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("SalesTaxView")]
     public class SalesTaxView
     {
-        public int Month { get; set; }
+        public int? Month { get; set; }
         [Key, Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int TranYear { get; set; }

@@ -9,15 +9,15 @@ namespace Selsanex.Database.Db
     public class TransactionLogView
     {
         public string Committed { get; set; }
-        public int branchId { get; set; }
+        public int? branchId { get; set; }
         public string cancelled { get; set; }
         public string cancelledBy { get; set; }
         public int? clerkId { get; set; }
-        public int clientId { get; set; }
+        public int? clientId { get; set; }
         public string clientName { get; set; }
-        public int invoiceId { get; set; }
+        public int? invoiceId { get; set; }
         public DateTime? orderDate { get; set; }
-        public int sessionId { get; set; }
+        public int? sessionId { get; set; }
         public decimal? transactionBalance { get; set; }
         public DateTime? transactionDate { get; set; }
         [Key]

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("systemLogView")]
     public class systemLogView
     {
-        public int datecode { get; set; }
+        public int? datecode { get; set; }
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int logId { get; set; }
