@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("AccountChart")]
     public class AccountChart
     {
-        public string Description { get; set; }
         public int Id { get; set; }
+        public string Description { get; set; }
     }
 }

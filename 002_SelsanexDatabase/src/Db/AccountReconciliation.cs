@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("AccountReconciliation")]
     public class AccountReconciliation
     {
-        public virtual AccountCategory AccountCategory { get; set; }
+        public int Id { get; set; }
         public int? AccountId { get; set; }
         public DateTime? ReconDate { get; set; }
-        public int Id { get; set; }
+        public virtual AccountCategory AccountCategory { get; set; }
     }
 }

@@ -8,8 +8,8 @@ namespace Selsanex.Database.Db
     [Table("AccountTransImport")]
     public class AccountTransImport
     {
-        public DateTime DateImported { get; set; }
         public int Id { get; set; }
+        public DateTime? DateImported { get; set; }
         public bool IsLoaded { get; set; }
     }
 }

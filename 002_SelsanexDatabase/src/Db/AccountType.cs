@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("AccountType")]
     public class AccountType
     {
-        public virtual AccountChart AccountChart { get; set; }
+        public int Id { get; set; }
         public int? ChartId { get; set; }
         public string Type { get; set; }
-        public int Id { get; set; }
+        public virtual AccountChart AccountChart { get; set; }
     }
 }

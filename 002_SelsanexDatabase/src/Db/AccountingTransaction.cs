@@ -8,6 +8,7 @@ namespace Selsanex.Database.Db
     [Table("AccountingTransaction")]
     public class AccountingTransaction
     {
+        public int Id { get; set; }
         public string Account { get; set; }
         public int? AccountId { get; set; }
         public string Category { get; set; }
@@ -15,7 +16,6 @@ namespace Selsanex.Database.Db
         public decimal? CreditAmount { get; set; }
         public decimal? DebitAmount { get; set; }
         public string Description { get; set; }
-        public int Id { get; set; }
         public bool IsDeposit { get; set; }
         public string Method { get; set; }
         public string Note { get; set; }

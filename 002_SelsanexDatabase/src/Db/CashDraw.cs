@@ -8,12 +8,12 @@ namespace Selsanex.Database.Db
     [Table("CashDraw")]
     public class CashDraw
     {
+        public int CashDrawId { get; set; }
         public decimal? ActualAmount { get; set; }
         public decimal? ActualCard { get; set; }
         public decimal? ActualCash { get; set; }
         public decimal? ActualCheque { get; set; }
-        public DateTime CashDrawDate { get; set; }
-        public int CashDrawId { get; set; }
+        public DateTime? CashDrawDate { get; set; }
         public string CashDrawUser { get; set; }
         public decimal? DropAmount { get; set; }
         public decimal? PaidOutAmount { get; set; }

@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("CentralSetting")]
     public class CentralSetting
     {
-        public bool? Active { get; set; }
-        public DateTime DateActivated { get; set; }
-        public string Description { get; set; }
         public int Id { get; set; }
+        public bool? Active { get; set; }
+        public DateTime? DateActivated { get; set; }
+        public string Description { get; set; }
         public string Name { get; set; }
     }
 }

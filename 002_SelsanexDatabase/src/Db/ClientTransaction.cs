@@ -8,16 +8,15 @@ namespace Selsanex.Database.Db
     [Table("ClientTransaction")]
     public class ClientTransaction
     {
+        [Key]
+        public int clientTransactionId { get; set; }
         public string CLIENTCATEGORY { get; set; }
         public string DineType { get; set; }
-        public virtual Transaction Transaction { get; set; }
         public string accountNum { get; set; }
         public decimal? availableCredit { get; set; }
         public string billingAddress { get; set; }
         public int? clientId { get; set; }
         public string clientName { get; set; }
-        [Key]
-        public int clientTransactionId { get; set; }
         public string clientType { get; set; }
         public decimal? loyaltyEarned { get; set; }
         public decimal? outstandingBalance { get; set; }
@@ -27,5 +26,6 @@ namespace Selsanex.Database.Db
         public decimal? terms { get; set; }
         public decimal? transactionBalance { get; set; }
         public int? transactionId { get; set; }
+        public virtual Transaction Transaction { get; set; }
     }
 }

@@ -8,6 +8,9 @@ namespace Selsanex.Database.Db
     [Table("ClientTransactionView")]
     public class ClientTransactionView
     {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int transactionId { get; set; }
         public int? ClientId { get; set; }
         [NotMapped]
         public bool IsSelected { get; set; }
@@ -16,9 +19,6 @@ namespace Selsanex.Database.Db
         public string paymentStatus { get; set; }
         public decimal? transactionBalance { get; set; }
         public DateTime? transactionDate { get; set; }
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int transactionId { get; set; }
         public string transactionType { get; set; }
     }
 }

@@ -13,6 +13,7 @@ namespace Selsanex.Database.Db
             this.users = new HashSet<user>();
         }
 
+        public int CompanyId { get; set; }
         public string AccountNumber { get; set; }
         public string AccountType { get; set; }
         public string BankCode { get; set; }
@@ -20,7 +21,6 @@ namespace Selsanex.Database.Db
         public string CompanyEmail { get; set; }
         public string CompanyFax { get; set; }
         public string CompanyGctNo { get; set; }
-        public int CompanyId { get; set; }
         public string CompanyName { get; set; }
         public string CompanyParish { get; set; }
         public string CompanyPassword1 { get; set; }

@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("ExchangeRate")]
     public class ExchangeRate
     {
+        [Key]
+        public int rateId { get; set; }
         public string currency { get; set; }
         public DateTime? dateChanged { get; set; }
         public int? dateCode { get; set; }
         public decimal? rate { get; set; }
-        [Key]
-        public int rateId { get; set; }
     }
 }

@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("ExpAccount")]
     public class ExpAccount
     {
+        public int Id { get; set; }
         public string account { get; set; }
         public string accountFull { get; set; }
         public string subAccount { get; set; }
-        public int Id { get; set; }
     }
 }

@@ -8,6 +8,8 @@ namespace Selsanex.Database.Db
     [Table("Expense")]
     public class Expense
     {
+        [Key]
+        public int id { get; set; }
         public decimal? Tax { get; set; }
         public decimal? TaxRate { get; set; }
         public decimal? Total { get; set; }
@@ -15,9 +17,7 @@ namespace Selsanex.Database.Db
         public decimal? balance { get; set; }
         public DateTime? dateAdded { get; set; }
         public DateTime? dateDue { get; set; }
-        public DateTime dateReceived { get; set; }
-        [Key]
-        public int id { get; set; }
+        public DateTime? dateReceived { get; set; }
         public string paymentStatus { get; set; }
         public string referenceNumber { get; set; }
         public int? vendorId { get; set; }

@@ -8,13 +8,13 @@ namespace Selsanex.Database.Db
     [Table("ExpenseItem")]
     public class ExpenseItem
     {
+        [Key]
+        public int id { get; set; }
         public decimal? Tax { get; set; }
         public int? accountId { get; set; }
         public decimal? amount { get; set; }
         public string expAccount { get; set; }
         public int expenseId { get; set; }
-        [Key]
-        public int id { get; set; }
         public string note { get; set; }
     }
 }

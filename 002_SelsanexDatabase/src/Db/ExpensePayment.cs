@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("ExpensePayment")]
     public class ExpensePayment
     {
-        public int? amountPaid { get; set; }
-        public int expenseId { get; set; }
         [Key]
         public int id { get; set; }
+        public int? amountPaid { get; set; }
+        public int expenseId { get; set; }
     }
 }

@@ -15,14 +15,14 @@ namespace Selsanex.Database.Db
 
         public int Id { get; set; }
         public string Kitchen { get; set; }
-        public virtual ICollection<KitchenOrderItem> KitchenOrderItems { get; set; }
         public string OrderNumber { get; set; }
-        public DateTime TimeSent { get; set; }
+        public DateTime? TimeSent { get; set; }
         public DateTime? TimeServed { get; set; }
         public string clerkName { get; set; }
         public string clientName { get; set; }
         public string status { get; set; }
         public int? transactionId { get; set; }
         public string username { get; set; }
+        public virtual ICollection<KitchenOrderItem> KitchenOrderItems { get; set; }
     }
 }

@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("Note")]
     public class Note
     {
-        public string deleted { get; set; }
         [Key]
         public int id { get; set; }
+        public string deleted { get; set; }
         public string note1 { get; set; }
     }
 }

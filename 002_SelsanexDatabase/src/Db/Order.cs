@@ -13,6 +13,7 @@ namespace Selsanex.Database.Db
             this.OrderItems = new HashSet<OrderItem>();
         }
 
+        public int Id { get; set; }
         public string AccountNum { get; set; }
         public decimal? AmountTendered { get; set; }
         public string BillingAddress { get; set; }
@@ -25,12 +26,10 @@ namespace Selsanex.Database.Db
         public string FXCurrency { get; set; }
         public decimal? FXRate { get; set; }
         public decimal? GrandTotal { get; set; }
-        public int Id { get; set; }
         public DateTime? InvoiceDate { get; set; }
         public string InvoiceNote { get; set; }
         public string InvoiceNumber { get; set; }
         public string OnlineReferenceNumber { get; set; }
-        public virtual ICollection<OrderItem> OrderItems { get; set; }
         public string OtherNote { get; set; }
         public string SaleRep { get; set; }
         public decimal? ServiceCharge { get; set; }
@@ -40,5 +39,6 @@ namespace Selsanex.Database.Db
         public string TenderType { get; set; }
         public decimal? TotalTax { get; set; }
         public int TransactionId { get; set; }
+        public virtual ICollection<OrderItem> OrderItems { get; set; }
     }
 }

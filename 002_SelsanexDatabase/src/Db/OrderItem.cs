@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("OrderItem")]
     public class OrderItem
     {
+        public int Id { get; set; }
         public decimal? AmountSold { get; set; }
         public string Barcode { get; set; }
         public decimal? GrandTotal { get; set; }
-        public int Id { get; set; }
         public string ItemDescription { get; set; }
         public int? ProductId { get; set; }
         public decimal? SubTotal { get; set; }

@@ -8,15 +8,17 @@ namespace Selsanex.Database.Db
     [Table("PayAdviceView")]
     public class PayAdviceView
     {
-        public int? companyId { get; set; }
-        public int? periodEnd { get; set; }
-        public int? periodStart { get; set; }
         [Key, Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int payrollId { get; set; }
         [Key, Column(Order = 1)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int paymentId { get; set; }
+        [Key, Column(Order = 2)]
+        public string dedDescription { get; set; }
+        public int? companyId { get; set; }
+        public int? periodEnd { get; set; }
+        public int? periodStart { get; set; }
         public string CompanyName { get; set; }
         public int? userid { get; set; }
         public string username { get; set; }
@@ -33,8 +35,6 @@ namespace Selsanex.Database.Db
         public string Description { get; set; }
         public decimal? Amount { get; set; }
         public int? payrollYear { get; set; }
-        [Key, Column(Order = 2)]
-        public string dedDescription { get; set; }
         public decimal? dedAmount { get; set; }
         public decimal? amountYTD { get; set; }
     }

@@ -8,8 +8,8 @@ namespace Selsanex.Database.Db
     [Table("PayablesAgingView")]
     public class PayablesAgingView
     {
-        public DateTime? dateReceived { get; set; }
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int Id { get; set; }
+        public DateTime? dateReceived { get; set; }
     }
 }

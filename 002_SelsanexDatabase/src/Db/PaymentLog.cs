@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("PaymentLog")]
     public class PaymentLog
     {
+        public int Id { get; set; }
         public decimal? Amount { get; set; }
         public int? ChargeId { get; set; }
         public int? ClientId { get; set; }
-        public DateTime DateApplied { get; set; }
-        public int Id { get; set; }
+        public DateTime? DateApplied { get; set; }
         public int? PaymentId { get; set; }
         public int? UserId { get; set; }
     }

@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("PayrollAuditLog")]
     public class PayrollAuditLog
     {
+        public int Id { get; set; }
         public string Action { get; set; }
         public string ActionResult { get; set; }
         public string ActionedBy { get; set; }
         public DateTime? DateChanged { get; set; }
         public string PayrollPeriod { get; set; }
-        public int Id { get; set; }
     }
 }

@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("PayrollDeductionsView")]
     public class PayrollDeductionsView
     {
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int Id { get; set; }
         public int? balance { get; set; }
         public int? companyId { get; set; }
         public int? periodEnd { get; set; }
         public int? periodStart { get; set; }
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int Id { get; set; }
     }
 }

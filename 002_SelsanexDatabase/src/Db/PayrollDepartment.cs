@@ -13,6 +13,8 @@ namespace Selsanex.Database.Db
             this.UserDepartments = new HashSet<UserDepartment>();
         }
 
+        [Key]
+        public int payrollid { get; set; }
         public int? CompanyId { get; set; }
         public string Department { get; set; }
         public string DepartmentCode { get; set; }
@@ -21,16 +23,14 @@ namespace Selsanex.Database.Db
         public bool SalaryBased { get; set; }
         public int? TaskTypeId { get; set; }
         public int? ThresholdId { get; set; }
-        public virtual ICollection<UserDepartment> UserDepartments { get; set; }
         public decimal? bonusrate { get; set; }
         public string hasDeductions { get; set; }
         public decimal? hourlyrate { get; set; }
         public decimal? overtimerate { get; set; }
-        public virtual payrollThreshold payrollThreshold { get; set; }
-        [Key]
-        public int payrollid { get; set; }
         public int? regularhours { get; set; }
         public DateTime? DateCreated { get; set; }
         public DateTime? DateModified { get; set; }
+        public virtual payrollThreshold payrollThreshold { get; set; }
+        public virtual ICollection<UserDepartment> UserDepartments { get; set; }
     }
 }

@@ -8,6 +8,12 @@ namespace Selsanex.Database.Db
     [Table("PayrollReportView")]
     public class PayrollReportView
     {
+        [Key, Column(Order = 0)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int id { get; set; }
+        [Key, Column(Order = 1)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int userdeductionid { get; set; }
         public int? CompanyId { get; set; }
         public string SalaryOption { get; set; }
         public DateTime? dateEnd { get; set; }
@@ -24,11 +30,5 @@ namespace Selsanex.Database.Db
         public string trn { get; set; }
         public int? userid { get; set; }
         public string username { get; set; }
-        [Key, Column(Order = 0)]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int id { get; set; }
-        [Key, Column(Order = 1)]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int userdeductionid { get; set; }
     }
 }

@@ -17,7 +17,8 @@ namespace Selsanex.Database.Db
             this.ProductSuppliers = new HashSet<ProductSupplier>();
         }
 
-        public virtual Category Category { get; set; }
+        [Key]
+        public int productId { get; set; }
         public string Deleted { get; set; }
         public bool? DeliveryItem { get; set; }
         public decimal? GCT { get; set; }
@@ -26,11 +27,6 @@ namespace Selsanex.Database.Db
         public decimal? MaxQuantity { get; set; }
         public decimal? MinQuantity { get; set; }
         public decimal? PriceIncGCT { get; set; }
-        public virtual ICollection<ProductLocation> ProductLocations { get; set; }
-        public virtual ICollection<ProductPrice> ProductPrices { get; set; }
-        public virtual ICollection<ProductSaleTransaction> ProductSaleTransactions { get; set; }
-        public virtual ICollection<ProductSaleUnit> ProductSaleUnits { get; set; }
-        public virtual ICollection<ProductSupplier> ProductSuppliers { get; set; }
         public string SerialNo { get; set; }
         public string ServiceCharge { get; set; }
         public decimal? Shelf1Quantity { get; set; }
@@ -39,7 +35,6 @@ namespace Selsanex.Database.Db
         public string ShelfNumber1 { get; set; }
         public string ShelfNumber2 { get; set; }
         public string ShelfNumber3 { get; set; }
-        public virtual Supplier Supplier { get; set; }
         public decimal? WholesalePrice { get; set; }
         public decimal? WholesalePriceMarkup { get; set; }
         public string WholesalePriceMarkupType { get; set; }
@@ -110,8 +105,6 @@ namespace Selsanex.Database.Db
         public int? packageId { get; set; }
         public decimal? prevSellingPrice { get; set; }
         public decimal? priceExcludeGCT { get; set; }
-        [Key]
-        public int productId { get; set; }
         public string productImage { get; set; }
         public decimal? qtyTendDefault { get; set; }
         public decimal? quantity { get; set; }
@@ -131,5 +124,12 @@ namespace Selsanex.Database.Db
         public decimal? totalWarehouseQuantity { get; set; }
         public string trackItem { get; set; }
         public decimal? unitQuantity { get; set; }
+        public virtual Category Category { get; set; }
+        public virtual Supplier Supplier { get; set; }
+        public virtual ICollection<ProductLocation> ProductLocations { get; set; }
+        public virtual ICollection<ProductPrice> ProductPrices { get; set; }
+        public virtual ICollection<ProductSaleTransaction> ProductSaleTransactions { get; set; }
+        public virtual ICollection<ProductSaleUnit> ProductSaleUnits { get; set; }
+        public virtual ICollection<ProductSupplier> ProductSuppliers { get; set; }
     }
 }

@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("ProductBarcode")]
     public class ProductBarcode
     {
+        public int Id { get; set; }
         public string Barcode { get; set; }
         public string BarcodeDescription { get; set; }
-        public int Id { get; set; }
-        public virtual Product Product { get; set; }
         public int? ProductId { get; set; }
+        public virtual Product Product { get; set; }
     }
 }

@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("ProductBranch")]
     public class ProductBranch
     {
-        public int productId { get; set; }
         public int Id { get; set; }
+        public int productId { get; set; }
     }
 }

@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("ProductDelivery")]
     public class ProductDelivery
     {
-        public virtual Product Product { get; set; }
+        public int Id { get; set; }
         public int? ProductId { get; set; }
         public decimal? Quantity { get; set; }
-        public int Id { get; set; }
         public int? DeliveryId { get; set; }
+        public virtual Product Product { get; set; }
     }
 }

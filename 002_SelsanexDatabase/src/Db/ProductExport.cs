@@ -8,6 +8,9 @@ namespace Selsanex.Database.Db
     [Table("ProductExport")]
     public class ProductExport
     {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int productId { get; set; }
         public decimal? Quantity { get; set; }
         public decimal? TotalCost { get; set; }
         public string Unit { get; set; }
@@ -43,9 +46,6 @@ namespace Selsanex.Database.Db
         public decimal? lvl6Quantity { get; set; }
         public decimal? markup { get; set; }
         public string markupType { get; set; }
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int productId { get; set; }
         public string referenceCode { get; set; }
         public decimal? sellingPrice { get; set; }
         public string supplierName { get; set; }

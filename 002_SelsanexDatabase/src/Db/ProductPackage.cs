@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("ProductPackage")]
     public class ProductPackage
     {
-        public string Deleted { get; set; }
-        public int? packageId { get; set; }
         [Key]
         public int productPackageId { get; set; }
+        public string Deleted { get; set; }
+        public int? packageId { get; set; }
     }
 }

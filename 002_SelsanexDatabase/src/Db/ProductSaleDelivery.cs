@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("ProductSaleDelivery")]
     public class ProductSaleDelivery
     {
-        public int transactionId { get; set; }
         public int Id { get; set; }
+        public int transactionId { get; set; }
     }
 }

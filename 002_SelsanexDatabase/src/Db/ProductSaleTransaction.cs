@@ -8,6 +8,8 @@ namespace Selsanex.Database.Db
     [Table("ProductSaleTransaction")]
     public class ProductSaleTransaction
     {
+        [Key]
+        public int productTransactionId { get; set; }
         public string FXCurrency { get; set; }
         public decimal? FXRate { get; set; }
         public bool InventoryUpdated { get; set; }
@@ -18,7 +20,6 @@ namespace Selsanex.Database.Db
         public string ShelfNumber { get; set; }
         public string ShelfNumber2 { get; set; }
         public string ShelfNumber3 { get; set; }
-        public virtual Transaction Transaction { get; set; }
         public decimal? WholesalePrice { get; set; }
         public string allowDiscount { get; set; }
         public decimal? amountSentToKitchen { get; set; }
@@ -32,14 +33,14 @@ namespace Selsanex.Database.Db
         public string category { get; set; }
         public string deleted { get; set; }
         public int? deliveryAmount { get; set; }
-        public DateTime deliveryDate { get; set; }
+        public DateTime? deliveryDate { get; set; }
         public string deliveryStatus { get; set; }
         public string department { get; set; }
         public string description { get; set; }
         public string discAuthorized { get; set; }
         public decimal? discount { get; set; }
         public string discountAuthBy { get; set; }
-        public DateTime discountAuthDate { get; set; }
+        public DateTime? discountAuthDate { get; set; }
         public decimal? discountFX { get; set; }
         public decimal? gct { get; set; }
         public string hasCharge { get; set; }
@@ -58,8 +59,6 @@ namespace Selsanex.Database.Db
         public decimal percDiscount { get; set; }
         public decimal? productCostPrice { get; set; }
         public int? productId { get; set; }
-        [Key]
-        public int productTransactionId { get; set; }
         public string qtyAuthBy { get; set; }
         public DateTime? qtyAuthDate { get; set; }
         public string qtyAuthorized { get; set; }
@@ -91,5 +90,6 @@ namespace Selsanex.Database.Db
         public decimal? whLevelQty { get; set; }
         public string whLevelUsed { get; set; }
         public string wholesale { get; set; }
+        public virtual Transaction Transaction { get; set; }
     }
 }

@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("ProfitLossView")]
     public class ProfitLossView
     {
-        public decimal? Expense { get; set; }
-        public decimal? Income { get; set; }
         [Key]
         public string YearMonth { get; set; }
+        public decimal? Expense { get; set; }
+        public decimal? Income { get; set; }
         public int? monthCode { get; set; }
         public int? tranyear { get; set; }
     }

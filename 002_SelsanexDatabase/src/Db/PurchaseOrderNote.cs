@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("PurchaseOrderNote")]
     public class PurchaseOrderNote
     {
-        public string noteType { get; set; }
-        public int? purchaseOrderId { get; set; }
         [Key]
         public int purchaseOrderNoteId { get; set; }
+        public string noteType { get; set; }
+        public int? purchaseOrderId { get; set; }
         public int? supplierId { get; set; }
     }
 }

@@ -8,10 +8,10 @@ namespace Selsanex.Database.Db
     [Table("PurchaseOrderNoteView")]
     public class PurchaseOrderNoteView
     {
-        public string noteType { get; set; }
-        public int? purchaseOrderId { get; set; }
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int purchaseOrderNoteId { get; set; }
+        public string noteType { get; set; }
+        public int? purchaseOrderId { get; set; }
     }
 }

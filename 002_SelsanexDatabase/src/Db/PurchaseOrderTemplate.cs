@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("PurchaseOrderTemplate")]
     public class PurchaseOrderTemplate
     {
-        public int? supplierId { get; set; }
         public int Id { get; set; }
+        public int? supplierId { get; set; }
     }
 }

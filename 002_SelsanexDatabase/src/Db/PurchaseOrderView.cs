@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("PurchaseOrderView")]
     public class PurchaseOrderView
     {
-        public string Deleted { get; set; }
-        public DateTime? poDateNow { get; set; }
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int purchaseOrderId { get; set; }
+        public string Deleted { get; set; }
+        public DateTime? poDateNow { get; set; }
         public int? supplierId { get; set; }
     }
 }

@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("Reason")]
     public class Reason
     {
-        public string deleted { get; set; }
         [Key]
         public int id { get; set; }
+        public string deleted { get; set; }
         public string reason1 { get; set; }
     }
 }

@@ -8,7 +8,6 @@ namespace Selsanex.Database.Db
     [Table("SalesTaxView")]
     public class SalesTaxView
     {
-        public int? Month { get; set; }
         [Key, Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int TranYear { get; set; }
@@ -16,6 +15,7 @@ namespace Selsanex.Database.Db
         public string TranMonth { get; set; }
         [Key, Column(Order = 2)]
         public decimal TaxRate { get; set; }
+        public int? Month { get; set; }
         public decimal? Sales { get; set; }
         public decimal? SalesTax { get; set; }
         public decimal? Purchases { get; set; }

@@ -8,6 +8,8 @@ namespace Selsanex.Database.Db
     [Table("StockCount")]
     public class StockCount
     {
+        [Key]
+        public int stockCountId { get; set; }
         public string Deleted { get; set; }
         public int? LocationId { get; set; }
         public string LocationName { get; set; }
@@ -16,8 +18,6 @@ namespace Selsanex.Database.Db
         public int? itemId { get; set; }
         public string productBarcode { get; set; }
         public int? productId { get; set; }
-        [Key]
-        public int stockCountId { get; set; }
         public decimal? totalQuantity { get; set; }
         public decimal? totalUserCount { get; set; }
         public int? userStockCountId { get; set; }

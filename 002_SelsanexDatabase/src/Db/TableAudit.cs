@@ -8,13 +8,13 @@ namespace Selsanex.Database.Db
     [Table("TableAudit")]
     public class TableAudit
     {
+        [Key]
+        public int id { get; set; }
         public string changedBy { get; set; }
         public DateTime? changedDate { get; set; }
         public string changedFeild { get; set; }
         public string changedFrom { get; set; }
         public string changedTo { get; set; }
-        [Key]
-        public int id { get; set; }
         public int? itemId { get; set; }
         public string itemType { get; set; }
     }

@@ -15,7 +15,8 @@ namespace Selsanex.Database.Db
             this.UserTransactions = new HashSet<UserTransaction>();
         }
 
-        public virtual ICollection<ClientTransaction> ClientTransactions { get; set; }
+        [Key]
+        public int transactionId { get; set; }
         public string Committed { get; set; }
         public string Deleted { get; set; }
         public decimal? FXAmount { get; set; }
@@ -26,11 +27,9 @@ namespace Selsanex.Database.Db
         public int OrderId { get; set; }
         public string OrderNumber { get; set; }
         public string PaymentType { get; set; }
-        public virtual ICollection<ProductSaleTransaction> ProductSaleTransactions { get; set; }
         public int? ProfitLoss { get; set; }
         public string ProjectName { get; set; }
         public string Supervisor { get; set; }
-        public virtual ICollection<UserTransaction> UserTransactions { get; set; }
         public decimal? WalletTenderred { get; set; }
         public decimal? billBalance { get; set; }
         public decimal? billBalanceFX { get; set; }
@@ -89,9 +88,10 @@ namespace Selsanex.Database.Db
         public decimal? totalTax { get; set; }
         public decimal? totalTaxFX { get; set; }
         public DateTime? transactionDate { get; set; }
-        [Key]
-        public int transactionId { get; set; }
         public string transactionStatus { get; set; }
         public string transactionType { get; set; }
+        public virtual ICollection<ClientTransaction> ClientTransactions { get; set; }
+        public virtual ICollection<ProductSaleTransaction> ProductSaleTransactions { get; set; }
+        public virtual ICollection<UserTransaction> UserTransactions { get; set; }
     }
 }

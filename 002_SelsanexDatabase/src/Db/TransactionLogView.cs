@@ -8,6 +8,9 @@ namespace Selsanex.Database.Db
     [Table("TransactionLogView")]
     public class TransactionLogView
     {
+        [Key]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int transactionId { get; set; }
         public string Committed { get; set; }
         public int? branchId { get; set; }
         public string cancelled { get; set; }
@@ -20,9 +23,6 @@ namespace Selsanex.Database.Db
         public int? sessionId { get; set; }
         public decimal? transactionBalance { get; set; }
         public DateTime? transactionDate { get; set; }
-        [Key]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int transactionId { get; set; }
         public string transactionStatus { get; set; }
         public string transactionType { get; set; }
         public int? userId { get; set; }

@@ -8,6 +8,12 @@ namespace Selsanex.Database.Db
     [Table("TransactionView")]
     public class TransactionView
     {
+        [Key, Column(Order = 0)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int transactionId { get; set; }
+        [Key, Column(Order = 1)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int productTransactionId { get; set; }
         public string CompanyEmail { get; set; }
         public string CompanyFax { get; set; }
         public string CompanyGctNo { get; set; }
@@ -103,17 +109,11 @@ namespace Selsanex.Database.Db
         public decimal? totalServiceChargeFX { get; set; }
         public decimal? totalTax { get; set; }
         public decimal? totalTaxFX { get; set; }
-        [Key, Column(Order = 0)]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int transactionId { get; set; }
         public string transactionStatus { get; set; }
         public string transactionType { get; set; }
         public decimal? unitPrice { get; set; }
         public decimal? unitPriceFX { get; set; }
         public string username { get; set; }
         public string wholesale { get; set; }
-        [Key, Column(Order = 1)]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int productTransactionId { get; set; }
     }
 }

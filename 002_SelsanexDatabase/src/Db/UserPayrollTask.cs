@@ -8,8 +8,8 @@ namespace Selsanex.Database.Db
     [Table("UserPayrollTask")]
     public class UserPayrollTask
     {
-        public int? DepartmentId { get; set; }
         public int Id { get; set; }
+        public int? DepartmentId { get; set; }
         public decimal TaskAmount { get; set; }
         public DateTime? TaskDate { get; set; }
         public string TaskDepartment { get; set; }

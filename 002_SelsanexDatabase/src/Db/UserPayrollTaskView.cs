@@ -11,6 +11,9 @@ namespace Selsanex.Database.Db
         [Key, Column(Order = 0)]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int userpayrollid { get; set; }
+        [Key, Column(Order = 1)]
+        [DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int DepartmentId { get; set; }
         public int? userId { get; set; }
         public string username { get; set; }
         public string firstname { get; set; }
@@ -20,9 +23,6 @@ namespace Selsanex.Database.Db
         public string trnActual { get; set; }
         public string nisNumber { get; set; }
         public string EmailAddress { get; set; }
-        [Key, Column(Order = 1)]
-        [DatabaseGenerated(DatabaseGeneratedOption.None)]
-        public int DepartmentId { get; set; }
         public int? ThresholdId { get; set; }
         public DateTime? dateid { get; set; }
         public DateTime? clockintime { get; set; }

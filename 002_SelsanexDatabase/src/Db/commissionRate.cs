@@ -8,7 +8,7 @@ namespace Selsanex.Database.Db
     [Table("commissionRate")]
     public class commissionRate
     {
-        public DateTime? dateChanged { get; set; }
         public int Id { get; set; }
+        public DateTime? dateChanged { get; set; }
     }
 }

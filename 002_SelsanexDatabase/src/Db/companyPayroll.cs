@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("companyPayroll")]
     public class companyPayroll
     {
-        public int? CompanyId { get; set; }
         [Key]
         public int ID { get; set; }
+        public int? CompanyId { get; set; }
         public int? payrollEnd { get; set; }
         public int? payrollStart { get; set; }
         public decimal? totalPaid { get; set; }

@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("payrollDeductions")]
     public class payrollDeduction
     {
-        public string dedType { get; set; }
         [Key]
         public int deductionid { get; set; }
+        public string dedType { get; set; }
         public string description { get; set; }
         public decimal? dollar { get; set; }
         public int? payrollId { get; set; }

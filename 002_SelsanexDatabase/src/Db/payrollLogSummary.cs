@@ -8,6 +8,8 @@ namespace Selsanex.Database.Db
     [Table("payrollLogSummary")]
     public class payrollLogSummary
     {
+        [Key]
+        public int summaryId { get; set; }
         public int? CompanyId { get; set; }
         [NotMapped]
         public bool IsSelected { get; set; }
@@ -22,8 +24,6 @@ namespace Selsanex.Database.Db
         public int? payrollEnd { get; set; }
         public int? payrollStart { get; set; }
         public string processed { get; set; }
-        [Key]
-        public int summaryId { get; set; }
         public decimal? totalHours { get; set; }
         public string trn { get; set; }
         public string trnActual { get; set; }

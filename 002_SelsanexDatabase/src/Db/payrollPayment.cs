@@ -8,12 +8,12 @@ namespace Selsanex.Database.Db
     [Table("payrollPayment")]
     public class payrollPayment
     {
+        [Key]
+        public int ID { get; set; }
         public decimal? Amount { get; set; }
         public int? CompanyId { get; set; }
         public string Description { get; set; }
         public decimal? HoursDays { get; set; }
-        [Key]
-        public int ID { get; set; }
         public decimal? Rate { get; set; }
         public int? thresholdId { get; set; }
     }

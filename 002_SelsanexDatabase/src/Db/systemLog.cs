@@ -13,14 +13,14 @@ namespace Selsanex.Database.Db
             this.systemLogProducts = new HashSet<systemLogProduct>();
         }
 
-        public string action { get; set; }
-        public string authorizedBy { get; set; }
-        public DateTime dateLogged { get; set; }
         [Key]
         public int logId { get; set; }
+        public string action { get; set; }
+        public string authorizedBy { get; set; }
+        public DateTime? dateLogged { get; set; }
         public string reason { get; set; }
-        public virtual ICollection<systemLogProduct> systemLogProducts { get; set; }
         public int transactionId { get; set; }
         public string user { get; set; }
+        public virtual ICollection<systemLogProduct> systemLogProducts { get; set; }
     }
 }

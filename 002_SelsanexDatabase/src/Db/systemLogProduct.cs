@@ -8,11 +8,11 @@ namespace Selsanex.Database.Db
     [Table("systemLogProduct")]
     public class systemLogProduct
     {
+        public int Id { get; set; }
         public string barcode { get; set; }
         public string description { get; set; }
         public int? logId { get; set; }
         public int? productId { get; set; }
         public int? productTransactionId { get; set; }
-        public int Id { get; set; }
     }
 }

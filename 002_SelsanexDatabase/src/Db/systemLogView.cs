@@ -8,9 +8,9 @@ namespace Selsanex.Database.Db
     [Table("systemLogView")]
     public class systemLogView
     {
-        public int? datecode { get; set; }
         [Key]
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int logId { get; set; }
+        public int? datecode { get; set; }
     }
 }

@@ -15,6 +15,8 @@ namespace Selsanex.Database.Db
             this.userPayrollYTDs = new HashSet<userPayrollYTD>();
         }
 
+        [Key]
+        public int id { get; set; }
         public int? DepartmentId { get; set; }
         [NotMapped]
         public bool IsSelected { get; set; }
@@ -29,8 +31,6 @@ namespace Selsanex.Database.Db
         public DateTime? generatedDate { get; set; }
         public decimal? grossPay { get; set; }
         public decimal? hourlyRate { get; set; }
-        [Key]
-        public int id { get; set; }
         public string lastname { get; set; }
         public decimal? netPay { get; set; }
         public string nisNumber { get; set; }
@@ -46,11 +46,11 @@ namespace Selsanex.Database.Db
         public decimal? totalHours { get; set; }
         public string trn { get; set; }
         public string trnActual { get; set; }
+        public int? userid { get; set; }
+        public string username { get; set; }
         public virtual user user { get; set; }
         public virtual ICollection<userDeduction> userDeductions { get; set; }
         public virtual ICollection<userPayrollPayment> userPayrollPayments { get; set; }
         public virtual ICollection<userPayrollYTD> userPayrollYTDs { get; set; }
-        public int? userid { get; set; }
-        public string username { get; set; }
     }
 }
