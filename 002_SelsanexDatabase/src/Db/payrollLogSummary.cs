@@ -15,7 +15,6 @@ namespace Selsanex.Database.Db
         public bool IsSelected { get; set; }
         public bool OvertimeApproved { get; set; }
         public int? PayrollId { get; set; }
-        public int UserId { get; set; }
         public string firstname { get; set; }
         public string lastname { get; set; }
         public string modified { get; set; }
@@ -28,6 +27,8 @@ namespace Selsanex.Database.Db
         public string trn { get; set; }
         public string trnActual { get; set; }
         public int? userid { get; set; }
+        [NotMapped]
+        public int UserId { get { return userid ?? 0; } }
         public string username { get; set; }
     }
 }
