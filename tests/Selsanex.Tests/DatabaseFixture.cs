@@ -1,0 +1,33 @@
+using System;
+using Selsanex.Core;
+using Selsanex.Database.Context;
+using Selsanex.Database.Properties;
+using Selsanex.Logic.Connections;
+using Xunit;
+
+namespace Selsanex.Tests
+{
+    /// <summary>
+    /// Points the program's settings at a fresh database on the SQL Server stand-in (127.0.0.1), once per test run.
+    /// </summary>
+    public class DatabaseFixture
+    {
+        public DatabaseFixture()
+        {
+            string name = "SelsanexTest" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            Settings.Default.ServerName = "127.0.0.1";
+            Settings.Default.CloudDb = false;
+            Settings.Default.Offline = false;
+            Settings.Default.SelsanexDb = "Data Source=127.0.0.1;Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
+        }
+
+        /// <summary>The context the program opens for a connection type, as 003's SelsanexConnection builds its string.</summary>
+        public SelsanexDb Open(string type = DatabaseConnectionType.Payroll)
+        {
+            return new SelsanexDb(new SelsanexConnection().getConnection(type));
+        }
+    }
+
+    [CollectionDefinition("Database")]
+    public class DatabaseCollection : ICollectionFixture<DatabaseFixture> { }
+}
