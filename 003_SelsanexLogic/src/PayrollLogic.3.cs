@@ -404,7 +404,8 @@ namespace Selsanex.Logic
         /// row and splits its hours across departments. If the latest row is already closed and the
         /// type is "Clock-Out", it adds a follow-on row from the previous clock-out to this clock
         /// and clears the user's task entries. Any other combination changes nothing and returns an
-        /// empty userPayroll.
+        /// empty userPayroll. Closed rows take off the lunch hour as the department says and get
+        /// TotalHours; every saved row has approved and modified reset to "No".
         /// </summary>
         public static async Task<userPayroll> createUpdateUserPayroll(int? userId, DateTime clock, string typ)
         {
@@ -417,7 +418,7 @@ namespace Selsanex.Logic
                 var taskItems = new System.Collections.Generic.List<PayrollTaskItem>();
                 using (SelsanexDb db = new SelsanexDb(getConnection()))
                 {
-                    var userDepartment = await db.UserDepartments.Include(u => u.Department).ToListAsync();
+                    var userDepartment = await db.UserDepartments.Include(u => u.PayrollDepartment).ToListAsync();
                     var pr = userDepartment
                                         .Where(p => p.UserId == userId)
                                         .FirstOrDefault();
@@ -425,7 +426,7 @@ namespace Selsanex.Logic
                     // The department's RegularHours wins when it is positive, otherwise the
                     // default of 10 applies. If the user has no UserDepartment row, pr is null and
                     // this line throws into the catch, so nothing is saved.
-                    regularHour = pr.Department.RegularHours > 0 ? pr.Department.RegularHours : regularHour;
+                    regularHour = pr.PayrollDepartment.regularhours > 0 ? (decimal)pr.PayrollDepartment.regularhours : regularHour;
                     // A row with neither time set is preferred over a merely open one. Both
                     // queries load the whole table with ToList and filter in memory, taking the
                     // highest userpayrollid.
@@ -452,7 +453,13 @@ namespace Selsanex.Logic
                                 // overtime.
                                 objExists.hoursworked = objExists.totalworked > regularHour ? regularHour : objExists.totalworked;
                                 objExists.overtimeworked = objExists.totalworked - objExists.hoursworked;
-                                objExists.modified = DateTime.Now;
+                                objExists.HoursAdjusted = 0;
+                                // The lunch hour is deducted only when total worked exceeds the cap and the
+                                // user's department has DeductLunchHour set to "Yes".
+                                objExists.LunchHourAdjusted = objExists.totalworked > regularHour ? ((pr.DeductLunchHour == "Yes") ? 1 : 0) : 0;
+                                objExists.TotalHours = (objExists.hoursworked + objExists.overtimeworked) - (objExists.HoursAdjusted + objExists.LunchHourAdjusted);
+                                objExists.approved = "No";
+                                objExists.modified = "No";
 
 
                                 var tasks = await db.UserPayrollTasks
@@ -477,7 +484,7 @@ namespace Selsanex.Logic
 
                                         taskItems.Add(new PayrollTaskItem()
                                         {
-                                            DepartmentName = dep.Department.departmentName,
+                                            DepartmentName = dep.PayrollDepartment.Department,
                                             DepartmentId = d.DepartmentId,
                                             Task = tasks.Where(t => t.DepartmentId == d.DepartmentId).ToList(),
                                             Percent = hrPercent,
@@ -508,7 +515,8 @@ namespace Selsanex.Logic
                                     clockouttime = clock,
                                     userid = objExists.userid,
                                     dateid = DateTime.Now,
-                                    modified = DateTime.Now,
+                                    approved = "No",
+                                    modified = "No",
                                     modifiedBy = null
                                 };
 
@@ -517,6 +525,9 @@ namespace Selsanex.Logic
                                 objProj.totalworked = (decimal)total.Value.TotalHours;
                                 objProj.hoursworked = objProj.totalworked > regularHour ? regularHour : objProj.totalworked;
                                 objProj.overtimeworked = objProj.totalworked - objProj.hoursworked;
+                                objProj.HoursAdjusted = 0;
+                                objProj.LunchHourAdjusted = objProj.totalworked > regularHour ? ((pr.DeductLunchHour == "Yes") ? 1 : 0) : 0;
+                                objProj.TotalHours = (objProj.hoursworked + objProj.overtimeworked) - (objProj.HoursAdjusted + objProj.LunchHourAdjusted);
 
                                 if (tasks.Count > 0)
                                 {
@@ -529,7 +540,7 @@ namespace Selsanex.Logic
                                         var hrPercent = (d.TaskAmount / totalWork) * objProj.totalworked;
                                         taskItems.Add(new PayrollTaskItem()
                                         {
-                                            DepartmentName = dep.Department.departmentName,
+                                            DepartmentName = dep.PayrollDepartment.Department,
                                             DepartmentId = d.DepartmentId,
                                             Task = tasks.Where(t => t.DepartmentId == d.DepartmentId).ToList(),
                                             Percent = hrPercent,
@@ -563,7 +574,8 @@ namespace Selsanex.Logic
                             obj.dateid = DateTime.Now;
                             // userId must have a value here, or the cast throws.
                             obj.userid = (int)userId;
-                            obj.modified = DateTime.Now;
+                            obj.approved = "No";
+                            obj.modified = "No";
 
                             db.userPayrolls.Add(obj);
                             db.SaveChanges();

@@ -185,6 +185,33 @@ namespace Selsanex.Logic
             }
         }
 
+        /// <summary>
+        /// Works out a biometric day's hours as a clock-out does: the total from the in and out
+        /// punches, regular hours capped at 8 and the rest overtime, and one lunch hour off when
+        /// more than 8 were worked and the user's department deducts lunch. A day without both
+        /// punches gets no hours.
+        /// </summary>
+        private static void computeWorkedHours(BiometricAttendance biometric, userPayroll userRol)
+        {
+            int standardHours = 8;
+
+            TimeSpan? timr = userRol.clockouttime - userRol.clockintime;
+            if (timr == null)
+                return;
+
+            userRol.totalworked = Math.Round(Convert.ToDecimal(timr.Value.TotalHours), 4);
+            userRol.hoursworked = userRol.totalworked > standardHours ? standardHours : userRol.totalworked;
+            userRol.overtimeworked = userRol.totalworked - userRol.hoursworked;
+            userRol.HoursAdjusted = 0;
+
+            // The new record is not attached yet, so the department is read by the biometric user id.
+            SelsanexDb db = new SelsanexDb(getConnection());
+            var userDepartment = db.UserDepartments.Where(d => d.UserId == biometric.userId).FirstOrDefault();
+            userRol.LunchHourAdjusted = userRol.totalworked > standardHours && (userDepartment != null && userDepartment.DeductLunchHour == "Yes") ? 1 : 0;
+
+            userRol.TotalHours = (userRol.hoursworked + userRol.overtimeworked) - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
+        }
+
         public static void AddTimeLog(List<TimeLogView> timeLogs)
         {
             try

@@ -1,4 +1,5 @@
 using Selsanex.Core;
+using Selsanex.Core.Extensions;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Database.Properties;

@@ -369,6 +369,19 @@ namespace Selsanex.Logic
         /// </summary>
         /// <param name="key"></param>
         /// <returns></returns>
+        public static string hashPassword(string password)
+        {
+            var encoding = new ASCIIEncoding();
+            byte[] bArray = encoding.GetBytes(password);
+
+            var sha = new SHA256Managed();
+            bArray = sha.ComputeHash(bArray);
+
+            return encoding.GetString(bArray);
+
+
+        }
+
         public static string Encrypt(string key)
         {
             try

@@ -13,6 +13,7 @@ namespace Selsanex.Database.Db
         public string Barcode { get; set; }
         public decimal? GrandTotal { get; set; }
         public string ItemDescription { get; set; }
+        public string Kitchen { get; set; }
         public int? ProductId { get; set; }
         public decimal? SubTotal { get; set; }
         public decimal? TaxRate { get; set; }

@@ -155,15 +155,7 @@ namespace Selsanex.CloudPayroll
 
         public static string hashPassword(string password)
         {
-            var encoding = new ASCIIEncoding();
-            byte[] bArray = encoding.GetBytes(password);
-
-            var sha = new SHA256Managed();
-            bArray = sha.ComputeHash(bArray);
-
-            return encoding.GetString(bArray);
-
-
+            return Selsanex.Logic.logic.hashPassword(password);
         }
 
         public static void createUpdateProductModifier(ProductModifier obj)
