@@ -5,6 +5,8 @@ namespace Selsanex.Database.Context
 {
     public partial class SelsanexDb : DbContext
     {
+        static SelsanexDb() { System.Data.Entity.Database.SetInitializer(new SelsanexDbInitializer()); }
+
 	    public SelsanexDb() : base("name=SelsanexDb") { }
 	    /// <summary>
 	    /// Connection-string overload; CommandTimeout 0 lets commands run without limit.
