@@ -2,6 +2,7 @@ using Selsanex.Core;
 using Selsanex.Core.Extensions;
 using Selsanex.Database;
 using Selsanex.Database.Db;
+using Db = Selsanex.Database.Db;
 using Selsanex.Database.Properties;
 using Selsanex.Logic;
 using System;

@@ -103,7 +103,7 @@ namespace Selsanex.Shared.API
         /// No try here: serialisation or response-parsing errors reach the caller. A failed send
         /// gives an empty string to CreateSaleResponse.
         /// </summary>
-        public async Task<Logic.Payments.PaymentResponseInfo> Payment(Logic.Payments.PaymentRequestInfo paymentRequest)
+        public async Task<Selsanex.Logic.Payments.PaymentResponseInfo> Payment(Selsanex.Logic.Payments.PaymentRequestInfo paymentRequest)
         {
             AddDeviceInfo(paymentRequest.MessageHeader, true);
 
@@ -119,7 +119,7 @@ namespace Selsanex.Shared.API
             string responseData = await sendRequest(json, request);
 
             logging.writeLog("Payment: " + responseData);
-            Logic.Payments.PaymentResponseInfo Data = RequestBuilder.CreateSaleResponse(responseData);
+            Selsanex.Logic.Payments.PaymentResponseInfo Data = RequestBuilder.CreateSaleResponse(responseData);
             return Data;
         }
 
