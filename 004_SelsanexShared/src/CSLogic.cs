@@ -177,7 +177,7 @@ namespace Selsanex.Shared
                 p.sellingUnit = pr.mainUnit;
                 // When the sale currency matches the configured one, the foreign price is the unit
                 // price divided by the configured rate, e.g. 1000 at rate 100 gives 10.
-                p.unitPriceFX = Database.Properties.Settings.Default.FXCurrency != gSaleTransaction.FXCurrency ? logic.getProductPrices(p, gSaleTransaction.FXCurrency) : p.unitPrice / Database.Properties.Settings.Default.FXRate;
+                p.unitPriceFX = Database.Properties.Settings.Default.FXCurrency != gSaleTransaction.FXCurrency ? getProductPrices(pr, p, gSaleTransaction.FXCurrency) : p.unitPrice / Database.Properties.Settings.Default.FXRate;
                 p.systemPriceFX = p.unitPriceFX;
 
                 if (gProductSale.Where(s => s.isModifier == "Yes" || s.isPackage == "Yes").ToList().Count > 0)
@@ -251,6 +251,9 @@ namespace Selsanex.Shared
             {
                 logging.writeLog("populateSaleProduct", ex, null);
             }
+            void addPackageModifier() => addProductSaleTransaction(gProductSale, p, pr);
+            void insertPackageModifier() => sortSubGroupProductSaleTransactions(gProductSale, p, gSelectedItem);
+            void removeModifier(ProductSaleTransaction m) => RemoveSaleItem(new List<ProductSaleTransaction> { m }, gProductSale, gProductRemoved);
             return p;
         }
 

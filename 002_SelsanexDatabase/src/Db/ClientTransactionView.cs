@@ -12,6 +12,7 @@ namespace Selsanex.Database.Db
         [DatabaseGenerated(DatabaseGeneratedOption.None)]
         public int transactionId { get; set; }
         public int? ClientId { get; set; }
+        public string cancelled { get; set; }
         [NotMapped]
         public bool IsSelected { get; set; }
         public decimal? grandTotal { get; set; }

@@ -10,7 +10,7 @@ namespace Selsanex.Database.Db
     {
         [Key]
         public int id { get; set; }
-        public int? amountPaid { get; set; }
+        public decimal? amountPaid { get; set; }
         public int expenseId { get; set; }
     }
 }

@@ -14,6 +14,8 @@ namespace Selsanex.Database.Db
         public decimal? GrandTotal { get; set; }
         public string ItemDescription { get; set; }
         public string Kitchen { get; set; }
+        public string LineNote { get; set; }
+        public string Options { get; set; }
         public int? ProductId { get; set; }
         public decimal? SubTotal { get; set; }
         public decimal? TaxRate { get; set; }

@@ -65,6 +65,8 @@ namespace Selsanex.Database.Db
         public decimal? quantityBefore { get; set; }
         public decimal? quantityTendered { get; set; }
         public string referenceNum { get; set; }
+        [NotMapped]
+        public bool Refunded { get; set; }
         public int? saleIndex { get; set; }
         public string saleOut { get; set; }
         public DateTime? saleOutEndDate { get; set; }
@@ -78,6 +80,7 @@ namespace Selsanex.Database.Db
         public decimal? sellingTaxFX { get; set; }
         public string sellingUnit { get; set; }
         public string sentToKitchen { get; set; }
+        public int? SessionId { get; set; }
         public string size { get; set; }
         public string supplierName { get; set; }
         public decimal? systemPrice { get; set; }

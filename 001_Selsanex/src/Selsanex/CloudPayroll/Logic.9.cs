@@ -273,26 +273,7 @@ namespace Selsanex.CloudPayroll
             }
         }
 
-        public static List<ExchangeRate> getRate()
-        {
-            try
-            {
-                var ctx = new SelsanexDb(getConnection());
-                var fx = ctx.ExchangeRates.Where(d => d.dateChanged.Value.Year >= DateTime.Now.Year - 1).OrderByDescending(s => s.dateCode).OrderByDescending(s=>s.dateChanged).ToList();
-
-                var curr = fx.Select(s => s.currency).Distinct().ToList();
-
-                var res = fx.Where(s => curr.Contains(s.currency)).ToList();
-
-                return res;
-
-            }
-            catch (Exception ex)
-            {
-                writeLog("getRate", ex.Message.ToString(), ex.InnerException.ToString());
-                return new List<ExchangeRate>();
-            }
-        }
+        public static List<ExchangeRate> getRate() => Selsanex.Logic.logic.getRate();
         public static ExchangeRate getRate(string currency)
         {
             try

@@ -141,24 +141,7 @@ namespace Selsanex.CloudPayroll
                 return new List<Category>();
             }
         }
-        public static Category getCategory(string category)
-        {
-            try
-            {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
-                // Matches on the category1 column, and the first match wins if names repeat.
-                var gCategory = gDB.Categories.Where(c => c.category1 == category).FirstOrDefault();
-                return gCategory;
-
-
-            }
-            catch (Exception e)
-            {
-
-                writeLog("Method: getCategory Exception: " + e.Message + " Inner " + e.InnerException);
-                return new Category();
-            }
-        }
+        public static Category getCategory(string category) => Selsanex.Logic.logic.getCategory(category);
 
         public static void removeUserDeduction(userDeduction selected)
         {

@@ -162,25 +162,7 @@ namespace Selsanex.CloudPayroll
                 return new List<ClientTransactionView>();
             }
         }
-        public static List<ClientTransactionView> getClientTransactionView(DateTime? start, DateTime? end, int clientId)
-        {
-            try
-            {
-                using (var db = new SelsanexDb(getConnection()))
-                {
-                    var transactions = (from c in db.ClientTransactionViews
-                                        where c.transactionType == "Charged Bill" && c.ClientId == clientId &&
-                                        (c.transactionDate >= start && c.transactionDate <= end)
-                                        select c).ToList();
-                    return transactions;
-                }
-            }
-            catch (Exception ex)
-            {
-                writeLog("Method: getClientTransaction Exception: " + ex.Message + " Inner " + ex.InnerException);
-                return new List<ClientTransactionView>();
-            }
-        }
+        public static List<ClientTransactionView> getClientTransactionView(DateTime? start, DateTime? end, int clientId) => Selsanex.Logic.logic.getClientTransactionView(start, end, clientId);
 
 
 
@@ -602,25 +584,7 @@ namespace Selsanex.CloudPayroll
             }
         }
 
-        public static ProductModifierView getProductModifierView(int modifierId, int productId)
-        {
-            try
-            {
-                var db = new SelsanexDb(getConnection());
-                {
-                    // No match returns null, but a failure returns a new empty view.
-                    var modifierProds = (from p in db.ProductModifierViews
-                                         where p.modifierId == modifierId && p.productId == productId
-                                         select p).FirstOrDefault();
-                    return modifierProds;
-                }
-            }
-            catch (Exception ex)
-            {
-                writeLog("Method: getProductModifierView Exception: " + ex.Message + " Inner " + ex.InnerException);
-                return new ProductModifierView();
-            }
-        }
+        public static ProductModifierView getProductModifierView(int modifierId, int productId) => Selsanex.Logic.logic.getProductModifierView(modifierId, productId);
 
         public static IEnumerable<systemLog> getSystemLogView()
         {
