@@ -1,3 +1,4 @@
+using NorraZo.Db;
 using Selsanex.Database.Db;
 using Selsanex.Database.Implementations;
 using Selsanex.Database.Models;

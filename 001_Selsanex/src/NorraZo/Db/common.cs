@@ -1,7 +1,10 @@
-using Selsanex.CloudPayroll;
+using Selsanex.Core;
+using Selsanex.Database.Db;
 using Selsanex.Database.Properties;
+using Selsanex.Logic;
 using System;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -93,7 +96,7 @@ namespace NorraZo.Db
             catch (Exception er)
             {
                 // Any failure, such as a missing setting, denies access.
-                Selsanex.CloudPayroll.logic.writeLog("hasAccess", er);
+                logging.writeLog("hasAccess", er);
                 return false;
             }
         }
@@ -115,6 +118,17 @@ namespace NorraZo.Db
             // lone LF is kept.
             result = result.Replace("\r\n", " ");
             return result;
+        }
+
+        /// <summary>
+        /// This computer is licensed for the company when its local store (localConfig.getSerial)
+        /// holds a serial equal to the company's licence key. No licence key, no match or a failed
+        /// read gives false.
+        /// </summary>
+        public static bool checkSerial(Company company)
+        {
+            if (company?.LicenseKey == null) return false;
+            return localConfig.getSerial().Any(s => Guid.TryParse(s.Serial, out Guid serial) && serial == company.LicenseKey.Value);
         }
 
         public static bool HasInternet()
@@ -166,7 +180,7 @@ namespace NorraZo.Db
             catch (Exception ex)
             {
                 // Request failures are logged and reported as false rather than thrown.
-                logic.writeLog("sendFeedback", "Message: " + ex.Message + Environment.NewLine + "Inner: " + (ex.InnerException?.ToString() ?? ""));
+                logging.writeLog("sendFeedback", null, "Message: " + ex.Message + Environment.NewLine + "Inner: " + (ex.InnerException?.ToString() ?? ""));
                 return false;
             }
         }
