@@ -126,5 +126,112 @@ namespace Selsanex.Logic
                 return "fail";
             }
         }
+
+        public static List<payrollPayment> getPayrollPayment(int? companyId)
+        {
+            try
+            {
+                SelsanexDb gDB = new SelsanexDb(getConnection(DatabaseConnectionType.Payroll));
+                var result = gDB.payrollPayments.Where(d => d.CompanyId == companyId).ToList();
+                return result;
+                
+            }
+            catch (Exception e)
+            {
+
+                logging.writeLog("Method: getPayrollPayment Exception: " + e.Message + " Inner " + e.InnerException);
+                return new List<payrollPayment>();
+            }
+        }
+
+        public static void createUpdateThreshold(payrollThreshold obj, Company gCompany)
+        {
+            try
+            {
+                using (SelsanexDb gDB = new SelsanexDb(getConnection(DatabaseConnectionType.Payroll)))
+                {
+                    // The company is assigned only on insert. Existing thresholds keep their
+                    // CompanyId, and gCompany is not read on that path.
+                    if (obj.ID > 0)
+                    {
+                        var c = gDB.payrollThresholds.Where(s => s.ID == obj.ID).FirstOrDefault();
+                        c.Year = obj.Year;
+                        c.Period = obj.Period;
+                        c.Amount = obj.Amount;
+                        c.DaysInPayroll = obj.DaysInPayroll;
+                        c.CalculatedBy = obj.CalculatedBy;
+
+                    }
+                    else
+                    {
+                        obj.CompanyId = gCompany.CompanyId;
+                        gDB.payrollThresholds.Add(obj);
+
+                    }
+                    gDB.SaveChanges();
+                }
+            }
+            catch (Exception e)
+            {
+
+                logging.writeLog("Method: createUpdateThreshold Exception: " + e.Message + " Inner " + e.InnerException);
+            }
+        }
+
+        public static List<payrollThreshold> getPayrollThreshold(Company gCompany, int year)
+        {
+            try
+            {
+                SelsanexDb gDB = new SelsanexDb(getConnection(DatabaseConnectionType.Payroll));
+                var c = gDB.payrollThresholds.Where(s => s.Year == year && s.CompanyId == gCompany.CompanyId).ToList();
+                // PeriodPaidBy is filled in memory for display and this context is never saved.
+                // Period "A" with CalculatedBy "B" gives "A(B)".
+                c.ForEach(p => p.PeriodPaidBy = p.Period + "(" + p.CalculatedBy + ")");
+                return c;
+
+            }
+            catch (Exception e)
+            {
+
+                logging.writeLog("Method: getPayrollThreshold Exception: " + e.Message + " Inner " + e.InnerException);
+                return new List<payrollThreshold>();
+            }
+        }
+
+        public static decimal? getWeeklyOvertime(int? userid, DateTime start, DateTime end, int weekStart)
+        {
+            decimal? result; //user, overtime
+            try
+            {
+                decimal dec = new decimal();
+                result = dec;
+                SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Database));
+                using (var command = db.Database.Connection.CreateCommand())
+                {
+
+                    //Set first week start
+                    string st = "SET DATEFIRST " + weekStart + " select userid, sum(coalesce(week_overtime,0)) overtime from (select userid, datepart(week, clockintime) work_week, sum(TotalHours) week_hours, case when sum(TotalHours)-40 < 0 then 0 else sum(TotalHours) - 40 end week_overtime from userpayroll where dateid between '" + start.ToString("d-MMM-yyyy") + "' and '" + end.ToString("d-MMM-yyyy") + "'and userid =" + userid + " group by userid, datepart(week, clockintime)) d group by userid";
+
+                    command.CommandText = st;
+                    db.Database.Connection.Open();
+
+                    var reader = command.ExecuteReader();
+                    // Grouping by userid for a single user yields at most one row. With no payroll
+                    // rows the result stays 0, not null.
+                    while (reader.Read())
+                    {
+                        result = (decimal)reader[1];
+                    }
+                    return result;
+
+                }
+            }
+            catch (Exception ex)
+            {
+                logging.writeLog("getWeeklyOvertime", ex);
+                decimal dec = new decimal();
+                return dec;
+            }
+        }
     }
 }

@@ -402,41 +402,7 @@ namespace Selsanex.CloudPayroll
             }
         }
 
-        public static decimal? getWeeklyOvertime(int? userid, DateTime start, DateTime end, int weekStart)
-        {
-            decimal? result; //user, overtime
-            try
-            {
-                decimal dec = new decimal();
-                result = dec;
-                SelsanexDb db = new SelsanexDb(getConnection());
-                using (var command = db.Database.Connection.CreateCommand())
-                {
-
-                    //Set first week start
-                    string st = "SET DATEFIRST " + weekStart + " select userid, sum(coalesce(week_overtime,0)) overtime from (select userid, datepart(week, clockintime) work_week, sum(TotalHours) week_hours, case when sum(TotalHours)-40 < 0 then 0 else sum(TotalHours) - 40 end week_overtime from userpayroll where dateid between '" + start.ToString("d-MMM-yyyy") + "' and '" + end.ToString("d-MMM-yyyy") + "'and userid =" + userid + " group by userid, datepart(week, clockintime)) d group by userid";
-
-                    command.CommandText = st;
-                    db.Database.Connection.Open();
-
-                    var reader = command.ExecuteReader();
-                    // Grouping by userid for a single user yields at most one row. With no payroll
-                    // rows the result stays 0, not null.
-                    while (reader.Read())
-                    {
-                        result = (decimal)reader[1];
-                    }
-                    return result;
-
-                }
-            }
-            catch (Exception ex)
-            {
-                writeLog("getWeeklyOvertime", ex);
-                decimal dec = new decimal();
-                return dec;
-            }
-        }
+        public static decimal? getWeeklyOvertime(int? userid, DateTime start, DateTime end, int weekStart) => Selsanex.Logic.logic.getWeeklyOvertime(userid, start, end, weekStart);
 
         public static decimal? getWeeklyOvertime(int? userid, string dateList, int weekStart)
         {

@@ -236,22 +236,7 @@ namespace Selsanex.CloudPayroll
 
         }
 
-        public static List<payrollPayment> getPayrollPayment(int? companyId)
-        {
-            try
-            {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
-                var result = gDB.payrollPayments.Where(d => d.CompanyId == companyId).ToList();
-                return result;
-                
-            }
-            catch (Exception e)
-            {
-
-                writeLog("Method: getPayrollPayment Exception: " + e.Message + " Inner " + e.InnerException);
-                return new List<payrollPayment>();
-            }
-        }
+        public static List<payrollPayment> getPayrollPayment(int? companyId) => Selsanex.Logic.logic.getPayrollPayment(companyId);
 
         public static void createUpdatePaymentType(payrollPayment obj)
         {
@@ -403,59 +388,9 @@ namespace Selsanex.CloudPayroll
 
         }
 
-        public static void createUpdateThreshold(payrollThreshold obj, Company gCompany)
-        {
-            try
-            {
-                using (SelsanexDb gDB = new SelsanexDb(getConnection()))
-                {
-                    // The company is assigned only on insert. Existing thresholds keep their
-                    // CompanyId, and gCompany is not read on that path.
-                    if (obj.ID > 0)
-                    {
-                        var c = gDB.payrollThresholds.Where(s => s.ID == obj.ID).FirstOrDefault();
-                        c.Year = obj.Year;
-                        c.Period = obj.Period;
-                        c.Amount = obj.Amount;
-                        c.DaysInPayroll = obj.DaysInPayroll;
-                        c.CalculatedBy = obj.CalculatedBy;
+        public static void createUpdateThreshold(payrollThreshold obj, Company gCompany) => Selsanex.Logic.logic.createUpdateThreshold(obj, gCompany);
 
-                    }
-                    else
-                    {
-                        obj.CompanyId = gCompany.CompanyId;
-                        gDB.payrollThresholds.Add(obj);
-
-                    }
-                    gDB.SaveChanges();
-                }
-            }
-            catch (Exception e)
-            {
-
-                writeLog("Method: createUpdateThreshold Exception: " + e.Message + " Inner " + e.InnerException);
-            }
-        }
-
-        public static List<payrollThreshold> getPayrollThreshold(Company gCompany, int year)
-        {
-            try
-            {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
-                var c = gDB.payrollThresholds.Where(s => s.Year == year && s.CompanyId == gCompany.CompanyId).ToList();
-                // PeriodPaidBy is filled in memory for display and this context is never saved.
-                // Period "A" with CalculatedBy "B" gives "A(B)".
-                c.ForEach(p => p.PeriodPaidBy = p.Period + "(" + p.CalculatedBy + ")");
-                return c;
-
-            }
-            catch (Exception e)
-            {
-
-                writeLog("Method: getPayrollThreshold Exception: " + e.Message + " Inner " + e.InnerException);
-                return new List<payrollThreshold>();
-            }
-        }
+        public static List<payrollThreshold> getPayrollThreshold(Company gCompany, int year) => Selsanex.Logic.logic.getPayrollThreshold(gCompany, year);
 
         public static void deletePayrollPayment(int? userId, int? start, int? end)
         {

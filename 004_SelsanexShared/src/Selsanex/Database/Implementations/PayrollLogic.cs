@@ -1,6 +1,7 @@
 using Selsanex.Database.Db;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace Selsanex.Database.Implementations
@@ -59,19 +60,19 @@ namespace Selsanex.Database.Implementations
         }
 
         /// <summary>
-        /// Only year is forwarded. The company argument never reaches the business layer.
+        /// The company's thresholds for the year; year is forwarded as given, with no range check.
         /// </summary>
         public static List<payrollThreshold> getPayrollThreshold(Company company ,int year)
         {
-            return Selsanex.Logic.logic.getPayrollThreshold(year);
+            return Selsanex.Logic.logic.getPayrollThreshold(company, year);
         }
 
         /// <summary>
-        /// gCompany is accepted but not passed on.
+        /// A new threshold gets gCompany's id.
         /// </summary>
         public static void createUpdateThreshold(payrollThreshold obj, Company gCompany)
         {
-            Selsanex.Logic.logic.createUpdateThreshold(obj);
+            Selsanex.Logic.logic.createUpdateThreshold(obj, gCompany);
         }
 
         public static void deletePayrollThreshold(payrollThreshold obj)
@@ -80,12 +81,11 @@ namespace Selsanex.Database.Implementations
         }
 
         /// <summary>
-        /// companyId is not passed on, so the business layer is called the same way for any value,
-        /// including null.
+        /// The company's payroll payment options.
         /// </summary>
         public static List<payrollPayment> getPayrollPayment(int? companyId)
         {
-            return Selsanex.Logic.logic.getPayrollPayment();
+            return Selsanex.Logic.logic.getPayrollPayment(companyId);
         }
 
         public static void createUpdatePaymentType(payrollPayment obj)
@@ -98,14 +98,28 @@ namespace Selsanex.Database.Implementations
             return Selsanex.Logic.logic.deletePayrollPayment(obj);
         }
 
-        public static IEnumerable<userPayment> getUserLoan(Company gCompany)
+        public static decimal? getWeeklyOvertime(int? userid, DateTime start, DateTime end)
         {
-            return Selsanex.Logic.logic.getUserLoan(gCompany);
+            // The week start day comes from start alone. DayOfWeek numbers Sunday as 0 through
+            // Saturday as 6, so a range starting on a Wednesday passes 3. end does not affect this
+            // value.
+            return Selsanex.Logic.logic.getWeeklyOvertime(userid, start, end, (int)start.DayOfWeek);
         }
 
+        /// <summary>
+        /// The loans of gCompany's employees (logic.getUserLoan reads every company's).
+        /// </summary>
+        public static IEnumerable<userPayment> getUserLoan(Company gCompany)
+        {
+            return Selsanex.Logic.logic.getUserLoan(gCompany).Where(u => u.user?.CompanyId == gCompany.CompanyId);
+        }
+
+        /// <summary>
+        /// gCompany's employees (logic.getAllUsers reads every company's).
+        /// </summary>
         public static IEnumerable<user> getAllUsers(Company gCompany)
         {
-            return Selsanex.Logic.logic.getAllUsers(gCompany);
+            return Selsanex.Logic.logic.getAllUsers(gCompany).Where(u => u.CompanyId == gCompany.CompanyId);
         }
 
     }
