@@ -1,11 +1,48 @@
 #!/usr/bin/env bash
 # Builds the whole solution and runs all tests under Mono, installing what is missing first.
+# The tests reach "SQL Server" at 127.0.0.1:1433: the stand-in in stubs/SqlServer, which runs the T-SQL on
+# PostgreSQL 15 (cluster 15/main). This script starts both when they are down and stops what it started.
 set -euo pipefail
 cd "$(dirname "$0")"
 
-if ! command -v mono >/dev/null; then
+packages=()
+command -v mono >/dev/null || packages+=(mono-complete)
+command -v pg_ctlcluster >/dev/null && ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1 || packages+=(postgresql)
+if [ ${#packages[@]} -gt 0 ]; then
   apt-get update
-  DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete
+  DEBIAN_FRONTEND=noninteractive apt-get install -y "${packages[@]}" </dev/null
+fi
+
+started_pg=""
+standin_pid=""
+cleanup() {
+  if [ -n "$standin_pid" ]; then kill "$standin_pid" 2>/dev/null || true; wait "$standin_pid" 2>/dev/null || true; fi
+  if [ -n "$started_pg" ]; then pg_ctlcluster 15 main stop || true; fi
+}
+trap cleanup EXIT
+
+# PostgreSQL: cluster 15/main, reachable over 127.0.0.1 with a password for role postgres
+pg_lsclusters -h | grep -q '^15 \+main ' || pg_createcluster 15 main </dev/null
+if ! pg_lsclusters -h | grep -q '^15 \+main .* online'; then
+  pg_ctlcluster 15 main start
+  started_pg=1
+fi
+pg_port=$(pg_lsclusters -h | awk '$1 == "15" && $2 == "main" { print $3 }')
+for _ in $(seq 1 60); do pg_isready -q -h 127.0.0.1 -p "$pg_port" && break; sleep 0.5; done
+(cd / && runuser -u postgres -- psql -q -p "$pg_port" -c "ALTER ROLE postgres PASSWORD 'standin'" </dev/null)
+
+# The SQL Server stand-in, unless something already answers on 1433
+if ! (echo >/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
+  dotnet build stubs/SqlServer/SqlServer.csproj -c Release -nologo -v q
+  log="${TMPDIR:-/tmp}/sqlserver-standin.log"
+  SQLSERVER_STANDIN_PG="Host=127.0.0.1;Port=$pg_port;Username=postgres;Password=standin" \
+    dotnet stubs/SqlServer/bin/Release/net10.0/SqlServerStandIn.dll >"$log" 2>&1 </dev/null &
+  standin_pid=$!
+  for _ in $(seq 1 120); do
+    (echo >/dev/tcp/127.0.0.1/1433) 2>/dev/null && break
+    if ! kill -0 "$standin_pid" 2>/dev/null; then cat "$log"; echo "SQL Server stand-in did not start" >&2; exit 1; fi
+    sleep 0.5
+  done
 fi
 
 dotnet test Selsanex.sln
