@@ -42,7 +42,7 @@ static class Pg
     static readonly string hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(script)))[..16];
 
     static string ConnString(string db) =>
-        new NpgsqlConnectionStringBuilder(Base) { Database = db, SearchPath = "dbo,tsql,public,pg_catalog", Timezone = "UTC", Enlist = false }.ConnectionString;
+        new NpgsqlConnectionStringBuilder(Base) { Database = db, SearchPath = "dbo,tsql,public,pg_catalog", Timezone = "UTC", Enlist = false, IncludeErrorDetail = true }.ConnectionString;
 
     public static NpgsqlConnection Open(string db)
     {
@@ -362,7 +362,24 @@ class Session
         Statement(n.Toks);
     }
 
-    RewriteContext Context() => new() { Database = db };
+    RewriteContext lastCtx;
+    Dictionary<string, string> dbSpelling;
+
+    RewriteContext Context() => lastCtx = new() { Database = db };
+
+    /// <summary>The spelling a name had in the query, or in the DDL that created it (kept as comments).</summary>
+    string Spell(string name)
+    {
+        if (lastCtx != null && lastCtx.Spelling.TryGetValue(name, out var s)) return s;
+        if (dbSpelling == null)
+        {
+            dbSpelling = new(StringComparer.OrdinalIgnoreCase);
+            using var cmd = new NpgsqlCommand("SELECT d.description FROM pg_description d JOIN pg_class c ON c.oid = d.objoid AND d.classoid = 'pg_class'::regclass WHERE c.relnamespace = 'dbo'::regnamespace", pg);
+            using var rd = cmd.ExecuteReader();
+            while (rd.Read()) dbSpelling[rd.GetString(0)] = rd.GetString(0);
+        }
+        return dbSpelling.TryGetValue(name, out s) ? s : name;
+    }
 
     /// <summary>Replaces @variables and @@functions by literals.</summary>
     List<Tok> Subst(List<Tok> t)
@@ -588,7 +605,7 @@ class Session
             inProc = saved;
             return;
         }
-        throw new TdsError(2812, $"Could not find stored procedure '{name}'.");
+        throw new TdsError(2812, $"Could not find stored procedure '{string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T))}'.");
     }
 
     object Scalar(string sql)
@@ -633,6 +650,7 @@ class Session
             if (savepoint) Pgx("ROLLBACK TO SAVEPOINT standin_stmt");
             throw;
         }
+        if (kind is "CREATE" or "ALTER" or "DROP") dbSpelling = null;
         foreach (var after in ctx.After)
         {
             try { Pgx(after); } catch (PostgresException) { }
@@ -658,7 +676,7 @@ class Session
         for (int i = 0; i < n; i++)
         {
             string name = rd.GetName(i);
-            name = name == "?column?" ? "" : ctx.Spelling.TryGetValue(name, out var sp) ? sp : name;
+            name = name == "?column?" ? "" : Spell(name);
             cols.Add(Describe(name, rd.GetDataTypeName(i), rows, i));
         }
         w.ColMetadata(cols);
@@ -702,7 +720,7 @@ class Session
                 c.Kind = (mods.Length == 0 || mods[0] == 3 || mods[0] == 0) && inRange ? ColKind.DateTime : ColKind.DateTime2;
                 break;
             case "date": c.Kind = ColKind.Date; break;
-            case "time without time zone": c.Kind = ColKind.Time; break;
+            case "time without time zone": case "time": c.Kind = ColKind.Time; break;
             case "uuid": c.Kind = ColKind.Guid; break;
             case "bytea":
                 c.Kind = ColKind.VarBinary;
@@ -769,22 +787,22 @@ class Session
     (int, string, int) MapPg(PostgresException e)
     {
         string Quoted(string s) { int a = s.IndexOf('"'); int b = a >= 0 ? s.IndexOf('"', a + 1) : -1; return b > a ? s[(a + 1)..b] : s; }
-        string table = e.TableName ?? "";
+        string table = Spell(e.TableName ?? "");
         string key = e.Detail != null && e.Detail.Contains("=(") ? e.Detail[(e.Detail.IndexOf("=(") + 2)..e.Detail.LastIndexOf(')')] : "";
         switch (e.SqlState)
         {
-            case "42P01": return (208, $"Invalid object name '{Quoted(e.MessageText)}'.", 16);
-            case "42703": return (207, $"Invalid column name '{Quoted(e.MessageText)}'.", 16);
+            case "42P01": return (208, $"Invalid object name '{Spell(Quoted(e.MessageText))}'.", 16);
+            case "42703": return (207, $"Invalid column name '{Spell(Quoted(e.MessageText).Split('.')[^1])}'.", 16);
             case "23505":
-                return e.ConstraintName != null && e.ConstraintName.StartsWith(table + ".")
-                    ? (2601, $"Cannot insert duplicate key row in object 'dbo.{table}' with unique index '{e.ConstraintName[(table.Length + 1)..]}'. The duplicate key value is ({key}).", 14)
-                    : (2627, $"Violation of PRIMARY KEY constraint '{e.ConstraintName}'. Cannot insert duplicate key in object 'dbo.{table}'. The duplicate key value is ({key}).", 14);
+                return e.ConstraintName != null && e.ConstraintName.StartsWith(table.ToLowerInvariant() + ".")
+                    ? (2601, $"Cannot insert duplicate key row in object 'dbo.{table}' with unique index '{Spell(e.ConstraintName[(table.Length + 1)..])}'. The duplicate key value is ({key}).", 14)
+                    : (2627, $"Violation of {(e.ConstraintName.StartsWith("pk", StringComparison.OrdinalIgnoreCase) ? "PRIMARY KEY" : "UNIQUE KEY")} constraint '{Spell(e.ConstraintName)}'. Cannot insert duplicate key in object 'dbo.{table}'. The duplicate key value is ({key}).", 14);
             case "23503":
                 return e.MessageText.Contains("violates foreign key constraint") && e.Detail != null && e.Detail.Contains("is still referenced")
-                    ? (547, $"The DELETE statement conflicted with the REFERENCE constraint \"{e.ConstraintName}\". The conflict occurred in database \"{db}\", table \"dbo.{Quoted(e.Detail[e.Detail.IndexOf("table")..])}\".", 16)
-                    : (547, $"The INSERT statement conflicted with the FOREIGN KEY constraint \"{e.ConstraintName}\". The conflict occurred in database \"{db}\", table \"dbo.{table}\".", 16);
+                    ? (547, $"The DELETE statement conflicted with the REFERENCE constraint \"{Spell(e.ConstraintName)}\". The conflict occurred in database \"{db}\", table \"dbo.{Spell(Quoted(e.Detail[e.Detail.IndexOf("table")..]))}\".", 16)
+                    : (547, $"The INSERT statement conflicted with the FOREIGN KEY constraint \"{Spell(e.ConstraintName)}\". The conflict occurred in database \"{db}\", table \"dbo.{table}\".", 16);
             case "23514": return (547, $"The statement conflicted with the CHECK constraint \"{e.ConstraintName}\". The conflict occurred in database \"{db}\", table \"dbo.{table}\".", 16);
-            case "23502": return (515, $"Cannot insert the value NULL into column '{e.ColumnName}', table '{db}.dbo.{table}'; column does not allow nulls. INSERT fails.", 16);
+            case "23502": return (515, $"Cannot insert the value NULL into column '{Spell(e.ColumnName)}', table '{db}.dbo.{table}'; column does not allow nulls. INSERT fails.", 16);
             case "42P07": case "42710": return (2714, $"There is already an object named '{Quoted(e.MessageText)}' in the database.", 16);
             case "42P04": return (1801, $"Database '{Quoted(e.MessageText)}' already exists. Choose a different database name.", 16);
             case "3D000": return (911, $"Database '{Quoted(e.MessageText)}' does not exist. Make sure that the name is entered correctly.", 16);

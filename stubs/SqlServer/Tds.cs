@@ -319,10 +319,11 @@ class TdsWriter
         U8(token); U16(status); U16(curCmd); I64(count);
     }
 
-    /// <summary>Clears DONE_MORE on the last DONE token if nothing follows it.</summary>
+    /// <summary>Ends the message with a final DONE: clears DONE_MORE on the last DONE token, or adds one.</summary>
     public void FinishDone()
     {
-        if (lastDone >= 0 && lastDone + 13 == M.Length)
+        if (lastDone < 0 || lastDone + 13 != M.Length) Done(0xFD, 0, 0, 0);
+        else
         {
             var b = M.GetBuffer();
             b[lastDone + 1] &= 0xFE;
