@@ -808,7 +808,15 @@ class Session
             case "3D000": return (911, $"Database '{Quoted(e.MessageText)}' does not exist. Make sure that the name is entered correctly.", 16);
             case "22012": return (8134, "Divide by zero error encountered.", 16);
             case "22007": case "22008": return (241, "Conversion failed when converting date and/or time from character string.", 16);
-            case "22P02": return (245, $"Conversion failed: {e.MessageText}.", 16);
+            case "22P02":
+                {
+                    string value = e.MessageText.Contains(": ") ? e.MessageText[(e.MessageText.LastIndexOf(": ") + 2)..].Trim('"') : "";
+                    if (e.MessageText.Contains("type numeric")) return (8114, "Error converting data type varchar to numeric.", 16);
+                    if (e.MessageText.Contains("type uuid")) return (8169, "Conversion failed when converting from a character string to uniqueidentifier.", 16);
+                    if (e.MessageText.Contains("type integer") || e.MessageText.Contains("type bigint") || e.MessageText.Contains("type smallint"))
+                        return (245, $"Conversion failed when converting the varchar value '{value}' to data type int.", 16);
+                    return (245, $"Conversion failed: {e.MessageText}.", 16);
+                }
             case "22001": return (8152, "String or binary data would be truncated.", 16);
             case "22003": return (8115, "Arithmetic overflow error converting expression to data type.", 16);
             case "42601": return (102, $"Incorrect syntax near '{Quoted(e.MessageText)}'.", 15);
