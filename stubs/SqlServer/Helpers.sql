@@ -119,6 +119,11 @@ CREATE OR REPLACE AGGREGATE tsql.sum(int4) (sfunc = int4pl, stype = int4, combin
 CREATE OR REPLACE AGGREGATE tsql.sum(int2) (sfunc = tsql.int2_sum, stype = int4, strict = true);
 CREATE OR REPLACE AGGREGATE tsql.sum(int8) (sfunc = int8pl, stype = int8, combinefunc = int8pl, parallel = safe);
 CREATE OR REPLACE AGGREGATE tsql.avg(int4) (sfunc = int4_avg_accum, stype = int8[], finalfunc = tsql.int_avg_final, initcond = '{0,0}');
+CREATE OR REPLACE FUNCTION tsql.num_avg_acc(numeric[], numeric) RETURNS numeric[] LANGUAGE sql IMMUTABLE AS $$
+  SELECT CASE WHEN $2 IS NULL THEN $1 ELSE ARRAY[$1[1] + $2, $1[2] + 1, greatest($1[3], scale($2))] END $$;
+CREATE OR REPLACE FUNCTION tsql.num_avg_final(numeric[]) RETURNS numeric LANGUAGE sql IMMUTABLE AS $$
+  SELECT CASE WHEN $1[2] = 0 THEN NULL ELSE round($1[1] / $1[2], greatest(6, $1[3])::int) END $$;
+CREATE OR REPLACE AGGREGATE tsql.avg(numeric) (sfunc = tsql.num_avg_acc, stype = numeric[], finalfunc = tsql.num_avg_final, initcond = '{0,0,0}');
 CREATE OR REPLACE AGGREGATE tsql.avg(int2) (sfunc = int2_avg_accum, stype = int8[], finalfunc = tsql.int_avg_final, initcond = '{0,0}');
 
 -- operators for T-SQL's implicit conversions
@@ -158,6 +163,9 @@ BEGIN
 END $$;
 
 -- catalog views; names are given back with the spelling the DDL used (kept as comments)
+DROP VIEW IF EXISTS tsql.sysobjects, sys.tables, sys.views, sys.objects, sys.databases, sys.schemas, sys.columns,
+  sys.default_constraints, sys.foreign_keys, sys.indexes, tsql_information_schema.views, tsql_information_schema.tables,
+  tsql_information_schema.columns, tsql_information_schema.schemata, tsql_information_schema.routines;
 CREATE OR REPLACE VIEW sys.databases AS
   SELECT datname::citext AS name, oid::int AS database_id, 'SQL_Latin1_General_CP1_CI_AS'::text AS collation_name,
          0 AS state, 'ONLINE'::text AS state_desc, 110 AS compatibility_level, false AS is_read_only
@@ -195,7 +203,11 @@ CREATE OR REPLACE VIEW tsql_information_schema.columns AS
          coalesce(obj_description(('dbo.' || quote_ident(c.table_name))::regclass, 'pg_class'), c.table_name)::citext AS table_name,
          coalesce(col_description(('dbo.' || quote_ident(c.table_name))::regclass, c.ordinal_position::int), c.column_name)::citext AS column_name,
          c.ordinal_position::int AS ordinal_position, c.column_default::text AS column_default, c.is_nullable::citext AS is_nullable,
-         c.data_type::citext AS data_type, c.character_maximum_length::int AS character_maximum_length,
+         (CASE c.udt_name WHEN 'int4' THEN 'int' WHEN 'int8' THEN 'bigint' WHEN 'int2' THEN 'smallint' WHEN 'bool' THEN 'bit'
+            WHEN 'numeric' THEN 'decimal' WHEN 'float8' THEN 'float' WHEN 'float4' THEN 'real' WHEN 'uuid' THEN 'uniqueidentifier'
+            WHEN 'bytea' THEN 'varbinary' WHEN 'date' THEN 'date' WHEN 'time' THEN 'time'
+            WHEN 'timestamp' THEN CASE WHEN c.datetime_precision = 3 THEN 'datetime' ELSE 'datetime2' END ELSE 'nvarchar' END)::citext AS data_type,
+         c.character_maximum_length::int AS character_maximum_length,
          c.numeric_precision::int AS numeric_precision, c.numeric_scale::int AS numeric_scale
   FROM information_schema.columns c WHERE c.table_schema = 'dbo';
 CREATE OR REPLACE VIEW tsql_information_schema.schemata AS SELECT current_database()::citext AS catalog_name, 'dbo'::citext AS schema_name;

@@ -371,6 +371,12 @@ class Session
     string Spell(string name)
     {
         if (lastCtx != null && lastCtx.Spelling.TryGetValue(name, out var s)) return s;
+        LoadSpelling();
+        return dbSpelling.TryGetValue(name, out s) ? s : name;
+    }
+
+    void LoadSpelling()
+    {
         if (dbSpelling == null)
         {
             dbSpelling = new(StringComparer.OrdinalIgnoreCase);
@@ -378,7 +384,6 @@ class Session
             using var rd = cmd.ExecuteReader();
             while (rd.Read()) dbSpelling[rd.GetString(0)] = rd.GetString(0);
         }
-        return dbSpelling.TryGetValue(name, out s) ? s : name;
     }
 
     /// <summary>Replaces @variables and @@functions by literals.</summary>
@@ -461,7 +466,6 @@ class Session
         }
         if (u == "ALTER" && second == "DATABASE") { Done(0, 0, false); return; }
         if (u == "SELECT" && t.Count > 2 && t[1].K == K.Var && t[2].IsOp("=")) { SelectAssign(t); return; }
-        if (u == "CREATE" && second == "DATABASE") return;
 
         var ctx = Context();
         string sql = TSql.ToPg(Subst(t), ctx);
@@ -470,6 +474,7 @@ class Session
 
     void Use(string name, bool explicitUse)
     {
+        dbSpelling = null;
         if (!Pg.Exists(name)) throw new TdsError(911, $"Database '{name}' does not exist. Make sure that the name is entered correctly.");
         var next = Pg.Open(name);
         pg.Dispose();
@@ -625,6 +630,7 @@ class Session
     void Execute(string sql, string kind, RewriteContext ctx)
     {
         if (Program.Log) Console.WriteLine($"[{spid}:{db}]   pg: {sql}");
+        LoadSpelling();
         bool savepoint = tranCount > 0;
         if (savepoint) Pgx("SAVEPOINT standin_stmt");
         try
@@ -801,6 +807,7 @@ class Session
                 return e.MessageText.Contains("violates foreign key constraint") && e.Detail != null && e.Detail.Contains("is still referenced")
                     ? (547, $"The DELETE statement conflicted with the REFERENCE constraint \"{Spell(e.ConstraintName)}\". The conflict occurred in database \"{db}\", table \"dbo.{Spell(Quoted(e.Detail[e.Detail.IndexOf("table")..]))}\".", 16)
                     : (547, $"The INSERT statement conflicted with the FOREIGN KEY constraint \"{Spell(e.ConstraintName)}\". The conflict occurred in database \"{db}\", table \"dbo.{table}\".", 16);
+            case "23514" when e.ConstraintName != null && e.ConstraintName.EndsWith("$len"): return (8152, "String or binary data would be truncated.", 16);
             case "23514": return (547, $"The statement conflicted with the CHECK constraint \"{e.ConstraintName}\". The conflict occurred in database \"{db}\", table \"dbo.{table}\".", 16);
             case "23502": return (515, $"Cannot insert the value NULL into column '{Spell(e.ColumnName)}', table '{db}.dbo.{table}'; column does not allow nulls. INSERT fails.", 16);
             case "42P07": case "42710": return (2714, $"There is already an object named '{Quoted(e.MessageText)}' in the database.", 16);

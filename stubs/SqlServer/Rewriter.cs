@@ -627,8 +627,10 @@ static class TSql
     {
         int p = 1;
         if (p < item.Count && item[p].Is("AS")) throw Unsupported("computed columns");
+        string length = TextLength(item, p);
         string type = PgType(item, ref p, true);
         var o = new StringBuilder(Ident(item[0].T) + " " + type);
+        if (length != null) o.Append($" CONSTRAINT {Ident(item[0].T + "$len")} CHECK (char_length({Ident(item[0].T)}) <= {length})");
         for (; p < item.Count; p++)
         {
             var x = item[p];
@@ -663,6 +665,14 @@ static class TSql
             o.Append(" " + Tx(new List<Tok> { x }, ctx));
         }
         return o.ToString();
+    }
+
+    /// <summary>The declared length of a (n)(var)char column type at t[p], which citext does not keep.</summary>
+    static string TextLength(List<Tok> t, int p)
+    {
+        if (p + 3 < t.Count && t[p].IsName && t[p].T.ToLowerInvariant() is "nvarchar" or "varchar" or "nchar" or "char" && t[p + 1].IsOp("(") && t[p + 2].K == K.Num && t[p + 3].IsOp(")"))
+            return t[p + 2].T;
+        return null;
     }
 
     static string DefaultExpr(List<Tok> expr, string type, RewriteContext ctx)
@@ -778,8 +788,11 @@ static class TSql
         {
             string col = Ident(rest[1].T);
             int p = 2;
+            string length = TextLength(rest, p);
             string type = PgType(rest, ref p, true);
-            var o = $"ALTER TABLE {table} ALTER COLUMN {col} TYPE {type} USING {col}::{type}";
+            string check = Ident(rest[1].T + "$len");
+            var o = $"ALTER TABLE {table} DROP CONSTRAINT IF EXISTS {check}, ALTER COLUMN {col} TYPE {type} USING {col}::{type}";
+            if (length != null) o += $", ADD CONSTRAINT {check} CHECK (char_length({col}) <= {length})";
             for (; p < rest.Count; p++)
             {
                 if (rest[p].Is("NOT") && p + 1 < rest.Count && rest[p + 1].Is("NULL")) { o += $", ALTER COLUMN {col} SET NOT NULL"; p++; }
