@@ -8,17 +8,19 @@ using Xunit;
 namespace Selsanex.Tests
 {
     /// <summary>
-    /// Points the program's settings at a fresh database on the SQL Server stand-in (127.0.0.1), once per test run.
+    /// Points the program's settings at a fresh database on the SQL Server stand-in (127.0.0.1, or
+    /// SELSANEX_TEST_SERVER such as "127.0.0.1,1434"), once per test run.
     /// </summary>
     public class DatabaseFixture
     {
         public DatabaseFixture()
         {
             string name = "SelsanexTest" + DateTime.Now.ToString("yyyyMMddHHmmssfff");
-            Settings.Default.ServerName = "127.0.0.1";
+            string server = Environment.GetEnvironmentVariable("SELSANEX_TEST_SERVER") ?? "127.0.0.1";
+            Settings.Default.ServerName = server;
             Settings.Default.CloudDb = false;
             Settings.Default.Offline = false;
-            Settings.Default.SelsanexDb = "Data Source=127.0.0.1;Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
+            Settings.Default.SelsanexDb = "Data Source=" + server + ";Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
         }
 
         /// <summary>The context the program opens for a connection type, as 003's SelsanexConnection builds its string.</summary>
