@@ -1,5 +1,6 @@
 using NorraZo;
 using Selsanex.Core.Core;
+using Selsanex.CloudPayroll.ui.auth;
 using Selsanex.Database;
 using Selsanex.Database.Db;
 using Selsanex.Database.Models;

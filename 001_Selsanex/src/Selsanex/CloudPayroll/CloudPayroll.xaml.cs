@@ -56,7 +56,7 @@ namespace Selsanex.CloudPayroll
             {
                 if (Equals(this.abu, value)) return;
                 this.abu = value;
-                this.OnPropertyChanged(ni.gPaymentBreakdown);
+                this.OnPropertyChanged(nameof(gPaymentBreakdown));
             }
         }
 
@@ -69,7 +69,7 @@ namespace Selsanex.CloudPayroll
                 // raise no notification.
                 if (Equals(this.abv, value)) return;
                 this.abv = value;
-                this.OnPropertyChanged(ni.gTaxBreakdown);
+                this.OnPropertyChanged(nameof(gTaxBreakdown));
             }
         }
 
@@ -82,7 +82,7 @@ namespace Selsanex.CloudPayroll
                 // notifies.
                 if (Nullable.Equals(this.abw, value)) return;
                 this.abw = value;
-                this.OnPropertyChanged(ni.TotalTaxLiability);
+                this.OnPropertyChanged(nameof(TotalTaxLiability));
             }
         }
 
@@ -93,7 +93,7 @@ namespace Selsanex.CloudPayroll
             {
                 if (Nullable.Equals(this.abx, value)) return;
                 this.abx = value;
-                this.OnPropertyChanged(ni.TotalEmployeeCost);
+                this.OnPropertyChanged(nameof(TotalEmployeeCost));
             }
         }
 
@@ -104,7 +104,7 @@ namespace Selsanex.CloudPayroll
             {
                 if (Equals(this.aby, value)) return;
                 this.aby = value;
-                this.OnPropertyChanged(ni.gMaxDepartment);
+                this.OnPropertyChanged(nameof(gMaxDepartment));
             }
         }
 

@@ -127,7 +127,7 @@ namespace Selsanex.CloudPayroll
                 var allTotalTask = dgUserWorkTask.Items.Cast<UserPayrollTask>().ToList();
                 var x = from s in allTotalTask
                         group s by s.TaskDepartment into d
-                        select new k<string, string>(d.Key, d.Sum(p => p.TaskAmount).ToString());
+                        select new { Task = d.Key, Amount = d.Sum(p => p.TaskAmount).ToString() };
                 var fx = x.ToList();
                 var sList = new List<string>();
                 fx.ForEachIn(s => sList.Add(s.Task + ": " + s.Amount));

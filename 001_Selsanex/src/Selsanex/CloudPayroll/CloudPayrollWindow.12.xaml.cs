@@ -17,7 +17,6 @@ namespace Selsanex.CloudPayroll
     using Microsoft.Reporting.WinForms;
     using Exception = System.Exception;
     using MessageBox = System.Windows.MessageBox;
-    using Selsanex.Database.Implementations;
     using Microsoft.Win32;
 
     /// <summary>

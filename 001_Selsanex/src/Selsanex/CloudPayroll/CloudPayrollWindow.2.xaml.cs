@@ -25,7 +25,6 @@ using System.Xml.Serialization;
 using DateTimeExtensions;
 using DateTimeExtensions.WorkingDays;
 using Selsanex.Database.Properties;
-using static Selsanex.Shared.ReadUser;
 using Db = Selsanex.Database.Db;
 
 namespace Selsanex.CloudPayroll

@@ -49,7 +49,7 @@ namespace Selsanex.CloudPayroll
                     return;
 
                 gPayrollDepartment.hasDeductions = value ? "Yes" : "No";
-                OnPropertyChanged(PropertyNames.HasDeductions);
+                OnPropertyChanged(nameof(HasDeductions));
             }
         }
 
@@ -63,7 +63,7 @@ namespace Selsanex.CloudPayroll
                     return;
 
                 abr = value;
-                OnPropertyChanged(PropertyNames.IsProcessed);
+                OnPropertyChanged(nameof(IsProcessed));
             }
         }
 
@@ -76,7 +76,7 @@ namespace Selsanex.CloudPayroll
                     return;
 
                 _Processed = value;
-                OnPropertyChanged(PropertyNames.Processed);
+                OnPropertyChanged(nameof(Processed));
             }
         }
     }

@@ -13,7 +13,6 @@ using Selsanex.Database.Properties;
 using Selsanex.Database.Db;
 using Microsoft.Reporting.WinForms;
 using static Selsanex.Core.Extensions.Extensions;
-using static Selsanex.Logic.Common.SessionSettings;
 using NLog;
 using Selsanex.Shared.Logic;
 

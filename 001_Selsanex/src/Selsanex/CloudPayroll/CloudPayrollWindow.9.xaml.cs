@@ -255,7 +255,7 @@ namespace Selsanex.CloudPayroll
             grpHoliday.Show();
         }
 
-        public ObservableCollection<UserDepartment> UserDepartmentCollection { get;}
+        public ObservableCollection<UserDepartment> UserDepartmentCollection { get;} = new ObservableCollection<UserDepartment>();
 
         private void btnAddEmployee_Click(object sender, RoutedEventArgs e)
         {

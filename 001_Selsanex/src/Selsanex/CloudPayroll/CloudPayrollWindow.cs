@@ -40,7 +40,7 @@ namespace Selsanex.CloudPayroll
       private void mnProcessPayroll_Click(object sender, RoutedEventArgs e)
       {
          this.tbPayroll.Show();
-         this.gPayrollPayments = this.logic.getPayrollPayment(this.gCompany.CompanyId);
+         this.gPayrollPayments = logic.getPayrollPayment(this.gCompany.CompanyId);
          // The payroll grid stays disabled while tbPayroll is open, and tbPayroll_Closing enables
          // it again.
          this.grdAllPayroll.IsEnabled = false;
@@ -160,11 +160,11 @@ namespace Selsanex.CloudPayroll
          // Every saved device gets port 4370, overwriting any entered port.
          this.gAttendanceDevice.Port = new int?(4370);
          this.gAttendanceDevice.CompanyId = new int?(this.gCompany.CompanyId);
-         this.logic.createUpdateAttendanceDevice(this.gAttendanceDevice);
+         logic.createUpdateAttendanceDevice(this.gAttendanceDevice);
          // The list is reloaded from the store after saving, so the grid shows the persisted
          // devices.
          this.gAttendanceDevices.Clear();
-         this.logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
       }
 
       private void mnAttDevice_Click(object sender, RoutedEventArgs e)
@@ -172,7 +172,7 @@ namespace Selsanex.CloudPayroll
          this.gAttendanceDevices.Clear();
          this.gAttendanceDevice = new AttendanceDevice();
          this.grpAttDevice.Show();
-         this.logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
       }
 
       private void btnAttConnect_Click(object sender, RoutedEventArgs e)
@@ -225,7 +225,7 @@ namespace Selsanex.CloudPayroll
 
          // This always rebinds the grid to getDeviceLog, so that list is what stays shown whether
          // or not anything was imported.
-         this.dgAttDeviceLog.ItemsSource = (IEnumerable)this.logic.getDeviceLog();
+         this.dgAttDeviceLog.ItemsSource = (IEnumerable)logic.getDeviceLog();
       }
 
       private void Load_ProgressChanged(object sender, ProgressChangedEventArgs e) => this.cbProgress.Value = (double)e.ProgressPercentage;
@@ -270,22 +270,22 @@ namespace Selsanex.CloudPayroll
                // is tested first, so AddDeviceLog is not called for them at all.
                if (deviceLog.DataDateTime.Value.Date == DateTime.Now.Date)
                {
-                  if (this.IncludeToday && this.logic.AddDeviceLog(deviceLog))
+                  if (this.IncludeToday && logic.AddDeviceLog(deviceLog))
                   {
                      // A log is added here and removed again if AddTimeLog rejects it. deviceLogs
                      // therefore holds only logs that both AddDeviceLog and AddTimeLog accepted.
                      this.deviceLogs.Add(deviceLog);
-                     if (this.logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
-                        this.logic.SyncDeviceLog(deviceLog);
+                     if (logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
+                        logic.SyncDeviceLog(deviceLog);
                      else
                         this.deviceLogs.Remove(deviceLog);
                   }
                }
-               else if (this.logic.AddDeviceLog(deviceLog))
+               else if (logic.AddDeviceLog(deviceLog))
                {
                   this.deviceLogs.Add(deviceLog);
-                  if (this.logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
-                     this.logic.SyncDeviceLog(deviceLog);
+                  if (logic.AddTimeLog(deviceLog.UserId, deviceLog.DataDateTime.Value))
+                     logic.SyncDeviceLog(deviceLog);
                   else
                   {
                      this.deviceLogs.Remove(deviceLog);
@@ -298,7 +298,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = this.logic.getLog();
+            Logger log = logic.getLog();
             LogLevel info = LogLevel.Info;
             string message1 = "Method: Load_DoWork Exception: " + ex.Message + Environment.NewLine + "Inner: " + ex.InnerException?.ToString();
             log.Log(info, message1);
@@ -331,7 +331,7 @@ namespace Selsanex.CloudPayroll
             // The device stays disabled while users are written and is enabled again only after
             // the last one. An exception skips the re-enable and is rethrown to the worker.
             this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, false);
-            List<user> users = this.logic.getUsersForUpload(this.gCompany);
+            List<user> users = logic.getUsersForUpload(this.gCompany);
             int cnt = 0;
             users.ForEachIn<user>((Action<user>)(u =>
             {
@@ -374,7 +374,7 @@ namespace Selsanex.CloudPayroll
          }
       }
 
-      public ObservableCollection<UserPayrollTask> gPayrollTask { get; }
+      public ObservableCollection<UserPayrollTask> gPayrollTask { get; } = new ObservableCollection<UserPayrollTask>();
 
       public user gTaskWorker
       {
@@ -395,7 +395,7 @@ namespace Selsanex.CloudPayroll
             this.gPayrollTask.Clear();
             UserPayrollView selectedItem = this.dgUserPayrollDet.SelectedItem as UserPayrollView;
             // An empty selection throws here, and the exception is logged at Info level.
-            userPayroll userPayroll = this.logic.getUserPayroll(selectedItem.userpayrollid);
+            userPayroll userPayroll = logic.getUserPayroll(selectedItem.userpayrollid);
             DateTime? dateid = userPayroll.dateid;
             this.gTaskWorker = userPayroll.user;
             userPayroll.UserPayrollTasks.ForEachIn<UserPayrollTask>((Action<UserPayrollTask>)(p =>
@@ -412,7 +412,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = this.logic.getLog();
+            Logger log = logic.getLog();
             LogLevel info = LogLevel.Info;
             string message1 = "Method: btnTaskDetail_Click Exception: " + ex.Message + " Inner " + ex.InnerException?.ToString();
             log.Log(info, message1);
@@ -482,7 +482,7 @@ namespace Selsanex.CloudPayroll
                // modifiedBy carries the absence reason. btnLogAdjustClock_Click compares it
                // against leave to decide whether the row may be edited.
                userPayroll.modifiedBy       = remarks;
-               this.logic.createUpdateUserPayroll(userPayroll);
+               logic.createUpdateUserPayroll(userPayroll);
             }
 
             var date = this.gPeriodStart;
@@ -510,7 +510,7 @@ namespace Selsanex.CloudPayroll
                   userPayroll.totalworked = new decimal?((decimal)timeSpan.Hours);
                   userPayroll.TotalHours = new decimal?((decimal)timeSpan.Hours);
                   userPayroll.modifiedBy = remarks;
-                  this.logic.createUpdateUserPayroll(userPayroll);
+                  logic.createUpdateUserPayroll(userPayroll);
                }
             }
 
@@ -562,7 +562,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = this.logic.getLog();
+            Logger log = logic.getLog();
             LogLevel info = LogLevel.Info;
             string message = "Method: searchUserPayroll Exception: " + ex.Message;
             log.Log(info, message);
@@ -596,7 +596,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = this.logic.getLog();
+            Logger log = logic.getLog();
             LogLevel info = LogLevel.Info;
             string message = "Method: searchUserPayroll Exception: " + ex.Message;
             log.Log(info, message);

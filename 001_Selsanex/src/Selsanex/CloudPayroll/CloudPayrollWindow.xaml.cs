@@ -32,12 +32,6 @@ namespace Selsanex.CloudPayroll
         private Db.Company _Company { get; set; }
         private License _License { get; set; }
 
-        private List<Db.payrollThreshold> _threshold;
-        public ObservableCollection<PayrollDepartment> _payroll;
-        public ObservableCollection<PayrollDepartment> _payrollTask;
-        public ObservableCollection<Db.UserPayrollView> _userPayroll;
-        public ObservableCollection<Db.userPayrollSummary> _payrollSummary;
-        public ObservableCollection<Db.payrollDeduction> _deduction;
         private IEnumerable<UserPayrollView> gPayrollView;
         private List<Db.userPayrollSummary> gPayrollSummary;
         public ObservableCollection<payrollLogSummary> _summaryData { get; set; }
@@ -49,12 +43,10 @@ namespace Selsanex.CloudPayroll
 
         public userPayrollSummary UserPayrollSummary { get; set; }
 
-        public payrollLogSummary PayrollLogSummary { get; set; }
-
         public List<payrollDeduction> PayrollDeductions { get; set; }
 
-        public ObservableCollection<userDeduction> gUserDeduction;
-        public ObservableCollection<userPayrollPayment> gUserPayment;
+        public ObservableCollection<userDeduction> gUserDeduction = new ObservableCollection<userDeduction>();
+        public ObservableCollection<userPayrollPayment> gUserPayment = new ObservableCollection<userPayrollPayment>();
 
         private global::Selsanex.Database.Db.companyPayroll gCompPayroll { get; set; }
         private List<userPayrollYTD> gUserYTD;
@@ -80,17 +72,11 @@ namespace Selsanex.CloudPayroll
         private string _Processed;
         public string _searchTerm;
 
-        private BackgroundWorker removeAttendanceWorker;
-        private List<UserPayrollView> deleteList;
-
         private BackgroundWorker deleteSummaryWorker;
-        private List<userPayrollSummary> deleteSummaryList;
         private userPayroll gPayrollLog;
         private List<Stream> m_streams;
         private int m_currentPageIndex;
         public payrollPayment gPayrollPayment;
-        private List<Db.payrollPayment> gPayrollPayments { get; set; }
-        private payrollThreshold gThreshold { get; set; }
 
         private List<CloudPayrollWindow.DescriptionAmount> gAdditions { get; set; }
         private List<CloudPayrollWindow.DescriptionAmount> gDeductions { get; set; }
@@ -113,21 +99,20 @@ namespace Selsanex.CloudPayroll
         /// removed, and anything observing this instance keeps seeing those changes because it is
         /// never replaced.
         /// </summary>
-        private readonly ObservableCollection<DateTime> _Holidays;
+        private readonly ObservableCollection<DateTime> _Holidays = new ObservableCollection<DateTime>();
 
         public List<UserList> UsersCollection;
         private PayrollSetupViewModel payrollSetupViewModel;
 
         public ZkemClient objZkeeper;
-        private ObservableCollection<AttendanceDevice> gAttendanceDevices;
-        private AttendanceDevice gAttendanceDevice { get; set; }
+        private ObservableCollection<AttendanceDevice> gAttendanceDevices = new ObservableCollection<AttendanceDevice>();
         private BackgroundWorker load;
         private bool IncludeToday;
 
         public List<AttendanceDeviceLog> deviceLogs;
         private BackgroundWorker userLoad;
         private user gUserLog { get; set; }
-        private ObservableCollection<user> gAllUsers;
+        private ObservableCollection<user> gAllUsers = new ObservableCollection<user>();
         public bool isAttendance;
         public List<BiometricAttendance> BiometricLogs;
 
@@ -138,5 +123,27 @@ namespace Selsanex.CloudPayroll
         /// </summary>
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
+
+        private userPayrollSummary abj;
+        private payrollLogSummary abk;
+        private List<payrollDeduction> abl;
+        private companyPayroll abm;
+        private user abn;
+        private PayrollDepartment abo;
+        private UserDepartment abp;
+        private ProcessDepartment abq;
+        private bool abr;
+        private List<DescriptionAmount> abu;
+        private List<DescriptionAmount> abv = new List<DescriptionAmount>();
+        private decimal? abw;
+        private decimal? abx;
+        private DescriptionAmount aby;
+        private AttendanceDevice abz;
+        private user aca;
+        private List<payrollPayment> _gPayrollPayments;
+        private payrollThreshold _gThreshold;
+
+        private void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        private void OnNotifyPropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
     }
 }

@@ -4,7 +4,6 @@ using Selsanex.Core.Extensions;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
 using Selsanex.Logic;
-using Selsanex.Shared.Helpers;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -55,50 +54,6 @@ namespace Selsanex.CloudPayroll
         #endregion
 
         #region UserPayroll
-        public static async Task<userPayroll> createUpdateUserPayroll(int? userId, DateTime clock, string typ)
-        {
-            var gDate = OfflineTime.getDate().Date;
-            try
-            {
-                using (var db = new SelsanexDb(getConnection()))
-                {
-                    var user = db.users.ToList().FirstOrDefault(u => u.userId == userId);
-                    // Matches the row whose clock-in equals midnight of the current date from
-                    // OfflineTime. If no row matches, dt is null, the exception is caught and an
-                    // empty userPayroll is returned.
-                    var dt = db.userPayrolls.FirstOrDefault(s => s.userid == userId && s.clockintime == gDate);
-                    
-                    // Any typ other than "Clockout" is treated as a clock-in and overwrites
-                    // clockintime.
-                    if (typ == "Clockout")
-                    {
-                        dt.clockouttime = clock;
-                        dt.userid = userId;
-                        // Users without a department are recorded as "Unassigned" rather than left
-                        // without a department.
-                        if (user.UserDepartment == null)
-                            dt.Department = "Unassigned";
-                        else dt.Department = user.UserDepartment.Department;
-
-                    }
-                    else
-                    {
-                        dt.clockintime = clock;
-                        dt.userid = userId;
-                        if (user.UserDepartment == null)
-                            dt.Department = "Unassigned";
-                        else dt.Department = user.UserDepartment.Department;
-                    }
-                    await db.SaveChangesAsync();
-                    return dt;
-                }
-            }
-            catch (Exception e)
-            {
-                writeLog("Method: createUpdateUserPayroll Exception: " + e.Message + " Inner: " + e.InnerException);
-                return new userPayroll();
-            }
-        }
         public static bool createUpdateUserPayroll(List<userPayroll> list)
         {
             try

@@ -473,14 +473,6 @@ namespace Selsanex.CloudPayroll
             }
         }
 
-        private static void addParameter(DbCommand cmd, string name, object value)
-        {
-            var parameter = cmd.CreateParameter();
-            parameter.ParameterName = name;
-            parameter.Value = value;
-            cmd.Parameters.Add(parameter);
-        }
-
         /// <summary>
         /// Fields are read by position, so every query passed here must select the same thirty
         /// columns in this exact order. Columns 9 to 11 go through ToString, so a null there

@@ -80,10 +80,10 @@ namespace Selsanex.CloudPayroll
 
 
         /// <summary>
-        /// "Out" closes the user's open record. Any other value starts a new record, dated by the
-        /// clock's calendar day.
+        /// "Out" (or "Clockout") closes the user's open record. Any other value starts a new record,
+        /// dated by the clock's calendar day. Both set the user's department, "Unassigned" when none.
         /// </summary>
-        private static async Task<userPayroll> createUpdateUserPayroll(int? userId, DateTime clock, string typ)
+        public static async Task<userPayroll> createUpdateUserPayroll(int? userId, DateTime clock, string typ)
         {
             try
             {
@@ -92,7 +92,7 @@ namespace Selsanex.CloudPayroll
                 var error = string.Empty;
                 using (var db = new Database.Context.SelsanexDb(getConnection()))
                 {
-                    if (typ == "Out")
+                    if (typ == "Out" || typ == "Clockout")
                     {
                         //find payroll with IN that does not have an OUT
                         userPayroll = db.userPayrolls.Where(u => u.userid == userId
@@ -123,6 +123,8 @@ namespace Selsanex.CloudPayroll
 
                         db.userPayrolls.Add(userPayroll);
                     }
+                    var user = db.users.FirstOrDefault(u => u.userId == userId);
+                    userPayroll.Department = user.UserDepartment == null ? "Unassigned" : user.UserDepartment.Department;
                     // Both paths reset these flags, so a record needs approval again after it is
                     // closed.
                     userPayroll.approved = Literals.No;
