@@ -15,6 +15,7 @@ using System.Diagnostics;
 using System.Windows.Threading;
 using System.Net.Http;
 using Selsanex.CloudPayroll;
+using logic = Selsanex.CloudPayroll.logic;
 using MahApps.Metro.Controls;
 using System.Windows.Documents;
 

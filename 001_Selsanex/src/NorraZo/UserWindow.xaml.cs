@@ -9,6 +9,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Globalization;
 using Selsanex.CloudPayroll;
+using logic = Selsanex.CloudPayroll.logic;
 using System.Runtime.CompilerServices;
 using System.Data.Entity;
 using static Selsanex.CloudPayroll.logic;

@@ -21,7 +21,7 @@ namespace Selsanex.Database.Db
         [NotMapped]
         public bool IsSelected { get; set; }
         public bool? PaymentGenerated { get; set; }
-        public decimal? PayrollCycle { get; set; }
+        public string PayrollCycle { get; set; }
         public int? PayrollCycleId { get; set; }
         public decimal? bonusAmount { get; set; }
         public int? companyPayrollId { get; set; }

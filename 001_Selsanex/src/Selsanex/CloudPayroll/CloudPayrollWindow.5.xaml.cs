@@ -259,7 +259,7 @@ namespace Selsanex.CloudPayroll
                             gUserPayment.Add(new userPayrollPayment
                             {
                                 Description = tsk.Department,
-                                Amount = ((total ?? 0) * (tsk.hourlyrate ?? 0)),
+                                Amount = (total * (tsk.hourlyrate ?? 0)),
                                 HoursDays = total,
                                 Rate = tsk.hourlyrate,
                                 periodStart = gPeriodStart.FormatDateCode(),

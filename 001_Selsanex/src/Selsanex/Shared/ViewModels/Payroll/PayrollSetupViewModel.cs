@@ -13,6 +13,8 @@ using Selsanex.Logic;
 using Selsanex.Core;
 using Selsanex.CloudPayroll;
 using Selsanex.Database.Implementations;
+using logic = Selsanex.CloudPayroll.logic;
+using PayrollLogic = Selsanex.Database.Implementations.PayrollLogic;
 using Selsanex.Core.Extensions;
 using DateTimeExtensions;
 using System.Windows;
