@@ -144,6 +144,7 @@ namespace Selsanex.CloudPayroll
         private payrollThreshold _gThreshold;
 
         private void OnPropertyChanged(string propertyName) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        [PropertyChanged.SuppressPropertyChangedWarnings]
         private void OnNotifyPropertyChanged(string propertyName) => OnPropertyChanged(propertyName);
     }
 }
