@@ -85,6 +85,19 @@ static class Pg
         return cmd.ExecuteNonQuery();
     });
 
+    /// <summary>BACKUP DATABASE ... TO DISK and EXEC SP_SelsanexBackup '<folder>': PostgreSQL's pg_dump writes the database into the named file.</summary>
+    public static void Dump(string db, string file)
+    {
+        if (!Exists(db)) throw new TdsError(911, $"Database '{db}' does not exist. Make sure that the name is entered correctly.");
+        var b = new NpgsqlConnectionStringBuilder(Base);
+        var p = new System.Diagnostics.ProcessStartInfo("pg_dump", new[] { "-h", b.Host, "-p", b.Port.ToString(CultureInfo.InvariantCulture), "-U", b.Username, "-f", file, db.ToLowerInvariant() }) { RedirectStandardError = true };
+        p.Environment["PGPASSWORD"] = b.Password;
+        using var run = System.Diagnostics.Process.Start(p);
+        string err = run.StandardError.ReadToEnd();
+        run.WaitForExit();
+        if (run.ExitCode != 0) throw new TdsError(3201, $"Cannot open backup device '{file}'. {err.Trim()}");
+    }
+
     public static void Drop(string db)
     {
         using (var c = new NpgsqlConnection(ConnString(db.ToLowerInvariant()))) NpgsqlConnection.ClearPool(c);
@@ -440,6 +453,7 @@ class Session
                 Done(0, 0, false); return;
             case "EXEC": case "EXECUTE": Exec(t); return;
             case "GRANT": case "DENY": case "REVOKE": case "CHECKPOINT": Done(0, 0, false); return;
+            case "BACKUP" when second == "DATABASE": Pg.Dump(t[2].T, t[t.FindIndex(x => x.Is("DISK")) + 2].T); Done(0, 0, false); return;
             case "BACKUP": case "RESTORE": case "MERGE": case "WHILE": case "RAISERROR": case "THROW": case "DBCC": case "GO":
                 throw TSql.Unsupported(u);
         }
@@ -610,6 +624,7 @@ class Session
             inProc = saved;
             return;
         }
+        if (name == "sp_selsanexbackup") { Pg.Dump(db, t[at].T + db + ".bak"); Done(0, 0, false); return; }
         throw new TdsError(2812, $"Could not find stored procedure '{string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T))}'.");
     }
 

@@ -332,6 +332,7 @@ static class TSql
     /// <summary>Rewrites one plain statement (variables already replaced) to PostgreSQL.</summary>
     public static string ToPg(List<Tok> t, RewriteContext ctx)
     {
+        Pivot(t);
         Learn(t, ctx);
         if (t.Count == 0) return "";
         string u = t[0].U;
@@ -366,6 +367,34 @@ static class TSql
         if (u == "UPDATE") StripSetQualifiers(t);
         if (u == "DROP" && t.Count > 2 && (t[1].Is("PROCEDURE") || t[1].Is("PROC") || t[1].Is("FUNCTION") || t[1].Is("TRIGGER"))) throw Unsupported("DROP " + t[1].T.ToUpperInvariant());
         return Tx(t, ctx);
+    }
+
+    /// <summary>Static PIVOT: "(query) a PIVOT (AGG(v) FOR c IN ([x], ...)) p" becomes "(SELECT others, AGG(CASE WHEN c = 'x' THEN v END) AS [x], ...
+    /// FROM (query) a GROUP BY others) p", where others are the query's select-list names other than v and c.</summary>
+    static void Pivot(List<Tok> t)
+    {
+        for (int i; (i = t.FindIndex(x => x.Is("PIVOT"))) >= 0;)
+        {
+            int close = i - 2, open = -1, from = -1, d = 0;
+            if (close >= 0 && t[close].Is("AS")) close--;
+            if (close < 0 || !t[i - 1].IsName || !t[close].IsOp(")")) throw Unsupported("PIVOT over a table");
+            for (int k = close; k >= 0 && open < 0; k--) { if (t[k].IsOp(")")) d++; else if (t[k].IsOp("(") && --d == 0) open = k; }
+            for (int k = open + 2; k < close && from < 0; k++) { if (t[k].IsOp("(")) d++; else if (t[k].IsOp(")")) d--; else if (d == 0 && t[k].Is("FROM")) from = k; }
+            int pClose = Close(t, i + 1), aClose = Close(t, i + 3), inClose = Close(t, aClose + 4);
+            var v = t[aClose - 1].T; var c = t[aClose + 2].T;
+            var others = Split(t, open + 2, from).Select(x => x[^1]).Where(x => !x.T.Equals(v, StringComparison.OrdinalIgnoreCase) && !x.T.Equals(c, StringComparison.OrdinalIgnoreCase)).ToList();
+            var r = new List<Tok> { new(K.Op, "("), new(K.Word, "SELECT") };
+            foreach (var o in others) { r.Add(o); r.Add(new(K.Op, ",")); }
+            foreach (var val in Split(t, aClose + 5, inClose))
+                r.AddRange(new Tok[] { t[i + 2], new(K.Op, "("), new(K.Word, "CASE"), new(K.Word, "WHEN"), new(K.Word, c), new(K.Op, "="), new(K.Str, val[0].T), new(K.Word, "THEN"),
+                    new(K.Word, v), new(K.Word, "END"), new(K.Op, ")"), new(K.Word, "AS"), new(K.QName, val[0].T), new(K.Op, ",") });
+            r[^1] = new(K.Word, "FROM");
+            r.AddRange(t.GetRange(open, i - open));
+            if (others.Count > 0) { r.Add(new(K.Word, "GROUP")); r.Add(new(K.Word, "BY")); foreach (var o in others) { r.Add(o); r.Add(new(K.Op, ",")); } r.RemoveAt(r.Count - 1); }
+            r.Add(new(K.Op, ")"));
+            t.RemoveRange(open, pClose - open + 1);
+            t.InsertRange(open, r);
+        }
     }
 
     /// <summary>Records the spelling of every name the statement uses (aliases after AS win).</summary>
