@@ -384,9 +384,7 @@ namespace Selsanex.Logic
                 if (prevBal != null)
                 {
                     Category.LastTransactionDate = prevBal.TransactionDate;
-                    // The stored running balance is the absolute value of the last row's balance,
-                    // so -40 becomes 40.
-                    Category.RunningBalance = prevBal.AccountBalance < 0 ? prevBal.AccountBalance * reverse : prevBal.AccountBalance;
+                    Category.RunningBalance = prevBal.AccountBalance;
                 }
                 else
                 {

@@ -22,9 +22,9 @@ namespace Selsanex.Logic
             {
                 var company = PayrollLogic.getCompanyInfo();
                 // Builds five entries in a fixed order: address, password, SMTP host, port, SSL
-                // flag. The SSL flag is the string "true" only when CompanyPassword2 equals "Yes";
-                // any other value gives a string that is not "true".
-                string[] sender = { company.CompanyEmail, company.CompanyPassword1, company.CompanySmpt, company.CompanyServerPort, (company.CompanyPassword2=="Yes")?"true":"talse"};
+                // flag. The SSL flag is the string "true" only when CompanyPassword2 equals "Yes",
+                // else "false".
+                string[] sender = { company.CompanyEmail, company.CompanyPassword1, company.CompanySmpt, company.CompanyServerPort, (company.CompanyPassword2=="Yes")?"true":"false"};
                 emailSettings.AddRange(sender);
             }
             else

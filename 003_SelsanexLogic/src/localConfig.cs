@@ -205,7 +205,7 @@ namespace Selsanex.Logic
                 Settings.Default.DepartmentPrinter = allSettings.Where(s => s.settingsName == "Department Print").ToList().Count > 0 ? allSettings.Where(s => s.settingsName == "Department Print").FirstOrDefault().settingsDescription : "None,None,None";
                 /* system back up */
                 st = "systembackup";
-                Settings.Default.SystemBackup = allSettings.Where(s => s.settingsName == "System Backup").ToList().Count > 0 ? allSettings.Where(s => s.settingsName == "System Backup").FirstOrDefault().settingsDescription : "None,None,None";
+                Settings.Default.SystemBackup = allSettings.Where(s => s.settingsName == "System Backup").ToList().Count > 0 ? allSettings.Where(s => s.settingsName == "System Backup").FirstOrDefault().settingsDescription : "None,None,None,None";
                 /* order checkout */
                 Settings.Default.OrderCheckout = allSettings.Where(s => s.settingsName == "Order Checkout").ToList().Count > 0 ? allSettings.Where(s => s.settingsName == "Order Checkout").FirstOrDefault().activated : "No";
                 /* with this a sale can be extended after a checkout. Generate sale on the next of sale of the sale record saved. */

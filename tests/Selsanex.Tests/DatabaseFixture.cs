@@ -1,4 +1,6 @@
 using System;
+using System.Configuration;
+using System.Reflection;
 using Selsanex.Core;
 using Selsanex.Database.Context;
 using Selsanex.Database.Properties;
@@ -21,6 +23,13 @@ namespace Selsanex.Tests
             Settings.Default.CloudDb = false;
             Settings.Default.Offline = false;
             Settings.Default.SelsanexDb = "Data Source=" + server + ";Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
+            // The contexts named in App.config: "SelsanexDb" on the same database, localConfig's "LiteDb" on a fresh one of its own
+            foreach (var c in new[] { "SelsanexDb", "LiteDb" })
+            {
+                var named = ConfigurationManager.ConnectionStrings[c];
+                typeof(ConfigurationElement).GetField(Type.GetType("Mono.Runtime") != null ? "readOnly" : "_bReadOnly", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(named, false);
+                named.ConnectionString = Settings.Default.SelsanexDb.Replace(name, c == "LiteDb" ? name + "Lite" : name);
+            }
         }
 
         /// <summary>The context the program opens for a connection type, as 003's SelsanexConnection builds its string.</summary>
