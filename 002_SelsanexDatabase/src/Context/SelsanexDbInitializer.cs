@@ -1,6 +1,8 @@
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
+using System.Text.RegularExpressions;
+using Selsanex.Database.Scripts;
 
 namespace Selsanex.Database.Context
 {
@@ -17,6 +19,19 @@ namespace Selsanex.Database.Context
                 return;
 
             objectContext.CreateDatabase();
+            Seed(context);
+        }
+
+        /// <summary>
+        /// Runs the scripts of DatabaseScript.OtherScripts on the new database: they replace the
+        /// tables EF made for the views with the views, and add the procedures. GO ends a batch.
+        /// </summary>
+        protected virtual void Seed(SelsanexDb context)
+        {
+            foreach (string script in ScriptHelper.DatabaseScript.OtherScripts)
+                foreach (string batch in Regex.Split(ScriptHelper.getEmbeddedScript(script), @"\bGO\b"))
+                    if (batch.Trim().Length > 0)
+                        context.Database.ExecuteSqlCommand(batch);
         }
     }
 }

@@ -21,5 +21,9 @@ namespace Selsanex.Database.Db
         public string paymentStatus { get; set; }
         public string referenceNumber { get; set; }
         public int? vendorId { get; set; }
+        public string vendor { get; set; }
+        public string vendorAddress { get; set; }
+        public int? billTerms { get; set; }
+        public string note { get; set; }
     }
 }

@@ -5,7 +5,7 @@ using System.ComponentModel.DataAnnotations.Schema;
 
 namespace Selsanex.Database.Db
 {
-    [Table("ExpenseItem")]
+    [Table("ExpenseItems")]
     public class ExpenseItem
     {
         [Key]

@@ -35,6 +35,10 @@ namespace Selsanex.Database.Db
         public int? deliveryAmount { get; set; }
         public DateTime? deliveryDate { get; set; }
         public string deliveryStatus { get; set; }
+        public decimal? totalDelivered { get; set; }
+        public decimal? deliveryAmountLeft { get; set; }
+        public decimal? AmountNotDel { get; set; }
+        public int? IngredientId { get; set; }
         public string department { get; set; }
         public string description { get; set; }
         public string discAuthorized { get; set; }
