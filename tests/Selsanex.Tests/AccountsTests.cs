@@ -195,5 +195,45 @@ namespace Selsanex.Tests
             Assert.Equal(40M, Revenue(after, "Previous") - Revenue(before, "Previous"));
             Assert.Equal(40M, after.Single(r => r.DateRelationship == "Previous").RefundTotal - before.Where(r => r.DateRelationship == "Previous").Sum(r => r.RefundTotal));
         }
+        [Fact]
+        public async System.Threading.Tasks.Task AgingReportsBucketWhatIsOwed()
+        {
+            logic.createUpdateExpense(new Expense { vendor = "Acme Supplies", amount = 400M, balance = 250M, dateReceived = DateTime.Today.AddDays(-50), dateDue = DateTime.Today.AddDays(-45) });
+            var aging = Assert.Single(await logic.getPayablesAging(), a => a.Vendor == "Acme Supplies");
+            Assert.Equal(new[] { 0M, 250M, 0M, 0M }, new[] { aging.ZeroThirty, aging.ThirtySixty, aging.SixtyNinety, aging.NinetyPlus });
+            Assert.Contains(await AccountsLogic.getPayables(DateTime.Today.AddDays(-51), DateTime.Today), p => p.dateReceived == DateTime.Today.AddDays(-50));
+
+            int saleId;
+            using (var db = fixture.Open())
+            {
+                var client = new Client { firstname = "Marcia", lastname = "Reid" };
+                db.Clients.Add(client);
+                var sale = new Transaction { transactionDate = DateTime.Today.AddDays(-95), invoiceId = 88, grandTotal = 600M };
+                db.Transactions.Add(sale);
+                db.SaveChanges();
+                db.ClientTransactions.Add(new ClientTransaction { clientId = client.ClientId, transactionId = sale.transactionId, transactionBalance = 600M });
+                db.SaveChanges();
+                saleId = sale.transactionId;
+            }
+            var owed = Assert.Single(await AccountsLogic.getReceivables(DateTime.Today.AddDays(-96), DateTime.Today), r => r.transactionId == saleId);
+            Assert.Equal(new[] { "Marcia Reid", "90+ Days" }, new[] { owed.customerName, owed.ageBucket });
+
+            var period = Assert.Single(AccountsLogic.getReportingPeriods(), p => p.Report_Month == DateTime.Today.AddDays(-95).ToString("yyyy_M"));
+            Assert.Equal(new DateTime(period.Report_Year, 12, 31), period.Year_End);
+        }
+
+        [Fact]
+        public void RollingProfitAndLossKeepsAMonthWithoutIncome()
+        {
+            var rent = Category("Expenses", "Rent Expense");
+            var lastYear = DateTime.Today.AddYears(-1);
+            var expense = new Expense { amount = 900M, dateReceived = lastYear };
+            logic.createUpdateExpense(expense);
+            logic.createUpdateExpeseItem(new ExpenseItem { expenseId = expense.id, accountId = rent.Id, amount = 900M, expAccount = "Rent" });
+
+            Assert.Contains(AccountsLogic.getExpenseView(lastYear.AddDays(-1), lastYear), e => e.id == expense.id && e.Chart == "Expenses");
+            var month = Assert.Single(AccountsLogic.getProfitandLoss(), m => m.tranyear == lastYear.Year && m.monthCode == lastYear.Month);
+            Assert.Equal(new decimal?[] { 0M, 900M }, new[] { month.Income, month.Expense });
+        }
     }
 }

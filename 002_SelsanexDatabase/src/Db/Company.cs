@@ -37,6 +37,8 @@ namespace Selsanex.Database.Db
         public DateTime? RenewalDate { get; set; }
         public int UnitsUsed { get; set; }
         public string generalNote { get; set; }
+        /// <summary>"Yes" on the company logic.getCompany reads (iscurrent = 'Yes').</summary>
+        public string isCurrent { get; set; }
         public string layawayNote { get; set; }
         public string quoteNote { get; set; }
         public virtual ICollection<user> users { get; set; }
