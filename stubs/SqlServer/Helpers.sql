@@ -25,6 +25,7 @@ CREATE OR REPLACE FUNCTION tsql.datepart(u text, d timestamp) RETURNS int LANGUA
     WHEN 'hour' THEN extract(hour FROM d) WHEN 'minute' THEN extract(minute FROM d) WHEN 'second' THEN floor(extract(second FROM d))
     WHEN 'millisecond' THEN floor(extract(milliseconds FROM d))::int % 1000 WHEN 'microsecond' THEN floor(extract(microseconds FROM d))::int % 1000000
     WHEN 'nanosecond' THEN (floor(extract(microseconds FROM d))::int % 1000000) * 1000 END::int $$;
+CREATE OR REPLACE FUNCTION tsql.datepart(u text, d text) RETURNS int LANGUAGE sql STABLE AS $$ SELECT tsql.datepart(u, d::timestamp) $$;
 CREATE OR REPLACE FUNCTION tsql.datename(u text, d timestamp) RETURNS text LANGUAGE sql STABLE AS $$
   SELECT CASE u WHEN 'month' THEN trim(to_char(d, 'Month')) WHEN 'weekday' THEN trim(to_char(d, 'Day'))
     ELSE tsql.datepart(u, d)::text END $$;
@@ -131,6 +132,11 @@ CREATE OR REPLACE FUNCTION tsql.bool_eq_int(boolean, int) RETURNS boolean LANGUA
 CREATE OR REPLACE FUNCTION tsql.bool_ne_int(boolean, int) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 <> ($2 <> 0) $$;
 CREATE OR REPLACE FUNCTION tsql.int_eq_bool(int, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $2 = ($1 <> 0) $$;
 CREATE OR REPLACE FUNCTION tsql.int_ne_bool(int, boolean) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $2 <> ($1 <> 0) $$;
+CREATE OR REPLACE FUNCTION tsql.isnull(anycompatible, anycompatible) RETURNS anycompatible LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, $2) $$;
+CREATE OR REPLACE FUNCTION tsql.isnull(boolean, int) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT coalesce($1, $2 <> 0) $$;
+CREATE OR REPLACE FUNCTION tsql.is_empty(text) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 = '' $$;
+CREATE OR REPLACE FUNCTION tsql.is_empty(timestamp) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 = TIMESTAMP '1900-01-01' $$;
+CREATE OR REPLACE FUNCTION tsql.is_empty(int) RETURNS boolean LANGUAGE sql IMMUTABLE AS $$ SELECT $1 = 0 $$;
 CREATE OR REPLACE FUNCTION tsql.concat(text, text) RETURNS text LANGUAGE sql IMMUTABLE STRICT AS $$ SELECT $1 || $2 $$;
 CREATE OR REPLACE FUNCTION tsql.ts_plus_days(timestamp, int) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$ SELECT $1 + $2 * interval '1 day' $$;
 CREATE OR REPLACE FUNCTION tsql.ts_minus_days(timestamp, int) RETURNS timestamp LANGUAGE sql IMMUTABLE AS $$ SELECT $1 - $2 * interval '1 day' $$;

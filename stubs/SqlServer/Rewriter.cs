@@ -249,7 +249,7 @@ static class TSql
     {
         "analyse", "analyze", "array", "asymmetric", "both", "do", "leading", "trailing", "limit", "placing", "returning",
         "symmetric", "variadic", "verbose", "window", "localtime", "localtimestamp", "freeze", "ilike", "notnull",
-        "overlaps", "similar", "tablesample", "concurrently", "lateral"
+        "overlaps", "similar", "tablesample", "concurrently", "lateral", "year", "month", "day", "hour", "minute", "second"
     };
 
     static readonly HashSet<string> Hints = new(StringComparer.OrdinalIgnoreCase)
@@ -334,6 +334,8 @@ static class TSql
     {
         Learn(t, ctx);
         if (t.Count == 0) return "";
+        Pivot(t);
+        EmptyStrings(t);
         string u = t[0].U;
         if (u == "CREATE")
         {
@@ -342,7 +344,12 @@ static class TSql
             while (k < t.Count && (t[k].Is("UNIQUE") || t[k].Is("CLUSTERED") || t[k].Is("NONCLUSTERED"))) { unique |= t[k].Is("UNIQUE"); k++; }
             if (t[k].Is("TABLE")) return CreateTable(t, ctx);
             if (t[k].Is("INDEX")) return CreateIndex(t, k + 1, unique, ctx);
-            if (t[k].Is("VIEW")) return "CREATE VIEW " + Tx(t.GetRange(k + 1, t.Count - k - 1), ctx, true);
+            if (t[k].Is("VIEW"))
+            {
+                int asAt = t.FindIndex(k, x => x.Is("AS"));
+                ctx.After.Add($"COMMENT ON VIEW {Tx(t.GetRange(k + 1, asAt - k - 1), ctx)} IS {Lit(t[asAt - 1].T)}");
+                return "CREATE VIEW " + Tx(t.GetRange(k + 1, t.Count - k - 1), ctx, true);
+            }
             if (t[k].Is("SCHEMA")) return "CREATE SCHEMA IF NOT EXISTS " + Tx(t.GetRange(k + 1, 1), ctx);
             throw Unsupported("CREATE " + t[k].T.ToUpperInvariant());
         }
@@ -366,6 +373,91 @@ static class TSql
         if (u == "UPDATE") StripSetQualifiers(t);
         if (u == "DROP" && t.Count > 2 && (t[1].Is("PROCEDURE") || t[1].Is("PROC") || t[1].Is("FUNCTION") || t[1].Is("TRIGGER"))) throw Unsupported("DROP " + t[1].T.ToUpperInvariant());
         return Tx(t, ctx);
+    }
+
+    /// <summary>
+    /// Static PIVOT over a derived table: "(query) a PIVOT (agg(v) FOR p IN ([x], [y])) AS pv" becomes
+    /// "(SELECT others, agg(v) FILTER (WHERE p = 'x') AS [x], ... FROM (query) a GROUP BY others) pv",
+    /// where others are the query's other output columns.
+    /// </summary>
+    static void Pivot(List<Tok> t)
+    {
+        int k;
+        while ((k = t.FindIndex(x => x.Is("PIVOT"))) > 0)
+        {
+            int aliasAt = k - 1, close = t[aliasAt - 1].Is("AS") ? aliasAt - 2 : aliasAt - 1;
+            int open = close, d = 0;
+            for (; open >= 0; open--) { if (t[open].IsOp(")")) d++; else if (t[open].IsOp("(") && --d == 0) break; }
+            if (!t[close].IsOp(")") || open < 0 || !t[open + 1].Is("SELECT")) throw Unsupported("PIVOT");
+            int spec = k + 1, specEnd = Close(t, spec), forAt = t.FindIndex(spec, x => x.Is("FOR"));
+            var agg = t.GetRange(spec + 1, forAt - spec - 1);
+            string value = agg[^2].T, pcol = t[forAt + 1].T;
+            int inOpen = forAt + 3;
+            var cols = Split(t, inOpen + 1, Close(t, inOpen)).Select(c => c[0].T).ToList();
+            int end = specEnd + 1;
+            if (end < t.Count && t[end].Is("AS")) end++;
+            var pvAlias = t[end];
+            var others = new List<Tok>();
+            foreach (var name in OutputNames(t, open + 1, close))
+                if (!name.Equals(value, StringComparison.OrdinalIgnoreCase) && !name.Equals(pcol, StringComparison.OrdinalIgnoreCase))
+                { if (others.Count > 0) others.Add(new Tok(K.Op, ",")); others.Add(new Tok(K.QName, name)); }
+            var r = new List<Tok> { new(K.Op, "("), new(K.Word, "SELECT") };
+            r.AddRange(others);
+            foreach (var c in cols)
+            {
+                if (r.Count > 2) r.Add(new Tok(K.Op, ","));
+                r.AddRange(agg);
+                r.AddRange(new[] { new Tok(K.Word, "FILTER"), new Tok(K.Op, "("), new Tok(K.Word, "WHERE"), new Tok(K.QName, pcol), new Tok(K.Op, "="), new Tok(K.Str, c), new Tok(K.Op, ")"), new Tok(K.Word, "AS"), new Tok(K.QName, c) });
+            }
+            r.Add(new Tok(K.Word, "FROM"));
+            r.AddRange(t.GetRange(open, aliasAt - open + 1));
+            if (others.Count > 0) { r.Add(new Tok(K.Raw, "GROUP BY")); r.AddRange(others); }
+            r.Add(new Tok(K.Op, ")"));
+            r.Add(pvAlias);
+            t.RemoveRange(open, end - open + 1);
+            t.InsertRange(open, r);
+        }
+    }
+
+    /// <summary>"col = ''" and "col <> ''": SQL Server reads '' as 1900-01-01 against a date and 0 against a number.</summary>
+    static void EmptyStrings(List<Tok> t)
+    {
+        for (int i = 2; i < t.Count; i++)
+        {
+            if (t[i].K != K.Str || t[i].T != "" || !(t[i - 1].IsOp("=") || t[i - 1].IsOp("<>") || t[i - 1].IsOp("!=")) || !t[i - 2].IsName) continue;
+            int s = i - 2;
+            if (s >= 2 && t[s - 1].IsOp(".") && t[s - 2].IsName) s -= 2;
+            if (s > 0 && t[s - 1].IsOp(".")) continue;
+            var r = new List<Tok>();
+            if (!t[i - 1].IsOp("=")) r.Add(new Tok(K.Word, "NOT"));
+            r.Add(new Tok(K.Raw, "tsql.is_empty"));
+            r.Add(new Tok(K.Op, "("));
+            r.AddRange(t.GetRange(s, i - 1 - s));
+            r.Add(new Tok(K.Op, ")"));
+            t.RemoveRange(s, i - s + 1);
+            t.InsertRange(s, r);
+            i = s + r.Count - 1;
+        }
+    }
+
+    /// <summary>The output column names of the SELECT list of the query at t[from..to).</summary>
+    static List<string> OutputNames(List<Tok> t, int from, int to)
+    {
+        int start = from + 1, d = 0, end = to;
+        if (t[start].Is("DISTINCT") || t[start].Is("ALL")) start++;
+        for (int i = start; i < to; i++)
+        {
+            if (t[i].IsOp("(")) d++; else if (t[i].IsOp(")")) d--;
+            else if (d == 0 && t[i].Is("FROM")) { end = i; break; }
+        }
+        var names = new List<string>();
+        foreach (var item in Split(t, start, end))
+        {
+            var last = item[^1];
+            if (!last.IsName) throw Unsupported("PIVOT over " + string.Concat(item.Select(x => x.T)));
+            names.Add(last.T);
+        }
+        return names;
     }
 
     /// <summary>Records the spelling of every name the statement uses (aliases after AS win).</summary>
@@ -502,7 +594,11 @@ static class TSql
                 string fn = null;
                 switch (u)
                 {
-                    case "ISNULL": fn = "coalesce(" + AllArgs(0) + ")"; break;
+                    case "ISNULL": case "COALESCE":
+                        // a bit with 0 or 1 in place of NULL
+                        if (args.Count == 2 && args[1].Count == 1 && args[1][0].T is "0" or "1") fn = "tsql.isnull(" + AllArgs(0) + ")";
+                        else if (u == "ISNULL") fn = "coalesce(" + AllArgs(0) + ")";
+                        break;
                     case "COUNT": case "COUNT_BIG":
                         {
                             string inner = "count(" + Tx(t.GetRange(i + 2, c - i - 2), ctx) + ")";
