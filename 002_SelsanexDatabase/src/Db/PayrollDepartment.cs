@@ -23,6 +23,7 @@ namespace Selsanex.Database.Db
         public bool SalaryBased { get; set; }
         public int? TaskTypeId { get; set; }
         public int? ThresholdId { get; set; }
+        public int? ExpenseAccountId { get; set; }
         public decimal? bonusrate { get; set; }
         public string hasDeductions { get; set; }
         public decimal? hourlyrate { get; set; }

@@ -12,5 +12,7 @@ namespace Selsanex.Database.Db
         public int productPackageId { get; set; }
         public string Deleted { get; set; }
         public int? packageId { get; set; }
+        public int? productId { get; set; }
+        public decimal? quantity { get; set; }
     }
 }
