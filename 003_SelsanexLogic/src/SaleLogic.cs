@@ -286,8 +286,8 @@ namespace Selsanex.Logic
                 string script = string.Empty;
 
                 // The resource name is built from detail, so each detail value needs an embedded
-                // SnapshotActivity_<detail>.sql script under Selsanex.Logic.Scripts.
-                string path = "Selsanex.Logic.Scripts.SnapshotActivity_" + detail + ".sql";
+                // SnapshotActivity_<detail>.sql script under Selsanex.Database.Scripts.
+                string path = "Selsanex.Database.Scripts.SnapshotActivity_" + detail + ".sql";
                 script = ScriptHelper.getEmbeddedScript(path);
                 
                 

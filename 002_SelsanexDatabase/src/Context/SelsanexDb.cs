@@ -48,6 +48,7 @@ namespace Selsanex.Database.Context
         public virtual DbSet<Expense> Expenses { get; set; }
         public virtual DbSet<ExpenseView> ExpenseViews { get; set; }
         public virtual DbSet<InventoryLocation> InventoryLocations { get; set; }
+        public virtual DbSet<InventorySnapshot> InventorySnapshots { get; set; }
         public virtual DbSet<InventoryView> InventoryViews { get; set; }
         public virtual DbSet<InvoiceTracker> InvoiceTrackers { get; set; }
         public virtual DbSet<KitchenOrder> KitchenOrders { get; set; }
