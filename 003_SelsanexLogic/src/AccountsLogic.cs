@@ -224,8 +224,8 @@ namespace Selsanex.Logic
                         // Totals are made positive before the pivot. A negative total of -120
                         // therefore adds 120, and income and expense both come back as positive
                         // magnitudes. COALESCE turns a month with no Income or Expenses rows into
-                        // 0.
-                        cmd.CommandText = "SELECT convert(nvarchar, tranyear)+'_'+convert(nvarchar, monthCode) yearMonth, tranyear, monthCode, tranMonth, COALESCE(Income,0) Income, coalesce(Expenses,0) Expense FROM ( select pnlGroup, tranyear, monthcode, tranMonth, case when total< 0 then total*-1 else total end total from ProfitLossView where tranyear >= datepart(year, getdate()) ) v1 PIVOT ( SUM(total) FOR pnlGroup IN([Income], [Expenses]) ) c1  union all SELECT convert(nvarchar, tranyear)+'_'+convert(nvarchar, monthCode) yearMonth, * FROM( select pnlGroup, tranyear, monthcode, tranMonth, case when total < 0 then total*-1 else total end total from ProfitLossView where tranyear = datepart(year, getdate()) - 1 and monthCode >= datepart(month, getdate()) ) v2 PIVOT ( SUM(total) FOR pnlGroup IN([Income], [Expenses]) ) c2 order by tranyear, monthCode";
+                        // 0, in both branches.
+                        cmd.CommandText = "SELECT convert(nvarchar, tranyear)+'_'+convert(nvarchar, monthCode) yearMonth, tranyear, monthCode, tranMonth, COALESCE(Income,0) Income, coalesce(Expenses,0) Expense FROM ( select pnlGroup, tranyear, monthcode, tranMonth, case when total< 0 then total*-1 else total end total from ProfitLossView where tranyear >= datepart(year, getdate()) ) v1 PIVOT ( SUM(total) FOR pnlGroup IN([Income], [Expenses]) ) c1  union all SELECT convert(nvarchar, tranyear)+'_'+convert(nvarchar, monthCode) yearMonth, tranyear, monthCode, tranMonth, COALESCE(Income,0) Income, coalesce(Expenses,0) Expense FROM( select pnlGroup, tranyear, monthcode, tranMonth, case when total < 0 then total*-1 else total end total from ProfitLossView where tranyear = datepart(year, getdate()) - 1 and monthCode >= datepart(month, getdate()) ) v2 PIVOT ( SUM(total) FOR pnlGroup IN([Income], [Expenses]) ) c2 order by tranyear, monthCode";
                         conn.Open();
                         SqlDataReader dr = cmd.ExecuteReader();
                         while (dr.Read())
@@ -384,9 +384,7 @@ namespace Selsanex.Logic
                 if (prevBal != null)
                 {
                     Category.LastTransactionDate = prevBal.TransactionDate;
-                    // The stored running balance is the absolute value of the last row's balance,
-                    // so -40 becomes 40.
-                    Category.RunningBalance = prevBal.AccountBalance < 0 ? prevBal.AccountBalance * reverse : prevBal.AccountBalance;
+                    Category.RunningBalance = prevBal.AccountBalance;
                 }
                 else
                 {
