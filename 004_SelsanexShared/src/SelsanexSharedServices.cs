@@ -804,7 +804,7 @@ namespace Selsanex.Shared
             try
             {
                 int base_ForeignCost = 1;
-                string baseUrl = "https://boj.org.jm/feed/?feed=fxrates";
+                string baseUrl = Selsanex.Database.Properties.Settings.Default.BOJFXRatesURL;
                 XmlReader xReader = XmlReader.Create(baseUrl);
                 SyndicationFeed feed = SyndicationFeed.Load(xReader);
                 string current_USD = "USD";

@@ -473,6 +473,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://boj.org.jm/feed/?feed=fxrates")]
+        public string BOJFXRatesURL {
+            get {
+                return ((string)(this["BOJFXRatesURL"]));
+            }
+            set {
+                this["BOJFXRatesURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("0")]
         public int branchId {
             get {
@@ -1409,6 +1421,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://clients3.google.com/generate_204")]
+        public string InternetCheckURL {
+            get {
+                return ((string)(this["InternetCheckURL"]));
+            }
+            set {
+                this["InternetCheckURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("No")]
         public string InventoryDelivery {
             get {
@@ -1601,6 +1625,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://auth.lynk.us/oauth/token")]
+        public string LynkAuthURL {
+            get {
+                return ((string)(this["LynkAuthURL"]));
+            }
+            set {
+                this["LynkAuthURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string LynkClientId {
             get {
@@ -1656,6 +1692,18 @@ namespace Selsanex.Database.Properties {
             }
             set {
                 this["LynkToken"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://api.lynk.us/online_payments/v1/payment-orders")]
+        public string LynkURL {
+            get {
+                return ((string)(this["LynkURL"]));
+            }
+            set {
+                this["LynkURL"] = value;
             }
         }
         
@@ -2429,6 +2477,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://admin.posadmin.example/")]
+        public string SelsanexAPIURL {
+            get {
+                return ((string)(this["SelsanexAPIURL"]));
+            }
+            set {
+                this["SelsanexAPIURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("Data Source=127.0.0.1;Initial Catalog=SelsanexDb;User ID=sa;Password=selsanex;Encrypt=False;MultipleActiveResultSets=False")]
         public string SelsanexCloudDb {
             get {
@@ -2681,6 +2741,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://www.timeclock.example/")]
+        public string TimeClockAPIURL {
+            get {
+                return ((string)(this["TimeClockAPIURL"]));
+            }
+            set {
+                this["TimeClockAPIURL"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("No")]
         public string TimeLogger {
             get {
@@ -2808,6 +2880,18 @@ namespace Selsanex.Database.Properties {
             }
             set {
                 this["VerifoneAuthorization"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://uscst-pos.gsc.vficloud.net")]
+        public string VerifoneCloudURL {
+            get {
+                return ((string)(this["VerifoneCloudURL"]));
+            }
+            set {
+                this["VerifoneCloudURL"] = value;
             }
         }
         

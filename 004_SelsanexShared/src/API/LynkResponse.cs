@@ -52,11 +52,11 @@ namespace Selsanex.Shared.API
     }
     public static class LynkPaymentService
     {
-        public static string LynkUri { get { return "https://api.lynk.us/online_payments/v1/payment-orders"; } }
-        public static string LynkAuthUri { get { return  "https://auth.lynk.us/oauth/token"; } }
+        public static string LynkUri { get { return Selsanex.Database.Properties.Settings.Default.LynkURL; } }
+        public static string LynkAuthUri { get { return  Selsanex.Database.Properties.Settings.Default.LynkAuthURL; } }
 
 
-        public static string SelsanexLynkUri { get { return "https://admin.posadmin.example/api/LynkPaymentOrder/AddPayment";  } }
+        public static string SelsanexLynkUri { get { return SelsanexAPI.SelsanexUri + "api/LynkPaymentOrder/AddPayment";  } }
 
         
 

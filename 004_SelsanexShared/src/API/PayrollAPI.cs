@@ -22,7 +22,7 @@ namespace Selsanex.Shared.API
             List<TimeLogView> timeLogs = new List<TimeLogView>();
             HttpClient client = new HttpClient
             {
-                BaseAddress = new Uri("http://www.timeclock.example/")
+                BaseAddress = new Uri(Selsanex.Database.Properties.Settings.Default.TimeClockAPIURL)
             };
 
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
@@ -57,7 +57,7 @@ namespace Selsanex.Shared.API
             List<TimeLogView> timeLogs = new List<TimeLogView>();
             HttpClient client = new HttpClient
             {
-                BaseAddress = new Uri("http://www.timeclock.example/")
+                BaseAddress = new Uri(Selsanex.Database.Properties.Settings.Default.TimeClockAPIURL)
             };
 
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

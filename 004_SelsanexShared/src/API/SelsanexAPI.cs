@@ -24,7 +24,7 @@ namespace Selsanex.Shared.API
                 BaseAddress = new Uri(SelsanexUri)
             };
         }
-        public static string SelsanexUri { get { return "https://admin.posadmin.example/"; } }
+        public static string SelsanexUri { get { return Selsanex.Database.Properties.Settings.Default.SelsanexAPIURL; } }
 
         /// <summary>
         /// Failures are logged and swallowed: the caller gets a default License, not an exception,

@@ -18,7 +18,7 @@ namespace Selsanex.Shared.API
     /// </summary>
     public class VerifoneClient
     {
-        public string VerifoneCloudURI { get { return "https://uscst-pos.gsc.vficloud.net"; } }
+        public string VerifoneCloudURI { get { return Selsanex.Database.Properties.Settings.Default.VerifoneCloudURL; } }
 
         public string OrganizationID { get { return Selsanex.Database.Properties.Settings.Default.VerifoneOrganizationId; } }
         public string Authorization { get { return Selsanex.Database.Properties.Settings.Default.VerifoneAuthorization; } }

@@ -138,7 +138,7 @@ namespace NorraZo.Db
                 // Any failure, including a non-success status that WebClient raises as an
                 // exception, is read as no connection.
                 using (var client = new System.Net.WebClient())
-                using (client.OpenRead("http://clients3.google.com/generate_204"))
+                using (client.OpenRead(Selsanex.Database.Properties.Settings.Default.InternetCheckURL))
                     return true;
             }
             catch (Exception)
