@@ -1,13 +1,16 @@
 #!/usr/bin/env bash
 # Builds the whole solution and runs all tests under Mono, installing what is missing first.
 # The tests reach "SQL Server" at 127.0.0.1:1433: the stand-in in stubs/SqlServer, which runs the T-SQL on
-# PostgreSQL 15 (cluster 15/main). This script starts both when they are down and stops what it started.
+# PostgreSQL 15 (cluster 15/main), and RabbitMQ on 127.0.0.1:5672; Windows Forms controls need Xvfb.
+# This script starts what is down and stops what it started.
 set -euo pipefail
 cd "$(dirname "$0")"
 
 packages=()
 command -v mono >/dev/null || packages+=(mono-complete)
 command -v pg_ctlcluster >/dev/null && ls /usr/lib/postgresql/*/bin/postgres >/dev/null 2>&1 || packages+=(postgresql)
+command -v xvfb-run >/dev/null || packages+=(xvfb)
+command -v rabbitmq-server >/dev/null || packages+=(rabbitmq-server)
 if [ ${#packages[@]} -gt 0 ]; then
   apt-get update
   DEBIAN_FRONTEND=noninteractive apt-get install -y "${packages[@]}" </dev/null
@@ -15,7 +18,9 @@ fi
 
 started_pg=""
 standin_pid=""
+started_mq=""
 cleanup() {
+  if [ -n "$started_mq" ]; then rabbitmqctl stop >/dev/null 2>&1 || true; fi
   if [ -n "$standin_pid" ]; then kill "$standin_pid" 2>/dev/null || true; wait "$standin_pid" 2>/dev/null || true; fi
   if [ -n "$started_pg" ]; then pg_ctlcluster 15 main stop || true; fi
 }
@@ -45,4 +50,11 @@ if ! (echo >/dev/tcp/127.0.0.1/1433) 2>/dev/null; then
   done
 fi
 
-dotnet test Selsanex.sln
+# RabbitMQ (the kitchen and alert messages), unless it already runs
+if ! rabbitmqctl -q status >/dev/null 2>&1; then
+  rabbitmq-server >"${TMPDIR:-/tmp}/rabbitmq.log" 2>&1 </dev/null &
+  started_mq=1
+  for _ in $(seq 1 60); do rabbitmqctl -q status >/dev/null 2>&1 && break; sleep 1; done
+fi
+
+xvfb-run -a dotnet test Selsanex.sln

@@ -890,7 +890,7 @@ namespace Selsanex.Shared
                     category = s.category,
                     barcode = s.barcode,
                     department = s.department,
-                    description = s.department,
+                    description = s.description,
                     lineNote = s.lineNote,
                     productId = s.productId,
                     productTransactionId = s.productTransactionId,

@@ -47,13 +47,13 @@ namespace Selsanex.Shared.Helpers
                 // reused instead of being opened a second time.
                 if (gCashDrawer.State == ControlState.Closed)
                     gCashDrawer.Open();
-                // The device is enabled before it is claimed so that OpenDrawer has a working
-                // device behind it.
-                gCashDrawer.DeviceEnabled = true;
-
                 // Waits up to 1000 ms for exclusive access. If another application holds the
                 // drawer, the claim throws and the catch below logs it.
                 gCashDrawer.Claim(1000);
+
+                // The drawer is exclusive-use, so it is enabled only once claimed, so that
+                // OpenDrawer has a working device behind it.
+                gCashDrawer.DeviceEnabled = true;
 
                 gCashDrawer.OpenDrawer();
 
@@ -379,7 +379,7 @@ namespace Selsanex.Shared.Helpers
             DateTime dateNow = DateTime.Now;
             dateNow = dateNow.AddDays(-1);
             // This string is the key passed to getAuditLog to select the day's audit rows.
-            string date = dateNow.ToString("yyyymmdd");
+            string date = dateNow.ToString("yyyyMMdd");
             List<TableAudit> audits = ConfigLogic.getAuditLog(date);
             ReportViewer rv = new ReportViewer();
             var ds = new ReportDataSource()

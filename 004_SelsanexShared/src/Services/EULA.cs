@@ -51,7 +51,7 @@ namespace Selsanex.Shared.Services
                     {
                         try
                         {
-                            license = await api.GetInfo(gCompany);
+                            license = await api.GetInfo(gCompany.LicenseKey.ToString());
                         }
                         catch (Exception ex)
                         {
