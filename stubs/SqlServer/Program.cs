@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
+using System.Text.RegularExpressions;
 using Npgsql;
 
 namespace SqlServerStandIn;
@@ -651,16 +652,39 @@ class Session
             }
             if (savepoint) Pgx("RELEASE SAVEPOINT standin_stmt");
         }
-        catch (PostgresException)
+        catch (PostgresException e)
         {
             if (savepoint) Pgx("ROLLBACK TO SAVEPOINT standin_stmt");
-            throw;
+            string cast = UnionCast(sql, e);
+            if (cast == null) throw;
+            Execute(cast, kind, ctx);
+            return;
         }
         if (kind is "CREATE" or "ALTER" or "DROP") dbSpelling = null;
         foreach (var after in ctx.After)
         {
             try { Pgx(after); } catch (PostgresException) { }
         }
+    }
+
+    /// <summary>
+    /// SQL Server converts a varchar column of a later UNION branch to the number type of the first;
+    /// PostgreSQL refuses, so the column it points at is cast and the statement run again.
+    /// </summary>
+    static string UnionCast(string sql, PostgresException e)
+    {
+        var m = Regex.Match(e.MessageText, "^UNION types (integer|bigint|smallint|numeric) and (text|character varying|citext) cannot be matched$");
+        if (e.SqlState != "42804" || !m.Success || e.Position <= 0) return null;
+        int start = e.Position - 1, i = start, depth = 0;
+        for (; i < sql.Length; i++)
+        {
+            char c = sql[i];
+            if (c == '\'' || c == '"') i = sql.IndexOf(c, i + 1);
+            else if (c == '(') depth++;
+            else if (c == ')' && depth-- == 0) break;
+            else if (depth == 0 && (c == ',' || char.IsWhiteSpace(c))) break;
+        }
+        return sql[..start] + "CAST(" + sql[start..i] + " AS " + m.Groups[1].Value + ")" + sql[i..];
     }
 
     long SendResult(NpgsqlDataReader rd, RewriteContext ctx)
