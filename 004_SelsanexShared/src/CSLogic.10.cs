@@ -16,20 +16,20 @@ namespace Selsanex.Shared
 
 
         /// <summary>
-        /// Returns the next sequence number for a new line item: 1 for an empty order, otherwise
-        /// the highest saleIndex plus one. For example, indices 1, 2 and 5 give 6.
+        /// Returns the next sequence number for a new line item: 0 for an empty order, otherwise
+        /// the highest saleIndex plus one. For example, indices 0, 1 and 4 give 5.
         /// </summary>
         public static int getSaleIndex(ObservableCollection<ProductSaleTransaction> gProductSale)
         {
             if (gProductSale.Count() == 0)
             {
-                return 1;
+                return 0;
             }
 
             // saleIndex is nullable, so Max skips nulls; if every index is null the sum is null
-            // and 1 is returned.
+            // and 0 is returned.
             var maxProductIndex = gProductSale.Max(max => max.saleIndex) + 1;
-            return maxProductIndex.GetValueOrDefault(1);
+            return maxProductIndex.GetValueOrDefault(0);
         }
 
 
@@ -74,7 +74,7 @@ namespace Selsanex.Shared
             var newIndex = indexToInsert;
             // Items numbered above the new one are renumbered consecutively in their existing
             // order.
-            gProductSale.Where(s => s.saleIndex > newIndex).OrderBy(i => i.saleIndex)
+            gProductSale.Where(s => s.saleIndex >= newIndex && s != p).OrderBy(i => i.saleIndex)
                 .ForEachIn(a =>
                 {
                     newIndex++;

@@ -136,18 +136,18 @@ namespace Selsanex.Shared
                 }
                 else if (type == "Pay")
                 {
-                    // Pay-outs are stored as a negative running total (getMul is -1), while the
-                    // same grandTotal is added to TotalCash unsigned. A pay-out of 50 moves
-                    // PaidOutAmount from 0 to -50 and TotalCash up by 50.
+                    // Pay-outs are stored as a negative running total (getMul is -1) and leave
+                    // the drawer. A pay-out of 50 moves PaidOutAmount from 0 to -50 and TotalCash
+                    // down by 50.
                     gCashDraw.PaidOutAmount = gCashDraw.PaidOutAmount + (gSaleTransaction.grandTotal ?? 0) * getMul;
-                    gCashDraw.TotalCash = gCashDraw.TotalCash + (gSaleTransaction.grandTotal ?? 0);
+                    gCashDraw.TotalCash = gCashDraw.TotalCash + (gSaleTransaction.grandTotal ?? 0) * getMul;
                 }
                 else if (type == "Drop")
                 {
-                    // Drops follow the same signs as pay-outs. A drop of 200 takes DropAmount down
-                    // by 200 and raises TotalCash by 200.
+                    // Drops follow the same signs as pay-outs. A drop of 200 takes DropAmount and
+                    // TotalCash down by 200.
                     gCashDraw.DropAmount = gCashDraw.DropAmount + (gSaleTransaction.grandTotal ?? 0) * getMul;
-                    gCashDraw.TotalCash = gCashDraw.TotalCash + (gSaleTransaction.grandTotal ?? 0);
+                    gCashDraw.TotalCash = gCashDraw.TotalCash + (gSaleTransaction.grandTotal ?? 0) * getMul;
                 }
                 // ActualAmount is always rebuilt from the counted cash, cheque and card figures,
                 // never from the running totals above.

@@ -61,9 +61,8 @@ namespace Selsanex.Shared.Logic
 
                     List<ProductLocation> locations = new List<ProductLocation>();
 
-                    // Only rows at the configured sale location are loaded. Each line then uses
-                    // the first row, not the one for its own product, so with several products
-                    // every line adjusts that same location row.
+                    // Only rows at the configured sale location are loaded; each line uses its own
+                    // product's row.
                     locations = selsanexDb.ProductLocations.Where(p => ids.Contains(p.ProductId)
                                                                  && Settings.Default.InventorySaleLocation == p.LocationId).ToList();
 
@@ -77,7 +76,7 @@ namespace Selsanex.Shared.Logic
                     {
                         int negate = -1;
                         Product prod = prods.Include(product => product.ProductSaleUnits).First(p => p.productId == it.productId);
-                        ProductLocation location = locations.FirstOrDefault();
+                        ProductLocation location = locations.FirstOrDefault(l => l.ProductId == it.productId);
 
                         // The stock level is recorded before this line's change, so it shows the
                         // quantity as it stood when the line was processed.
@@ -265,7 +264,7 @@ namespace Selsanex.Shared.Logic
                 gProductSale.ForEach(it =>
                 {
                     Product prod = prods.First(p => p.productId == it.productId);
-                    ProductLocation location = locations.FirstOrDefault();
+                    ProductLocation location = locations.FirstOrDefault(l => l.ProductId == it.productId);
 
                     // A null quantity is set to zero first, so the addition below gives a number
                     // rather than null.
@@ -356,7 +355,7 @@ namespace Selsanex.Shared.Logic
                     {
                         int negate = -1;
                         Product prod = prods.First(p => p.productId == it.productId);
-                        ProductLocation location = locations.FirstOrDefault();
+                        ProductLocation location = locations.FirstOrDefault(l => l.ProductId == it.productId);
 
                         prod.quantity = prod.quantity ?? 0;
 
@@ -435,22 +434,19 @@ namespace Selsanex.Shared.Logic
                         }
                         else if (gSaleTransaction.invoiceId > 0 || gSaleTransaction.Committed == "Close Bill" || gSaleTransaction.transactionStatus == TransactionStatus.Complimentary)
                         {
-                            // The delivery branches here return deliveryAmount and
-                            // quantityTendered unscaled. Line 396 then multiplies by unitAmt
-                            // again, so a negated refund value ends up scaled twice on the product
-                            // path. The location path subtracts valueTendered without that second
-                            // scaling.
+                            // Every branch gives the quantity in sale units; itemTendered scales it
+                            // to stock units once.
                             decimal? valueTendered = InventoryDelivery == "Yes" && it.deliveryAmount != null
                                                      && it.deliveryAmount < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes"
-                                                     ? it.deliveryAmount * negate * unitAmt
+                                                     ? it.deliveryAmount * negate
                                                      : InventoryDelivery == "Yes" && it.deliveryAmount != null ? it.deliveryAmount
-                                                     : it.quantityTendered < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes" ? it.quantityTendered * negate * unitAmt
+                                                     : it.quantityTendered < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes" ? it.quantityTendered * negate
                                                      : it.quantityTendered;
 
                             decimal? itemTendered = valueTendered * unitAmt;
 
                             if (haslocation)
-                                location.Quantity -= valueTendered;
+                                location.Quantity -= itemTendered;
                             else
                                 prod.quantity -= itemTendered;
 
@@ -460,15 +456,15 @@ namespace Selsanex.Shared.Logic
                         {
                             decimal? valueTendered = InventoryDelivery == "Yes" && it.deliveryAmount != null
                                                      && it.deliveryAmount < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes"
-                                                     ? it.deliveryAmount * negate * unitAmt
+                                                     ? it.deliveryAmount * negate
                                                      : InventoryDelivery == "Yes" && it.deliveryAmount != null ? it.deliveryAmount
-                                                     : it.quantityTendered < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes" ? it.quantityTendered * negate * unitAmt
+                                                     : it.quantityTendered < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund && gSaleTransaction.cancelled == "Yes" ? it.quantityTendered * negate
                                                      : it.quantityTendered;
 
                             decimal? itemTendered = valueTendered * unitAmt;
 
                             if (haslocation)
-                                location.Quantity -= valueTendered;
+                                location.Quantity -= itemTendered;
                             else
                                 prod.quantity -= itemTendered;
 
