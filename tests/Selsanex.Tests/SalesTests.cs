@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Selsanex.Core;
+using Selsanex.Database.Context;
+using Selsanex.Database.Db;
+using Selsanex.Database.Properties;
+using Selsanex.Logic;
+using Selsanex.Logic.Connections;
+using Selsanex.Shared;
+using Selsanex.Shared.Logic;
+using Xunit;
+
+namespace Selsanex.Tests
+{
+    [Collection("Database")]
+    public class SalesTests
+    {
+        private readonly DatabaseFixture fixture;
+
+        public SalesTests(DatabaseFixture fixture)
+        {
+            this.fixture = fixture;
+            Settings.Default.FXRate = 1;
+            Settings.Default.FXCurrency = "JMD";
+            Settings.Default.ProductDiscount = "No";
+            Settings.Default.UseInventorySaleLocation = false;
+            Settings.Default.RemoveInventoryOnHold = false;
+            Settings.Default.username = "cashier1";
+            Settings.Default.UserId = 7;
+            Settings.Default.SessionId = 0;
+        }
+
+        /// <summary>A product in a category and department of its own, saved through SelsanexDb.</summary>
+        internal static Product newProduct(string description, decimal price, decimal gct = 15, decimal quantity = 50)
+        {
+            using (var db = new SelsanexDb(new SelsanexConnection().getConnection(DatabaseConnectionType.Inventory)))
+            {
+                var category = new Category { category1 = "Hardware", Deleted = "No", Department = new Department { department1 = "Store", Deleted = "No" } };
+                var product = new Product { description = description, barcode = description, sellingPrice = price, costPrice = price / 2, GCT = gct, taxable = gct > 0 ? "Yes" : "No",
+                    quantity = quantity, active = "Yes", discount = "Yes", mainUnit = "Each", Deleted = "No", Category = category };
+                db.Products.Add(product);
+                db.SaveChanges();
+                return db.Products.Include("Category.Department").Include("ProductSaleUnits").Include("ProductLocations").Single(p => p.productId == product.productId);
+            }
+        }
+
+        private static ProductSaleTransaction line(decimal price, decimal qty, decimal gct = 15)
+        {
+            return CSLogic.updateQuantityCosts(new ProductSaleTransaction { systemPrice = price, unitPrice = price, quantityTendered = qty, gct = gct, allowDiscount = "Yes", FXRate = 1 });
+        }
+
+        [Fact]
+        public void CartAddsLinesInOrderWithModifiersAfterTheirParent()
+        {
+            var sale = new Transaction { FXCurrency = "JMD" };
+            var cart = new ObservableCollection<ProductSaleTransaction>();
+            var burger = newProduct("Burger", 100);
+            burger.hasModifier = "Yes";
+            var fries = newProduct("Fries", 40, 0);
+            var first = CSLogic.populateSaleProduct(burger, cart, sale, null, new List<ProductSaleTransaction>());
+            CSLogic.populateSaleProduct(fries, cart, sale, null, new List<ProductSaleTransaction>());
+            Assert.Equal(new[] { "Burger", "Fries" }, cart.Select(s => s.description));
+            Assert.Equal(115, first.sellingPriceTax);
+            Assert.Equal(CSLogic.getSaleIndex(cart), CSLogic.getSaleIndex(cart.ToList()));
+            Assert.Equal(CSLogic.getSaleIndex(new ObservableCollection<ProductSaleTransaction>()), CSLogic.getSaleIndex(new List<ProductSaleTransaction>()));
+
+            var cheese = newProduct("Cheese", 20);
+            cheese.modifierId = burger.productId;
+            CSLogic.populateSaleProduct(cheese, cart, sale, first, new List<ProductSaleTransaction>());
+            Assert.Equal(new[] { "Burger", "Cheese", "Fries" }, cart.Select(s => s.description));
+            Assert.Equal(first.saleIndex, cart[1].parentSaleIndex);
+            Assert.Equal(cart.Count, cart.Select(s => s.saleIndex).Distinct().Count());
+        }
+
+        [Fact]
+        public void LinePricesFollowWholesaleBuyDownAndSaleOutRules()
+        {
+            var bricks = newProduct("Bricks", 100);
+            using (var db = fixture.Open(DatabaseConnectionType.Inventory))
+            {
+                var p = db.Products.Find(bricks.productId);
+                p.lvl1Quantity = 10; p.lvl1Price = 90; p.lvl2Quantity = 20; p.lvl2Price = 80;
+                db.SaveChanges();
+            }
+            var wholesale = new ProductSaleTransaction { productId = bricks.productId, wholesale = "Y", systemPrice = 100, unitPrice = 100, quantityTendered = 12, gct = 0, FXRate = 1 };
+            CSLogic.updateWholesaleCosts(wholesale);
+            Assert.Equal(90, wholesale.unitPrice);
+
+            var buyDown = new ProductSaleTransaction { buyDown = "Y", buyDownPrice = 70, buyDownBefore = 5, systemPrice = 100, unitPrice = 100, quantityTendered = 3, gct = 0, FXRate = 1 };
+            CSLogic.updateBuyDownCosts(buyDown);
+            Assert.Equal(70, buyDown.unitPrice);
+            buyDown.quantityTendered = 6;
+            CSLogic.updateBuyDownCosts(buyDown);
+            Assert.Equal(100, buyDown.unitPrice);
+
+            var saleOut = new ProductSaleTransaction { saleOut = "Y", saleOutPrice = 60, saleOutStartDate = DateTime.Today, saleOutEndDate = DateTime.Today.AddDays(1), systemPrice = 100, unitPrice = 100, quantityTendered = 1, gct = 0, FXRate = 1 };
+            CSLogic.updateSaleOutCosts(saleOut);
+            Assert.Equal(60, saleOut.unitPrice);
+        }
+
+        [Fact]
+        public void DiscountsBogoAndLoyaltyReduceTheRightLines()
+        {
+            var cart = new ObservableCollection<ProductSaleTransaction> { line(100, 1), line(200, 1) };
+            var bill = new Transaction { subTotal = 300, FXRate = 1 };
+            CSLogic.calculateDiscount(cart, bill, true, false, false, 10);
+            Assert.Equal(30, bill.totalDiscount);
+            Settings.Default.ProductDiscount = "Yes";
+            CSLogic.calculateDiscount(cart, bill, true, false, false, 10);
+            Assert.Equal(new decimal?[] { 90, 180 }, cart.Select(s => s.unitPrice));
+            Assert.Equal(new decimal?[] { 10, 20 }, cart.Select(s => s.discount));
+            Settings.Default.ProductDiscount = "No";
+
+            Settings.Default.BOGODiscPerc = 50;
+            var pair = new List<ProductSaleTransaction> { line(100, 1, 0), line(40, 1, 0), line(30, 1, 0) };
+            Assert.False(CSLogic.updateBOGODiscount(pair));
+            Assert.Equal(new decimal?[] { 100, 20, 30 }, pair.Select(s => s.unitPrice));
+
+            Settings.Default.LoyaltyThreshold = "100,5,50";
+            var paid = new Transaction { cashTenderred = 300, change = 50 };
+            Assert.Equal(12.5m, CSLogic.calculateLoyalty(paid, new List<ProductSaleTransaction> { line(200, 1, 0), line(100, 1, 0) }));
+        }
+
+        [Fact]
+        public void TotalsCountEveryTenderTipAndServiceCharge()
+        {
+            var cart = new ObservableCollection<ProductSaleTransaction> { line(100, 2), line(50, 1, 0) };
+            var sale = new Transaction { serviceCharge = 10, totalDiscount = 5, cashTenderred = 100, creditDebitTenderred = 50, chargeAmount = 20, tipAmount = 15, FXRate = 1 };
+            CSLogic.calculateSubTotal(sale, cart);
+            Assert.Equal(250, sale.subTotal);
+            Assert.Equal(30, sale.totalTax);
+            Assert.Equal(285, sale.grandTotal);
+            Assert.Equal(130, sale.billBalance);
+        }
+
+        [Fact]
+        public void CommitSavesTheSaleWithInvoiceLinesUserClientAndPostsStock()
+        {
+            Settings.Default.Role = new System.Collections.Specialized.StringCollection { "Cashier" };
+            Settings.Default.DefaultSaleCust = "Walk In,Cash";
+            var nails = newProduct("Nails", 100, quantity: 50);
+            var paint = newProduct("Paint", 200, quantity: 20);
+            var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, FXCurrency = "JMD", FXRate = 1 };
+            var cart = new ObservableCollection<ProductSaleTransaction>();
+            CSLogic.populateSaleProduct(nails, cart, sale, null, new List<ProductSaleTransaction>());
+            CSLogic.populateSaleProduct(paint, cart, sale, null, new List<ProductSaleTransaction>());
+            cart[0].quantityTendered = 3;
+            CSLogic.updateQuantityCosts(cart[0]);
+            CSLogic.calculateSubTotal(sale, cart);
+            sale.cashTenderred = sale.grandTotal;
+
+            Assert.True(CSLogic.commitSaleTransaction(sale));
+            Assert.True(sale.invoiceId > 0);
+            Assert.Equal(sale.transactionId, logic.GetInvoiceTracker(sale.invoiceId).transactionId);
+            Assert.True(CSLogic.commitProductTransaction(cart, sale));
+            CSLogic.commitUserTransaction(null, sale);
+            Assert.True(CSLogic.commitClientTransaction(null, sale));
+            Assert.True(SharedLogic.CommitSale(sale.transactionId).Result);
+
+            Assert.Equal(2, logic.getProductSaleTrans(sale.transactionId).Count());
+            Assert.Equal("cashier1", logic.getUserTrans(sale.transactionId).username);
+            Assert.Equal("Customer" + sale.transactionId, logic.getClientTransaction(sale.transactionId).accountNum);
+            Assert.Equal("Yes", logic.getTransaction(sale.transactionId).Committed);
+            Assert.Equal(47, logic.getProduct(nails.productId).quantity);
+            Assert.Equal(19, logic.getProduct(paint.productId).quantity);
+            Assert.False(SharedLogic.CommitSale(sale.transactionId).Result);
+            Assert.Equal(47, logic.getProduct(nails.productId).quantity);
+        }
+
+        [Fact]
+        public void StockPostsToEachProductsOwnLocationRow()
+        {
+            Settings.Default.UseInventorySaleLocation = true;
+            var bolts = newProduct("Bolts", 10);
+            var nuts = newProduct("Nuts", 5);
+            using (var db = fixture.Open(DatabaseConnectionType.Inventory))
+            {
+                var front = db.InventoryLocations.Add(new InventoryLocation { InvLocation = "Front" });
+                db.SaveChanges();
+                Settings.Default.InventorySaleLocation = front.Id;
+                db.ProductLocations.Add(new ProductLocation { ProductId = bolts.productId, LocationId = front.Id, LocationName = "Front", Quantity = 30 });
+                db.ProductLocations.Add(new ProductLocation { ProductId = nuts.productId, LocationId = front.Id, LocationName = "Front", Quantity = 40 });
+                db.SaveChanges();
+            }
+            var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, invoiceId = 1, cancelled = "No" };
+            sale.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = bolts.productId, quantityTendered = 2, sellingUnit = "Each" });
+            sale.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = nuts.productId, quantityTendered = 5, sellingUnit = "Each" });
+            Assert.Equal("success", logic.createUpdateTransaction(sale));
+            Assert.True(SharedLogic.CommitSale(sale.transactionId).Result);
+
+            var lines = new List<ProductSaleTransaction> { new ProductSaleTransaction { productId = nuts.productId, quantityTendered = 1, sellingUnit = "Each" } };
+            Assert.True(SharedLogic.ReturnSaleItems(lines));
+            Settings.Default.UseInventorySaleLocation = false;
+            using (var db = fixture.Open(DatabaseConnectionType.Inventory))
+            {
+                Assert.Equal(28, db.ProductLocations.Single(l => l.ProductId == bolts.productId).Quantity);
+                Assert.Equal(36, db.ProductLocations.Single(l => l.ProductId == nuts.productId).Quantity);
+            }
+        }
+
+        [Fact]
+        public void RefundsCancellationsAndConsignmentReturnStock()
+        {
+            var tiles = newProduct("Tiles", 50, quantity: 100);
+            using (var db = fixture.Open(DatabaseConnectionType.Inventory))
+            {
+                db.ProductSaleUnits.Add(new ProductSaleUnit { productId = tiles.productId, saleUnit = "Box", UnitQuantity = 10 });
+                db.Products.Find(tiles.productId).caseQuantity = 1;
+                db.SaveChanges();
+            }
+            var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, invoiceId = 5, cancelled = "No" };
+            sale.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = tiles.productId, quantityTendered = 2, sellingUnit = "Box" });
+            logic.createUpdateTransaction(sale);
+            Assert.True(SharedLogic.CommitSale(sale.transactionId).Result);
+            Assert.Equal(80, logic.getProduct(tiles.productId).quantity);
+
+            var refund = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Refund, invoiceId = 6, cancelled = "No" };
+            refund.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = tiles.productId, quantityTendered = -1, sellingUnit = "Box" });
+            logic.createUpdateTransaction(refund);
+            Assert.True(SharedLogic.CommitSale(refund.transactionId).Result);
+            Assert.Equal(90, logic.getProduct(tiles.productId).quantity);
+
+            var closed = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Refund, invoiceId = 7, cancelled = "Yes" };
+            closed.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = tiles.productId, quantityTendered = -1, sellingUnit = "Box" });
+            logic.createUpdateTransaction(closed);
+            Assert.True(SharedLogic.ReturnSaleItems(closed.transactionId).Result);
+            Assert.Equal(80, logic.getProduct(tiles.productId).quantity);
+
+            var consign = new Transaction { transactionType = TransactionType.Consignment, transactionStatus = TransactionStatus.Pending, cancelled = "No" };
+            consign.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = tiles.productId, quantityTendered = 3, sellingUnit = "Box" });
+            logic.createUpdateTransaction(consign);
+            Assert.True(SharedLogic.CommitSale(consign.transactionId).Result);
+            Assert.Equal(50, logic.getProduct(tiles.productId).quantity);
+            var kept = new ObservableCollection<ProductSaleTransaction>(logic.getProductSaleTrans(consign.transactionId).Select(s => new ProductSaleTransaction { productTransactionId = s.productTransactionId, quantityTendered = 1 }));
+            Assert.True(CSLogic.returnConsignment(consign, kept));
+            Assert.Equal(70, logic.getProduct(tiles.productId).quantity);
+        }
+
+        [Fact]
+        public void InvoiceNumbersGoOnlyToBilledRefundedOrPaidSales()
+        {
+            var quote = new Transaction { transactionType = TransactionType.Quote, transactionStatus = TransactionStatus.Pending, cancelled = "No" };
+            logic.createUpdateTransaction(quote);
+            Assert.Equal(0, logic.newInvoiceId(quote));
+            var cancelled = new Transaction { transactionType = "Charged Bill", transactionStatus = TransactionStatus.Charged, cancelled = "Yes" };
+            logic.createUpdateTransaction(cancelled);
+            Assert.Equal(0, logic.newInvoiceId(cancelled));
+            var first = new Transaction { transactionType = "bill", transactionStatus = TransactionStatus.Charged, cancelled = "No" };
+            logic.createUpdateTransaction(first);
+            var second = new Transaction { transactionType = TransactionType.Quote, transactionStatus = TransactionStatus.Paid, cancelled = "No" };
+            logic.createUpdateTransaction(second);
+            int? a = logic.newInvoiceId(first), b = logic.newInvoiceId(second);
+            Assert.True(b > a && a > 0);
+            Assert.Equal(b, logic.getTransaction(second.transactionId).invoiceId);
+        }
+
+        [Fact]
+        public void SessionsCashDrawAndCloseOut()
+        {
+            int userId;
+            using (var db = fixture.Open())
+            {
+                var cashier = db.users.Add(new user { username = "cashier1", firstname = "Carl", lastname = "Shaw", Deleted = "No" });
+                db.SaveChanges();
+                userId = cashier.userId;
+            }
+            Settings.Default.UserId = userId;
+            var session = new UserSaleSession { userId = userId, sessionDate = DateTime.Now, SessionDay = DateTime.Today, SessionStart = DateTime.Now, isClosed = "No" };
+            string id = logic.createUpdateUserSession(session);
+            Assert.Equal(session.sessionId.ToString(), id);
+            Assert.Single(logic.getUnclosedSession(userId));
+            Settings.Default.SessionId = session.sessionId;
+
+            CSLogic.updateCashDraw("Sale", null, new Transaction { cashTenderred = 500, change = 100, creditDebitTenderred = 250 }, null);
+            var draw = waitForDraw(session.sessionId, d => d.TotalCash == 400);
+            Assert.Equal(250, draw.TotalDebitCredit);
+            CSLogic.updateCashDraw("Pay", null, new Transaction { grandTotal = 50 }, null);
+            draw = waitForDraw(session.sessionId, d => d.PaidOutAmount == -50);
+            CSLogic.updateCashDraw("Drop", null, new Transaction { grandTotal = 200 }, null);
+            draw = waitForDraw(session.sessionId, d => d.DropAmount == -200);
+            Assert.Equal(150, draw.TotalCash);
+
+            var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, cashTenderred = 400, grandTotal = 400, invoiceId = 1, cancelled = "No",
+                transactionDate = DateTime.Today, orderDate = DateTime.Now, sessionId = session.sessionId };
+            logic.createUpdateTransaction(sale);
+            logic.createUpdateUserTransaction(new UserTransaction { transactionId = sale.transactionId, userId = userId, username = "cashier1" });
+            Assert.NotEmpty(logic.getCloseOutReport(DateTime.Today, DateTime.Today));
+
+            session.isClosed = "Yes";
+            logic.createUpdateUserSession(session);
+            Assert.Single(logic.getClosedSession(userId));
+        }
+
+        private static CashDraw waitForDraw(int sessionId, Func<CashDraw, bool> done)
+        {
+            CashDraw draw = null;
+            for (int i = 0; i < 50 && (draw == null || !done(draw)); i++)
+            {
+                System.Threading.Thread.Sleep(100);
+                draw = logic.getCashDraw(sessionId);
+            }
+            Assert.True(done(draw));
+            return draw;
+        }
+
+        [Fact]
+        public void CommissionIsGeneratedByTheStoredProcedure()
+        {
+            Settings.Default.isSideA = true;
+            Assert.True(logic.generateCommission(DateTime.Today.AddDays(-7), DateTime.Today));
+        }
+    }
+}
