@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Selsanex.Core;
 using Selsanex.Database.Db;
+using Selsanex.Database.Properties;
 using Selsanex.Logic;
 using Selsanex.Shared;
 using Xunit;
@@ -56,6 +57,7 @@ namespace Selsanex.Tests
         [Fact]
         public void ClientPricesReplaceTheLinePriceOfTheirProduct()
         {
+            Settings.Default.FXRate = 1;
             logic.createUpdateClientCategory(new ClientCategory { category = "Trade", Deleted = "No" });
             var trade = ClientLogic.getClientCategory("Trade");
             var product = SalesTests.newProduct("Cement", 500m);
@@ -101,8 +103,8 @@ namespace Selsanex.Tests
         public void ClientTransactionsPaymentLogsAndReceivedPayments()
         {
             var client = newClient("Paula");
-            var sale = new Transaction { transactionType = TransactionType.ChargedBill, transactionStatus = TransactionStatus.Charged, chargeAmount = 400, grandTotal = 400, transactionDate = DateTime.Today, orderDate = DateTime.Now, cancelled = "No" };
-            Assert.Equal("success", logic.createUpdateTransaction(sale));
+            var sale = new Transaction { transactionType = TransactionType.ChargedBill, transactionStatus = TransactionStatus.Charged, chargeAmount = 400, grandTotal = 400 };
+            Assert.True(CSLogic.commitSaleTransaction(sale));
             var ct = new ClientTransaction { clientId = client.ClientId, clientName = "Paula Reid" };
             Assert.True(CSLogic.commitClientTransaction(ct, sale));
             var stored = logic.getClientTransaction(sale.transactionId);
