@@ -239,6 +239,34 @@ namespace Selsanex.Tests
         }
 
         [Fact]
+        public void RefundsAreCheckedAgainstWhatWasSoldAndEarlierRefundsAndGiveCreditNotes()
+        {
+            int hose = newProduct("Hose", 100).productId;
+            var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, cancelled = "No" };
+            sale.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = hose, saleIndex = 0, quantityTendered = 5, description = "Hose" });
+            logic.createUpdateTransaction(sale);
+            var earlier = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Refund, cancelled = "No" };
+            earlier.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = hose, saleIndex = 0, quantityTendered = -2, description = "Hose" });
+            logic.createUpdateTransaction(earlier);
+            Assert.True(CSLogic.validateRefund(sale, new ObservableCollection<ProductSaleTransaction> { new ProductSaleTransaction { productId = hose, saleIndex = 0, quantityTendered = 4 } }));
+            Assert.Equal("success", logic.createUpdateRefundTransaction(new RefundTransaction { billTransactionId = sale.transactionId, refundTransactionId = earlier.transactionId, refundAmount = 200, refundDate = DateTime.Now }));
+            Assert.Single(logic.getRefund(sale.transactionId));
+            var asked = new ObservableCollection<ProductSaleTransaction> { new ProductSaleTransaction { productId = hose, saleIndex = 0, quantityTendered = 4, description = "Hose" } };
+            Assert.False(CSLogic.validateRefund(sale, asked));
+            asked[0].quantityTendered = 3;
+            Assert.True(CSLogic.validateRefund(sale, asked));
+
+            var client = new Client { firstname = "Neville", lastname = "Grant", accountnum = "NG1", clientType = ClientType.CHARGE, Deleted = "No" };
+            ClientLogic.createUpdateClient(client);
+            Assert.True(CSLogic.addCreditNote(sale, client, asked, 300));
+            var note = ClientLogic.getClientCreditHistory(client.ClientId).Single();
+            Assert.Equal(300, note.adjustedAmount);
+            var noteSale = logic.getClientTransaction(note.TransactionId);
+            Assert.Equal("Unused", noteSale.paymentStatus);
+            Assert.Equal(TransactionType.CreditNote, logic.getTransaction(note.TransactionId).transactionType);
+        }
+
+        [Fact]
         public void InvoiceNumbersGoOnlyToBilledRefundedOrPaidSales()
         {
             var quote = new Transaction { transactionType = TransactionType.Quote, transactionStatus = TransactionStatus.Pending, cancelled = "No" };
