@@ -186,6 +186,9 @@ class Session
         string user = Field(40);
         string database = Field(68);
         if (database.Length == 0) database = "master";
+        // A data source naming an instance (host\NAME,port) stands for another server: its database D is NAME_D when that exists.
+        string instance = Field(52).Split('\\').ElementAtOrDefault(1)?.Split(',')[0];
+        if (instance != null && Pg.Exists(instance + "_" + database)) database = instance + "_" + database;
         if (!Pg.Exists(database))
         {
             w.Message(true, 4060, 11, $"Cannot open database \"{database}\" requested by the login. The login failed.");
