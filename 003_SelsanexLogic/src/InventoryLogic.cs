@@ -294,10 +294,9 @@ namespace Selsanex.Logic
                         }
 
                         // Shrinkage always comes off the shelf figure, whatever the source or
-                        // destination, and is used as stored even for a cancelled transfer. Moving
-                        // 10 from Backroom to Shelf with shrinkage 2 gives backroom -10 and shelf
-                        // +8.
-                        product.quantity = product.quantity - (tr.Shrinkage ?? 0);
+                        // destination, and a cancelled transfer puts it back. Moving 10 from
+                        // Backroom to Shelf with shrinkage 2 gives backroom -10 and shelf +8.
+                        product.quantity = product.quantity - (tr.Shrinkage ?? 0) * (transfer.transferStatus == "Cancelled" ? multiplier : 1);
 
                     }
 
