@@ -51,11 +51,9 @@ namespace Selsanex.Logic
                 }
                 dbBranch.SaveChanges();
 
-                // This lookup uses prod.departmentId. After an insert, that is the new branch key.
-                // When the name already existed, it is still the main store's id, so the result
-                // can be a different department or null. Callers read departmentId from the
-                // result.
-                return dbBranch.Departments.Where(d => d.departmentId == prod.departmentId).FirstOrDefault();
+                // The department found by name, or after an insert the row under its new branch
+                // key. Callers read departmentId from the result.
+                return depBranch ?? dbBranch.Departments.Where(d => d.departmentId == prod.departmentId).FirstOrDefault();
 
             }
             catch (Exception e)
@@ -74,9 +72,8 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb dbBranch = new SelsanexDb(logic.getBranchConnection(DatabaseConnectionType.Inventory, branchServer));
-                // Suppliers are matched by name only. The returned row follows the same id rule as
-                // departments: it is correct after an insert, but looked up by the incoming id
-                // when the name already existed.
+                // Suppliers are matched by name only, and the returned row follows the same rule
+                // as departments.
                 Supplier SupBranch = dbBranch.Suppliers.Where(d => d.supplierName == prod.supplierName).FirstOrDefault();
 
                 if (SupBranch == null)
@@ -86,7 +83,7 @@ namespace Selsanex.Logic
                 }
                 dbBranch.SaveChanges();
 
-                return dbBranch.Suppliers.Where(d => d.supplierId == prod.supplierId).FirstOrDefault();
+                return SupBranch ?? dbBranch.Suppliers.Where(d => d.supplierId == prod.supplierId).FirstOrDefault();
             }
             catch (Exception e)
             {
@@ -117,9 +114,7 @@ namespace Selsanex.Logic
                 dbBranch.SaveChanges();
 
 
-                // When the category already existed, prod.categoryId still holds the incoming id,
-                // so this lookup does not return the matched row.
-                return dbBranch.Categories.Where(d => d.categoryId == prod.categoryId).FirstOrDefault();
+                return SupBranch ?? dbBranch.Categories.Where(d => d.categoryId == prod.categoryId).FirstOrDefault();
 
             }
             catch (Exception e)
