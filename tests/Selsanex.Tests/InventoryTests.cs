@@ -116,12 +116,18 @@ namespace Selsanex.Tests
         }
 
         [Fact]
-        public void ExportWritesPriceExcludingGctInItsOwnColumn()
+        public void ExportListsEachProductInTheImportLayout()
         {
-            var tea = NewProduct("Tea");
-            var row = InventoryLogic.exportExcel().Single(r => r[0] == tea.productId.ToString());
-            Assert.Equal(100m, decimal.Parse(row[9]));
-            Assert.Equal(87m, decimal.Parse(row[10]));
+            using (var db = fixture.Open())
+            {
+                db.ProductExports.Add(new ProductExport { productId = 901, department = "GROCERY", category = "RICE", barcode = "R-901", description = "Rice 1kg", sellingPrice = 230m, supplierName = "Mill", cost = 150m });
+                db.SaveChanges();
+            }
+            var row = InventoryLogic.exportExcel().Single(r => r[0] == "901");
+            Assert.Equal(new[] { "GROCERY", "RICE", "R-901" }, row.Skip(1).Take(3));
+            Assert.Equal("Mill", row[12]);
+            Assert.Equal(150m, decimal.Parse(row[13]));
+            Assert.Equal(47, row.Count);
         }
 
         [Fact]
@@ -195,6 +201,89 @@ namespace Selsanex.Tests
             var stored = logic.getSupplierPO(po.purchaseOrderId);
             Assert.Equal("Yes", stored.InventoryCommit);
             Assert.Equal(525m, stored.total);
+        }
+        [Fact(Skip = "Stand-in: the activity SQL unites numeric and nvarchar columns, which PostgreSQL refuses; ProductPurchaseView is not made yet")]
+        public void DamagedGoodsShowInProductActivity()
+        {
+            // 003 has no damaged-goods writer (only 001's logic copy has one), so the row is written directly.
+            var eggs = NewProduct("Eggs", shelf: 30m);
+            using (var db = fixture.Open())
+            {
+                db.DamagedProducts.Add(new DamagedProduct { productId = eggs.productId, amount = 4m, EntryType = "Damage", EntryLocation = "Shelf", ItemDescription = "Eggs", reportedBy = "jbrown", dateReported = DateTime.Now });
+                db.SaveChanges();
+            }
+            var activity = Assert.Single(logic.getProductActivity(eggs.productId, DateTime.Today.AddDays(-1), DateTime.Today));
+            Assert.Equal("Damage in Shelf", activity.activity);
+            Assert.Equal("4", activity.value.TrimEnd('0').TrimEnd('.'));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task PayablesListUnpaidBillsInTheirDateRange()
+        {
+            Assert.True(logic.createUpdateExpense(new Expense { vendor = "Ocean Foods", amount = 300m, balance = 300m, dateReceived = DateTime.Today.AddDays(-40), dateDue = DateTime.Today.AddDays(-40), paymentStatus = "Unpaid" }));
+            Assert.True(logic.createUpdateExpense(new Expense { vendor = "Ocean Foods", amount = 50m, balance = 0m, dateReceived = DateTime.Today, paymentStatus = "Paid" }));
+            Assert.Single(await AccountsLogic.getPayables(DateTime.Today.AddDays(-41), DateTime.Today));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task PopularItemsRankRecentSales()
+        {
+            var cake = NewProduct("Cake");
+            using (var db = fixture.Open())
+            {
+                var sale = new Transaction { transactionType = "Sale", transactionStatus = "Paid", transactionDate = DateTime.Now, orderDate = DateTime.Now, Deleted = "No" };
+                db.Transactions.Add(sale);
+                db.SaveChanges();
+                db.UserTransactions.Add(new UserTransaction { transactionId = sale.transactionId, username = "cashier" });
+                db.ProductSaleTransactions.Add(new ProductSaleTransaction { transactionId = sale.transactionId, productId = cake.productId, barcode = cake.barcode, description = "Cake", quantityTendered = 5m });
+                db.SaveChanges();
+            }
+            var item = (await logic.getPopularItems()).Single(i => i.productId == cake.productId);
+            Assert.Equal(5m, item.total);
+        }
+
+        [Fact]
+        public void BranchGetsProductsWithItsOwnCatalogueIdsAndTransfersByBarcode()
+        {
+            string server = Environment.GetEnvironmentVariable("SELSANEX_TEST_SERVER") ?? "127.0.0.1";
+            // The stand-in serves host\BRANCH,port as another server: database BRANCH_<name>.
+            string branchServer = server.Split(',')[0] + "\\BRANCH," + (server.Contains(",") ? server.Split(',')[1] : "1433");
+            var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(Settings.Default.SelsanexDb);
+            builder.InitialCatalog = "BRANCH_" + builder.InitialCatalog;
+            using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString))
+            {
+                branchDb.Departments.Add(new Department { department1 = "Branch Only", Deleted = "No" });
+                branchDb.SaveChanges();
+            }
+            var branch = new CompanyBranch { BranchName = "Downtown", BranchServer = branchServer };
+            var milk = NewProduct("Milk", shelf: 20m);
+            var cheese = new Product { barcode = "CHEESE-1", description = "Cheese", categoryId = milk.categoryId, supplierId = milk.supplierId, quantity = 5m, sellingPrice = 300m };
+            Assert.Equal("success", InventoryLogic.createUpdateProduct(cheese));
+
+            MultiBranch.AddNewProductToBranch(milk, branch);
+            MultiBranch.AddNewProductToBranch(cheese, branch);
+            using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString))
+            {
+                var copies = branchDb.Products.Include("Category.Department").Include("Supplier").OrderBy(p => p.barcode).ToList();
+                Assert.Equal(new[] { "CHEESE-1", "MILK-1" }, copies.Select(p => p.barcode));
+                Assert.All(copies, p => Assert.Equal(0m, p.quantity));
+                Assert.All(copies, p => Assert.Equal("Milk Cat", p.Category.category1));
+                Assert.All(copies, p => Assert.Equal("Milk Dept", p.Category.Department.department1));
+                Assert.All(copies, p => Assert.Equal("Milk Supplies", p.Supplier.supplierName));
+                Assert.Single(branchDb.Categories);
+            }
+            Assert.Equal("Cheese", MultiBranch.getProductFromBranch(cheese, branchServer).description);
+
+            var lines = new List<ProductTransfer> { new ProductTransfer { barcode = "MILK-1", productId = milk.productId, quantityTransferred = 3m, trasferredFrom = "Main", trasferredTo = "Shelf" } };
+            Assert.True(MultiBranch.AddTransferToBranch(new UserProductTransfer { transferStatus = "Incoming", Deleted = "No" }, lines, branch));
+            var unknown = new List<ProductTransfer> { new ProductTransfer { barcode = "NOT-THERE", quantityTransferred = 1m } };
+            Assert.False(MultiBranch.AddTransferToBranch(new UserProductTransfer { transferStatus = "Incoming", Deleted = "No" }, unknown, branch));
+            using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString))
+            {
+                var line = Assert.Single(branchDb.ProductTransfers);
+                Assert.Equal(branchDb.Products.Single(p => p.barcode == "MILK-1").productId, line.productId);
+                Assert.Single(branchDb.UserProductTransfers);
+            }
         }
     }
 }
