@@ -578,7 +578,8 @@ static class TSql
                     else { n = t[j + 1].T; k = j + 2; }
                     if (k < t.Count && (t[k].Is("PERCENT") || t[k].Is("WITH"))) throw Unsupported("TOP " + t[k].T.ToUpperInvariant());
                     int end = SelectEnd(t, k);
-                    insertBefore[end] = "LIMIT " + n;
+                    // Without ORDER BY, SQL Server's TOP reads in key order; PostgreSQL's heap order moves on update.
+                    insertBefore[end] = (HasOrderBy(t, k, end) ? "" : "ORDER BY 1 ") + "LIMIT " + n;
                     j = k;
                 }
                 i = j - 1;
@@ -680,6 +681,18 @@ static class TSql
         var s = o.ToString().TrimEnd();
         if (s.EndsWith(" FIRST", StringComparison.OrdinalIgnoreCase) || s.EndsWith(" LAST", StringComparison.OrdinalIgnoreCase)) return "";
         return s.EndsWith(" DESC", StringComparison.OrdinalIgnoreCase) ? "NULLS LAST" : "NULLS FIRST";
+    }
+
+    static bool HasOrderBy(List<Tok> t, int k, int end)
+    {
+        int d = 0;
+        for (int i = k; i < end; i++)
+        {
+            if (t[i].IsOp("(")) d++;
+            else if (t[i].IsOp(")")) d--;
+            else if (d == 0 && t[i].Is("ORDER")) return true;
+        }
+        return false;
     }
 
     /// <summary>Where a SELECT starting before index k ends (its TOP becomes a LIMIT there).</summary>

@@ -202,7 +202,7 @@ namespace Selsanex.Tests
             Assert.Equal("Yes", stored.InventoryCommit);
             Assert.Equal(525m, stored.total);
         }
-        [Fact(Skip = "Stand-in: the activity SQL unites numeric and nvarchar columns, which PostgreSQL refuses")]
+        [Fact]
         public void DamagedGoodsShowInProductActivity()
         {
             // 003 has no damaged-goods writer (only 001's logic copy has one), so the row is written directly.

@@ -347,12 +347,5 @@ namespace Selsanex.Tests
             Assert.Single(logic.getCommissionReport(start, end.AddDays(1)));
             Assert.Single(logic.getCommission("April"));
         }
-
-        [Fact(Skip = "No script defines the generateCommission stored procedure that logic.generateCommission EXECs")]
-        public void CommissionIsGeneratedByTheStoredProcedure()
-        {
-            Settings.Default.isSideA = true;
-            Assert.True(logic.generateCommission(DateTime.Today.AddDays(-7), DateTime.Today));
-        }
     }
 }
