@@ -85,7 +85,7 @@ namespace Selsanex.Tests
             string header = "department,category,barcode,itemid,description,mainunit,unitcase,quantity,sellingprice,priceexgct,taxable,supplier,cost,"
                 + string.Join(",", levels.Select(l => "level" + l + ",level" + l + "quantity,level" + l + "discounttype,level" + l + "discount,level" + l + "price"))
                 + ",wholesaleprice,shelf1,shelf2,shelf3";
-            string row = " grocery ,Canned Fish,,MK1,Mackerel,Each,12,40,230,200,yes,Ocean Foods,150," + string.Concat(Enumerable.Repeat(",,,,,", 6)) + ",,,";
+            string row = " pantry ,Canned Fish,,MK1,Mackerel,Each,12,40,230,200,yes,Ocean Foods,150," + string.Concat(Enumerable.Repeat(",,,,,", 6)) + ",,,";
             File.WriteAllLines(file, new[] { header, row });
             try
             {
@@ -108,7 +108,7 @@ namespace Selsanex.Tests
                 Assert.Equal(1, product.caseQuantity);
                 Assert.Equal(15m, product.GCT);
                 Assert.Equal("CANNED FISH", product.Category.category1);
-                Assert.Equal("GROCERY", product.Category.Department.department1);
+                Assert.Equal("PANTRY", product.Category.Department.department1);
                 var link = db.ProductSuppliers.Single(s => s.productId == product.productId);
                 Assert.Equal(150m, link.totalCost);
                 Assert.Equal("Ocean Foods", db.Suppliers.Single(s => s.supplierId == link.supplierId).supplierName);
@@ -227,6 +227,21 @@ namespace Selsanex.Tests
 
         [Fact]
         public async System.Threading.Tasks.Task PopularItemsRankRecentSales()
+        {
+            // The ranking reads every sale of the store, and one line without a barcode empties it: a store of its own.
+            string shared = Settings.Default.SelsanexDb;
+            Settings.Default.SelsanexDb = shared.Replace("Initial Catalog=", "Initial Catalog=Popular");
+            try
+            {
+                await PopularItemsOfTheStore();
+            }
+            finally
+            {
+                Settings.Default.SelsanexDb = shared;
+            }
+        }
+
+        private async System.Threading.Tasks.Task PopularItemsOfTheStore()
         {
             var cake = NewProduct("Cake");
             using (var db = fixture.Open())
