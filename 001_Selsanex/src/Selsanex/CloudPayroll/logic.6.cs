@@ -91,14 +91,18 @@ namespace Selsanex.CloudPayroll
                 using (var db = new SelsanexDb(getConnection()))
                 {
                     // A summary is added only when none exists for the same user, payrollStart and
-                    // payrollEnd. An existing one is left unchanged and false is returned.
-                    if (db.userPayrollSummaries.Where(u => u.userid == obj.userid && u.payrollStart == obj.payrollStart && u.payrollEnd == obj.payrollEnd).ToList().Count == 0)
+                    // payrollEnd. An existing one (a saved draft) takes obj's values and false is returned.
+                    var item = db.userPayrollSummaries.Where(u => u.userid == obj.userid && u.payrollStart == obj.payrollStart && u.payrollEnd == obj.payrollEnd).FirstOrDefault();
+                    if (item == null)
                     {
                         db.userPayrollSummaries.Add(obj);
                         db.SaveChanges();
 
                         return true;
                     }
+                    obj.id = item.id;
+                    db.Entry(item).CurrentValues.SetValues(obj);
+                    db.SaveChanges();
                     return false;
                 }
             }
@@ -517,15 +521,15 @@ namespace Selsanex.CloudPayroll
 
 
 
+                    obj.PayrollId = PayrollId;
                     if (item != null)
                     {
+                        // A recalculated row comes without the stored row's id.
+                        obj.userdeductionid = item.userdeductionid;
                         db.Entry(item).CurrentValues.SetValues(obj);
                     }
                     else
                     {
-                        // PayrollId is set only on new rows, because the lookup already requires
-                        // it on existing ones.
-                        obj.PayrollId = PayrollId;
                         db.userDeductions.Add(obj);
                     }
                 };

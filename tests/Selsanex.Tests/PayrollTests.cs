@@ -1,0 +1,255 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+using Selsanex.CloudPayroll;
+using Selsanex.Core.Extensions;
+using Selsanex.Database.Db;
+using Selsanex.Shared;
+using Selsanex.Shared.Logic;
+using Selsanex.Shared.ViewModels.Payroll;
+using Xunit;
+
+namespace Selsanex.Tests
+{
+    /// <summary>
+    /// Payroll for a period as CloudPayrollWindow runs it: loadPayroll/updatePayroll's 004 rules (J17),
+    /// savePayroll (J19), deleteProcessedPayroll (J20), the period review (J23), bank payment (J26), deductions (J27).
+    /// </summary>
+    [Collection("Database")]
+    public class PayrollTests
+    {
+        private readonly DatabaseFixture fixture;
+        private static Company company;
+
+        public PayrollTests(DatabaseFixture fixture)
+        {
+            this.fixture = fixture;
+            Selsanex.Database.Properties.Settings.Default.CloudDb = true;
+            Selsanex.Database.Properties.Settings.Default.PayrollPeriod = "Hours";
+            if (company != null) return;
+            using (var db = fixture.Open())
+            {
+                company = db.Companies.Add(new Company { CompanyName = "Blue Mountain Ltd", BankCode = "077", BranchCode = "00021", AccountNumber = "123456789" });
+                foreach (var d in new[] { "Ed. Tax:2.25:Deduction", "HEART:3:Contribution", "Income Tax:25:Deduction", "NHT:2:Deduction", "NIS:3:Deduction" })
+                    db.payrollDeductions.Add(new payrollDeduction { description = d.Split(':')[0], percentage = decimal.Parse(d.Split(':')[1]), dedType = d.Split(':')[2] });
+                db.SaveChanges();
+            }
+        }
+
+        /// <summary>An hourly employee of a monthly cycle with a car loan (J27's data), as stored by the user and cycle screens.</summary>
+        private user Employee(string name)
+        {
+            using (var db = fixture.Open())
+            {
+                var cycle = new payrollThreshold { CompanyId = company.CompanyId, Period = "Monthly", PeriodPaidBy = "Monthly", CalculatedBy = "Hours", Amount = 141674M, DaysInPayroll = 30, Year = 2024 };
+                var dept = new PayrollDepartment { CompanyId = company.CompanyId, Department = "Field", DepartmentCode = "FLD", hourlyrate = 500M, overtimerate = 750M, regularhours = 160, payrollThreshold = cycle };
+                var u = db.users.Add(new user { username = name, firstname = name, lastname = "Brown", CompanyId = company.CompanyId, bankName = "077", bankAccountName = "21", bankAccountNumber = "445566", AccountType = "Savings" });
+                u.UserDepartment = new UserDepartment { PayrollDepartment = dept, hourlyrate = 500M, overtimerate = 750M, Exemptions = "NHT" };
+                db.UserRoles.Add(new UserRole { user = u, role = "Employee" });
+                db.userPayments.Add(new userPayment { user = u, loanDescription = "Car loan", Type = "Deduction", LoanTotal = 10000M, TotalPayment = 2000M, Installment = 500M, ActiveStatus = true });
+                db.SaveChanges();
+                return u;
+            }
+        }
+
+        private class Slip
+        {
+            public user User;
+            public userPayrollSummary Pay;
+            public companyPayroll Company;
+            public payrollLogSummary Log;
+            public ObservableCollection<userPayrollPayment> Lines = new ObservableCollection<userPayrollPayment>();
+            public ObservableCollection<userDeduction> Deductions = new ObservableCollection<userDeduction>();
+            public List<userPayment> Loans = new List<userPayment>();
+        }
+
+        /// <summary>
+        /// loadPayroll for an employee with no stored summary (170 h: 160 base, 10 overtime), then updatePayroll's deduction list
+        /// (percentages of gross; the NIS cap, threshold and 30 % band arithmetic stay in the window).
+        /// </summary>
+        private Slip Calculate(user u, DateTime start, DateTime end)
+        {
+            var s = new Slip { User = logic.getUser(u.userId) };
+            logic.createUpdatePayrollLog(new payrollLogSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalHours = 170M, processed = "No", CompanyId = company.CompanyId });
+            s.Log = logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == u.userId);
+            s.Company = logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId) ?? new companyPayroll { payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalPaid = 0, CompanyId = company.CompanyId };
+            Assert.Null(logic.getUserPayrollSummary(start, end, u.userId, company.CompanyId));
+            var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
+            s.Pay = new userPayrollSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), dateStart = start, dateEnd = end, totalHours = 160M, overtimeWorked = 10M, overTimeAmount = 7500M, paymentamount = 80000M, PayrollCycle = cycle.PeriodPaidBy, PayrollCycleId = cycle.ID };
+
+            CommPayrollTasks.AddBaseOTandBonus(false, s.User.UserDepartment, cycle, s.Lines, start, end, s.Pay);
+            CommPayrollTasks.addTaskTimeOffPayment(new List<userPayroll> { new userPayroll { modifiedBy = "Vacation", TotalHours = 8M } }, s.User.UserDepartment, s.Lines, start, end, s.Pay);
+            s.Loans = CommPayrollTasks.updateUserPayment(s.Loans, s.Pay, s.Log, s.Lines);
+            var types = CommPayrollTasks.addSalaryDeductions(s.User.UserDepartment);
+            foreach (var d in types)
+                s.Deductions.Add(new userDeduction { userid = u.userId, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = d.description, dedType = d.dedType, deductionid = d.deductionid, amount = SelsanexSharedServices.calculatePercentage(s.Lines.Sum(l => l.Amount), d.percentage) });
+            foreach (var l in s.Loans.Where(l => l.Type == "Deduction"))
+            {
+                s.Deductions.Add(new userDeduction { userid = u.userId, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = l.loanDescription, dedType = "Deduction", SalaryDeductionId = l.paymentId, amount = l.Installment });
+                l.TotalPayment += l.Installment;
+                l.Balance = l.LoanTotal - l.TotalPayment;
+            }
+            CommPayrollTasks.updateNetSalary(s.Deductions, s.Lines, s.Pay, null, null);
+            s.Company.totalPaid += s.Pay.grossPay;
+            return s;
+        }
+
+        /// <summary>btnPRSave2_Click's two paths and savePayroll, in the window's order.</summary>
+        private void Save(Slip s, bool pending)
+        {
+            if (!pending)
+            {
+                s.Pay.generatedDate = DateTime.Now;
+                Assert.True(logic.createUpdateCompanyPayroll(s.Company));
+                s.Pay.companyPayrollId = s.Company.ID;
+            }
+            logic.createupdatePayrollSummary(s.Pay);
+            logic.createUpdateUserPayment(s.Lines.ToList(), s.Pay.id);
+            Assert.Equal(true, logic.createUpdateUserDeduction(s.Deductions.ToList(), s.Pay.id));
+            if (!pending) Assert.True(logic.createUpdateUserPayrollYTD(s.Pay));
+            s.Log.processed = pending ? "Saved" : "Yes";
+            s.Log.PayrollId = s.Pay.id;
+            logic.createUpdatePayrollLog(s.Log);
+            if (!pending)
+            {
+                logic.createUpdateUser(s.User);
+                logic.createUpdateUserLoan(s.Loans);
+            }
+        }
+
+        private Slip Processed(string name, DateTime start, DateTime end)
+        {
+            var s = Calculate(Employee(name), start, end);
+            Save(s, false);
+            return s;
+        }
+
+        [Fact]
+        public void PayIsCalculatedForAnEmployeeAndPeriod()
+        {
+            var s = Calculate(Employee("calc"), new DateTime(2024, 5, 1), new DateTime(2024, 5, 31));
+            Assert.Equal(new[] { "Base Pay:80000", "Overtime:7500", "Vacation:4000.00" }, s.Lines.Select(l => l.Description + ":" + l.Amount));
+            // NHT is exempted; the car loan (a Deduction) is taken, not paid out
+            Assert.Equal(new[] { "Ed. Tax", "HEART", "Income Tax", "NIS", "Car loan" }, s.Deductions.Select(d => d.deductionDesc));
+            Assert.Equal(91500M, s.Pay.grossPay);
+            Assert.Equal(91500M - 2058.75M - 22875M - 2745M - 500M, s.Pay.netPay);
+            Assert.Equal(7500M, s.Loans.Single().Balance);
+        }
+
+        [Fact]
+        public void DraftIsSavedAdjustedThenProcessed()
+        {
+            DateTime start = new DateTime(2024, 6, 1), end = new DateTime(2024, 6, 30);
+            var s = Calculate(Employee("draft"), start, end);
+            Save(s, true);
+            Assert.Equal("Saved", logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == s.User.userId).processed);
+
+            // Reopened (loadPayroll takes the stored slip), adjusted with a bonus and recalculated (updatePayroll rebuilds deductions), processed
+            var stored = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
+            Assert.Null(stored.generatedDate);
+            s.Pay = stored;
+            s.Lines = new ObservableCollection<userPayrollPayment>(stored.userPayrollPayments);
+            s.Lines.Add(new userPayrollPayment { Description = "Bonus", Amount = 1000M, periodStart = stored.payrollStart, periodEnd = stored.payrollEnd, userId = stored.userid });
+            s.Deductions = new ObservableCollection<userDeduction>(s.Deductions.Select(d => new userDeduction { userid = d.userid, periodStart = d.periodStart, periodEnd = d.periodEnd, deductionDesc = d.deductionDesc, dedType = d.dedType, deductionid = d.deductionid, SalaryDeductionId = d.SalaryDeductionId, amount = d.amount + 1M }));
+            CommPayrollTasks.updateNetSalary(s.Deductions, s.Lines, s.Pay, null, null);
+            Save(s, false);
+
+            var done = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
+            Assert.NotNull(done.generatedDate);
+            Assert.Equal(92500M, done.grossPay);
+            Assert.Contains(done, logic.getUserPayrollSummary(start, end, company.CompanyId), new IdComparer());
+            Assert.Equal(4, done.userPayrollPayments.Count);
+            Assert.Equal(2059.75M, done.userDeductions.Single(d => d.deductionDesc == "Ed. Tax").amount);
+            Assert.Equal(new[] { "Car loan:501", "Ed. Tax:2059.75", "Gross:92500", "Income Tax:22876", "NIS:2746" }, logic.getUserPayrollYTD(2024, s.User.userId).OrderBy(y => y.description).Select(y => y.description + ":" + y.amountYTD));
+            Assert.Equal(92500M, logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId).totalPaid);
+            Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
+        }
+
+        private class IdComparer : IEqualityComparer<userPayrollSummary>
+        {
+            public bool Equals(userPayrollSummary a, userPayrollSummary b) => a.id == b.id;
+            public int GetHashCode(userPayrollSummary a) => a.id;
+        }
+
+        [Fact]
+        public void ProcessedSlipIsDeletedAndTheLoanReversed()
+        {
+            DateTime start = new DateTime(2024, 7, 1), end = new DateTime(2024, 7, 31);
+            var s = Processed("undo", start, end);
+            Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
+
+            // deleteProcessedPayroll
+            var sel = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
+            var undo = sel.userDeductions.Where(d => d.deductionid == null).ToList();
+            var comp = logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, company.CompanyId);
+            comp.totalPaid = comp.totalPaid - sel.grossPay;
+            Assert.Equal("success", logic.deleteUserPayrollSummary(sel.id));
+            Assert.True(logic.createUpdateCompanyPayroll(comp));
+            logic.undoEmployeeDeduction(undo);
+
+            Assert.Null(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId));
+            Assert.Empty(logic.getUserDeduction(sel.payrollStart, sel.payrollEnd, s.User.userId));
+            Assert.Equal(0M, logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, company.CompanyId).totalPaid);
+            var loan = logic.getUserLoan(s.User.userId, false).Single();
+            Assert.Equal(new decimal?[] { null, null }, new[] { loan.TotalPayment, loan.Balance });
+        }
+
+        [Fact]
+        public void ProcessedPayrollIsReviewedByPeriod()
+        {
+            DateTime start = new DateTime(2024, 8, 1), end = new DateTime(2024, 8, 31);
+            Processed("review1", start, end);
+            Processed("review2", start, end);
+
+            var period = logic.getPayrollSummary(company).Single(p => p.payrollStart == start);
+            Assert.Equal(new object[] { 183000M, 2 * (91500M - 2058.75M - 22875M - 2745M - 500M), "Monthly" }, new object[] { period.grossPay, period.netPay, period.PayrollCycle });
+            Assert.Single(logic.getPayrollSummary(start, end, company));
+
+            var taxes = logic.getPayrollSummaryView(start, end, company.CompanyId);
+            var deduction = taxes.Single(t => t.dedType == "Deduction");
+            Assert.Equal(new decimal?[] { 4117.5M, 0M, 45750M, 0M, 5490M }, new decimal?[] { deduction.ED__Tax, deduction.HEART, deduction.Income_Tax, deduction.NHT, deduction.NIS });
+            Assert.Equal(5490M, taxes.Single(t => t.dedType == "Contribution").HEART);
+        }
+
+        [Fact]
+        public void SalariesAndDeductionsArePaidThroughTheBank()
+        {
+            DateTime start = new DateTime(2024, 9, 1), end = new DateTime(2024, 9, 30);
+            var s = Processed("bank", start, end);
+            var toPay = logic.getUserPayrollSummary(start, end, company.CompanyId);
+            Assert.Equal("445566", toPay.Single().user.bankAccountNumber);
+            toPay.ForEach(p => p.PaymentGenerated = true);
+            logic.MarkPayrollAsPaid(toPay);
+            Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
+
+            Assert.Contains(logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode()), d => d.amount == 500M);
+        }
+
+        [Fact]
+        public void InstitutionsAndEmployeeDeductionsAreKept()
+        {
+            var u = Employee("loans");
+            var vm = new DeductionsViewModel(company);
+            vm.NewCompanyDeductionCommand.Execute(null);
+            vm.gCompanyDeduction.Institution = "JN Bank";
+            vm.gCompanyDeduction.Description = "Loan";
+            vm.gCompanyDeduction.BankCode = "003";
+            vm.SaveCompanyDeductionCommand.Execute(null);
+            var institution = Assert.Single(vm.CompanyDeductionCollection);
+
+            vm.NewDeductionCommand.Execute(null);
+            vm.SalaryDeductionPayment = new userPayment { loanDescription = "JN Bank Loan", LoanTotal = 3000M, TotalPayment = 3000M, Installment = 300M, Type = "Deduction", ActiveStatus = true };
+            vm.SelectedUser = "loans loans Brown";
+            vm.SaveSalaryDeductionCommand.Execute("Save");
+            var saved = vm.SalaryDeductionList.Single(p => p.loanDescription == "JN Bank Loan");
+            Assert.Equal(institution.Id, saved.CompanyDeductionId);
+
+            // Paid in full: no longer outstanding; the car loan still is, until it is stopped
+            Assert.Equal("Car loan", logic.getUserLoan(u.userId, true).Single().loanDescription);
+            vm.SalaryDeductionPayment = logic.getUserLoan(u.userId, true).Single();
+            vm.StopDeductionsCommand.Execute(null);
+            Assert.Empty(logic.getUserLoan(u.userId, true));
+        }
+    }
+}
