@@ -335,6 +335,7 @@ static class TSql
         Learn(t, ctx);
         if (t.Count == 0) return "";
         Pivot(t);
+        XmlPath(t);
         EmptyStrings(t);
         string u = t[0].U;
         if (u == "CREATE")
@@ -416,6 +417,23 @@ static class TSql
             r.Add(pvAlias);
             t.RemoveRange(open, end - open + 1);
             t.InsertRange(open, r);
+        }
+    }
+
+    /// <summary>"(SELECT x FROM ... FOR XML PATH(''))" joins the rows' x: "(SELECT string_agg(v, '') FROM (SELECT x FROM ...) AS xml_path(v))".</summary>
+    static void XmlPath(List<Tok> t)
+    {
+        for (int k = 1; k + 5 < t.Count; k++)
+        {
+            if (!(t[k].Is("FOR") && t[k + 1].Is("XML") && t[k + 2].Is("PATH") && t[k + 4].K == K.Str && t[k + 4].T == "")) continue;
+            int open = k - 1, d = 0;
+            for (; open >= 0; open--) { if (t[open].IsOp(")")) d++; else if (t[open].IsOp("(") && d-- == 0) break; }
+            if (open < 0) throw Unsupported("FOR XML");
+            // SQL Server's DISTINCT comes out sorted; PostgreSQL's does not
+            string order = t[open + 2].Is("DISTINCT") ? " ORDER BY xml_path.v::text" : "";
+            t.RemoveRange(k, 6);
+            t.InsertRange(k, new[] { new Tok(K.Op, ")"), new Tok(K.Raw, "AS xml_path(v)") });
+            t.InsertRange(open + 1, new[] { new Tok(K.Raw, "SELECT string_agg(xml_path.v::text, ''" + order + ") FROM"), new Tok(K.Op, "(") });
         }
     }
 
