@@ -165,9 +165,9 @@ namespace Selsanex.Database.Context
             modelBuilder.Entity<userPayroll>().HasMany(e => e.UserPayrollTasks).WithOptional().HasForeignKey(e => e.UserPayrollId);
             modelBuilder.Entity<UserDepartment>().HasOptional(e => e.PayrollDepartment).WithMany(e => e.UserDepartments).HasForeignKey(e => e.DepartmentId);
             modelBuilder.Entity<PayrollDepartment>().HasOptional(e => e.payrollThreshold).WithMany(e => e.PayrollDepartments).HasForeignKey(e => e.ThresholdId);
-            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userDeductions).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
-            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollPayments).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
-            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollYTDs).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId);
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userDeductions).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId).WillCascadeOnDelete();
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollPayments).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId).WillCascadeOnDelete();
+            modelBuilder.Entity<userPayrollSummary>().HasMany(e => e.userPayrollYTDs).WithOptional(e => e.userPayrollSummary).HasForeignKey(e => e.PayrollId).WillCascadeOnDelete();
             modelBuilder.Entity<userPayment>().HasMany(e => e.userDeductions).WithOptional(e => e.userPayment).HasForeignKey(e => e.SalaryDeductionId);
             modelBuilder.Entity<userPayment>().HasMany(e => e.userPayrollPayments).WithOptional(e => e.userPayment).HasForeignKey(e => e.SalaryDeductionId);
             modelBuilder.Entity<userPayrollPayment>().HasOptional(e => e.payrollPayment).WithMany().HasForeignKey(e => e.PaymentId);
