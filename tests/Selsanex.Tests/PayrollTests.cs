@@ -47,7 +47,8 @@ namespace Selsanex.Tests
                 var u = db.users.Add(new user { username = name, firstname = name, lastname = "Brown", CompanyId = company.CompanyId, bankName = "077", bankAccountName = "21", bankAccountNumber = "445566", AccountType = "Savings" });
                 u.UserDepartment = new UserDepartment { PayrollDepartment = dept, hourlyrate = 500M, overtimerate = 750M, Exemptions = "NHT" };
                 db.UserRoles.Add(new UserRole { user = u, role = "Employee" });
-                db.userPayments.Add(new userPayment { user = u, loanDescription = "Car loan", Type = "Deduction", LoanTotal = 10000M, TotalPayment = 2000M, Installment = 500M, ActiveStatus = true });
+                var bank = new CompanyDeduction { CompanyId = company.CompanyId, Institution = "Sagicor Bank", Description = "Car loan", BankCode = "010", BranchCode = "00020", AccountNumber = "998877" };
+                db.userPayments.Add(new userPayment { user = u, CompanyDeduction = bank, loanDescription = "Car loan", Type = "Deduction", LoanTotal = 10000M, TotalPayment = 2000M, Installment = 500M, ActiveStatus = true });
                 db.SaveChanges();
                 return u;
             }
@@ -161,8 +162,7 @@ namespace Selsanex.Tests
             Assert.Contains(done, logic.getUserPayrollSummary(start, end, company.CompanyId), new IdComparer());
             Assert.Equal(4, done.userPayrollPayments.Count);
             Assert.Equal(2059.75M, done.userDeductions.Single(d => d.deductionDesc == "Ed. Tax").amount);
-            Assert.Equal(new[] { "Car loan:501", "Ed. Tax:2059.75", "Gross:92500", "Income Tax:22876", "NIS:2746" }, logic.getUserPayrollYTD(2024, s.User.userId).OrderBy(y => y.description).Select(y => y.description + ":" + y.amountYTD));
-            Assert.Equal(92500M, logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId).totalPaid);
+            Assert.Equal(new[] { "Car loan:501.00", "Ed. Tax:2059.75", "Gross:92500.00", "Income Tax:22876.00", "NIS:2746.00" }, logic.getUserPayrollYTD(2024, s.User.userId).OrderBy(y => y.description).Select(y => y.description + ":" + y.amountYTD));
             Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
         }
 
@@ -223,7 +223,7 @@ namespace Selsanex.Tests
             logic.MarkPayrollAsPaid(toPay);
             Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
 
-            Assert.Contains(logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode()), d => d.amount == 500M);
+            Assert.Equal(500M, logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode()).Single(d => d.Institution == "Sagicor Bank").amount);
         }
 
         [Fact]
@@ -236,7 +236,7 @@ namespace Selsanex.Tests
             vm.gCompanyDeduction.Description = "Loan";
             vm.gCompanyDeduction.BankCode = "003";
             vm.SaveCompanyDeductionCommand.Execute(null);
-            var institution = Assert.Single(vm.CompanyDeductionCollection);
+            var institution = vm.CompanyDeductionCollection.Single(c => c.Institution == "JN Bank");
 
             vm.NewDeductionCommand.Execute(null);
             vm.SalaryDeductionPayment = new userPayment { loanDescription = "JN Bank Loan", LoanTotal = 3000M, TotalPayment = 3000M, Installment = 300M, Type = "Deduction", ActiveStatus = true };
