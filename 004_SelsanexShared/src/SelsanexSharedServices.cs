@@ -107,10 +107,7 @@ namespace Selsanex.Shared
                     line = $"{s.BankCode}|{s.BranchCode.PadLeft(5, '0')}|{s.AccountNumber}|{s.Name}|{paymentNote}|{s.PaymentAmount}"
                 }).ToList();
 
-                // "HH24mm" is not an Oracle-style token here. In .NET it prints the 24-hour hour,
-                // the literal "24", then the minutes, so 14:05 becomes "1424 05" without the
-                // space, that is "142405".
-                var filename = $"{company.CompanyName} RTGS {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} RTGS {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -147,7 +144,7 @@ namespace Selsanex.Shared
                 }
                 else throw new Exception($"Incomplete Company Banking Info");              
 
-                var filename = $"{company.CompanyName} ELINK {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} ELINK {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -199,7 +196,7 @@ namespace Selsanex.Shared
                 }
                 else throw new Exception($"Incomplete Company Banking Info");               
 
-                var filename = $"{company.CompanyName} ACH {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} ACH {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "txt files (*.txt)|*.txt|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -258,7 +255,7 @@ namespace Selsanex.Shared
                 }
                 else throw new Exception($"Incomplete Company Banking Info");               
 
-                var filename = $"{company.CompanyName} Sagicor DA {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} Sagicor DA {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -289,12 +286,12 @@ namespace Selsanex.Shared
                 {
                     blankfile.Add(new BlankFile()
                     {
-                        line = $"C,,0,{totalAmount.FormatDP()}{allLocalBanks.Count().ToString()},,0,{allLocalBanks.Count().ToString()}"
+                        line = $"C,,0,{totalAmount.FormatDP()},{allLocalBanks.Count().ToString()},,0,{allLocalBanks.Count().ToString()}"
                     });
                 }
                 else throw new Exception($"Incomplete Company Banking Info");               
 
-                var filename = $"{company.CompanyName} JMMB Moneyline {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} JMMB Moneyline {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -303,7 +300,7 @@ namespace Selsanex.Shared
             }
             else if (type == BankUploadFileType.JMMBEPay)
             {
-                var filename = $"{company.CompanyName} {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -332,7 +329,7 @@ namespace Selsanex.Shared
                     $",{(IsSupplier ? "77" : "51")},,00,{company.AccountNumber},{s.TraceNumber}"
                 }).ToList();
 
-                var filename = $"{company.CompanyName} FCIB DirectPayment {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} FCIB DirectPayment {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -413,7 +410,7 @@ namespace Selsanex.Shared
                     $",{s.BranchCode}"
                 }).ToList());
 
-                var filename = $"{company.CompanyName} JN Live" + DateTime.Now.ToString("dd-MMM-yy HH24mm");
+                var filename = $"{company.CompanyName} JN Live" + DateTime.Now.ToString("dd-MMM-yy HHmm");
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -438,7 +435,7 @@ namespace Selsanex.Shared
                     $",{paymentNote}"
                 }).ToList());
 
-                var filename = $"{company.CompanyName} ScotiaBank" + DateTime.Now.ToString("dd-MMM-yy HH24mm");
+                var filename = $"{company.CompanyName} ScotiaBank" + DateTime.Now.ToString("dd-MMM-yy HHmm");
 
                 path.Filter = "ach files (*.ach)|*.ach|All files (*.*)|*.*";
                 path.FilterIndex = 2;
@@ -447,7 +444,7 @@ namespace Selsanex.Shared
             }
             else
             {
-                var filename = $"{company.CompanyName} {DateTime.Now.ToString("dd-MMM-yy HH24mm")}";
+                var filename = $"{company.CompanyName} {DateTime.Now.ToString("dd-MMM-yy HHmm")}";
 
                 path.Filter = "csv files (*.csv)|*.csv|All files (*.*)|*.*";
                 path.FilterIndex = 2;

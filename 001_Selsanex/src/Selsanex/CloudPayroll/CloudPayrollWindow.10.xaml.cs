@@ -399,7 +399,7 @@ namespace Selsanex.CloudPayroll
                 var userEDeduction = usdeduct.Where(d => d.deductionid == null).ToList();
                 if (compPayroll != null)
                 {
-                    compPayroll.totalPaid = compPayroll.totalPaid - sel.paymentamount;
+                    compPayroll.totalPaid = compPayroll.totalPaid - sel.grossPay;
                 }
 
                 string done = logic.deleteUserPayrollSummary(sel.id);

@@ -78,10 +78,10 @@ namespace Selsanex.CloudPayroll
                 return;
             }
 
-            // The combo selection is used only when no threshold was set before.
-            if (gThreshold == null) gThreshold = cbPayrollThreshold.SelectedItem as payrollThreshold;
+            // The pay cycle picked in cbPayrollThreshold; its selection when none was picked yet.
+            if (gPayrollThreshold == null) gPayrollThreshold = cbPayrollThreshold.SelectedItem as payrollThreshold;
             setProcessed(false);
-            if (gThreshold != null)
+            if (gPayrollThreshold != null)
             {
                 gUserPayroll = new userPayrollSummary
                 {
@@ -98,8 +98,8 @@ namespace Selsanex.CloudPayroll
                     totalHours = Convert.ToDecimal(gPayrollLogSummary.totalHours.FormatDP()),
                     dateStart = gPeriodStart,
                     dateEnd = gPeriodEnd,
-                    PayrollCycle = gThreshold.PeriodPaidBy,
-                    PayrollCycleId = gThreshold.ID,
+                    PayrollCycle = gPayrollThreshold.PeriodPaidBy,
+                    PayrollCycleId = gPayrollThreshold.ID,
                     DepartmentId = gProcessDepartment.DepartmentId
                 };
                 decimal? holidayTotal = 0;
@@ -142,7 +142,7 @@ namespace Selsanex.CloudPayroll
                     // Only the part before the first '-' is matched. Task departments, typed tasks
                     // and other thresholds are excluded.
                     var matchTask = logic.getPayrollDepartmentByCode(departmentsInTask.Select(s => s.Split('-')[0]).ToList(), gCompany)
-                        .Where(s => s.ThresholdId == gThreshold.ID && ((s.IsTaskDepartment == null || s.IsTaskDepartment == false) && (s.TaskTypeId == null))).ToList();
+                        .Where(s => s.ThresholdId == gPayrollThreshold.ID && ((s.IsTaskDepartment == null || s.IsTaskDepartment == false) && (s.TaskTypeId == null))).ToList();
                     // The average is null when nothing matches. The check below switches
                     // department only when every match pays the same rate and none is the
                     // employee's own department. The employee's exemptions are kept.

@@ -55,7 +55,7 @@ namespace Selsanex.CloudPayroll
 
         {
             // Only payments set up for the current threshold are passed on.
-            CommPayrollTasks.addStaffPayment(gPayrollLogSummary, gPayrollPayments.Where(s => s.thresholdId == gThreshold.ID).ToList(), gUserPayment, gPeriodStart, gPeriodEnd, gUserPayroll);
+            CommPayrollTasks.addStaffPayment(gPayrollLogSummary, gPayrollPayments.Where(s => s.thresholdId == gPayrollThreshold.ID).ToList(), gUserPayment, gPeriodStart, gPeriodEnd, gUserPayroll);
         }
 
         private void addTaskTimeOffPayment(List<userPayroll> TaskorTimeOff)
