@@ -7,6 +7,9 @@ using Selsanex.Database.Properties;
 using Selsanex.Logic.Connections;
 using Xunit;
 
+// The program's settings are one shared object, so tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Selsanex.Tests
 {
     /// <summary>
