@@ -334,6 +334,64 @@ namespace Selsanex.Tests
             }
         }
 
+        /// <summary>
+        /// One mail read raw over SMTP. netDumbster can't take mails with attachments under Mono: it turns each
+        /// received mail into a System.Net.Mail message and reads every attachment's ContentId, which Mono leaves
+        /// null (.NET Framework makes one up); the NullReferenceException drops the connection unanswered, and
+        /// Mono's SmtpClient reports "Connection closed".
+        /// </summary>
+        private static async Task<MimeKit.MimeMessage> ReceiveMail(System.Net.Sockets.TcpListener listener)
+        {
+            using (System.Net.Sockets.TcpClient client = await listener.AcceptTcpClientAsync())
+            using (var reader = new StreamReader(client.GetStream()))
+            using (var writer = new StreamWriter(client.GetStream()) { AutoFlush = true, NewLine = "\r\n" })
+            {
+                var data = new StringBuilder();
+                writer.WriteLine("220 ready");
+                for (string line; (line = await reader.ReadLineAsync()) != "QUIT";)
+                {
+                    if (line == "DATA")
+                    {
+                        writer.WriteLine("354 go on");
+                        while ((line = await reader.ReadLineAsync()) != ".")
+                            data.Append(line).Append("\r\n");
+                    }
+                    writer.WriteLine("250 OK");
+                }
+                writer.WriteLine("221 bye");
+                return MimeKit.MimeMessage.Load(new MemoryStream(Encoding.ASCII.GetBytes(data.ToString())));
+            }
+        }
+
+        [Fact]
+        public async Task AuditMailCarriesTheReportToTheFirstNotifyAddress()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                Task<MimeKit.MimeMessage> received = ReceiveMail(listener);
+                Settings.Default.AlertEmail = new StringCollection();
+                Settings.Default.AlertEmail.AddRange(new[] { "alerts@bmt.example", "pw", "127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString(), "false" });
+                Settings.Default.NotifyEmail = "owner@bmt.example,stock@bmt.example";
+                Settings.Default.DefaultString = AppDomain.CurrentDomain.BaseDirectory;
+                Settings.Default.CustomReceiptPath = "";
+
+                SharedHelpers.sendAudit();
+                Assert.Same(received, await Task.WhenAny(received, Task.Delay(10000)));
+                MimeKit.MimeMessage mail = received.Result;
+                Assert.Equal("Audit Report", mail.Subject);
+                Assert.Equal("owner@bmt.example", mail.To.Mailboxes.Single().Address);
+                Assert.Equal("alerts@bmt.example", mail.From.Mailboxes.Single().Address);
+                Assert.Equal("See attached Audit information for " + DateTime.Now.ToString("dd MMM yyyy"), mail.TextBody.Trim());
+                Assert.Equal("Report", Assert.IsType<MimeKit.MimePart>(Assert.Single(mail.Attachments)).FileName);
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
         [Fact]
         public void ReceiptLayoutFollowsTheSettingsAndItsReportBindsTheRows()
         {
