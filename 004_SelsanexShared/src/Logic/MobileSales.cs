@@ -629,7 +629,7 @@ namespace Selsanex.Shared.Logic
                         db.ClientTransactions.Add(cliTrans);
 
                         //20200609 find associated products
-                        var tSales = prods.FindAll(p => p.TransactionId == tr.TransactionId);
+                        var tSales = prods.FindAll(p => p.TransactionId == tr.TransactionId.GetValueOrDefault());
 
                         tSales.ForEach(pr =>
                         {
