@@ -28,6 +28,8 @@ trap cleanup EXIT
 
 # PostgreSQL: cluster 15/main, reachable over 127.0.0.1 with a password for role postgres
 pg_lsclusters -h | grep -q '^15 \+main ' || pg_createcluster 15 main </dev/null
+# The program leaves many connections open; each holds one on PostgreSQL through the stand-in
+pg_conftool 15 main set max_connections 400
 if ! pg_lsclusters -h | grep -q '^15 \+main .* online'; then
   pg_ctlcluster 15 main start
   started_pg=1

@@ -43,7 +43,7 @@ static class Pg
     static readonly string hash = Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(script)))[..16];
 
     static string ConnString(string db) =>
-        new NpgsqlConnectionStringBuilder(Base) { Database = db, SearchPath = "dbo,tsql,public,pg_catalog", Timezone = "UTC", Enlist = false, IncludeErrorDetail = true }.ConnectionString;
+        new NpgsqlConnectionStringBuilder(Base) { Database = db, SearchPath = "dbo,tsql,public,pg_catalog", Timezone = "UTC", Enlist = false, IncludeErrorDetail = true, ConnectionIdleLifetime = 10 }.ConnectionString;
 
     public static NpgsqlConnection Open(string db)
     {
