@@ -188,6 +188,7 @@ namespace Selsanex.CloudPayroll
               BiometricLogs.ForEachIn(log =>
               {
                   prog = prog + 1;
+                  PayrollLogic.AddTimeLog(log);
                   load.ReportProgress(prog / tot);
 
               });

@@ -108,7 +108,7 @@ namespace Selsanex.CloudPayroll
                         userPayroll.HoursAdjusted = 0;
                         // One lunch hour is taken off only when the worked time exceeds the day's
                         // required hours and the department deducts lunch.
-                        userPayroll.LunchHourAdjusted = (decimal)(userPayroll.totalworked > totalHoursToWork ? userPayroll.user.UserDepartment.DeductLunchHour == Literals.Yes ? 1 : 0 : 0);
+                        userPayroll.LunchHourAdjusted = (decimal)(userPayroll.totalworked > totalHoursToWork ? userPayroll.user.UserDepartment?.DeductLunchHour == Literals.Yes ? 1 : 0 : 0);
                         // With 9.5 worked, 8 required and lunch deducted, TotalHours is 8.5.
                         userPayroll.TotalHours = (userPayroll.hoursworked + userPayroll.overtimeworked) - (userPayroll.HoursAdjusted + userPayroll.LunchHourAdjusted);
                     }
