@@ -277,15 +277,18 @@ namespace Selsanex.Tests
         public void WeeklyOvertimeCountsHoursOverFortyAWeek()
         {
             var worker = Worker("weekly", out _);
-            // Mon-Sat 9 h (54 h) in one week, then Mon-Tue 9 h in the next
-            var days = Enumerable.Range(0, 6).Concat(new[] { 7, 8 }).Select(i => Monday.AddDays(i)).ToList();
-            Assert.True(logic.createUpdateUserPayroll(days.Select(d => Shift(worker, d, 8, 17)).ToList()));
+            // Thursday to Tuesday, 10 h a day
+            var thursday = Monday.AddDays(3);
+            var days = Enumerable.Range(0, 6).Select(i => thursday.AddDays(i)).ToList();
+            Assert.True(logic.createUpdateUserPayroll(days.Select(d => Shift(worker, d, 8, 18)).ToList()));
+            string dateList = string.Join("','", days.Select(d => d.ToString("d-MMM-yyyy")));
 
-            Assert.Equal(14M, logic.getWeeklyOvertime(worker.userId, string.Join("','", days.Select(d => d.ToString("d-MMM-yyyy"))), (int)Monday.DayOfWeek));
-            Assert.Equal(14M, logic.getWeeklyOvertime(worker.userId, Monday, Monday.AddDays(8), 1));
-            // The week starting Sunday puts Mon-Sat and the next Mon-Tue in separate weeks as well; a week of 18 h has none
-            Assert.Equal(14M, logic.getWeeklyOvertime(worker.userId, Monday, Monday.AddDays(8), 7));
-            Assert.Equal(0M, logic.getWeeklyOvertime(worker.userId, Monday.AddDays(7), Monday.AddDays(8), 1));
+            // Weeks start on the period's first day: one week of 60 h
+            Assert.Equal(20M, logic.getWeeklyOvertime(worker.userId, dateList, (int)DayOfWeek.Thursday));
+            // Weeks from Sunday (DayOfWeek 0) or Monday: 30 + 30 h or 40 + 20 h, none over 40
+            Assert.Equal(0M, logic.getWeeklyOvertime(worker.userId, dateList, (int)DayOfWeek.Sunday));
+            Assert.Equal(0M, logic.getWeeklyOvertime(worker.userId, thursday, days.Last(), 1));
+            Assert.Equal(20M, logic.getWeeklyOvertime(worker.userId, thursday, days.Last(), 4));
         }
 
         [Fact]
