@@ -28,7 +28,6 @@ namespace Selsanex.Tests
         public AttendanceTests(DatabaseFixture fixture)
         {
             this.fixture = fixture;
-            Settings.Default.CloudDb = true;
         }
 
         /// <summary>A company with an hourly cycle and a department (rate 100, overtime 150, lunch deducted), and a worker on it with password "pw".</summary>
@@ -83,6 +82,14 @@ namespace Selsanex.Tests
             Assert.Equal("swipe Dept", day.Department);
             // With no open shift a clock-out saves nothing and the dialog says "Try Again"
             Assert.Equal(0, (await logic.createUpdateUserPayroll(usr.userId, Monday.AddHours(18), "Out")).userpayrollid);
+
+            // A worker with no department is clocked out as "Unassigned", with no lunch taken off
+            var casual = new user { username = "casual", password = logic.hashPassword("pw"), CompanyId = worker.CompanyId, Deleted = "No" };
+            logic.createUpdateUser(casual);
+            await logic.createUpdateUserPayroll(casual.userId, Monday.AddHours(7), "In");
+            var casualDay = await logic.createUpdateUserPayroll(casual.userId, Monday.AddHours(17), "Out");
+            Assert.Equal("Unassigned", casualDay.Department);
+            Assert.Equal(10M, casualDay.TotalHours);
         }
 
         [Fact]
