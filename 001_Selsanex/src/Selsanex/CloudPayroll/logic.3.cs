@@ -22,7 +22,7 @@ namespace Selsanex.CloudPayroll
                     user _user = new user();
                     _user.username = username;
                     _user.password = password;
-                    _user.UserRoles.Add(new UserRole() { role = "SysAdmin" });
+                    _user.UserRoles.Add(new UserRole() { role = "SysAd" });
                     where = "user is selsanex";
                     return _user;
                 }
