@@ -5,6 +5,8 @@ namespace Selsanex.Database.Db
 {
     public partial class SelsanexEntities : DbContext
     {
+        static SelsanexEntities() { System.Data.Entity.Database.SetInitializer(new Context.SelsanexEntitiesInitializer()); }
+
         /// <summary>
         /// Accepts either a connection string or a "name=" entry from the config file.
         /// </summary>
