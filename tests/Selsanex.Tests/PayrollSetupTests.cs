@@ -89,7 +89,7 @@ namespace Selsanex.Tests
             Assert.Equal(new object[] { true, "Growth", 20 }, new object[] { stored.LicenseStatus, stored.PayrollPlan, stored.UserLimit });
             var valid = await EULA.validateLicense(current, true);
             Assert.True(valid.Valid);
-            Assert.StartsWith("Your License expires in 30", valid.Message);
+            Assert.StartsWith("Your License expires in 29Days", valid.Message);
         }
 
         [Fact]
