@@ -23,9 +23,8 @@ namespace Selsanex.Tests
             Settings.Default.CloudDb = false;
             Settings.Default.Offline = false;
             Settings.Default.SelsanexDb = "Data Source=" + server + ";Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
-            // The cloud payroll (001's logic) on the same database; the licence database (SelsanexEntities) on one of its own
+            // The cloud payroll (001's logic) on the same database
             Settings.Default.SelsanexCloudDb = Settings.Default.SelsanexDb;
-            Settings.Default.SelsanexDbCon = Settings.Default.SelsanexDb.Replace(name, name + "License");
             // The contexts named in App.config: "SelsanexDb" on the same database, localConfig's "LiteDb" on a fresh one of its own
             foreach (var c in new[] { "SelsanexDb", "LiteDb" })
             {

@@ -1,4 +1,5 @@
 using System;
+using System.Data.SqlClient;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -29,6 +30,10 @@ namespace Selsanex.Tests
         {
             this.fixture = fixture;
             Settings.Default.MachineType = "None";
+            // The licence database (SelsanexEntities) beside the run's database
+            var licence = new SqlConnectionStringBuilder(Settings.Default.SelsanexDb);
+            licence.InitialCatalog += "License";
+            Settings.Default.SelsanexDbCon = licence.ConnectionString;
         }
 
         /// <summary>Waits for what an async void method saves.</summary>
