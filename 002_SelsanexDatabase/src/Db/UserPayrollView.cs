@@ -43,7 +43,9 @@ namespace Selsanex.Database.Db
         public DateTime? dateid { get; set; }
         public DateTime? clockintime { get; set; }
         public DateTime? clockouttime { get; set; }
-        public bool? isDeleted { get; set; }
+        /// <summary>Not a column of the view: the time sheet keeps rows whose flag is false, so every row loaded starts kept.</summary>
+        [NotMapped]
+        public bool isDeleted { get; set; }
         public decimal? hoursworked { get; set; }
         public decimal? overtimeworked { get; set; }
         public decimal? totalworked { get; set; }
