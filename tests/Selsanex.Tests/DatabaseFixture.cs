@@ -23,6 +23,7 @@ namespace Selsanex.Tests
             Settings.Default.CloudDb = false;
             Settings.Default.Offline = false;
             Settings.Default.SelsanexDb = "Data Source=" + server + ";Initial Catalog=" + name + ";User ID=sa;Password=x;Encrypt=False;MultipleActiveResultSets=False";
+            Settings.Default.SelsanexCloudDb = Settings.Default.SelsanexDb;
             // The contexts named in App.config: "SelsanexDb" on the same database, localConfig's "LiteDb" on a fresh one of its own
             foreach (var c in new[] { "SelsanexDb", "LiteDb" })
             {
