@@ -27,7 +27,6 @@ namespace Selsanex.Tests
     {
         public ReportsTests(DatabaseFixture fixture)
         {
-            var cfg = new NLog.Config.LoggingConfiguration(); cfg.AddRuleForAllLevels(new NLog.Targets.FileTarget("f") { FileName = "/tmp/pay12/nlog.txt" }); NLog.LogManager.Configuration = cfg; // DEBUG
         }
 
         [Fact]
@@ -65,11 +64,15 @@ namespace Selsanex.Tests
             var server = new TcpListener(IPAddress.Loopback, 0);
             server.Start();
             var received = ReceiveOneMail(server);
-            company.CompanyEmail = "payroll@example.com";
-            company.CompanySmpt = "127.0.0.1";
-            company.CompanyServerPort = ((IPEndPoint)server.LocalEndpoint).Port.ToString();
-            company.CompanyPassword2 = "No";
-            logic.createUpdateCompanyInfo(company).Wait();
+            // getCustomEmail reads the first company row, and on the stand-in an updated row moves to the end: every company gets the server
+            foreach (var each in PayrollLogic.getCompany())
+            {
+                each.CompanyEmail = "payroll@example.com";
+                each.CompanySmpt = "127.0.0.1";
+                each.CompanyServerPort = ((IPEndPoint)server.LocalEndpoint).Port.ToString();
+                each.CompanyPassword2 = "No";
+                logic.createUpdateCompanyInfo(each).Wait();
+            }
             Settings.Default.AlertEmailCustom = true;
 
             // emailPayadvise, with the slip the viewer rendered
