@@ -42,6 +42,21 @@ namespace Selsanex.Tests
         {
             return new SelsanexDb(new SelsanexConnection().getConnection(type));
         }
+
+        /// <summary>Points the program at a store of its own until disposed, for jobs that read the whole store.</summary>
+        public IDisposable OwnStore(string prefix)
+        {
+            string shared = Settings.Default.SelsanexDb, cloud = Settings.Default.SelsanexCloudDb;
+            Settings.Default.SelsanexDb = Settings.Default.SelsanexCloudDb = shared.Replace("Initial Catalog=", "Initial Catalog=" + prefix);
+            return new Restore(() => { Settings.Default.SelsanexDb = shared; Settings.Default.SelsanexCloudDb = cloud; });
+        }
+
+        private class Restore : IDisposable
+        {
+            private readonly Action undo;
+            public Restore(Action undo) { this.undo = undo; }
+            public void Dispose() { undo(); }
+        }
     }
 
     [CollectionDefinition("Database")]

@@ -229,17 +229,8 @@ namespace Selsanex.Tests
         public async System.Threading.Tasks.Task PopularItemsRankRecentSales()
         {
             // The ranking reads every sale of the store, and one line without a barcode empties it: a store of its own.
-            string shared = Settings.Default.SelsanexDb, cloud = Settings.Default.SelsanexCloudDb;
-            Settings.Default.SelsanexDb = Settings.Default.SelsanexCloudDb = shared.Replace("Initial Catalog=", "Initial Catalog=Popular");
-            try
-            {
+            using (fixture.OwnStore("Popular"))
                 await PopularItemsOfTheStore();
-            }
-            finally
-            {
-                Settings.Default.SelsanexDb = shared;
-                Settings.Default.SelsanexCloudDb = cloud;
-            }
         }
 
         private async System.Threading.Tasks.Task PopularItemsOfTheStore()

@@ -17,14 +17,17 @@ namespace Selsanex.Tests
     /// savePayroll (J19), deleteProcessedPayroll (J20), the period review (J23), bank payment (J26), deductions (J27).
     /// </summary>
     [Collection("Database")]
-    public class PayrollTests
+    public class PayrollTests : IDisposable
     {
         private readonly DatabaseFixture fixture;
+        private readonly IDisposable store;
         private static Company company;
 
         public PayrollTests(DatabaseFixture fixture)
         {
             this.fixture = fixture;
+            // Payroll runs over every deduction type of the store: a store of its own.
+            store = fixture.OwnStore("Payroll");
             Selsanex.Database.Properties.Settings.Default.CloudDb = true;
             Selsanex.Database.Properties.Settings.Default.PayrollPeriod = "Hours";
             if (company != null) return;
@@ -35,6 +38,11 @@ namespace Selsanex.Tests
                     db.payrollDeductions.Add(new payrollDeduction { description = d.Split(':')[0], percentage = decimal.Parse(d.Split(':')[1]), dedType = d.Split(':')[2] });
                 db.SaveChanges();
             }
+        }
+
+        public void Dispose()
+        {
+            store.Dispose();
         }
 
         /// <summary>An hourly employee of a monthly cycle with a car loan (J27's data), as stored by the user and cycle screens.</summary>
