@@ -99,7 +99,7 @@ public static class Dialogging
         {
             if (!String.IsNullOrEmpty(txtUsername.Text) || !String.IsNullOrEmpty(txtPassword.Text))
             {
-                var user = logic.login(txtUsername.Text, txtPassword.Text);
+                var user = logic.login(txtUsername.Text, txtPassword.Text) ?? new user();
 
                 var userRoles = logic.getUserRoles(user.userId);
                 if (userRoles.Where(r => r.role == "SysAd" || r.role == "Admin" || r.role == "Supervisor" || user.isAuthorized == "Yes").ToList().Count > 0)
@@ -140,7 +140,7 @@ public static class Dialogging
             {
                 if (!String.IsNullOrEmpty(txtUsername.Text) || !String.IsNullOrEmpty(txtPassword.Text))
                 {
-                    var user = logic.login(txtUsername.Text, txtPassword.Text);
+                    var user = logic.login(txtUsername.Text, txtPassword.Text) ?? new user();
 
                     var userRoles = logic.getUserRoles(user.userId);
 
@@ -178,7 +178,7 @@ public static class Dialogging
             {
                 if (!String.IsNullOrEmpty(txtUsername.Text) || !String.IsNullOrEmpty(txtPassword.Text))
                 {
-                    var user = logic.login(txtUsername.Text, txtPassword.Text);
+                    var user = logic.login(txtUsername.Text, txtPassword.Text) ?? new user();
 
                     var userRoles = logic.getUserRoles(user.userId);
 
