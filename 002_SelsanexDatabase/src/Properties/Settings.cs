@@ -1373,6 +1373,18 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://")]
+        public string HelpAPIScheme {
+            get {
+                return ((string)(this["HelpAPIScheme"]));
+            }
+            set {
+                this["HelpAPIScheme"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool HoldNoPrint {
             get {

@@ -157,7 +157,7 @@ namespace NorraZo.Db
 
             var client = new HttpClient
             {
-                BaseAddress = new Uri("https://" + Settings.Default.HelpAPIDomain + Settings.Default.HelpAPIPath),
+                BaseAddress = new Uri(Settings.Default.HelpAPIScheme + Settings.Default.HelpAPIDomain + Settings.Default.HelpAPIPath),
             };
             client.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));
 
