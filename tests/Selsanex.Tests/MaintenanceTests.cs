@@ -90,6 +90,7 @@ namespace Selsanex.Tests
             Assert.False(access("Inventory", "clients", "BASIC", "No"));
             Settings.Default.Role = null;
             Assert.False(common.hasAccess("sales"));
+            Settings.Default.Role = new StringCollection();
         }
 
         [Fact]
