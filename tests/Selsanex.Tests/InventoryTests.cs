@@ -205,16 +205,28 @@ namespace Selsanex.Tests
         [Fact]
         public void DamagedGoodsShowInProductActivity()
         {
-            // 003 has no damaged-goods writer (only 001's logic copy has one), so the row is written directly.
+            // Recorded through 001's logic (003 has no damaged-goods writer); listed newest first.
             var eggs = NewProduct("Eggs", shelf: 30m);
-            using (var db = fixture.Open())
-            {
-                db.DamagedProducts.Add(new DamagedProduct { productId = eggs.productId, amount = 4m, EntryType = "Damage", EntryLocation = "Shelf", ItemDescription = "Eggs", reportedBy = "jbrown", dateReported = DateTime.Now });
-                db.SaveChanges();
-            }
+            Selsanex.CloudPayroll.logic.createUpdatedDamage(new DamagedProduct { productId = eggs.productId, amount = 4m, EntryType = "Damage", EntryLocation = "Shelf", ItemDescription = "Eggs", reportedBy = "jbrown", dateReported = DateTime.Now, dateCode = 20240102, timeCode = 900 });
+            Selsanex.CloudPayroll.logic.createUpdatedDamage(new DamagedProduct { productId = eggs.productId, amount = 1m, EntryType = "Expired", dateCode = 20240102, timeCode = 1700 });
+            Assert.Equal(new[] { "Expired", "Damage" }, Selsanex.CloudPayroll.logic.getDamagedProduct(eggs.productId).Select(d => d.EntryType));
             var activity = Assert.Single(logic.getProductActivity(eggs.productId, DateTime.Today.AddDays(-1), DateTime.Today));
             Assert.Equal("Damage in Shelf", activity.activity);
             Assert.Equal("4", activity.value.TrimEnd('0').TrimEnd('.'));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task SnapshotKeepsOneRowPerProductForToday()
+        {
+            var jam = NewProduct("Jam", shelf: 8m);
+            NewProduct("Honey", shelf: 3m);
+            Assert.True(await Selsanex.CloudPayroll.logic.TakeInventorySnapshot());
+            Assert.True(await Selsanex.CloudPayroll.logic.TakeInventorySnapshot());
+            using (var db = fixture.Open())
+            {
+                var row = Assert.Single(db.InventorySnapshots.Where(s => s.ProductId == jam.productId));
+                Assert.Equal(new object[] { DateTime.Today, "Jam Dept", "Jam Cat", 8m }, new object[] { row.SnapShotDate, row.Department, row.Category, row.Quantity });
+            }
         }
 
         [Fact]
