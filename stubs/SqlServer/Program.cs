@@ -26,6 +26,23 @@ static class Program
         var listener = new TcpListener(IPAddress.Loopback, port);
         listener.Start();
         Console.WriteLine($"SQL Server stand-in listening on 127.0.0.1:{port}");
+        // SQL Server Browser: a data source naming an instance without a port (host\NAME) asks UDP 1434 for its port.
+        try
+        {
+            var browser = new UdpClient(new IPEndPoint(IPAddress.Loopback, 1434));
+            new Thread(() =>
+            {
+                var from = new IPEndPoint(IPAddress.Any, 0);
+                while (true)
+                {
+                    string instance = Encoding.ASCII.GetString(browser.Receive(ref from)[1..]).TrimEnd('\0');
+                    byte[] answer = Encoding.ASCII.GetBytes($"\u0005..ServerName;STANDIN;InstanceName;{instance};IsClustered;No;Version;11.0.2100.60;tcp;{port};;");
+                    BitConverter.TryWriteBytes(answer.AsSpan(1), (ushort)(answer.Length - 3));
+                    browser.Send(answer, answer.Length, from);
+                }
+            }) { IsBackground = true }.Start();
+        }
+        catch (SocketException) { }
         while (true)
         {
             var client = listener.AcceptTcpClient();
