@@ -257,10 +257,9 @@ namespace Selsanex.Logic
                         }
 
 
-                        // Everything below is copied from the main row. Some fields are assigned
-                        // twice. The second sellingPrice assignment has no effect beyond the
-                        // first, except that prevSellingPrice is taken in between, after
-                        // sellingPrice already holds the main price.
+                        // Everything below is copied from the main row, after the branch's own
+                        // price is kept as its previous price. Some fields are assigned twice.
+                        productBranch.prevSellingPrice = productBranch.sellingPrice;
                         productBranch.costPrice = productMain.costPrice;
                         productBranch.sellingPrice = productMain.sellingPrice;
                         productBranch.PriceIncGCT = productMain.PriceIncGCT;
@@ -271,7 +270,6 @@ namespace Selsanex.Logic
                         productBranch.mainUnit = productMain.mainUnit;
                         productBranch.caseQuantity = productMain.caseQuantity;
                         productBranch.barcodeDeterminePrice = productMain.barcodeDeterminePrice;
-                        productBranch.prevSellingPrice = productBranch.sellingPrice;
                         productBranch.sellingPrice = productMain.sellingPrice;
                         productBranch.priceExcludeGCT = productMain.priceExcludeGCT;
                         productBranch.PriceIncGCT = productMain.PriceIncGCT;

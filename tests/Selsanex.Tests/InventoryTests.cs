@@ -271,6 +271,32 @@ namespace Selsanex.Tests
         }
 
         [Fact]
+        public void BranchesListedInTheSettingsTakeNewAndChangedProductsKeepingTheOldPrice()
+        {
+            // The setting is "name,server": the branch server carries no port, so the stand-in's browser gives it (host\NORTH: database NORTH_<name>).
+            string branchServer = (Environment.GetEnvironmentVariable("SELSANEX_TEST_SERVER") ?? "127.0.0.1").Split(',')[0] + "\\NORTH";
+            var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(Settings.Default.SelsanexDb);
+            builder.InitialCatalog = "NORTH_" + builder.InitialCatalog;
+            Product Copy() { using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString)) return branchDb.Products.FirstOrDefault(p => p.barcode == "PEAR-1"); }
+            Copy();
+            Assert.Equal("success", localConfig.createUpdateSystemSetting(new Selsanex.Database.SystemSettings { settingsName = "Company Branch", settingsDescription = "North," + branchServer }));
+            Settings.Default.SyncBranches = Settings.Default.MultiBranch = true;
+            try
+            {
+                var pear = NewProduct("Pear");
+                for (int i = 0; i < 100 && Copy() == null; i++) System.Threading.Thread.Sleep(100);
+                pear.sellingPrice = 120m;
+                Assert.Equal("success", InventoryLogic.createUpdateProduct(pear));
+                for (int i = 0; i < 100 && Copy().sellingPrice != 120m; i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal(new decimal?[] { 120m, 100m }, new[] { Copy().sellingPrice, Copy().prevSellingPrice });
+            }
+            finally
+            {
+                Settings.Default.SyncBranches = Settings.Default.MultiBranch = false;
+            }
+        }
+
+        [Fact]
         public void BranchGetsProductsWithItsOwnCatalogueIdsAndTransfersByBarcode()
         {
             string server = Environment.GetEnvironmentVariable("SELSANEX_TEST_SERVER") ?? "127.0.0.1";
