@@ -223,6 +223,20 @@ namespace Selsanex.Tests
         }
 
         [Fact]
+        public void ProfitAndLossLinesOfTheMonthsAsked()
+        {
+            var rent = Category("Expenses", "Office Rent");
+            foreach (var day in new[] { new DateTime(2003, 3, 10), new DateTime(2003, 5, 10) })
+            {
+                var expense = new Expense { amount = 900M, dateReceived = day };
+                logic.createUpdateExpense(expense);
+                logic.createUpdateExpeseItem(new ExpenseItem { expenseId = expense.id, accountId = rent.Id, amount = 900M, expAccount = "Rent" });
+            }
+            var line = Assert.Single(AccountsLogic.getProfitandLoss(2003, 3, 4));
+            Assert.Equal(new object[] { "Expenses", -900M, 3 }, new object[] { line.pnlGroup, line.total, line.monthCode });
+        }
+
+        [Fact]
         public void RollingProfitAndLossKeepsAMonthWithoutIncome()
         {
             var rent = Category("Expenses", "Rent Expense");

@@ -9,8 +9,14 @@ namespace Selsanex.Database.Db
     public class ProfitLossView
     {
         [Key]
+        public long rowKey { get; set; }
+        public string pnlGroup { get; set; }
+        public decimal? total { get; set; }
+        [NotMapped]
         public string YearMonth { get; set; }
+        [NotMapped]
         public decimal? Expense { get; set; }
+        [NotMapped]
         public decimal? Income { get; set; }
         public int? monthCode { get; set; }
         public int? tranyear { get; set; }
