@@ -205,16 +205,28 @@ namespace Selsanex.Tests
         [Fact]
         public void DamagedGoodsShowInProductActivity()
         {
-            // 003 has no damaged-goods writer (only 001's logic copy has one), so the row is written directly.
+            // Recorded through 001's logic (003 has no damaged-goods writer); listed newest first.
             var eggs = NewProduct("Eggs", shelf: 30m);
-            using (var db = fixture.Open())
-            {
-                db.DamagedProducts.Add(new DamagedProduct { productId = eggs.productId, amount = 4m, EntryType = "Damage", EntryLocation = "Shelf", ItemDescription = "Eggs", reportedBy = "jbrown", dateReported = DateTime.Now });
-                db.SaveChanges();
-            }
+            Selsanex.CloudPayroll.logic.createUpdatedDamage(new DamagedProduct { productId = eggs.productId, amount = 4m, EntryType = "Damage", EntryLocation = "Shelf", ItemDescription = "Eggs", reportedBy = "jbrown", dateReported = DateTime.Now, dateCode = 20240102, timeCode = 900 });
+            Selsanex.CloudPayroll.logic.createUpdatedDamage(new DamagedProduct { productId = eggs.productId, amount = 1m, EntryType = "Expired", dateCode = 20240102, timeCode = 1700 });
+            Assert.Equal(new[] { "Expired", "Damage" }, Selsanex.CloudPayroll.logic.getDamagedProduct(eggs.productId).Select(d => d.EntryType));
             var activity = Assert.Single(logic.getProductActivity(eggs.productId, DateTime.Today.AddDays(-1), DateTime.Today));
             Assert.Equal("Damage in Shelf", activity.activity);
             Assert.Equal("4", activity.value.TrimEnd('0').TrimEnd('.'));
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task SnapshotKeepsOneRowPerProductForToday()
+        {
+            var jam = NewProduct("Jam", shelf: 8m);
+            NewProduct("Honey", shelf: 3m);
+            Assert.True(await Selsanex.CloudPayroll.logic.TakeInventorySnapshot());
+            Assert.True(await Selsanex.CloudPayroll.logic.TakeInventorySnapshot());
+            using (var db = fixture.Open())
+            {
+                var row = Assert.Single(db.InventorySnapshots.Where(s => s.ProductId == jam.productId));
+                Assert.Equal(new object[] { DateTime.Today, "Jam Dept", "Jam Cat", 8m }, new object[] { row.SnapShotDate, row.Department, row.Category, row.Quantity });
+            }
         }
 
         [Fact]
@@ -247,6 +259,32 @@ namespace Selsanex.Tests
             }
             var item = (await logic.getPopularItems()).Single(i => i.productId == cake.productId);
             Assert.Equal(5m, item.total);
+        }
+
+        [Fact]
+        public void BranchesListedInTheSettingsTakeNewAndChangedProductsKeepingTheOldPrice()
+        {
+            // The setting is "name,server": the branch server carries no port, so the stand-in's browser gives it (host\NORTH: database NORTH_<name>).
+            string branchServer = (Environment.GetEnvironmentVariable("SELSANEX_TEST_SERVER") ?? "127.0.0.1").Split(',')[0] + "\\NORTH";
+            var builder = new System.Data.SqlClient.SqlConnectionStringBuilder(Settings.Default.SelsanexDb);
+            builder.InitialCatalog = "NORTH_" + builder.InitialCatalog;
+            Product Copy() { using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString)) return branchDb.Products.FirstOrDefault(p => p.barcode == "PEAR-1"); }
+            Copy();
+            Assert.Equal("success", localConfig.createUpdateSystemSetting(new Selsanex.Database.SystemSettings { settingsName = "Company Branch", settingsDescription = "North," + branchServer }));
+            Settings.Default.SyncBranches = Settings.Default.MultiBranch = true;
+            try
+            {
+                var pear = NewProduct("Pear");
+                for (int i = 0; i < 100 && Copy() == null; i++) System.Threading.Thread.Sleep(100);
+                pear.sellingPrice = 120m;
+                Assert.Equal("success", InventoryLogic.createUpdateProduct(pear));
+                for (int i = 0; i < 100 && Copy().sellingPrice != 120m; i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal(new decimal?[] { 120m, 100m }, new[] { Copy().sellingPrice, Copy().prevSellingPrice });
+            }
+            finally
+            {
+                Settings.Default.SyncBranches = Settings.Default.MultiBranch = false;
+            }
         }
 
         [Fact]
