@@ -10,9 +10,9 @@ namespace Selsanex.Database.Context
     /// Creates a missing database straight from the model. The migrations in this assembly lack
     /// their model snapshots, so the default initializer, which would replay them, cannot be used.
     /// </summary>
-    public class SelsanexDbInitializer : IDatabaseInitializer<SelsanexDb>
+    public class ModelInitializer<TContext> : IDatabaseInitializer<TContext> where TContext : DbContext
     {
-        public void InitializeDatabase(SelsanexDb context)
+        public void InitializeDatabase(TContext context)
         {
             ObjectContext objectContext = ((IObjectContextAdapter)context).ObjectContext;
             if (objectContext.DatabaseExists())
@@ -22,11 +22,18 @@ namespace Selsanex.Database.Context
             Seed(context);
         }
 
+        protected virtual void Seed(TContext context)
+        {
+        }
+    }
+
+    public class SelsanexDbInitializer : ModelInitializer<SelsanexDb>
+    {
         /// <summary>
         /// Runs the scripts of DatabaseScript.OtherScripts on the new database: they replace the
         /// tables EF made for the views with the views, and add the procedures. GO ends a batch.
         /// </summary>
-        protected virtual void Seed(SelsanexDb context)
+        protected override void Seed(SelsanexDb context)
         {
             foreach (string script in ScriptHelper.DatabaseScript.OtherScripts)
                 foreach (string batch in Regex.Split(ScriptHelper.getEmbeddedScript(script), @"\bGO\b"))

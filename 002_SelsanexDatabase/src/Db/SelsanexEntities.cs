@@ -5,7 +5,7 @@ namespace Selsanex.Database.Db
 {
     public partial class SelsanexEntities : DbContext
     {
-        static SelsanexEntities() { System.Data.Entity.Database.SetInitializer(new Context.SelsanexEntitiesInitializer()); }
+        static SelsanexEntities() { System.Data.Entity.Database.SetInitializer(new Context.ModelInitializer<SelsanexEntities>()); }
 
         /// <summary>
         /// Accepts either a connection string or a "name=" entry from the config file.
