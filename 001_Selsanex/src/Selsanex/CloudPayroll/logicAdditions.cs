@@ -48,7 +48,8 @@ namespace Selsanex.CloudPayroll
                 {
                     // A missing id returns null, but a failure returns a new empty userPayroll, so
                     // callers must handle both.
-                    var obj = (from u in db.userPayrolls
+                    // The worker and task rows are loaded with the row: btnTaskDetail_Click reads them after the context is disposed.
+                    var obj = (from u in db.userPayrolls.Include(u => u.user).Include(u => u.UserPayrollTasks)
                                where u.userpayrollid == p
                                select u).FirstOrDefault();
 
