@@ -321,5 +321,32 @@ namespace Selsanex.Tests
             CommPayrollTasks.addTaskTimeOffPayment(sick, logic.getUserDepartment(worker.userId), payments, Monday, Monday.AddDays(6), new userPayrollSummary { userid = worker.userId });
             Assert.Equal(8M, Assert.Single(payments).HoursDays);
         }
+
+        #region A day's task rows are viewed and deleted; a clock fix updates the hours paid (issue 21)
+
+        [Fact]
+        public void TaskRowsOfADayAreListedAndOneDeleted()
+        {
+            var worker = Worker("tasklist", out _);
+            var day = Shift(worker, Monday, 8, 16);
+            Assert.True(logic.createUpdateUserPayroll(day));
+            logic.createUpdateUserTask(new[] { 30M, 12M }.Select(a => new UserPayrollTask { UserPayrollId = day.userpayrollid, TaskDepartment = "Picking", TaskAmount = a }).ToList());
+
+            // btnTaskDetail_Click: the selected day, its worker and its task rows
+            var shown = new ObservableCollection<UserPayrollTask>();
+            var log = logic.getUserPayroll(day.userpayrollid);
+            var taskWorker = log.user;
+            foreach (var p in log.UserPayrollTasks) { p.TaskDate = log.dateid; p.UserId = taskWorker.userId; shown.Add(p); }
+            Assert.Equal(new[] { 12M, 30M }, shown.Select(t => t.TaskAmount).OrderBy(a => a));
+            Assert.All(shown, t => Assert.Equal(worker.userId, t.UserId));
+
+            // btnTaskDelete_Click on the current row
+            var u = shown.First();
+            shown.Remove(u);
+            if (u.Id > 0) logic.deleteUserTask(u);
+            Assert.Equal(shown.Single().Id, Assert.Single(logic.getUserPayroll(day.userpayrollid).UserPayrollTasks).Id);
+        }
+
+        #endregion
     }
 }

@@ -106,7 +106,7 @@ namespace Selsanex.CloudPayroll
             Win(grpAddTaskWrk, "Task Work", Dock(Side(Table(dgUserWork1, nameof(usersCollection), Col("Username", "username"), Col("First Name", "firstname"), Col("Last Name", "lastname")),
                     Table(dgUserWorkTask, nameof(gPayrollTask), Col("Task", "TaskDepartment"), Col("Date", "TaskDate"), Col("Amount", "TaskAmount", true))),
                 Row(Cap(lblWrSearch1, "Search"), txtWrSearch1, Text(lblWrSearch1_Copy, "Task"), Shows(cbTaskDepartmentLog, "Department"), Lbl("Date"), dpTaskDate),
-                Row(lsTaskTotal, Cap(btnAddTaskLog1, "SAVE"))));
+                Row(lsTaskTotal, Cap(btnTaskDelete, "DELETE"), Cap(btnAddTaskLog1, "SAVE"))));
             lsTaskTotal.MaxHeight = 80;
             dgUserWorkTask.CanUserAddRows = true;
 

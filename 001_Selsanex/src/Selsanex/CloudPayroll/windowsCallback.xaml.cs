@@ -185,6 +185,7 @@ namespace Selsanex.CloudPayroll
         internal System.Windows.Controls.TextBox txtWrSearch1 = new System.Windows.Controls.TextBox();
         internal System.Windows.Controls.DataGrid dgUserWork1 = new System.Windows.Controls.DataGrid();
         internal System.Windows.Controls.Button btnAddTaskLog1 = new System.Windows.Controls.Button();
+        internal System.Windows.Controls.Button btnTaskDelete = new System.Windows.Controls.Button();
         internal System.Windows.Controls.ComboBox cbTaskDepartmentLog = new System.Windows.Controls.ComboBox();
         internal System.Windows.Controls.DatePicker dpTaskDate = new System.Windows.Controls.DatePicker();
         /// <summary>
@@ -695,6 +696,7 @@ namespace Selsanex.CloudPayroll
             this.txtWrSearch1.TextChanged += txtTaskSearch_TextChanged;
             this.dgUserWork1.SelectionChanged += dgUserWork1_SelectionChanged;
             this.btnAddTaskLog1.Click += btnAddTaskLog1_Click;
+            this.btnTaskDelete.Click += btnTaskDelete_Click;
             this.dgUserWorkTask.InitializingNewItem += dgUserWorkTask_InitializingNewItem;
             this.dgUserWorkTask.RowEditEnding += dgUserWorkTask_RowEditEnding;
 
