@@ -347,6 +347,26 @@ namespace Selsanex.Tests
             Assert.Equal(shown.Single().Id, Assert.Single(logic.getUserPayroll(day.userpayrollid).UserPayrollTasks).Id);
         }
 
+        [Fact]
+        public void AClockFixChangesTheHoursThePayrollReads()
+        {
+            var worker = Worker("clockfix", out _);
+            Assert.True(logic.createUpdateUserPayroll(new List<userPayroll> { Shift(worker, Monday, 8, 16) }));
+
+            // dgUserPayrollDet_SelectionChanged, then BtnUpdClockInOut_Click with IN at 0900
+            var log = logic.getUserPayroll(Days(worker).Single().userpayrollid);
+            log.dateid = Monday;
+            log.clockintime = Monday.AddHours(9);
+            log.totalworked = Math.Round(Convert.ToDecimal((log.clockouttime - log.clockintime).Value.TotalHours), 4);
+            log.modified = "Yes";
+            Assert.True(logic.createUpdateUserPayroll(log));
+            Assert.Equal(7M, log.TotalHours);
+
+            // loadPayroll: the period's attendance
+            var paid = Assert.Single(logic.getAttendanceLog(worker.userId, Monday, Monday.AddDays(6)));
+            Assert.Equal(new decimal?[] { 7M, 7M, 0M, 7M }, new[] { paid.totalworked, paid.hoursworked, paid.overtimeworked, paid.TotalHours });
+        }
+
         #endregion
     }
 }

@@ -197,21 +197,9 @@ namespace Selsanex.CloudPayroll
                 {
                     if (obj.userpayrollid > 0)
                     {
-                        var dt = db.userPayrolls.Where(o => o.userpayrollid == obj.userpayrollid).FirstOrDefault();
-                        dt.userid = obj.userid;
-                        dt.dateid = obj.dateid;
-                        dt.clockintime = obj.clockintime;
-                        dt.clockouttime = obj.clockouttime;
-                        dt.approved = obj.approved;
-                        dt.modified = obj.modified;
-                        dt.modifiedBy = obj.modifiedBy;
-
-                        // Only totalworked is recomputed on this path. Regular, overtime and total
-                        // hours keep their stored values.
-                        var totalworked = dt.clockouttime - dt.clockintime;
-
-                        dt.totalworked = (decimal)totalworked.Value.TotalHours;
-
+                        // The list overload's update recomputes worked, regular, overtime and
+                        // total hours from the clock times, and writes TotalHours back to obj.
+                        return createUpdateUserPayroll(new List<userPayroll> { obj });
                     } //end update
                     else
                     {
