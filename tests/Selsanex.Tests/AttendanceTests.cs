@@ -4,6 +4,7 @@ using System.Collections.ObjectModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using BioMetrixCore;
 using DateTimeExtensions;
 using DateTimeExtensions.WorkingDays;
 using Selsanex.CloudPayroll;
@@ -211,38 +212,79 @@ namespace Selsanex.Tests
             Assert.Equal(8M, punched.TotalHours);
         }
 
+        #region The biometric device
+
+        /// <summary>btnAddAttDevice_Click then btnAttConnect_Click: a saved device of the company, connected.</summary>
+        private ZkemClient Connect(PayrollDepartment dep, out AttendanceDevice device)
+        {
+            logic.createUpdateAttendanceDevice(new AttendanceDevice { IPAddress = "127.0.0.1", Description = "Gate", Port = 4370, CompanyId = dep.CompanyId });
+            device = Assert.Single(logic.getAttendanceDevice(new Company { CompanyId = dep.CompanyId.Value }));
+            var zkeeper = new ZkemClient((sender, action) => { });
+            Assert.True(zkeeper.Connect_Net(device.IPAddress, device.Port.Value));
+            return zkeeper;
+        }
+
         [Fact]
-        public void BiometricPunchesAreLoadedIntoAttendance()
+        public void DevicePunchesAreDownloadedAndLoadedToPayroll()
         {
             var worker = Worker("bio", out PayrollDepartment dep);
-            var device = new AttendanceDevice { IPAddress = "192.168.1.201", Description = "Gate", Port = 4370, CompanyId = dep.CompanyId };
-            logic.createUpdateAttendanceDevice(device);
-            device = Assert.Single(logic.getAttendanceDevice(new Company { CompanyId = dep.CompanyId.Value }));
-            Assert.Contains(logic.getUsersForUpload(new Company { CompanyId = dep.CompanyId.Value }), u => u.userId == worker.userId);
+            var zkeeper = Connect(dep, out AttendanceDevice device);
+            foreach (var hour in new[] { 7.5, 12, 13, 17, 24 + 8 })
+                zkeeper.PunchForTests(worker.userId.ToString(), Monday.AddHours(hour));
 
-            // Load_DoWork: each punch read from the device is logged, put into attendance and marked loaded
-            foreach (var punch in new[] { Monday.AddHours(7.5), Monday.AddHours(16.75), Monday.AddDays(1).AddHours(8) })
+            // Load_DoWork (no punch dated today): each punch read is logged; those attendance takes are marked loaded
+            var deviceLogs = new List<AttendanceDeviceLog>();
+            int workCode = 0;
+            zkeeper.ReadAllGLogData(device.Id);
+            while (zkeeper.SSR_GetGeneralLogData(device.Id, out string enroll, out _, out int inOut, out int year, out int month, out int day, out int hour, out int minute, out int second, ref workCode))
             {
-                var log = new AttendanceDeviceLog { DataDateTime = punch, UserId = worker.userId, EnrollMode = 0, DeviceId = device.Id, DeviceDescription = device.Description };
-                Assert.True(logic.AddDeviceLog(log));
-                Assert.True(logic.AddTimeLog(log.UserId, punch));
-                logic.SyncDeviceLog(log);
+                var log = new AttendanceDeviceLog { DataDateTime = new DateTime(year, month, day, hour, minute, second), UserId = int.Parse(enroll), EnrollMode = inOut, DeviceId = device.Id, DeviceDescription = device.Description };
+                if (logic.AddDeviceLog(log))
+                {
+                    deviceLogs.Add(log);
+                    if (logic.AddTimeLog(log.UserId, log.DataDateTime.Value))
+                        logic.SyncDeviceLog(log);
+                    else
+                        deviceLogs.Remove(log);
+                }
             }
-            Assert.Equal(9.25M, Days(worker).First().totalworked);
+            using (var db = fixture.Open())
+                Assert.Equal(new[] { false, false, true, true, true }, db.AttendanceDeviceLogs.Where(l => l.DeviceId == device.Id).Select(l => l.Loaded == true).OrderBy(l => l).ToArray());
+            Assert.Equal(4.5M, Days(worker).First().totalworked);
 
-            // LoadBio_DoWork (through the internal query it calls): the device's days, first in and last out, replace the attendance
+            // Load_RunWorkerCompleted sets the period from the loaded punches; LoadBio_DoWork (through the internal query it calls)
+            // replaces each day with its first in and last out
             var bio = (List<Selsanex.Database.Extensions.BiometricAttendance>)typeof(logic).GetMethod("getDeviceAttendanceLog", BindingFlags.NonPublic | BindingFlags.Static)
-                .Invoke(null, new object[] { new Company { CompanyId = dep.CompanyId.Value }, Monday, Monday.AddDays(1) });
+                .Invoke(null, new object[] { new Company { CompanyId = dep.CompanyId.Value }, deviceLogs.Min(d => d.DataDateTime.Value), deviceLogs.Max(d => d.DataDateTime.Value) });
             Assert.Equal(2, bio.Count);
-            Assert.Equal(Monday.AddHours(16.75), bio[0].TimeOut);
-            Assert.Null(bio[1].TimeOut);
-            bio[0].TimeOut = Monday.AddHours(17);
-            Assert.True(PayrollLogic.AddTimeLog(bio[0]));
+            bio.ForEach(log => PayrollLogic.AddTimeLog(log));
             var days = Days(worker);
-            Assert.Equal(2, days.Count);
+            Assert.Equal(new DateTime?[] { Monday.AddHours(17), null }, days.Select(d => d.clockouttime));
             Assert.Equal(9.5M, days.First().totalworked);
             Assert.Equal(8.5M, days.First().TotalHours);
         }
+
+        [Fact]
+        public void EmployeesAreUploadedToTheDevice()
+        {
+            var worker = Worker("upload", out PayrollDepartment dep);
+            var zkeeper = Connect(dep, out AttendanceDevice device);
+
+            // UserLoad_DoWork: every employee of the company, the enroll number padded to four digits as the password
+            zkeeper.EnableDevice(device.Id, false);
+            foreach (var u in logic.getUsersForUpload(new Company { CompanyId = dep.CompanyId.Value }))
+            {
+                var enroll = u.userId.ToString();
+                zkeeper.SSR_SetUserInfo(device.Id, enroll, u.firstname + " " + u.lastname, enroll.PadLeft(4, '0'), 0, true);
+                zkeeper.RefreshData(device.Id);
+            }
+            zkeeper.EnableDevice(device.Id, true);
+            var held = Assert.Single(zkeeper.Users);
+            Assert.Equal(worker.userId.ToString(), held.Key);
+            Assert.Equal(("upload Worker", worker.userId.ToString().PadLeft(4, '0'), 0, true), held.Value);
+        }
+
+        #endregion
 
         [Fact]
         public void HolidaysOfThePeriodArePaidAtTheMultiplier()
