@@ -476,6 +476,7 @@ namespace Selsanex.CloudPayroll
                     && c.periodStart == obj.periodStart
                     && c.periodEnd == obj.periodEnd
                     && c.deductionDesc == obj.deductionDesc
+                    && c.dedType == obj.dedType
                     ).ToList();
 
                     if (item.Count > 0)
@@ -516,6 +517,7 @@ namespace Selsanex.CloudPayroll
                     && c.periodStart == obj.periodStart
                     && c.periodEnd == obj.periodEnd
                     && c.deductionDesc == obj.deductionDesc
+                    && c.dedType == obj.dedType
                     && c.PayrollId == PayrollId
                     ).FirstOrDefault();
 
@@ -698,6 +700,7 @@ namespace Selsanex.CloudPayroll
                             // Only these fields are copied onto the stored log; any other field on
                             // obj keeps its stored value.
                             log.userid = obj.userid;
+                            log.PayrollId = obj.PayrollId;
                             log.trn = obj.trn;
                             log.payrollStart = obj.payrollStart;
                             log.payrollEnd = obj.payrollEnd;
