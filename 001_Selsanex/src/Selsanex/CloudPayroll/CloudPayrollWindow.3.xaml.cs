@@ -232,7 +232,8 @@ namespace Selsanex.CloudPayroll
                 gUserDeduction.Clear();
 
                 string[] nisPension = new string[] {"NIS", "Pension","V Pension", "V1 Pension", "V2 Pension", "V3 Pension"};
-                    
+                // The gross this slip last put in the company total, taken off below.
+                decimal? previousGross = gUserPayroll.grossPay ?? 0;
                 gUserPayroll.grossPay = gUserPayment.Sum(s => s.Amount);
 
                 decimal? taxExempt = gUserPayment.Where(s => s.TaxExempt == true).Sum(r => r.Amount);
@@ -437,15 +438,9 @@ namespace Selsanex.CloudPayroll
                         SalaryDeductionId = item.paymentId,
                         dedType = "Deduction"
                     });
-                    // Every run adds one Installment as stored to TotalPayment, so processing the
-                    // same period twice counts it twice. For example, LoanTotal 10,000 with 2,000
-                    // paid and an installment of 500 gives TotalPayment 2,500 and Balance 7,500.
-                    item.TotalPayment = item.TotalPayment??0;
-                    item.TotalPayment = item.TotalPayment + item.Installment;
-                    item.Balance = item.LoanTotal.GetValueOrDefault() -  item.TotalPayment;
                 }
 
-                gComPayroll.totalPaid = gComPayroll.totalPaid - gUserPayroll.grossPay;
+                gComPayroll.totalPaid = gComPayroll.totalPaid - previousGross;
 
                 // Deductions were worked out on gross pay without tax-exempt payments. Gross pay
                 // is reset here to the full sum of payments before the company total and net

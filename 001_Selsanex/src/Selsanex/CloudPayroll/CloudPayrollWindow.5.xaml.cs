@@ -75,6 +75,9 @@ namespace Selsanex.CloudPayroll
                 // A "Yes" log without a generated date is downgraded to "Saved" on the log object
                 // itself.
                 gPayrollLogSummary.processed = (gPayrollLogSummary.processed != "Yes" || gUserPayroll.generatedDate.HasValue) ? gPayrollLogSummary.processed : "Saved";
+                gLoan = logic.getUserLoan(gUser.userId, true);
+                // A saved draft's gross is not yet in the stored company total.
+                if (!gUserPayroll.generatedDate.HasValue) gComPayroll.totalPaid = gComPayroll.totalPaid + gUserPayroll.grossPay;
                 return;
             }
 

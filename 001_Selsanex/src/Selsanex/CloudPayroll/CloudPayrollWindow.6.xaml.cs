@@ -317,6 +317,15 @@ namespace Selsanex.CloudPayroll
             if (!pending)
             {
                 logic.createUpdateUser(gUser);
+                // The period's installment is counted once, as the payroll is processed. For
+                // example, LoanTotal 10,000 with 2,000 paid and an installment of 500 gives
+                // TotalPayment 2,500 and Balance 7,500.
+                foreach (var item in gLoan.Where(s => s.Type == "Deduction" || string.IsNullOrWhiteSpace(s.Type) && s.Installment > 0))
+                {
+                    item.TotalPayment = item.TotalPayment??0;
+                    item.TotalPayment = item.TotalPayment + item.Installment;
+                    item.Balance = item.LoanTotal.GetValueOrDefault() -  item.TotalPayment;
+                }
                 logic.createUpdateUserLoan(gLoan);
             }
         }
