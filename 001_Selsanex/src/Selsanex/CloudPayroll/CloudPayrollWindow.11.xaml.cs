@@ -35,7 +35,7 @@ namespace Selsanex.CloudPayroll
                     {
                         decimal proRate;
                         // Per-unit rate is hourlyrate divided by regularhours. For example, 3000 /
-                        // 30 = 100 per day, and a pro-rate entry of 12 sets Basic Pay to 1200.
+                        // 30 = 100 per day, and a pro-rate entry of 12 sets Base Pay to 1200.
                         var perRate = gUserDepartment.hourlyrate / minDays;
 
                         proRate = 0;
@@ -43,13 +43,13 @@ namespace Selsanex.CloudPayroll
                         // payroll refresh.
                         if (decimal.TryParse(txtProrateAmount.Text, out proRate))
                         {
-                            // Only payment rows whose Description is exactly "Basic Pay" are
+                            // Only payment rows whose Description is exactly "Base Pay" are
                             // overwritten; all other payment types keep their amounts.
                             gUserPayment
-                                .Where(s => s.Description == "Basic Pay")
+                                .Where(s => s.Description == "Base Pay")
                                 .ForEachIn(f => f.Amount = perRate * proRate);
 
-                            // Totals are recomputed only after the Basic Pay amounts have been
+                            // Totals are recomputed only after the Base Pay amounts have been
                             // replaced.
                             updatePayroll();
                         }

@@ -286,10 +286,10 @@ namespace Selsanex.CloudPayroll
                 userPayrollPayment ups = (userPayrollPayment)dgUserPmt.SelectedItem;
                 if (ups == null) return;
 
-                // "Basic Pay" is never removed. Only rows with an ID above zero are deleted from
+                // "Base Pay" is never removed. Only rows with an ID above zero are deleted from
                 // the database; others exist only in the list. An audit entry is written either
                 // way.
-                if (ups.Description != "Basic Pay")
+                if (ups.Description != "Base Pay")
                 {
                     gUserPayment.Remove(ups);
                     if (ups.ID > 0) logic.deletePayrollPayment(ups);
@@ -315,7 +315,7 @@ namespace Selsanex.CloudPayroll
             userPayrollPayment ups = (userPayrollPayment)dgUserPmt.SelectedItem;
             if (ups == null) return;
 
-            if (ups.Description != "Basic Pay")
+            if (ups.Description != "Base Pay")
             {
                 // The old amount is kept for the audit text.
                 decimal? old = ups.Amount;
@@ -332,7 +332,7 @@ namespace Selsanex.CloudPayroll
             }
             else
             {
-                CMessage.Show("Modifying not allowed for 'Basic Pay', 'Overtime' & 'Bonus'", "Cannot Modify");
+                CMessage.Show("Modifying not allowed for 'Base Pay', 'Overtime' & 'Bonus'", "Cannot Modify");
             }
 
             updatePayroll();
@@ -363,7 +363,7 @@ namespace Selsanex.CloudPayroll
         }
 
         /// <summary>
-        /// Basic Pay, Overtime and Bonus are not copied into the edit boxes, which keep their
+        /// Base Pay, Overtime and Bonus are not copied into the edit boxes, which keep their
         /// previous values.
         /// </summary>
         private void dgUserPmt_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -372,7 +372,7 @@ namespace Selsanex.CloudPayroll
             {
                 userPayrollPayment ups = (userPayrollPayment)dgUserPmt.SelectedItem;
                 if (ups != null)
-                    if (ups.Description != "Basic Pay" && ups.Description != "Overtime" && ups.Description != "Bonus")
+                    if (ups.Description != "Base Pay" && ups.Description != "Overtime" && ups.Description != "Bonus")
                     {
                         txtPmtAmount.Text = ups.Amount.FormatDP();
                         txtPmtReason.Text = ups.Description;
@@ -611,8 +611,8 @@ namespace Selsanex.CloudPayroll
 
                 if (cbReportType.SelectionBoxItem.ToString().Contains("PAY OPTION BREAKDOWN"))
                 {
-                    // Only the pay-option columns are copied before Distinct, so the deduction
-                    // fields play no part in the result.
+                    // Only the pay-option columns are copied, and rows with the same values are
+                    // kept once, so the deduction fields play no part in the result.
                     prow = prow.Select(s => new Database.Db.PayrollReportView
                     {
                         userid = s.userid,
@@ -626,7 +626,8 @@ namespace Selsanex.CloudPayroll
                         dateStart = s.dateStart,
                         dateEnd = s.dateEnd,
                         periodNet = s.periodNet
-                    }).Distinct().ToList();
+                    }).GroupBy(s => new { s.userid, s.username, s.firstname, s.lastname, s.trn, s.SalaryOption, s.netpay, s.grosspay, s.dateStart, s.dateEnd, s.periodNet })
+                    .Select(g => g.First()).ToList();
                     source.Value = prow;
                 }
                 else
