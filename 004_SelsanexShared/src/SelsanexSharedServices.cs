@@ -98,7 +98,8 @@ namespace Selsanex.Shared
             // PaymentAmount is held as a string and parsed per row. A value that does not convert
             // throws FormatException before any format is chosen. The total covers every row
             // passed in, including rows later dropped by the bank, branch and account filters, so
-            // the debit or control total can differ from the sum of the rows actually written.
+            // the debit or control total can differ from the sum of the rows actually written
+            // (NCB ELink totals the rows it writes).
             decimal totalAmount = paymentfiles.Sum(s => Convert.ToDecimal(s.PaymentAmount));
             if (type == BankUploadFileType.NCBRTGS)
             {
@@ -117,7 +118,7 @@ namespace Selsanex.Shared
             else if (type == BankUploadFileType.NCBElink)
             {
                 // Only rows whose bank code is exactly "077" are kept, so payees at other banks
-                // are silently left out of this file while still counting in totalAmount.
+                // are silently left out of this file and of its debit total.
                 var allLocalBanks = paymentfiles.Where(b => !string.IsNullOrWhiteSpace(b.BankCode) && b.BankCode == "077" && !string.IsNullOrWhiteSpace(b.BranchCode) && !string.IsNullOrWhiteSpace(b.AccountNumber));
                 blankfile = allLocalBanks.Select(s => new BlankFile()
                 {
@@ -128,7 +129,7 @@ namespace Selsanex.Shared
                     + "JMD" + s.PaymentAmount.PadLeft(13) + "CR")
                 }).ToList();
 
-                // The balancing debit line goes last and uses the full totalAmount. Without
+                // The balancing debit line goes last and totals the rows written. Without
                 // company banking details the whole export is abandoned by throwing, and the
                 // caller's catch turns that into a false return.
                 if (!string.IsNullOrWhiteSpace(company.BankCode) && !string.IsNullOrWhiteSpace(company.BranchCode) && !string.IsNullOrWhiteSpace(company.AccountNumber))
@@ -139,7 +140,7 @@ namespace Selsanex.Shared
                         " ".PadLeft(6)
                         + company.CompanyName.Trim().PadRight(60)
                         + company.BankCode.PadRight(4) + company.BranchCode.PadRight(5) + company.AccountNumber.PadLeft(9, '0').PadRight(17)
-                        + "JMD" + Extensions.FormatDP(totalAmount).PadLeft(13) + "DR")
+                        + "JMD" + Extensions.FormatDP(allLocalBanks.Sum(s => Convert.ToDecimal(s.PaymentAmount))).PadLeft(13) + "DR")
                     });
                 }
                 else throw new Exception($"Incomplete Company Banking Info");              
