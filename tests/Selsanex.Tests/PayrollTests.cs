@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Selsanex.CloudPayroll;
+using Selsanex.Core;
 using Selsanex.Core.Extensions;
 using Selsanex.Database.Db;
 using Selsanex.Shared;
@@ -46,13 +49,13 @@ namespace Selsanex.Tests
         }
 
         /// <summary>An hourly employee of a monthly cycle with a car loan (J27's data), as stored by the user and cycle screens.</summary>
-        private user Employee(string name)
+        private user Employee(string name, string bankCode = "077")
         {
             using (var db = fixture.Open())
             {
                 var cycle = new payrollThreshold { CompanyId = company.CompanyId, Period = "Monthly", PeriodPaidBy = "Monthly", CalculatedBy = "Hours", Amount = 141674M, DaysInPayroll = 30, Year = 2024 };
                 var dept = new PayrollDepartment { CompanyId = company.CompanyId, Department = "Field", DepartmentCode = "FLD", hourlyrate = 500M, overtimerate = 750M, regularhours = 160, payrollThreshold = cycle };
-                var u = db.users.Add(new user { username = name, firstname = name, lastname = "Brown", CompanyId = company.CompanyId, bankName = "077", bankAccountName = "21", bankAccountNumber = "445566", AccountType = "Savings" });
+                var u = db.users.Add(new user { username = name, firstname = name, lastname = "Brown", CompanyId = company.CompanyId, bankName = bankCode, bankAccountName = "21", bankAccountNumber = "445566", AccountType = "Savings" });
                 u.UserDepartment = new UserDepartment { PayrollDepartment = dept, hourlyrate = 500M, overtimerate = 750M, Exemptions = "NHT" };
                 db.UserRoles.Add(new UserRole { user = u, role = "Employee" });
                 var bank = new CompanyDeduction { CompanyId = company.CompanyId, Institution = "Sagicor Bank", Description = "Car loan", BankCode = "010", BranchCode = "00020", AccountNumber = "998877" };
@@ -71,6 +74,13 @@ namespace Selsanex.Tests
             public ObservableCollection<userPayrollPayment> Lines = new ObservableCollection<userPayrollPayment>();
             public ObservableCollection<userDeduction> Deductions = new ObservableCollection<userDeduction>();
             public List<userPayment> Loans = new List<userPayment>();
+            public List<payrollDeduction> Types;
+        }
+
+        /// <summary>The period's company payroll as loadPayroll reads it, or an unsaved one at zero.</summary>
+        private companyPayroll CompanyPayroll(DateTime start, DateTime end)
+        {
+            return logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId) ?? new companyPayroll { payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalPaid = 0, CompanyId = company.CompanyId };
         }
 
         /// <summary>
@@ -82,7 +92,7 @@ namespace Selsanex.Tests
             var s = new Slip { User = logic.getUser(u.userId) };
             logic.createUpdatePayrollLog(new payrollLogSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalHours = 170M, processed = "No", CompanyId = company.CompanyId });
             s.Log = logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == u.userId);
-            s.Company = logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId) ?? new companyPayroll { payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalPaid = 0, CompanyId = company.CompanyId };
+            s.Company = CompanyPayroll(start, end);
             Assert.Null(logic.getUserPayrollSummary(start, end, u.userId, company.CompanyId));
             var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
             s.Pay = new userPayrollSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), dateStart = start, dateEnd = end, totalHours = 160M, overtimeWorked = 10M, overTimeAmount = 7500M, paymentamount = 80000M, PayrollCycle = cycle.PeriodPaidBy, PayrollCycleId = cycle.ID };
@@ -90,17 +100,34 @@ namespace Selsanex.Tests
             CommPayrollTasks.AddBaseOTandBonus(false, s.User.UserDepartment, cycle, s.Lines, start, end, s.Pay);
             CommPayrollTasks.addTaskTimeOffPayment(new List<userPayroll> { new userPayroll { modifiedBy = "Vacation", TotalHours = 8M } }, s.User.UserDepartment, s.Lines, start, end, s.Pay);
             s.Loans = CommPayrollTasks.updateUserPayment(s.Loans, s.Pay, s.Log, s.Lines);
-            var types = CommPayrollTasks.addSalaryDeductions(s.User.UserDepartment);
-            foreach (var d in types)
-                s.Deductions.Add(new userDeduction { userid = u.userId, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = d.description, dedType = d.dedType, deductionid = d.deductionid, amount = SelsanexSharedServices.calculatePercentage(s.Lines.Sum(l => l.Amount), d.percentage) });
+            s.Types = CommPayrollTasks.addSalaryDeductions(s.User.UserDepartment);
+            Recalculate(s);
+            return s;
+        }
+
+        /// <summary>updatePayroll: the deductions rebuilt with the loans' installments; the company total takes off the slip's previous gross and adds the new one.</summary>
+        private static void Recalculate(Slip s)
+        {
+            decimal? previousGross = s.Pay.grossPay ?? 0;
+            s.Deductions.Clear();
+            foreach (var d in s.Types)
+                s.Deductions.Add(new userDeduction { userid = s.Pay.userid, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = d.description, dedType = d.dedType, deductionid = d.deductionid, amount = SelsanexSharedServices.calculatePercentage(s.Lines.Sum(l => l.Amount), d.percentage) });
             foreach (var l in s.Loans.Where(l => l.Type == "Deduction"))
-            {
-                s.Deductions.Add(new userDeduction { userid = u.userId, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = l.loanDescription, dedType = "Deduction", SalaryDeductionId = l.paymentId, amount = l.Installment });
-                l.TotalPayment += l.Installment;
-                l.Balance = l.LoanTotal - l.TotalPayment;
-            }
+                s.Deductions.Add(new userDeduction { userid = s.Pay.userid, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = l.loanDescription, dedType = "Deduction", SalaryDeductionId = l.paymentId, amount = l.Installment });
             CommPayrollTasks.updateNetSalary(s.Deductions, s.Lines, s.Pay, null, null);
-            s.Company.totalPaid += s.Pay.grossPay;
+            s.Company.totalPaid = s.Company.totalPaid - previousGross + s.Pay.grossPay;
+        }
+
+        /// <summary>loadPayroll for a stored slip: its lines and deductions, the employee's loans, and a draft's gross in the company total.</summary>
+        private Slip Reopen(Slip s, DateTime start, DateTime end)
+        {
+            s.Company = CompanyPayroll(start, end);
+            s.Log = logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == s.User.userId);
+            s.Pay = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
+            s.Lines = new ObservableCollection<userPayrollPayment>(s.Pay.userPayrollPayments);
+            s.Deductions = new ObservableCollection<userDeduction>(s.Pay.userDeductions);
+            s.Loans = logic.getUserLoan(s.User.userId, true);
+            if (!s.Pay.generatedDate.HasValue) s.Company.totalPaid += s.Pay.grossPay;
             return s;
         }
 
@@ -123,6 +150,11 @@ namespace Selsanex.Tests
             if (!pending)
             {
                 logic.createUpdateUser(s.User);
+                foreach (var l in s.Loans.Where(l => l.Type == "Deduction"))
+                {
+                    l.TotalPayment += l.Installment;
+                    l.Balance = l.LoanTotal - l.TotalPayment;
+                }
                 logic.createUpdateUserLoan(s.Loans);
             }
         }
@@ -143,7 +175,8 @@ namespace Selsanex.Tests
             Assert.Equal(new[] { "Ed. Tax", "HEART", "Income Tax", "NIS", "Car loan" }, s.Deductions.Select(d => d.deductionDesc));
             Assert.Equal(91500M, s.Pay.grossPay);
             Assert.Equal(91500M - 2058.75M - 22875M - 2745M - 500M, s.Pay.netPay);
-            Assert.Equal(7500M, s.Loans.Single().Balance);
+            // The installment is taken; it counts on the loan when the payroll is processed
+            Assert.Equal(2000M, s.Loans.Single().TotalPayment);
         }
 
         [Fact]
@@ -220,19 +253,120 @@ namespace Selsanex.Tests
             Assert.Equal(5490M, taxes.Single(t => t.dedType == "Contribution").HEART);
         }
 
+        /// <summary>Runs a bank upload, answers getBankFile's save dialog with a fresh file name, and returns the lines written.</summary>
+        private static string[] Written(Func<bool> upload)
+        {
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += (o, e) =>
+            {
+                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
+                if (dialog == null) return;
+                timer.Stop();
+                dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dialog.AcceptButton).PerformClick();
+            };
+            timer.Start();
+            try { Assert.True(upload()); }
+            finally { timer.Dispose(); }
+            try { return File.ReadAllLines(path); }
+            finally { File.Delete(path); }
+        }
+
         [Fact]
         public void SalariesAndDeductionsArePaidThroughTheBank()
         {
             DateTime start = new DateTime(2024, 9, 1), end = new DateTime(2024, 9, 30);
             var s = Processed("bank", start, end);
+            Save(Calculate(Employee("bank2", "002"), start, end), false);
             var toPay = logic.getUserPayrollSummary(start, end, company.CompanyId);
-            Assert.Equal("445566", toPay.Single().user.bankAccountNumber);
+            Assert.Equal(new[] { "002", "077" }, toPay.Select(p => p.user.bankName).OrderBy(b => b));
+
+            // NCB ELink takes the NCB (077) account only, and its debit line totals the rows written
+            var elink = Written(() => SelsanexSharedServices.getBankUpload(toPay, BankUploadFileType.NCBElink, company));
+            Assert.Equal(2, elink.Length);
+            Assert.StartsWith((s.Pay.id + "").PadRight(6) + "bank", elink[0]);
+            Assert.EndsWith("077 21   000445566        JMD     63321.25CR", elink[0]);
+            Assert.EndsWith("077 00021123456789        JMD     63321.25DR", elink[1]);
             toPay.ForEach(p => p.PaymentGenerated = true);
             logic.MarkPayrollAsPaid(toPay);
             Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
 
-            Assert.Equal(500M, logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode()).Single(d => d.Institution == "Sagicor Bank").amount);
+            var deductions = logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode());
+            Assert.Equal(new decimal?[] { 500M, 500M }, deductions.Where(d => d.Institution == "Sagicor Bank").Select(d => d.amount));
+            var rtgs = Written(() => SelsanexSharedServices.getBankUpload(deductions, BankUploadFileType.NCBRTGS, company));
+            Assert.Equal(new[] { "010|00020|998877|Sagicor Bank |Deduct|500.00", "010|00020|998877|Sagicor Bank |Deduct|500.00" }, rtgs);
         }
+
+        #region Payroll run rules (issue 22): company total, loan installments, draft rows, pro-rating
+
+        [Fact]
+        public void CompanyTotalHoldsTheGrossOfEachSlip()
+        {
+            DateTime start = new DateTime(2024, 10, 1), end = new DateTime(2024, 10, 31);
+            var first = Calculate(Employee("total1"), start, end);
+            first.Lines.Add(new userPayrollPayment { Description = "Phone", Amount = 2000M, TaxExempt = true });
+            Recalculate(first);
+            Save(first, false);
+            // A draft reopened, recalculated and processed
+            var second = Calculate(Employee("total2"), start, end);
+            Save(second, true);
+            Recalculate(Reopen(second, start, end));
+            Save(second, false);
+            Assert.Equal(93500M + 91500M, logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId).totalPaid);
+        }
+
+        [Fact]
+        public void LoanInstallmentCountsOnceWhateverTheRecalculations()
+        {
+            DateTime start = new DateTime(2024, 11, 1), end = new DateTime(2024, 11, 30);
+            var s = Calculate(Employee("recalc"), start, end);
+            Recalculate(s);
+            Recalculate(s);
+            Save(s, false);
+            var loan = logic.getUserLoan(s.User.userId, true).Single();
+            Assert.Equal(new decimal?[] { 2500M, 7500M }, new[] { loan.TotalPayment, loan.Balance });
+        }
+
+        [Fact]
+        public void ProcessedDraftCountsItsLoanAndItsLogHoldsThePayroll()
+        {
+            DateTime start = new DateTime(2024, 12, 1), end = new DateTime(2024, 12, 31);
+            var s = Calculate(Employee("drafted"), start, end);
+            Save(s, true);
+            Assert.Equal(s.Pay.id, logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == s.User.userId).PayrollId);
+            Save(Reopen(s, start, end), false);
+            Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
+        }
+
+        [Fact]
+        public void ResavedDraftKeepsEmployeeAndEmployerRows()
+        {
+            DateTime start = new DateTime(2025, 1, 1), end = new DateTime(2025, 1, 31);
+            var s = Calculate(Employee("nisboth"), start, end);
+            // NIS taken from the employee and paid by the employer: one description, two types
+            s.Deductions.Add(new userDeduction { userid = s.User.userId, periodStart = s.Pay.payrollStart, periodEnd = s.Pay.payrollEnd, deductionDesc = "NIS", dedType = "Contribution", amount = 2700M });
+            Save(s, true);
+            Save(Reopen(s, start, end), true);
+            var nis = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).userDeductions.Where(d => d.deductionDesc == "NIS");
+            Assert.Equal(new[] { "Contribution:2700.00", "Deduction:2745.00" }, nis.Select(d => d.dedType + ":" + d.amount).OrderBy(d => d));
+        }
+
+        [Fact]
+        public void ProRatingScalesTheBasePay()
+        {
+            // A salaried department paying 220,000 for 22 days; btnUpdateProRate_Click for 18 days
+            var dept = new UserDepartment { hourlyrate = 220000M, regularhours = 22, PayrollDepartment = new PayrollDepartment { SalaryBased = true } };
+            var pay = new userPayrollSummary { paymentamount = dept.hourlyrate };
+            var lines = new ObservableCollection<userPayrollPayment>();
+            CommPayrollTasks.AddBaseOTandBonus(true, dept, new payrollThreshold { CalculatedBy = "Days" }, lines, new DateTime(2025, 2, 1), new DateTime(2025, 2, 28), pay);
+            var perRate = dept.hourlyrate / dept.regularhours;
+            lines.Where(l => l.Description == "Base Pay").ForEachIn(l => l.Amount = perRate * 18);
+            CommPayrollTasks.updateNetSalary(new ObservableCollection<userDeduction>(), lines, pay, null, null);
+            Assert.Equal(180000M, pay.grossPay);
+        }
+
+        #endregion
 
         [Fact]
         public void InstitutionsAndEmployeeDeductionsAreKept()
