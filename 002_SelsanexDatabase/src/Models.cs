@@ -53,6 +53,8 @@ namespace Selsanex.Database
 {
     public class LiteDb : DbContext
     {
+        static LiteDb() { System.Data.Entity.Database.SetInitializer(new Context.LiteDbInitializer()); }
+
         public LiteDb()
             : base("Name=LiteDb")
         {

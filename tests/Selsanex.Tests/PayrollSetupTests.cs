@@ -1,6 +1,11 @@
 using System;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Selsanex.CloudPayroll;
@@ -13,6 +18,7 @@ using Selsanex.Shared;
 using Selsanex.Shared.Logic;
 using Selsanex.Shared.Services;
 using Selsanex.Shared.ViewModels.Payroll;
+using Microsoft.Win32;
 using Xunit;
 using logic = Selsanex.CloudPayroll.logic;
 
@@ -305,5 +311,25 @@ namespace Selsanex.Tests
             logic.deleteUserDepartment(moved);
             Assert.Empty(logic.getUserDepartments(market.payrollid));
         }
+
+        #region Fresh install, payroll options after a restart, forms that store what they show (issue 20)
+
+        [Fact]
+        public void NewLocalDatabaseHoldsTheVersionTheStartReads()
+        {
+            var lite = ConfigurationManager.ConnectionStrings["LiteDb"];
+            string kept = lite.ConnectionString;
+            lite.ConnectionString = kept.Replace("Lite;", "LiteNew;");
+            try
+            {
+                // CloudParentWindow.Window_Loaded, on a LiteDb EF has just created
+                var ver = localConfig.getVersion();
+                Settings.Default.Version = Math.Round(Convert.ToDouble(ver.Version), 5);
+                Assert.Equal(0d, Settings.Default.Version);
+            }
+            finally { lite.ConnectionString = kept; }
+        }
+
+        #endregion
     }
 }

@@ -1,7 +1,10 @@
+using System;
 using System.Data.Entity;
 using System.Data.Entity.Core.Objects;
 using System.Data.Entity.Infrastructure;
+using System.Globalization;
 using System.Text.RegularExpressions;
+using Selsanex.Database.Properties;
 using Selsanex.Database.Scripts;
 
 namespace Selsanex.Database.Context
@@ -39,6 +42,19 @@ namespace Selsanex.Database.Context
                 foreach (string batch in Regex.Split(ScriptHelper.getEmbeddedScript(script), @"\bGO\b"))
                     if (batch.Trim().Length > 0)
                         context.Database.ExecuteSqlCommand(batch);
+        }
+    }
+
+    /// <summary>
+    /// A new local database holds its one SystemVersion row, as an installed one does: the
+    /// Version setting's default.
+    /// </summary>
+    public class LiteDbInitializer : ModelInitializer<LiteDb>
+    {
+        protected override void Seed(LiteDb context)
+        {
+            context.SystemVersion.Add(new SystemVersion { Version = Convert.ToSingle(Settings.Default.Properties["Version"].DefaultValue, CultureInfo.InvariantCulture) });
+            context.SaveChanges();
         }
     }
 }
