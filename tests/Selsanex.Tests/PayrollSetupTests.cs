@@ -330,6 +330,40 @@ namespace Selsanex.Tests
             finally { lite.ConnectionString = kept; }
         }
 
+        [Fact]
+        public async Task EulaKeyComesFromTheSettingsAndAcceptingMailsTheAgreement()
+        {
+            // CloudParentWindow.checkEULA: the key from the registry settings, then the wizard shows the agreement
+            var keyname = Settings.Default.RegistryNode.Split(',')[0];
+            var key = Settings.Default.RegistryRoot.Split(',')[0] + "\\" + Settings.Default.RegistryRoot.Split(',')[1] + "\\" + keyname + "\\" + Settings.Default.RegistryNode.Split(',')[1];
+            Registry.SetValue(key, "Accepted", "False");
+            Assert.Equal("False", Registry.GetValue(@"HKEY_CURRENT_USER\Software\Selsanex\CloudPayroll", "Accepted", null));
+            Assembly program = typeof(logic).Assembly;
+            Assert.NotNull(program.GetManifestResourceStream("Selsanex.CloudPayroll.SelsanexEULA.rtf"));
+
+            // Accepted: the agreement goes out from the company's own account
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (fixture.OwnStore("Eula"))
+                try
+                {
+                    var company = new Company { CompanyName = "Treasure Beach Inn", LicenseKey = Guid.NewGuid(), CompanyEmail = "office@tbi.example", CompanySmpt = "127.0.0.1", CompanyServerPort = ((IPEndPoint)listener.LocalEndpoint).Port.ToString(), CompanyPassword2 = "No" };
+                    await logic.createUpdateCompanyInfo(company);
+                    Settings.Default.AlertEmailCustom = true;
+                    Registry.SetValue(key, "Accepted", "True");
+                    var ress = program.GetManifestResourceStream("Selsanex.CloudPayroll.SelsanexEULA.pdf");
+                    var bytes = new byte[ress.Length];
+                    ress.Read(bytes, 0, (int)ress.Length);
+                    ress.Close();
+                    EmailService.InitEmailService(company);
+                    Task<MimeKit.MimeMessage> received = ServicesTests.ReceiveMail(listener);
+                    Assert.True(await EmailService.sendMail("licensing@vendor.example, owner@tbi.example", bytes, "Selsanex License Agreement", "Selsanex Agreement.pdf", "Accepted License Agreement"));
+                    Assert.StartsWith("%PDF", Encoding.ASCII.GetString(bytes));
+                    Assert.Equal("Selsanex Agreement.pdf", Assert.IsType<MimeKit.MimePart>(Assert.Single((await received).Attachments)).FileName);
+                }
+                finally { listener.Stop(); Settings.Default.AlertEmailCustom = false; }
+        }
+
         #endregion
     }
 }

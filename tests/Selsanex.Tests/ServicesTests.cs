@@ -340,7 +340,7 @@ namespace Selsanex.Tests
         /// null (.NET Framework makes one up); the NullReferenceException drops the connection unanswered, and
         /// Mono's SmtpClient reports "Connection closed".
         /// </summary>
-        private static async Task<MimeKit.MimeMessage> ReceiveMail(System.Net.Sockets.TcpListener listener)
+        internal static async Task<MimeKit.MimeMessage> ReceiveMail(System.Net.Sockets.TcpListener listener)
         {
             using (System.Net.Sockets.TcpClient client = await listener.AcceptTcpClientAsync())
             using (var reader = new StreamReader(client.GetStream()))

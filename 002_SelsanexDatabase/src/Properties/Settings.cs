@@ -2297,7 +2297,7 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Selsanex,CloudPayroll")]
         public string RegistryNode {
             get {
                 return ((string)(this["RegistryNode"]));
@@ -2309,7 +2309,7 @@ namespace Selsanex.Database.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        [global::System.Configuration.DefaultSettingValueAttribute("HKEY_CURRENT_USER,Software")]
         public string RegistryRoot {
             get {
                 return ((string)(this["RegistryRoot"]));
