@@ -244,19 +244,16 @@ namespace Selsanex.Tests
             vm.DeleteDeductionCommand.Execute(null);
             Assert.DoesNotContain(vm.deductionCollection, d => d.description == "Union Dues");
 
-            // Central options under the names CentralConfig reads; the OT-rate option in the local settings
+            // Central options under the names CentralConfig reads
             vm.HeartApplied = !vm.HeartApplied;
             bool heart = vm.HeartApplied;
             vm.OnlineAttendance = true;
             vm.OnlineAttendanceCommand.Execute(null);
             vm.PayslipAttachName = "Pay Advice";
             vm.PayslipAttachmentCommand.Execute(null);
-            vm.SingleOTRate = true;
-            vm.SingleOTRateCommand.Execute(null);
             Settings.Default.OnlineAttendance = !heart; Settings.Default.HeartApplied = !heart; Settings.Default.PayslipAttachName = "Payslip";
             CentralConfig.loadCentralSettings();
             Assert.Equal(new object[] { true, heart, "Pay Advice" }, new object[] { Settings.Default.OnlineAttendance, Settings.Default.HeartApplied, Settings.Default.PayslipAttachName });
-            Assert.Equal("Yes", localConfig.getSystemSetting().Single(s => s.settingsName == "SingleOTRate").activated);
         }
 
         [Fact]
@@ -362,6 +359,25 @@ namespace Selsanex.Tests
                     Assert.Equal("Selsanex Agreement.pdf", Assert.IsType<MimeKit.MimePart>(Assert.Single((await received).Attachments)).FileName);
                 }
                 finally { listener.Stop(); Settings.Default.AlertEmailCustom = false; }
+        }
+
+        [Fact]
+        public async Task PanelOptionsAreBackAfterTheStartsLoads()
+        {
+            var vm = new PayrollSetupViewModel(await Register("Runaway Bay Resort"), 999999);
+            // Settings panel: flexi time is written on the toggle, the OT rate and payslip limit by their commands
+            Settings.Default.FlexyTimeOT = false;
+            vm.FlexyTimeOT = true;
+            vm.SingleOTRate = true;
+            vm.SingleOTRateCommand.Execute(null);
+            vm.LimitPayslip = true;
+            vm.LimitPayslipCommand.Execute(null);
+
+            // Restart: the settings hold their defaults until CloudParentWindow.Window_Loaded loads them
+            Settings.Default.FlexyTimeOT = Settings.Default.SingleOTRate = Settings.Default.LimitPayslip = false;
+            localConfig.ModConString(true);
+            CentralConfig.loadCentralSettings();
+            Assert.Equal(new[] { true, true, true }, new[] { Settings.Default.FlexyTimeOT, Settings.Default.SingleOTRate, Settings.Default.LimitPayslip });
         }
 
         #endregion

@@ -114,6 +114,7 @@ namespace Selsanex.CloudPayroll
                     where = @"modconstring";
                     localConfig.ModConString(true);
                     Database.Properties.Settings.Default.SystemType = "PREMIUM";
+                    CentralConfig.loadCentralSettings();
                     where = @"out of sserver";
                     log.Log(LogLevel.Info, where);
                 }

@@ -644,26 +644,26 @@ namespace Selsanex.Shared.ViewModels.Payroll
 
         void SingleOTRateCommand_Click()
         {
-            var o = new SystemSettings()
+            var o = new CentralSetting()
             {
-                activated = SingleOTRate ? "Yes" : "No",
-                settingsDescription = "Use OT Rate for All overtime calculations",
-                settingsName = "SingleOTRate",
-                dateActivated = DateTime.Now.ToString()
+                Active = SingleOTRate,
+                Description = "Use OT Rate for All overtime calculations",
+                Name = "SingleOTRate",
+                DateActivated = DateTime.Now
             };
-            localConfig.createUpdateSystemSetting(o);
+            ConfigLogic.CreateUpdateCentralSetting(o);
         }
 
         void LimitPayslipCommand_Click()
         {
-            var u = new SystemSettings()
+            var u = new CentralSetting()
             {
-                activated = LimitPayslip ? "Yes" : "No",
-                settingsDescription = "Limit Payslip",
-                settingsName = "Limit Payslip",
-                dateActivated = DateTime.Now.ToString()
+                Active = LimitPayslip,
+                Description = "Limit Payslip",
+                Name = "Limit Payslip",
+                DateActivated = DateTime.Now
             };
-            localConfig.createUpdateSystemSetting(u);
+            ConfigLogic.CreateUpdateCentralSetting(u);
         }
 
         void OnlineAttendanceCommand_Click()
