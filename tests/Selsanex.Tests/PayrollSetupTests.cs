@@ -380,6 +380,17 @@ namespace Selsanex.Tests
             Assert.Equal(new[] { true, true, true }, new[] { Settings.Default.FlexyTimeOT, Settings.Default.SingleOTRate, Settings.Default.LimitPayslip });
         }
 
+        [Fact]
+        public async Task CustomEmailSavesTheTypedPasswordWithTheCompany()
+        {
+            var company = await Register("Discovery Bay Marina");
+            var vm = new PayrollSetupViewModel(company, 999999);
+            // Company tab: the password box puts what is typed on the company, SAVE EMAIL saves it
+            vm.gCompany.CompanyPassword1 = "smtp-s3cret";
+            vm.CustomEmailCommand.Execute(null);
+            Assert.Equal("smtp-s3cret", Eventually(() => logic.getCompanyInfo(company.CompanyId).CompanyPassword1, p => p != null));
+        }
+
         #endregion
     }
 }

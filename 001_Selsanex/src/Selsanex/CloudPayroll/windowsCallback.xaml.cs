@@ -738,6 +738,7 @@ namespace Selsanex.CloudPayroll
 
             // Payment / Deduction settings
             this.cwPaymentDeduction.Closing += DataContextSwitch_Closing;
+            this.txtCompPassword.PasswordChanged += (s, e) => gCompany.CompanyPassword1 = txtCompPassword.Password;
             this.btnSavePmnt.Click += SavePayment_click;
             this.btnprDelPmnt.Click += DeletePayment_click;
 
