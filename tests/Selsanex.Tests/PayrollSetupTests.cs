@@ -391,6 +391,20 @@ namespace Selsanex.Tests
             Assert.Equal("smtp-s3cret", Eventually(() => logic.getCompanyInfo(company.CompanyId).CompanyPassword1, p => p != null));
         }
 
+        [Fact]
+        public async Task EmployeeFormStoresItsEmailTaxAndBankDetails()
+        {
+            var u = Employee(await Register("Lucea Mills"), "abrown", "x");
+            // UserWindow edit: the form is loaded from the user, populateUser copies the boxes back, Save stores them
+            var edit = logic.getUser(u.userId);
+            edit.EmailAddress = "abrown@lucea.example"; edit.trnActual = "123456789"; edit.nisNumber = "B123456"; edit.isLocked = true;
+            edit.bankName = "077"; edit.bankAccountName = "21"; edit.bankAccountNumber = "445566"; edit.CheckDigit = "9"; edit.AccountType = "Savings";
+            Assert.Equal("success", logic.createUpdateUser(edit));
+            var back = logic.getUser(u.userId);
+            Assert.Equal(new object[] { "abrown@lucea.example", "123456789", "B123456", true, "077", "21", "445566", "9", "Savings" },
+                new object[] { back.EmailAddress, back.trnActual, back.nisNumber, back.isLocked, back.bankName, back.bankAccountName, back.bankAccountNumber, back.CheckDigit, back.AccountType });
+        }
+
         #endregion
     }
 }

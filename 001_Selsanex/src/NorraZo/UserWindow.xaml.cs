@@ -272,6 +272,15 @@ namespace NorraZo
                 }
 
                 gUser.isLocked = cbLocked.IsChecked;
+                gUser.EmailAddress = txtUserEmail.Text;
+                gUser.trn = txtTrn.Text;
+                gUser.nisNumber = txtNis.Text;
+                gUser.trnActual = txtTrnAct.Text;
+                gUser.bankName = cbPayrollBankName.Text;
+                gUser.bankAccountName = cbPayrollBankBranch.Text;
+                gUser.bankAccountNumber = cbPayrollAccount.Text;
+                gUser.CheckDigit = cbPayrollBankName_Copy.Text;
+                gUser.AccountType = rbBankSavings.IsChecked == true ? "Savings" : rbBankChecking.IsChecked == true ? "Checking" : gUser.AccountType;
 
                 return true;
             }
@@ -290,6 +299,9 @@ namespace NorraZo
             clearBorder();
             cbAuthorize.IsChecked = false;
             cbLocked.IsChecked = false;
+            rbBankSavings.IsChecked = rbBankChecking.IsChecked = false;
+            foreach (TextBox box in new[] { txtUserEmail, txtTrn, txtNis, txtTrnAct, cbPayrollBankName, cbPayrollBankBranch, cbPayrollAccount, cbPayrollBankName_Copy })
+                box.Clear();
             gUser = new user();
 
         }
@@ -365,6 +377,15 @@ namespace NorraZo
                         {
 
                             cbAuthorize.IsChecked = gUser.isAuthorized == "Yes" ? true : false;
+                            cbLocked.IsChecked = gUser.isLocked;
+                            txtUserEmail.Text = gUser.EmailAddress;
+                            txtTrn.Text = gUser.trn;
+                            txtNis.Text = gUser.nisNumber;
+                            txtTrnAct.Text = gUser.trnActual;
+                            cbPayrollBankName.Text = gUser.bankName;
+                            cbPayrollBankBranch.Text = gUser.bankAccountName;
+                            cbPayrollAccount.Text = gUser.bankAccountNumber;
+                            cbPayrollBankName_Copy.Text = gUser.CheckDigit;
 
                             var roles = gUser.UserRoles.Select(s => s.role).ToList();
                             foreach (var role in roles)
