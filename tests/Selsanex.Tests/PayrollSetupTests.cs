@@ -1,6 +1,11 @@
 using System;
+using System.Configuration;
 using System.Data.SqlClient;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Selsanex.CloudPayroll;
@@ -13,6 +18,7 @@ using Selsanex.Shared;
 using Selsanex.Shared.Logic;
 using Selsanex.Shared.Services;
 using Selsanex.Shared.ViewModels.Payroll;
+using Microsoft.Win32;
 using Xunit;
 using logic = Selsanex.CloudPayroll.logic;
 
@@ -238,19 +244,16 @@ namespace Selsanex.Tests
             vm.DeleteDeductionCommand.Execute(null);
             Assert.DoesNotContain(vm.deductionCollection, d => d.description == "Union Dues");
 
-            // Central options under the names CentralConfig reads; the OT-rate option in the local settings
+            // Central options under the names CentralConfig reads
             vm.HeartApplied = !vm.HeartApplied;
             bool heart = vm.HeartApplied;
             vm.OnlineAttendance = true;
             vm.OnlineAttendanceCommand.Execute(null);
             vm.PayslipAttachName = "Pay Advice";
             vm.PayslipAttachmentCommand.Execute(null);
-            vm.SingleOTRate = true;
-            vm.SingleOTRateCommand.Execute(null);
             Settings.Default.OnlineAttendance = !heart; Settings.Default.HeartApplied = !heart; Settings.Default.PayslipAttachName = "Payslip";
             CentralConfig.loadCentralSettings();
             Assert.Equal(new object[] { true, heart, "Pay Advice" }, new object[] { Settings.Default.OnlineAttendance, Settings.Default.HeartApplied, Settings.Default.PayslipAttachName });
-            Assert.Equal("Yes", localConfig.getSystemSetting().Single(s => s.settingsName == "SingleOTRate").activated);
         }
 
         [Fact]
@@ -305,5 +308,103 @@ namespace Selsanex.Tests
             logic.deleteUserDepartment(moved);
             Assert.Empty(logic.getUserDepartments(market.payrollid));
         }
+
+        #region Fresh install, payroll options after a restart, forms that store what they show (issue 20)
+
+        [Fact]
+        public void NewLocalDatabaseHoldsTheVersionTheStartReads()
+        {
+            var lite = ConfigurationManager.ConnectionStrings["LiteDb"];
+            string kept = lite.ConnectionString;
+            lite.ConnectionString = kept.Replace("Lite;", "LiteNew;");
+            try
+            {
+                // CloudParentWindow.Window_Loaded, on a LiteDb EF has just created
+                var ver = localConfig.getVersion();
+                Settings.Default.Version = Math.Round(Convert.ToDouble(ver.Version), 5);
+                Assert.Equal(0d, Settings.Default.Version);
+            }
+            finally { lite.ConnectionString = kept; }
+        }
+
+        [Fact]
+        public async Task EulaKeyComesFromTheSettingsAndAcceptingMailsTheAgreement()
+        {
+            // CloudParentWindow.checkEULA: the key from the registry settings, then the wizard shows the agreement
+            var keyname = Settings.Default.RegistryNode.Split(',')[0];
+            var key = Settings.Default.RegistryRoot.Split(',')[0] + "\\" + Settings.Default.RegistryRoot.Split(',')[1] + "\\" + keyname + "\\" + Settings.Default.RegistryNode.Split(',')[1];
+            Registry.SetValue(key, "Accepted", "False");
+            Assert.Equal("False", Registry.GetValue(@"HKEY_CURRENT_USER\Software\Selsanex\CloudPayroll", "Accepted", null));
+            Assembly program = typeof(logic).Assembly;
+            Assert.NotNull(program.GetManifestResourceStream("Selsanex.CloudPayroll.SelsanexEULA.rtf"));
+
+            // Accepted: the agreement goes out from the company's own account
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (fixture.OwnStore("Eula"))
+                try
+                {
+                    var company = new Company { CompanyName = "Treasure Beach Inn", LicenseKey = Guid.NewGuid(), CompanyEmail = "office@tbi.example", CompanySmpt = "127.0.0.1", CompanyServerPort = ((IPEndPoint)listener.LocalEndpoint).Port.ToString(), CompanyPassword2 = "No" };
+                    await logic.createUpdateCompanyInfo(company);
+                    Settings.Default.AlertEmailCustom = true;
+                    Registry.SetValue(key, "Accepted", "True");
+                    var ress = program.GetManifestResourceStream("Selsanex.CloudPayroll.SelsanexEULA.pdf");
+                    var bytes = new byte[ress.Length];
+                    ress.Read(bytes, 0, (int)ress.Length);
+                    ress.Close();
+                    EmailService.InitEmailService(company);
+                    Task<MimeKit.MimeMessage> received = ServicesTests.ReceiveMail(listener);
+                    Assert.True(await EmailService.sendMail("licensing@vendor.example, owner@tbi.example", bytes, "Selsanex License Agreement", "Selsanex Agreement.pdf", "Accepted License Agreement"));
+                    Assert.StartsWith("%PDF", Encoding.ASCII.GetString(bytes));
+                    Assert.Equal("Selsanex Agreement.pdf", Assert.IsType<MimeKit.MimePart>(Assert.Single((await received).Attachments)).FileName);
+                }
+                finally { listener.Stop(); Settings.Default.AlertEmailCustom = false; }
+        }
+
+        [Fact]
+        public async Task PanelOptionsAreBackAfterTheStartsLoads()
+        {
+            var vm = new PayrollSetupViewModel(await Register("Runaway Bay Resort"), 999999);
+            // Settings panel: flexi time is written on the toggle, the OT rate and payslip limit by their commands
+            Settings.Default.FlexyTimeOT = false;
+            vm.FlexyTimeOT = true;
+            vm.SingleOTRate = true;
+            vm.SingleOTRateCommand.Execute(null);
+            vm.LimitPayslip = true;
+            vm.LimitPayslipCommand.Execute(null);
+
+            // Restart: the settings hold their defaults until CloudParentWindow.Window_Loaded loads them
+            Settings.Default.FlexyTimeOT = Settings.Default.SingleOTRate = Settings.Default.LimitPayslip = false;
+            localConfig.ModConString(true);
+            CentralConfig.loadCentralSettings();
+            Assert.Equal(new[] { true, true, true }, new[] { Settings.Default.FlexyTimeOT, Settings.Default.SingleOTRate, Settings.Default.LimitPayslip });
+        }
+
+        [Fact]
+        public async Task CustomEmailSavesTheTypedPasswordWithTheCompany()
+        {
+            var company = await Register("Discovery Bay Marina");
+            var vm = new PayrollSetupViewModel(company, 999999);
+            // Company tab: the password box puts what is typed on the company, SAVE EMAIL saves it
+            vm.gCompany.CompanyPassword1 = "smtp-s3cret";
+            vm.CustomEmailCommand.Execute(null);
+            Assert.Equal("smtp-s3cret", Eventually(() => logic.getCompanyInfo(company.CompanyId).CompanyPassword1, p => p != null));
+        }
+
+        [Fact]
+        public async Task EmployeeFormStoresItsEmailTaxAndBankDetails()
+        {
+            var u = Employee(await Register("Lucea Mills"), "abrown", "x");
+            // UserWindow edit: the form is loaded from the user, populateUser copies the boxes back, Save stores them
+            var edit = logic.getUser(u.userId);
+            edit.EmailAddress = "abrown@lucea.example"; edit.trnActual = "123456789"; edit.nisNumber = "B123456"; edit.isLocked = true;
+            edit.bankName = "077"; edit.bankAccountName = "21"; edit.bankAccountNumber = "445566"; edit.CheckDigit = "9"; edit.AccountType = "Savings";
+            Assert.Equal("success", logic.createUpdateUser(edit));
+            var back = logic.getUser(u.userId);
+            Assert.Equal(new object[] { "abrown@lucea.example", "123456789", "B123456", true, "077", "21", "445566", "9", "Savings" },
+                new object[] { back.EmailAddress, back.trnActual, back.nisNumber, back.isLocked, back.bankName, back.bankAccountName, back.bankAccountNumber, back.CheckDigit, back.AccountType });
+        }
+
+        #endregion
     }
 }
