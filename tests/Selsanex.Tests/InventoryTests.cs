@@ -118,15 +118,13 @@ namespace Selsanex.Tests
         [Fact]
         public void ExportListsEachProductInTheImportLayout()
         {
-            using (var db = fixture.Open())
-            {
-                db.ProductExports.Add(new ProductExport { productId = 901, department = "GROCERY", category = "RICE", barcode = "R-901", description = "Rice 1kg", sellingPrice = 230m, supplierName = "Mill", cost = 150m });
-                db.SaveChanges();
-            }
-            var row = InventoryLogic.exportExcel().Single(r => r[0] == "901");
-            Assert.Equal(new[] { "GROCERY", "RICE", "R-901" }, row.Skip(1).Take(3));
-            Assert.Equal("Mill", row[12]);
-            Assert.Equal(150m, decimal.Parse(row[13]));
+            var peas = NewProduct("Peas", shelf: 5m);
+            var row = InventoryLogic.exportExcel().Single(r => r[0] == peas.productId.ToString());
+            Assert.Equal(new[] { "Peas Dept", "Peas Cat", "PEAS-1", "", "Peas" }, row.Skip(1).Take(5));
+            Assert.Equal(5m, decimal.Parse(row[8]));
+            Assert.Equal("Peas Supplies", row[12]);
+            Assert.Equal(60m, decimal.Parse(row[13]));
+            Assert.Equal(300m, decimal.Parse(row[16]));
             Assert.Equal(47, row.Count);
         }
 

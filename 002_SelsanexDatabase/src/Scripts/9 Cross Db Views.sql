@@ -67,6 +67,22 @@ LEFT OUTER JOIN Department d ON c.departmentId = d.departmentId
 LEFT OUTER JOIN Supplier s ON p.supplierId = s.supplierId
 GO
 
+IF OBJECT_ID('ProductExport', 'U') IS NOT NULL DROP TABLE ProductExport
+GO
+CREATE VIEW ProductExport
+AS
+SELECT p.productId, d.department, c.category, p.barcode, p.referenceCode, p.description, p.mainUnit Unit,
+p.caseQuantity UnitAmount, p.quantity Quantity, p.sellingPrice, s.supplierName, p.costPrice cost, p.markup, p.markupType,
+p.quantity * p.costPrice TotalCost,
+p.lvl1Quantity, p.lvl1DiscType, p.lvl1Disc, p.lvl1Price, p.lvl2Quantity, p.lvl2DiscType, p.lvl2Disc, p.lvl2Price,
+p.lvl3Quantity, p.lvl3DiscType, p.lvl3Disc, p.lvl3Price, p.lvl4Quantity, p.lvl4DiscType, p.lvl4Disc, p.lvl4Price,
+p.lvl5Quantity, p.lvl5DiscType, p.lvl5Disc, p.lvl5Price, p.lvl6Quantity, p.lvl6DiscType, p.lvl6Disc, p.lvl6Price
+FROM Product p
+LEFT OUTER JOIN Category c ON p.categoryId = c.categoryId
+LEFT OUTER JOIN Department d ON c.departmentId = d.departmentId
+LEFT OUTER JOIN Supplier s ON p.supplierId = s.supplierId
+GO
+
 IF OBJECT_ID('PayrollDeductionsView', 'U') IS NOT NULL DROP TABLE PayrollDeductionsView
 GO
 CREATE VIEW PayrollDeductionsView
