@@ -129,6 +129,14 @@ namespace Selsanex.Tests
         }
 
         [Fact]
+        public void SecondProductWithTheSameBarcodeIsRefused()
+        {
+            var ackee = NewProduct("Ackee");
+            Assert.Equal("Barcode Already Used", InventoryLogic.createUpdateProduct(new Product { barcode = ackee.barcode, description = "Other Ackee" }));
+            Assert.Equal("success", InventoryLogic.createUpdateProduct(new Product { barcode = "ACKEE-2", description = "Other Ackee" }));
+        }
+
+        [Fact]
         public void StockCountIsCommittedIntoItsLocation()
         {
             var flour = NewProduct("Flour", shelf: 5m);
