@@ -501,11 +501,73 @@ class Session
         }
         if (u == "ALTER" && second == "DATABASE") { Done(0, 0, false); return; }
         if (u == "SELECT" && t.Count > 2 && t[1].K == K.Var && t[2].IsOp("=")) { SelectAssign(t); return; }
+        if (u == "SELECT" && t.FindLastIndex(x => x.Is("JSON")) is int json && json > 1 && t[json - 1].Is("FOR")) { ForJson(t, json - 1); return; }
 
         var ctx = Context();
         string sql = TSql.ToPg(Subst(t), ctx);
         Execute(sql, u, ctx);
     }
+
+    /// <summary>
+    /// SELECT ... FOR JSON PATH [, INCLUDE_NULL_VALUES] as SQL Server returns it: one nvarchar(max) column holding the
+    /// rows as a JSON array of objects named as the select list spells them; null members left out unless
+    /// INCLUDE_NULL_VALUES; no rows, no row.
+    /// </summary>
+    void ForJson(List<Tok> t, int at)
+    {
+        var opts = t.Skip(at + 2).Where(x => !x.IsOp(",")).ToList();
+        bool nulls = opts.Count == 2 && opts[1].Is("INCLUDE_NULL_VALUES");
+        if (!opts[0].Is("PATH") || opts.Count > (nulls ? 2 : 1)) throw TSql.Unsupported("FOR JSON " + string.Join(", ", opts.Select(x => x.T)));
+        var spelled = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        int from = at, depth = 0;
+        for (int i = 1; i < at && from == at; i++)
+            if (t[i].IsOp("(")) depth++; else if (t[i].IsOp(")")) depth--; else if (depth == 0 && t[i].Is("FROM")) from = i;
+        foreach (var item in TSql.Split(t, 1, from))
+            if (item.Count > 0 && item[^1].IsName) spelled[item[^1].T] = item[^1].T;
+        string sql = TSql.ToPg(Subst(t.GetRange(0, at)), Context());
+        if (Program.Log) Console.WriteLine($"[{spid}:{db}]   pg: {sql}");
+        LoadSpelling();
+        var json = new StringBuilder();
+        using (var cmd = new NpgsqlCommand(sql, pg))
+        using (var rd = cmd.ExecuteReader())
+            while (rd.Read())
+            {
+                json.Append(json.Length == 0 ? "[{" : ",{");
+                int members = 0;
+                for (int i = 0; i < rd.FieldCount; i++)
+                {
+                    string name = rd.GetName(i);
+                    if (name == "?column?") throw new TdsError(13605, "Column expressions and data sources without names or aliases cannot be formatted as JSON text using FOR JSON clause. Add alias to the unnamed column or table.");
+                    if (rd.IsDBNull(i) && !nulls) continue;
+                    if (members++ > 0) json.Append(',');
+                    json.Append(Json(spelled.TryGetValue(name, out var s) ? s : Spell(name))).Append(':');
+                    json.Append(rd.IsDBNull(i) ? "null" : Json(ValueAt(rd, i), rd.GetDataTypeName(i)));
+                }
+                json.Append('}');
+            }
+        var cols = new List<Column> { new() { Name = "JSON_F52E2B61-18A1-11d1-B105-00805F49916B", Kind = ColKind.NVarChar, Len = -1 } };
+        w.ColMetadata(cols);
+        if (json.Length > 0) w.Row(cols, new object[] { json.Append(']').ToString() });
+        rowCount = json.Length > 0 ? 1 : 0;
+        Done(0xC1, rowCount, true);
+    }
+
+    static string Json(object v, string pgType = "text") => v switch
+    {
+        bool b => b ? "true" : "false",
+        DateTime d when pgType == "date" => Json(d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)),
+        DateTime d => Json(d.ToString(d.Millisecond == 0 ? "yyyy-MM-dd'T'HH:mm:ss" : "yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture)),
+        TimeSpan ts => Json(ts.ToString(@"hh\:mm\:ss", CultureInfo.InvariantCulture)),
+        Guid g => Json(g.ToString().ToUpperInvariant()),
+        byte[] b => Json(Convert.ToBase64String(b)),
+        string s => "\"" + string.Concat(s.Select(c => c switch
+        {
+            '"' => "\\\"", '\\' => "\\\\", '/' => "\\/", '\b' => "\\b", '\f' => "\\f", '\n' => "\\n", '\r' => "\\r", '\t' => "\\t",
+            < ' ' => $"\\u{(int)c:x4}", _ => c.ToString()
+        })) + "\"",
+        IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
+        _ => Json(v.ToString())
+    };
 
     void Use(string name, bool explicitUse)
     {
@@ -731,9 +793,7 @@ class Session
             var row = new object[n];
             for (int i = 0; i < n; i++)
             {
-                if (rd.IsDBNull(i)) continue;
-                try { row[i] = rd.GetValue(i); }
-                catch (Exception) { row[i] = rd.GetFieldValue<string>(i); }
+                if (!rd.IsDBNull(i)) row[i] = ValueAt(rd, i);
             }
             rows.Add(row);
         }
@@ -752,6 +812,12 @@ class Session
                 w.Row(cols, row);
             }
         return fmtOnly ? 0 : rows.Count;
+    }
+
+    static object ValueAt(NpgsqlDataReader rd, int i)
+    {
+        try { return rd.GetValue(i); }
+        catch (Exception) { return rd.GetFieldValue<string>(i); }
     }
 
     static Column Describe(string name, string pgType, List<object[]> rows, int i)

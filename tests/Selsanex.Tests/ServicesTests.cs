@@ -447,5 +447,49 @@ namespace Selsanex.Tests
             Assert.False(drawer.Claimed);
             Assert.Equal(Microsoft.PointOfService.ControlState.Closed, drawer.State);
         }
+
+        #region Sale and company JSON (FOR JSON PATH)
+
+        [Fact]
+        public async Task SaleSummaryAndCompanyArePostedAsJson()
+        {
+            using (fixture.OwnStore("Json"))
+            using (var admin = new HttpStandIn(200, "{}"))
+            {
+                Settings.Default.SelsanexAPIURL = admin.Url;
+                var company = new Company { CompanyName = "Blue Mountain Traders", CompanyStreet1 = "1 Hope Rd", LicenseKey = Guid.NewGuid(), isCurrent = "Yes" };
+                await logic.createUpdateCompanyInfo(company);
+                Settings.Default.Role = new StringCollection { "Cashier" };
+                Settings.Default.username = "cashier1";
+                Settings.Default.DefaultSaleCust = "Walk In,Cash";
+                var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, FXCurrency = "JMD", FXRate = 1 };
+                var cart = new ObservableCollection<ProductSaleTransaction>();
+                CSLogic.populateSaleProduct(SalesTests.newProduct("Coffee/Tea", 500), cart, sale, null, new List<ProductSaleTransaction>());
+                CSLogic.calculateSubTotal(sale, cart);
+                Assert.True(CSLogic.commitSaleTransaction(sale));
+                Assert.True(CSLogic.commitProductTransaction(cart, sale));
+                CSLogic.commitUserTransaction(null, sale);
+                Assert.True(CSLogic.commitClientTransaction(null, sale));
+
+                Assert.True(await SelsanexAPI.PushSaleSummary(sale.transactionId));
+                string body = admin.Requests.Single(r => r.Path == "/api/SelsanexData/Dump").Body;
+                Assert.Contains("\"ItemDescription\":\"Coffee\\/Tea\"", body);
+                Assert.Contains("\"TransactionDate\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "T00:00:00\"", body);
+                var line = (JObject)Assert.Single(JArray.Parse(body));
+                Assert.Equal(sale.transactionId, (int)line["TransactionId"]);
+                Assert.Equal(company.LicenseKey.ToString().ToUpper(), (string)line["License"]);
+                Assert.Equal("cashier1", (string)line["SaleRepName"]);
+                Assert.Equal(575m, (decimal)line["BillTotal"]);
+                Assert.Null(line["AddressLine2"]);
+                Assert.False(await SelsanexAPI.PushSaleSummary(0));
+
+                Assert.True(await SelsanexAPI.PushCompany());
+                var sent = (JObject)Assert.Single(JArray.Parse(admin.Requests.Single(r => r.Path == "/api/Companies").Body));
+                Assert.Equal("Blue Mountain Traders", (string)sent["CompanyName"]);
+                Assert.Equal(JTokenType.Null, sent["CompanyStreet2"].Type);
+            }
+        }
+
+        #endregion
     }
 }
