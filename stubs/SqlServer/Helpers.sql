@@ -218,3 +218,6 @@ CREATE OR REPLACE VIEW tsql_information_schema.columns AS
   FROM information_schema.columns c WHERE c.table_schema = 'dbo';
 CREATE OR REPLACE VIEW tsql_information_schema.schemata AS SELECT current_database()::citext AS catalog_name, 'dbo'::citext AS schema_name;
 CREATE OR REPLACE VIEW tsql_information_schema.routines AS SELECT NULL::citext AS routine_name, NULL::citext AS routine_schema, NULL::citext AS routine_type WHERE false;
+
+-- stored procedures: CREATE PROCEDURE keeps the name, parameters and T-SQL body here; EXEC runs the body
+CREATE TABLE IF NOT EXISTS tsql.procedures (name text PRIMARY KEY, params text NOT NULL, body text NOT NULL);

@@ -500,6 +500,7 @@ class Session
             return;
         }
         if (u == "ALTER" && second == "DATABASE") { Done(0, 0, false); return; }
+        if (u == "CREATE" && second is "PROCEDURE" or "PROC") { CreateProcedure(t); return; }
         if (u == "SELECT" && t.Count > 2 && t[1].K == K.Var && t[2].IsOp("=")) { SelectAssign(t); return; }
         if (u == "SELECT" && t.FindLastIndex(x => x.Is("JSON")) is int json && json > 1 && t[json - 1].Is("FOR")) { ForJson(t, json - 1); return; }
 
@@ -681,34 +682,79 @@ class Session
         {
             var parts = TSql.Split(t, at, t.Count);
             string sql = Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[0]), Context()) + " AS text)") as string;
-            var args = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
-            if (parts.Count > 1)
-            {
-                string decl = Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[1]), Context()) + " AS text)") as string ?? "";
-                var declToks = TSql.Lex(decl);
-                var declared = new List<(string Name, string Type)>();
-                foreach (var item in TSql.Split(declToks, 0, declToks.Count))
-                {
-                    if (item.Count == 0) continue;
-                    int p = 1;
-                    declared.Add((item[0].T, TSql.PgType(item, ref p, false)));
-                }
-                for (int i = 2; i < parts.Count; i++)
-                {
-                    var a = parts[i];
-                    var (pname, ptype) = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=") ? declared.First(x => string.Equals(x.Name, a[0].T, StringComparison.OrdinalIgnoreCase)) : declared[i - 2];
-                    var value = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=") ? a.Skip(2).ToList() : a;
-                    args[pname] = (ptype, Evaluate(value, ptype));
-                }
-            }
-            bool saved = inProc;
-            inProc = true;
-            RunBatch(sql ?? "", args);
-            inProc = saved;
+            string decl = parts.Count > 1 ? Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[1]), Context()) + " AS text)") as string ?? "" : "";
+            RunProc(sql ?? "", Bind(decl, parts.Skip(2)));
             return;
         }
         if (name == "sp_selsanexbackup") { Pg.Dump(db, t[at].T + db + ".bak"); Done(0, 0, false); return; }
-        throw new TdsError(2812, $"Could not find stored procedure '{string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T))}'.");
+        // a procedure made by CREATE PROCEDURE; database.dbo.name runs it in that database
+        string shown = string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T));
+        var path = name.Split('.');
+        string other = path.Length == 3 && !string.Equals(path[0], db, StringComparison.OrdinalIgnoreCase) ? path[0] : null;
+        if (other != null && !Pg.Exists(other)) throw new TdsError(2812, $"Could not find stored procedure '{shown}'.");
+        var (home, homeDb) = (pg, db);
+        if (other != null) { pg = Pg.Open(other); db = other; dbSpelling = null; }
+        try
+        {
+            using var cmd = new NpgsqlCommand("SELECT params, body FROM tsql.procedures WHERE name = $1", pg);
+            cmd.Parameters.AddWithValue(path[^1]);
+            string[] proc = null;
+            using (var rd = cmd.ExecuteReader()) if (rd.Read()) proc = new[] { rd.GetString(0), rd.GetString(1) };
+            if (proc == null) throw new TdsError(2812, $"Could not find stored procedure '{shown}'.");
+            RunProc(proc[1], Bind(proc[0], TSql.Split(t, at, t.Count)));
+        }
+        finally
+        {
+            if (other != null) { pg.Dispose(); (pg, db, dbSpelling) = (home, homeDb, null); }
+        }
+    }
+
+    void RunProc(string sql, Dictionary<string, (string, string)> args)
+    {
+        bool saved = inProc;
+        inProc = true;
+        RunBatch(sql, args);
+        inProc = saved;
+    }
+
+    /// <summary>Binds EXEC arguments, by position or as @name = value, to the parameters declared as "@a int, @b date".</summary>
+    Dictionary<string, (string, string)> Bind(string decl, IEnumerable<List<Tok>> values)
+    {
+        var declToks = TSql.Lex(decl);
+        var declared = new List<(string Name, string Type)>();
+        foreach (var item in TSql.Split(declToks, 0, declToks.Count))
+        {
+            if (item.Count == 0) continue;
+            int p = 1;
+            declared.Add((item[0].T, TSql.PgType(item, ref p, false)));
+        }
+        var args = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
+        int i = 0;
+        foreach (var a in values.Where(a => a.Count > 0))
+        {
+            bool named = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=");
+            var (pname, ptype) = named ? declared.First(x => string.Equals(x.Name, a[0].T, StringComparison.OrdinalIgnoreCase)) : declared[i];
+            args[pname] = (ptype, Evaluate(named ? a.Skip(2).ToList() : a, ptype));
+            i++;
+        }
+        return args;
+    }
+
+    /// <summary>CREATE PROCEDURE name [(]@a type, ...[)] AS body: the T-SQL is kept in tsql.procedures for EXEC.</summary>
+    void CreateProcedure(List<Tok> t)
+    {
+        int asAt = t.FindIndex(x => x.Is("AS"));
+        int n = 3;
+        while (n + 1 < asAt && t[n].IsOp(".")) n += 2;
+        var ps = t.GetRange(n, asAt - n);
+        if (ps.Count > 1 && ps[0].IsOp("(") && TSql.Close(ps, 0) == ps.Count - 1) ps = ps.GetRange(1, ps.Count - 2);
+        string name = t[n - 1].T;
+        using var cmd = new NpgsqlCommand("INSERT INTO tsql.procedures SELECT $1, $2, $3 WHERE NOT EXISTS (SELECT 1 FROM tsql.procedures WHERE name = $1)", pg);
+        cmd.Parameters.AddWithValue(name.ToLowerInvariant());
+        cmd.Parameters.AddWithValue(TSql.Text(ps));
+        cmd.Parameters.AddWithValue(TSql.Text(t.Skip(asAt + 1)));
+        if (cmd.ExecuteNonQuery() == 0) throw new TdsError(2714, $"There is already an object named '{name}' in the database.");
+        Done(0, 0, false);
     }
 
     object Scalar(string sql)

@@ -242,6 +242,10 @@ static class TSql
         return r;
     }
 
+    /// <summary>T-SQL text of tokens (a kept procedure body is lexed again when it runs).</summary>
+    public static string Text(IEnumerable<Tok> t) =>
+        string.Join(" ", t.Select(x => x.K switch { K.Str => "N" + Lit(x.T), K.QName => "[" + x.T.Replace("]", "]]") + "]", K.Bin => "0x" + x.T, _ => x.T }));
+
     public static string Ident(string name) => "\"" + name.ToLowerInvariant().Replace("\"", "\"\"") + "\"";
     public static string Lit(string s) => "'" + s.Replace("'", "''") + "'";
 

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Selsanex.Core;
 using Selsanex.Database.Context;
 using Selsanex.Database.Properties;
@@ -46,8 +47,19 @@ namespace Selsanex.Tests
         /// <summary>Points the program at a store of its own until disposed, for jobs that read the whole store.</summary>
         public IDisposable OwnStore(string prefix)
         {
+            return Store(Settings.Default.SelsanexDb.Replace("Initial Catalog=", "Initial Catalog=" + prefix));
+        }
+
+        /// <summary>Points the program at the database named catalog until disposed.</summary>
+        public IDisposable NamedStore(string catalog)
+        {
+            return Store(Regex.Replace(Settings.Default.SelsanexDb, "Initial Catalog=[^;]*", "Initial Catalog=" + catalog));
+        }
+
+        private static IDisposable Store(string connection)
+        {
             string shared = Settings.Default.SelsanexDb, cloud = Settings.Default.SelsanexCloudDb;
-            Settings.Default.SelsanexDb = Settings.Default.SelsanexCloudDb = shared.Replace("Initial Catalog=", "Initial Catalog=" + prefix);
+            Settings.Default.SelsanexDb = Settings.Default.SelsanexCloudDb = connection;
             return new Restore(() => { Settings.Default.SelsanexDb = shared; Settings.Default.SelsanexCloudDb = cloud; });
         }
 

@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Collections.Specialized;
+using System.Data.SqlClient;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Selsanex.Core;
 using Selsanex.Database.Context;
 using Selsanex.Database.Db;
@@ -347,5 +350,69 @@ namespace Selsanex.Tests
             Assert.Single(logic.getCommissionReport(start, end.AddDays(1)));
             Assert.Single(logic.getCommission("April"));
         }
+
+        #region Sales-rep commission (generateCommission)
+
+        /// <summary>A rep (a user with one role) and paid sales of theirs, committed as the till commits them.</summary>
+        private static void repSales(string name, string role, params decimal[] subTotals)
+        {
+            var rep = new user { username = name, firstname = name, lastname = "Rep", Deleted = "No" };
+            Assert.Equal("success", PayrollLogic.createUpdateUser(rep));
+            Assert.Equal("success", PayrollLogic.createUpdateUser(new UserRole { userId = rep.userId, role = role, Deleted = "No" }));
+            Settings.Default.username = name;
+            Settings.Default.UserId = rep.userId;
+            Settings.Default.Role = new StringCollection { role };
+            foreach (decimal subTotal in subTotals)
+            {
+                var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, subTotal = subTotal, totalTax = subTotal * 0.15m, grandTotal = subTotal * 1.15m };
+                Assert.True(CSLogic.commitSaleTransaction(sale));
+                CSLogic.commitUserTransaction(null, sale);
+            }
+        }
+
+        [Fact]
+        public void CommissionIsGeneratedForEachRepAtTheLatestRateOfTheirType()
+        {
+            DateTime today = DateTime.Today;
+            using (fixture.OwnStore("Commission"))
+            {
+                repSales("ann", "Cashier", 1000);
+                repSales("bob", "Clerk", 400, 600);
+                Assert.True(logic.createUpdateCommission(new commissionRate { repType = "Cashier", rate = 2, dateChanged = today.AddDays(-30) }));
+                Assert.True(logic.createUpdateCommission(new commissionRate { repType = "Cashier", rate = 5, dateChanged = today.AddDays(-1) }));
+                Assert.True(logic.createUpdateCommission(new commissionRate { repType = "Clerk", rate = 10, dateChanged = today.AddDays(-1) }));
+                Settings.Default.isSideA = true;
+                Assert.True(logic.generateCommission(today, today));
+                Assert.True(logic.generateCommission(today, today));
+                Settings.Default.isSideA = false;
+
+                var rows = logic.getCommissionReport(today, today).OrderBy(r => r.repUsername).ToList();
+                Assert.Equal(new[] { "ann", "bob" }, rows.Select(r => r.repUsername));
+                Assert.Equal(new[] { "Cashier", "Clerk" }, rows.Select(r => r.repType));
+                Assert.Equal(new decimal?[] { 1000, 1000 }, rows.Select(r => r.subtotal));
+                Assert.Equal(new decimal?[] { 1150, 1150 }, rows.Select(r => r.grandTotal));
+                Assert.Equal(new decimal?[] { 50, 100 }, rows.Select(r => r.commission));
+                Assert.Equal(today.ToString("MMMM", System.Globalization.CultureInfo.InvariantCulture), rows[0].Month);
+                Assert.Equal((today.Month + 2) / 3, rows[0].Quarter);
+            }
+        }
+
+        [Fact]
+        public void OffSideATheCommissionIsMadeInSaleDbA()
+        {
+            using (var master = new SqlConnection(Regex.Replace(Settings.Default.SelsanexDb, "Initial Catalog=[^;]*", "Initial Catalog=master")))
+            {
+                master.Open();
+                new SqlCommand("IF DB_ID('saledbA') IS NOT NULL DROP DATABASE saledbA", master).ExecuteNonQuery();
+            }
+            using (fixture.NamedStore("saledbA"))
+                repSales("cyd", "Clerk", 200);
+            Settings.Default.isSideA = false;
+            Assert.True(logic.generateCommission(DateTime.Today, DateTime.Today));
+            using (fixture.NamedStore("saledbA"))
+                Assert.Equal("cyd", Assert.Single(logic.getCommissionReport(DateTime.Today, DateTime.Today)).repUsername);
+        }
+
+        #endregion
     }
 }

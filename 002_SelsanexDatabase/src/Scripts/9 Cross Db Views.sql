@@ -610,3 +610,26 @@ where Chart = ''Expenses'' and accounttype = ''Cost of Goods Sold''
 group by tranYear, tranQuarter, month(dateReceived), expAccount,tranMonth, Chart, Accounttype
 ) pnl' EXEC(@SQL)
 GO
+
+/* logic.generateCommission: one SaleRepCommission row for each sales rep with sales in the period, replacing the
+   period's earlier rows. A sale's rep is its clerk (the till makes the cashier the clerk when no clerk took the
+   sale); the rep's type is the rep's first role, and the commission is the latest commissionRate of that type,
+   as a percentage of the rep's subtotal. */
+CREATE PROCEDURE generateCommission @start date, @end date
+AS
+BEGIN
+DELETE FROM SaleRepCommission WHERE startDate = @start AND endDate = @end
+INSERT INTO SaleRepCommission (generatedDate, [Year], Quarter, [Month], startDate, endDate, userId, repType, repUsername,
+subtotal, totalTax, grandTotal, commission)
+SELECT GETDATE(), YEAR(@end), DATEPART(quarter, @end), DATENAME(month, @end), @start, @end, s.userId, s.repType, s.username,
+s.subtotal, s.totalTax, s.grandTotal,
+ISNULL(s.subtotal * (SELECT TOP 1 cr.rate FROM commissionRate cr WHERE cr.repType = s.repType ORDER BY cr.dateChanged DESC) / 100, 0)
+FROM (SELECT ut.clerkId userId, MAX(ut.clerkName) username,
+(SELECT TOP 1 ur.role FROM UserRole ur WHERE ur.userId = ut.clerkId AND (ur.Deleted IS NULL OR ur.Deleted <> 'Yes') ORDER BY ur.userroleid) repType,
+SUM(t.subTotal) subtotal, SUM(t.totalTax) totalTax, SUM(t.grandTotal) grandTotal
+FROM [Transaction] t
+INNER JOIN UserTransaction ut ON t.transactionId = ut.transactionId
+WHERE t.transactionStatus IN ('Charged', 'Paid', 'Refund') AND t.transactionDate BETWEEN @start AND @end AND ut.clerkId IS NOT NULL
+GROUP BY ut.clerkId) s
+END
+GO
