@@ -23,8 +23,9 @@ namespace Selsanex.Tests
             using (var db = fixture.Open())
             {
                 var views = db.Database.SqlQuery<string>("SELECT TABLE_NAME FROM INFORMATION_SCHEMA.VIEWS").ToList();
-                Assert.Equal(35, views.Count);
+                Assert.Equal(36, views.Count);
                 Assert.Contains("ProductSaleView", views);
+                Assert.Contains("ProductExport", views);
             }
         }
 
