@@ -500,12 +500,75 @@ class Session
             return;
         }
         if (u == "ALTER" && second == "DATABASE") { Done(0, 0, false); return; }
+        if (u == "CREATE" && second is "PROCEDURE" or "PROC") { CreateProcedure(t); return; }
         if (u == "SELECT" && t.Count > 2 && t[1].K == K.Var && t[2].IsOp("=")) { SelectAssign(t); return; }
+        if (u == "SELECT" && t.FindLastIndex(x => x.Is("JSON")) is int json && json > 1 && t[json - 1].Is("FOR")) { ForJson(t, json - 1); return; }
 
         var ctx = Context();
         string sql = TSql.ToPg(Subst(t), ctx);
         Execute(sql, u, ctx);
     }
+
+    /// <summary>
+    /// SELECT ... FOR JSON PATH [, INCLUDE_NULL_VALUES] as SQL Server returns it: one nvarchar(max) column holding the
+    /// rows as a JSON array of objects named as the select list spells them; null members left out unless
+    /// INCLUDE_NULL_VALUES; no rows, no row.
+    /// </summary>
+    void ForJson(List<Tok> t, int at)
+    {
+        var opts = t.Skip(at + 2).Where(x => !x.IsOp(",")).ToList();
+        bool nulls = opts.Count == 2 && opts[1].Is("INCLUDE_NULL_VALUES");
+        if (!opts[0].Is("PATH") || opts.Count > (nulls ? 2 : 1)) throw TSql.Unsupported("FOR JSON " + string.Join(", ", opts.Select(x => x.T)));
+        var spelled = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        int from = at, depth = 0;
+        for (int i = 1; i < at && from == at; i++)
+            if (t[i].IsOp("(")) depth++; else if (t[i].IsOp(")")) depth--; else if (depth == 0 && t[i].Is("FROM")) from = i;
+        foreach (var item in TSql.Split(t, 1, from))
+            if (item.Count > 0 && item[^1].IsName) spelled[item[^1].T] = item[^1].T;
+        string sql = TSql.ToPg(Subst(t.GetRange(0, at)), Context());
+        if (Program.Log) Console.WriteLine($"[{spid}:{db}]   pg: {sql}");
+        LoadSpelling();
+        var json = new StringBuilder();
+        using (var cmd = new NpgsqlCommand(sql, pg))
+        using (var rd = cmd.ExecuteReader())
+            while (rd.Read())
+            {
+                json.Append(json.Length == 0 ? "[{" : ",{");
+                int members = 0;
+                for (int i = 0; i < rd.FieldCount; i++)
+                {
+                    string name = rd.GetName(i);
+                    if (name == "?column?") throw new TdsError(13605, "Column expressions and data sources without names or aliases cannot be formatted as JSON text using FOR JSON clause. Add alias to the unnamed column or table.");
+                    if (rd.IsDBNull(i) && !nulls) continue;
+                    if (members++ > 0) json.Append(',');
+                    json.Append(Json(spelled.TryGetValue(name, out var s) ? s : Spell(name))).Append(':');
+                    json.Append(rd.IsDBNull(i) ? "null" : Json(ValueAt(rd, i), rd.GetDataTypeName(i)));
+                }
+                json.Append('}');
+            }
+        var cols = new List<Column> { new() { Name = "JSON_F52E2B61-18A1-11d1-B105-00805F49916B", Kind = ColKind.NVarChar, Len = -1 } };
+        w.ColMetadata(cols);
+        if (json.Length > 0) w.Row(cols, new object[] { json.Append(']').ToString() });
+        rowCount = json.Length > 0 ? 1 : 0;
+        Done(0xC1, rowCount, true);
+    }
+
+    static string Json(object v, string pgType = "text") => v switch
+    {
+        bool b => b ? "true" : "false",
+        DateTime d when pgType == "date" => Json(d.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)),
+        DateTime d => Json(d.ToString(d.Millisecond == 0 ? "yyyy-MM-dd'T'HH:mm:ss" : "yyyy-MM-dd'T'HH:mm:ss.fff", CultureInfo.InvariantCulture)),
+        TimeSpan ts => Json(ts.ToString(@"hh\:mm\:ss", CultureInfo.InvariantCulture)),
+        Guid g => Json(g.ToString().ToUpperInvariant()),
+        byte[] b => Json(Convert.ToBase64String(b)),
+        string s => "\"" + string.Concat(s.Select(c => c switch
+        {
+            '"' => "\\\"", '\\' => "\\\\", '/' => "\\/", '\b' => "\\b", '\f' => "\\f", '\n' => "\\n", '\r' => "\\r", '\t' => "\\t",
+            < ' ' => $"\\u{(int)c:x4}", _ => c.ToString()
+        })) + "\"",
+        IFormattable f => f.ToString(null, CultureInfo.InvariantCulture),
+        _ => Json(v.ToString())
+    };
 
     void Use(string name, bool explicitUse)
     {
@@ -619,34 +682,79 @@ class Session
         {
             var parts = TSql.Split(t, at, t.Count);
             string sql = Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[0]), Context()) + " AS text)") as string;
-            var args = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
-            if (parts.Count > 1)
-            {
-                string decl = Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[1]), Context()) + " AS text)") as string ?? "";
-                var declToks = TSql.Lex(decl);
-                var declared = new List<(string Name, string Type)>();
-                foreach (var item in TSql.Split(declToks, 0, declToks.Count))
-                {
-                    if (item.Count == 0) continue;
-                    int p = 1;
-                    declared.Add((item[0].T, TSql.PgType(item, ref p, false)));
-                }
-                for (int i = 2; i < parts.Count; i++)
-                {
-                    var a = parts[i];
-                    var (pname, ptype) = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=") ? declared.First(x => string.Equals(x.Name, a[0].T, StringComparison.OrdinalIgnoreCase)) : declared[i - 2];
-                    var value = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=") ? a.Skip(2).ToList() : a;
-                    args[pname] = (ptype, Evaluate(value, ptype));
-                }
-            }
-            bool saved = inProc;
-            inProc = true;
-            RunBatch(sql ?? "", args);
-            inProc = saved;
+            string decl = parts.Count > 1 ? Scalar("SELECT CAST(" + TSql.Tx(Subst(parts[1]), Context()) + " AS text)") as string ?? "" : "";
+            RunProc(sql ?? "", Bind(decl, parts.Skip(2)));
             return;
         }
         if (name == "sp_selsanexbackup") { Pg.Dump(db, t[at].T + db + ".bak"); Done(0, 0, false); return; }
-        throw new TdsError(2812, $"Could not find stored procedure '{string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T))}'.");
+        // a procedure made by CREATE PROCEDURE; database.dbo.name runs it in that database
+        string shown = string.Concat(t.Skip(1).Take(at - 1).Select(x => x.T));
+        var path = name.Split('.');
+        string other = path.Length == 3 && !string.Equals(path[0], db, StringComparison.OrdinalIgnoreCase) ? path[0] : null;
+        if (other != null && !Pg.Exists(other)) throw new TdsError(2812, $"Could not find stored procedure '{shown}'.");
+        var (home, homeDb) = (pg, db);
+        if (other != null) { pg = Pg.Open(other); db = other; dbSpelling = null; }
+        try
+        {
+            using var cmd = new NpgsqlCommand("SELECT params, body FROM tsql.procedures WHERE name = $1", pg);
+            cmd.Parameters.AddWithValue(path[^1]);
+            string[] proc = null;
+            using (var rd = cmd.ExecuteReader()) if (rd.Read()) proc = new[] { rd.GetString(0), rd.GetString(1) };
+            if (proc == null) throw new TdsError(2812, $"Could not find stored procedure '{shown}'.");
+            RunProc(proc[1], Bind(proc[0], TSql.Split(t, at, t.Count)));
+        }
+        finally
+        {
+            if (other != null) { pg.Dispose(); (pg, db, dbSpelling) = (home, homeDb, null); }
+        }
+    }
+
+    void RunProc(string sql, Dictionary<string, (string, string)> args)
+    {
+        bool saved = inProc;
+        inProc = true;
+        RunBatch(sql, args);
+        inProc = saved;
+    }
+
+    /// <summary>Binds EXEC arguments, by position or as @name = value, to the parameters declared as "@a int, @b date".</summary>
+    Dictionary<string, (string, string)> Bind(string decl, IEnumerable<List<Tok>> values)
+    {
+        var declToks = TSql.Lex(decl);
+        var declared = new List<(string Name, string Type)>();
+        foreach (var item in TSql.Split(declToks, 0, declToks.Count))
+        {
+            if (item.Count == 0) continue;
+            int p = 1;
+            declared.Add((item[0].T, TSql.PgType(item, ref p, false)));
+        }
+        var args = new Dictionary<string, (string, string)>(StringComparer.OrdinalIgnoreCase);
+        int i = 0;
+        foreach (var a in values.Where(a => a.Count > 0))
+        {
+            bool named = a.Count > 2 && a[0].K == K.Var && a[1].IsOp("=");
+            var (pname, ptype) = named ? declared.First(x => string.Equals(x.Name, a[0].T, StringComparison.OrdinalIgnoreCase)) : declared[i];
+            args[pname] = (ptype, Evaluate(named ? a.Skip(2).ToList() : a, ptype));
+            i++;
+        }
+        return args;
+    }
+
+    /// <summary>CREATE PROCEDURE name [(]@a type, ...[)] AS body: the T-SQL is kept in tsql.procedures for EXEC.</summary>
+    void CreateProcedure(List<Tok> t)
+    {
+        int asAt = t.FindIndex(x => x.Is("AS"));
+        int n = 3;
+        while (n + 1 < asAt && t[n].IsOp(".")) n += 2;
+        var ps = t.GetRange(n, asAt - n);
+        if (ps.Count > 1 && ps[0].IsOp("(") && TSql.Close(ps, 0) == ps.Count - 1) ps = ps.GetRange(1, ps.Count - 2);
+        string name = t[n - 1].T;
+        using var cmd = new NpgsqlCommand("INSERT INTO tsql.procedures SELECT $1, $2, $3 WHERE NOT EXISTS (SELECT 1 FROM tsql.procedures WHERE name = $1)", pg);
+        cmd.Parameters.AddWithValue(name.ToLowerInvariant());
+        cmd.Parameters.AddWithValue(TSql.Text(ps));
+        cmd.Parameters.AddWithValue(TSql.Text(t.Skip(asAt + 1)));
+        if (cmd.ExecuteNonQuery() == 0) throw new TdsError(2714, $"There is already an object named '{name}' in the database.");
+        Done(0, 0, false);
     }
 
     object Scalar(string sql)
@@ -731,9 +839,7 @@ class Session
             var row = new object[n];
             for (int i = 0; i < n; i++)
             {
-                if (rd.IsDBNull(i)) continue;
-                try { row[i] = rd.GetValue(i); }
-                catch (Exception) { row[i] = rd.GetFieldValue<string>(i); }
+                if (!rd.IsDBNull(i)) row[i] = ValueAt(rd, i);
             }
             rows.Add(row);
         }
@@ -752,6 +858,12 @@ class Session
                 w.Row(cols, row);
             }
         return fmtOnly ? 0 : rows.Count;
+    }
+
+    static object ValueAt(NpgsqlDataReader rd, int i)
+    {
+        try { return rd.GetValue(i); }
+        catch (Exception) { return rd.GetFieldValue<string>(i); }
     }
 
     static Column Describe(string name, string pgType, List<object[]> rows, int i)
