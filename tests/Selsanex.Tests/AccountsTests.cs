@@ -182,12 +182,14 @@ namespace Selsanex.Tests
             decimal Revenue(List<OverallRevenue> l, string day) => l.Where(r => r.DateRelationship == day).Sum(r => r.Revenue);
             var before = await DashboardLogic.getOverallRevenue();
             var now = DateTime.Now;
+            // Earlier yesterday than this time of day, whatever the time of day
+            var earlier = now.AddDays(-1).AddTicks(-now.TimeOfDay.Ticks / 2);
             using (var db = fixture.Open())
             {
                 db.Transactions.Add(new Transaction { transactionDate = now, orderStart = now.AddMinutes(-20), orderEnd = now, invoiceId = 1, cancelled = "No", grandTotal = 150M });
                 db.Transactions.Add(new Transaction { transactionDate = now, invoiceId = 2, cancelled = "Yes", grandTotal = 999M });
-                db.Transactions.Add(new Transaction { transactionDate = now.AddDays(-1).AddMinutes(-30), orderEnd = now.AddDays(-1).AddMinutes(-30), invoiceId = 3, cancelled = "No", grandTotal = 40M, transactionStatus = "Refund" });
-                db.Transactions.Add(new Transaction { transactionDate = now.AddDays(-1).AddMinutes(-1), orderEnd = now.AddDays(-1).AddMinutes(30), invoiceId = 4, cancelled = "No", grandTotal = 500M });
+                db.Transactions.Add(new Transaction { transactionDate = earlier, orderEnd = earlier, invoiceId = 3, cancelled = "No", grandTotal = 40M, transactionStatus = "Refund" });
+                db.Transactions.Add(new Transaction { transactionDate = earlier, orderEnd = now.AddDays(-1).AddMinutes(30), invoiceId = 4, cancelled = "No", grandTotal = 500M });
                 db.SaveChanges();
             }
             var after = await DashboardLogic.getOverallRevenue();
