@@ -21,6 +21,17 @@ namespace Selsanex.Tests
         /// <summary>Shows a dialog and, once its form is up, fills its text boxes in order and presses the named button.</summary>
         private static T Press<T>(Func<T> show, string button, out Form form, params string[] fields)
         {
+            return Answer(show, shown =>
+            {
+                var boxes = shown.Controls.OfType<TextBox>().ToArray();
+                for (int i = 0; i < fields.Length; i++) boxes[i].Text = fields[i];
+                shown.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+            }, out form);
+        }
+
+        /// <summary>Runs show and, once a form of it is up, answers that form.</summary>
+        internal static T Answer<T>(Func<T> show, Action<Form> answer, out Form form)
+        {
             Form shown = null;
             var timer = new Timer { Interval = 50 };
             timer.Tick += (s, e) =>
@@ -28,9 +39,7 @@ namespace Selsanex.Tests
                 shown = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
                 if (shown == null) return;
                 timer.Stop();
-                var boxes = shown.Controls.OfType<TextBox>().ToArray();
-                for (int i = 0; i < fields.Length; i++) boxes[i].Text = fields[i];
-                shown.Controls.OfType<Button>().Single(b => b.Text == button).PerformClick();
+                answer(shown);
             };
             timer.Start();
             try { return show(); }

@@ -257,18 +257,11 @@ namespace Selsanex.Tests
         private static string[] Written(Func<bool> upload)
         {
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
-            var timer = new Timer { Interval = 50 };
-            timer.Tick += (o, e) =>
+            Assert.True(DialogTests.Answer(upload, dialog =>
             {
-                var dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible);
-                if (dialog == null) return;
-                timer.Stop();
                 dialog.Controls.OfType<ComboBox>().Single(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
                 ((Button)dialog.AcceptButton).PerformClick();
-            };
-            timer.Start();
-            try { Assert.True(upload()); }
-            finally { timer.Dispose(); }
+            }, out _));
             try { return File.ReadAllLines(path); }
             finally { File.Delete(path); }
         }
