@@ -160,6 +160,7 @@ namespace Selsanex.Logic
                         c.Amount = obj.Amount;
                         c.DaysInPayroll = obj.DaysInPayroll;
                         c.CalculatedBy = obj.CalculatedBy;
+                        c.excludeWeekends = obj.excludeWeekends;
 
                     }
                     else

@@ -110,9 +110,10 @@ namespace Selsanex.Tests
             var license = await LicenseLogic.getLicense(company);
             Assert.False(SubscriptionCore.ValidStripeSubscription(license.SubscriptionId, license.PayrollPlan));
 
-            // A key that is no GUID gives a company without key, an unknown key none: both go to the EULA wizard
-            Settings.Default.CloudLicense = "not-a-key";
-            Assert.Null(logic.getCompanyInfo().LicenseKey);
+            // A key that is no GUID gives a blank company, an unknown key none: both go to the EULA wizard,
+            // whose Existing Account (CloudLicenseWin.btnServerContinue_Click) answers both with its message
+            Settings.Default.CloudLicense = "ABCD-1234";
+            Assert.Equal(new object[] { null, 0 }, new object[] { logic.getCompanyInfo().LicenseKey, logic.getCompanyInfo().CompanyId });
             Settings.Default.CloudLicense = Guid.NewGuid().ToString();
             Assert.Null(logic.getCompanyInfo());
             Assert.Null(await LicenseLogic.getLicense(new Company { LicenseKey = Guid.NewGuid() }));
@@ -197,6 +198,11 @@ namespace Selsanex.Tests
             Assert.Equal(SelsanexSharedServices.getIncomeTaxThreshold() / 52, vm.SelectedThreshold.Amount);
             vm.SelectedThreshold.Period = PayrollCycle.Weekly; vm.SelectedThreshold.CalculatedBy = "Hours";
             vm.SaveThresholdCommand.Execute(null);
+            // Edited to exclude weekends, the cycle reads back so
+            vm.SelectedThreshold = vm.thresholdCollection.Single();
+            vm.SelectedThreshold.excludeWeekends = true;
+            vm.SaveThresholdCommand.Execute(null);
+            Assert.True(logic.getPayrollThreshold(company, DateTime.Now.Year).Single().excludeWeekends);
             vm.NewThresholdCommand.Execute(null);
             vm.ThresholdValue = PayrollCycle.Fortnightly;
             vm.SelectedThreshold.Period = PayrollCycle.Fortnightly; vm.SelectedThreshold.CalculatedBy = "Days";
@@ -346,6 +352,9 @@ namespace Selsanex.Tests
                 {
                     var company = new Company { CompanyName = "Treasure Beach Inn", LicenseKey = Guid.NewGuid(), CompanyEmail = "office@tbi.example", CompanySmpt = "127.0.0.1", CompanyServerPort = ((IPEndPoint)listener.LocalEndpoint).Port.ToString(), CompanyPassword2 = "No" };
                     await logic.createUpdateCompanyInfo(company);
+                    // Existing Account (CloudLicenseWin.btnServerContinue_Click): the key finds the company, whose e-mail the result takes
+                    Settings.Default.CloudLicense = company.LicenseKey.ToString().ToUpper();
+                    string email = logic.getCompanyInfo().CompanyEmail;
                     Settings.Default.AlertEmailCustom = true;
                     Registry.SetValue(key, "Accepted", "True");
                     var ress = program.GetManifestResourceStream("Selsanex.CloudPayroll.SelsanexEULA.pdf");
@@ -354,8 +363,9 @@ namespace Selsanex.Tests
                     ress.Close();
                     EmailService.InitEmailService(company);
                     Task<MimeKit.MimeMessage> received = ServicesTests.ReceiveMail(listener);
-                    Assert.True(await EmailService.sendMail("licensing@vendor.example, owner@tbi.example", bytes, "Selsanex License Agreement", "Selsanex Agreement.pdf", "Accepted License Agreement"));
+                    Assert.True(await EmailService.sendMail("licensing@vendor.example, " + email, bytes, "Selsanex License Agreement", "Selsanex Agreement.pdf", "Accepted License Agreement"));
                     Assert.StartsWith("%PDF", Encoding.ASCII.GetString(bytes));
+                    Assert.Equal(new[] { "licensing@vendor.example", "office@tbi.example" }, (await received).To.Mailboxes.Select(m => m.Address));
                     Assert.Equal("Selsanex Agreement.pdf", Assert.IsType<MimeKit.MimePart>(Assert.Single((await received).Attachments)).FileName);
                 }
                 finally { listener.Stop(); Settings.Default.AlertEmailCustom = false; }

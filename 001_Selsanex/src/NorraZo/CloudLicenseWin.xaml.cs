@@ -334,12 +334,11 @@ namespace NorraZo
 
                 if (gCompany == null || gCompany.CompanyId == 0)
                 {
-                    if (gCompany == null)
-                    {
-                        CMessage.Show("No Company Data available, please contact support");
-                        return;
-                    }
+                    CMessage.Show("No Company Data available, please contact support");
+                    return;
                 }
+
+                result.email = gCompany.CompanyEmail;
 
                 gLicense = await LicenseLogic.getLicense(gCompany);
                 IsSeed = gLicense.PayrollPlan == "Seed";
