@@ -318,16 +318,26 @@ namespace Selsanex.CloudPayroll
                     g.trn, g.trnActual, g.nisNumber, g.firstname, g.lastname, g.userId, g.username
                 }).Distinct().ForEachIn(p =>
                 {
-                    var user = new
+                    // An employee with no log for the period gets one, with hours counted as
+                    // loadPayroll counts them; savePayroll stores it.
+                    if (PayrollLogSummary.Any(l => l.UserId == p.userId)) return;
+                    var rows = gPayrollView.Where(s => s.userId == p.userId);
+                    var user = new payrollLogSummary
                     {
-                        p.trn,
-                        p.trnActual,
-                        p.nisNumber,
-                        p.firstname,
-                        p.lastname,
-                        p.userId,
-                        p.username
+                        trn = p.trn,
+                        trnActual = p.trnActual,
+                        nisNumber = p.nisNumber,
+                        firstname = p.firstname,
+                        lastname = p.lastname,
+                        userid = p.userId,
+                        username = p.username,
+                        payrollStart = start.FormatDateCode(),
+                        payrollEnd = end.Value.FormatDateCode(),
+                        CompanyId = gCompany.CompanyId,
+                        processed = "No",
+                        totalHours = Settings.Default.PayrollPeriod == "Hours" ? rows.Sum(s => s.TotalHours ?? 0) : rows.Count()
                     };
+                    PayrollLogSummary.Add(user);
                 });
 
             }
