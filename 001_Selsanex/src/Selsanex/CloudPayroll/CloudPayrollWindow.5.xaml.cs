@@ -17,7 +17,8 @@ namespace Selsanex.CloudPayroll
     public partial class CloudPayrollWindow : INotifyPropertyChanged
     {
         /// <summary>
-        /// Uses the saved summary for the period if one exists and returns without recalculating.
+        /// Uses the saved summary for the period if one exists and returns without recalculating,
+        /// with the department's deductions set.
         /// Otherwise it works pay out from attendance, then refreshes payments, applies deductions
         /// and totals. With no threshold, the calculation is skipped but the refresh and totals
         /// still run.
@@ -78,6 +79,9 @@ namespace Selsanex.CloudPayroll
                 gLoan = logic.getUserLoan(gUser.userId, true);
                 // A saved draft's gross is not yet in the stored company total.
                 if (!gUserPayroll.generatedDate.HasValue) gComPayroll.totalPaid = gComPayroll.totalPaid + gUserPayroll.grossPay;
+                // The department's deductions, for the next recalculation of this slip.
+                if (gPayrollDepartment.hasDeductions == null || gPayrollDepartment.hasDeductions == "Yes") addSalaryDeductions();
+                else if (glPayrollDeduction.Count > 0) glPayrollDeduction.Clear();
                 return;
             }
 
