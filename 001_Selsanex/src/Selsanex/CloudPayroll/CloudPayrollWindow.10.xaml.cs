@@ -382,9 +382,9 @@ namespace Selsanex.CloudPayroll
         }
 
         /// <summary>
-        /// The company total is reduced in memory first. It is saved, and this employee's
-        /// deductions undone, only when the summary delete returns "success". Either way, an audit
-        /// entry is written.
+        /// The company total is reduced in memory first, for a processed slip. It is saved, and this
+        /// employee's deductions undone, only when the summary delete returns "success". Either
+        /// way, an audit entry is written.
         /// </summary>
         private void deleteProcessedPayroll(userPayrollSummary sel)
         {
@@ -397,7 +397,8 @@ namespace Selsanex.CloudPayroll
                 var compPayroll = logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, gCompany.CompanyId);
                 // Only deductions with no deductionid are undone.
                 var userEDeduction = usdeduct.Where(d => d.deductionid == null).ToList();
-                if (compPayroll != null)
+                // Only a processed slip's gross is in the company total.
+                if (compPayroll != null && sel.generatedDate.HasValue)
                 {
                     compPayroll.totalPaid = compPayroll.totalPaid - sel.grossPay;
                 }
