@@ -227,12 +227,13 @@ namespace Selsanex.Logic
             {
                 using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Payroll, true)))
                 {
-                    // Only the six assigned fields are copied on update. Other columns keep their
+                    // Only the seven assigned fields are copied on update. Other columns keep their
                     // stored values.
                     if (deduction.Id > 0)
                     {
                         var entity = db.CompanyDeductions.Where(d => d.Id == deduction.Id).FirstOrDefault();
                         entity.AccountNumber = deduction.AccountNumber;
+                        entity.AccountName = deduction.AccountName;
                         entity.BankCode = deduction.BankCode;
                         entity.BranchCode = deduction.BranchCode;
                         entity.CompanyId = deduction.CompanyId;
