@@ -84,17 +84,36 @@ namespace Selsanex.Tests
         }
 
         /// <summary>
-        /// loadPayroll for an employee with no stored summary (170 h: 160 base, 10 overtime), then updatePayroll's deduction list
+        /// updateUserPayrollGrid: the period's stored logs of the cycle's employees, and a new one for each employee without,
+        /// its hours counted from the employee's attendance rows.
+        /// </summary>
+        private static List<payrollLogSummary> Search(payrollThreshold cycle, DateTime start, DateTime end)
+        {
+            var view = logic.getUserPayrollView(start, end, company.CompanyId, cycle.ID).ToList();
+            var logs = logic.getPayrollLogSummary(start, end, company.CompanyId).ToList().Where(l => view.Select(v => v.userId).Contains(l.UserId)).ToList();
+            view.Select(g => new { g.trn, g.trnActual, g.nisNumber, g.firstname, g.lastname, g.userId, g.username }).Distinct().ForEachIn(p =>
+            {
+                if (logs.Any(l => l.UserId == p.userId)) return;
+                var rows = view.Where(v => v.userId == p.userId);
+                logs.Add(new payrollLogSummary { trn = p.trn, trnActual = p.trnActual, nisNumber = p.nisNumber, firstname = p.firstname, lastname = p.lastname, userid = p.userId, username = p.username, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), CompanyId = company.CompanyId, processed = "No",
+                    totalHours = Selsanex.Database.Properties.Settings.Default.PayrollPeriod == "Hours" ? rows.Sum(v => v.TotalHours ?? 0) : rows.Count() });
+            });
+            return logs;
+        }
+
+        /// <summary>
+        /// The employee's time sheet (17 days of 10 h), the row Process Payroll lists for the period, then loadPayroll for an
+        /// employee with no stored summary (170 h: 160 base, 10 overtime) and updatePayroll's deduction list
         /// (percentages of gross; the NIS cap, threshold and 30 % band arithmetic stay in the window).
         /// </summary>
         private Slip Calculate(user u, DateTime start, DateTime end)
         {
             var s = new Slip { User = logic.getUser(u.userId) };
-            logic.createUpdatePayrollLog(new payrollLogSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), totalHours = 170M, processed = "No", CompanyId = company.CompanyId });
-            s.Log = logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == u.userId);
+            var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
+            Assert.True(logic.createUpdateUserPayroll(Enumerable.Range(0, 17).Select(i => new userPayroll { userid = u.userId, dateid = start.AddDays(i), clockintime = start.AddDays(i).AddHours(8), clockouttime = start.AddDays(i).AddHours(18) }).ToList()));
+            s.Log = Search(cycle, start, end).Single(l => l.userid == u.userId);
             s.Company = CompanyPayroll(start, end);
             Assert.Null(logic.getUserPayrollSummary(start, end, u.userId, company.CompanyId));
-            var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
             s.Pay = new userPayrollSummary { userid = u.userId, username = u.username, firstname = u.firstname, lastname = u.lastname, payrollStart = start.FormatDateCode(), payrollEnd = end.FormatDateCode(), dateStart = start, dateEnd = end, totalHours = 160M, overtimeWorked = 10M, overTimeAmount = 7500M, paymentamount = 80000M, PayrollCycle = cycle.PeriodPaidBy, PayrollCycleId = cycle.ID };
 
             CommPayrollTasks.AddBaseOTandBonus(false, s.User.UserDepartment, cycle, s.Lines, start, end, s.Pay);
@@ -118,16 +137,20 @@ namespace Selsanex.Tests
             s.Company.totalPaid = s.Company.totalPaid - previousGross + s.Pay.grossPay;
         }
 
-        /// <summary>loadPayroll for a stored slip: its lines and deductions, the employee's loans, and a draft's gross in the company total.</summary>
+        /// <summary>
+        /// loadPayroll for a stored slip: its lines and deductions, the employee's loans, a draft's gross in the company total,
+        /// and the department's deductions for the next updatePayroll.
+        /// </summary>
         private Slip Reopen(Slip s, DateTime start, DateTime end)
         {
             s.Company = CompanyPayroll(start, end);
-            s.Log = logic.getPayrollLogSummary(start, end, company.CompanyId).Single(l => l.userid == s.User.userId);
+            s.Log = Search(s.User.UserDepartment.PayrollDepartment.payrollThreshold, start, end).Single(l => l.userid == s.User.userId);
             s.Pay = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
             s.Lines = new ObservableCollection<userPayrollPayment>(s.Pay.userPayrollPayments);
             s.Deductions = new ObservableCollection<userDeduction>(s.Pay.userDeductions);
             s.Loans = logic.getUserLoan(s.User.userId, true);
             if (!s.Pay.generatedDate.HasValue) s.Company.totalPaid += s.Pay.grossPay;
+            s.Types = CommPayrollTasks.addSalaryDeductions(s.User.UserDepartment);
             return s;
         }
 
@@ -164,6 +187,35 @@ namespace Selsanex.Tests
             var s = Calculate(Employee(name), start, end);
             Save(s, false);
             return s;
+        }
+
+        /// <summary>deleteProcessedPayroll: a processed slip's gross comes off the company total; the slip and its deductions go.</summary>
+        private void Delete(userPayrollSummary sel)
+        {
+            var undo = sel.userDeductions.Where(d => d.deductionid == null).ToList();
+            var comp = logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, company.CompanyId);
+            if (comp != null && sel.generatedDate.HasValue) comp.totalPaid = comp.totalPaid - sel.grossPay;
+            Assert.Equal("success", logic.deleteUserPayrollSummary(sel.id));
+            Assert.True(logic.createUpdateCompanyPayroll(comp));
+            logic.undoEmployeeDeduction(undo);
+        }
+
+        [Fact]
+        public void NewPeriodListsItsEmployeesWithTheirHours()
+        {
+            DateTime start = new DateTime(2025, 3, 1), end = new DateTime(2025, 3, 31);
+            var s = Calculate(Employee("listed"), start, end);
+            var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
+            Assert.Equal(new object[] { 0, "listed", "No", 170M }, new object[] { s.Log.summaryId, s.Log.username, s.Log.processed, s.Log.totalHours });
+            // Counted by days, one a row
+            Selsanex.Database.Properties.Settings.Default.PayrollPeriod = "Days";
+            Assert.Equal(17M, Search(cycle, start, end).Single().totalHours);
+            Selsanex.Database.Properties.Settings.Default.PayrollPeriod = "Hours";
+
+            // Processed from that row: the next search lists the stored log
+            Save(s, false);
+            var stored = Search(cycle, start, end).Single();
+            Assert.Equal(new object[] { "Yes", s.Pay.id, 170M }, new object[] { stored.processed, stored.PayrollId, stored.totalHours });
         }
 
         [Fact]
@@ -220,14 +272,8 @@ namespace Selsanex.Tests
             var s = Processed("undo", start, end);
             Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
 
-            // deleteProcessedPayroll
             var sel = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
-            var undo = sel.userDeductions.Where(d => d.deductionid == null).ToList();
-            var comp = logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, company.CompanyId);
-            comp.totalPaid = comp.totalPaid - sel.grossPay;
-            Assert.Equal("success", logic.deleteUserPayrollSummary(sel.id));
-            Assert.True(logic.createUpdateCompanyPayroll(comp));
-            logic.undoEmployeeDeduction(undo);
+            Delete(sel);
 
             Assert.Null(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId));
             Assert.Empty(logic.getUserDeduction(sel.payrollStart, sel.payrollEnd, s.User.userId));
@@ -291,6 +337,18 @@ namespace Selsanex.Tests
             Assert.Equal(new[] { "010|00020|998877|Sagicor Bank |Deduct|500.00", "010|00020|998877|Sagicor Bank |Deduct|500.00" }, rtgs);
         }
 
+        [Fact]
+        public void DeletedDraftLeavesTheCompanyTotal()
+        {
+            DateTime start = new DateTime(2025, 5, 1), end = new DateTime(2025, 5, 31);
+            Processed("kept", start, end);
+            var draft = Calculate(Employee("dropped"), start, end);
+            Save(draft, true);
+            Delete(logic.getUserPayrollSummary(start, end, draft.User.userId, company.CompanyId));
+            Assert.Null(logic.getUserPayrollSummary(start, end, draft.User.userId, company.CompanyId));
+            Assert.Equal(91500M, logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId).totalPaid);
+        }
+
         #region Payroll run rules (issue 22): company total, loan installments, draft rows, pro-rating
 
         [Fact]
@@ -346,6 +404,19 @@ namespace Selsanex.Tests
         }
 
         [Fact]
+        public void DraftReopenedInAFreshWindowKeepsItsStatutoryDeductions()
+        {
+            DateTime start = new DateTime(2025, 4, 1), end = new DateTime(2025, 4, 30);
+            var draft = Calculate(Employee("reopened"), start, end);
+            Save(draft, true);
+            // A fresh window: loadPayroll's draft path, then updatePayroll
+            var s = Reopen(new Slip { User = draft.User }, start, end);
+            Recalculate(s);
+            Assert.Equal(new[] { "Ed. Tax", "HEART", "Income Tax", "NIS", "Car loan" }, s.Deductions.Select(d => d.deductionDesc));
+            Assert.Equal(91500M - 2058.75M - 22875M - 2745M - 500M, s.Pay.netPay);
+        }
+
+        [Fact]
         public void ProRatingScalesTheBasePay()
         {
             // A salaried department paying 220,000 for 22 days; btnUpdateProRate_Click for 18 days
@@ -385,6 +456,26 @@ namespace Selsanex.Tests
             vm.SalaryDeductionPayment = logic.getUserLoan(u.userId, true).Single();
             vm.StopDeductionsCommand.Execute(null);
             Assert.Empty(logic.getUserLoan(u.userId, true));
+        }
+
+        [Fact]
+        public void InstitutionPickedFromTheListIsEdited()
+        {
+            var vm = new DeductionsViewModel(company);
+            vm.NewCompanyDeductionCommand.Execute(null);
+            vm.gCompanyDeduction.Institution = "Victoria Mutual";
+            vm.gCompanyDeduction.Description = "Mortgage";
+            vm.gCompanyDeduction.AccountName = "VMBS";
+            vm.SaveCompanyDeductionCommand.Execute(null);
+
+            // dgCompanyDeduction's selection, then Edit and Save
+            vm.SelectedCompanyDeduction = vm.CompanyDeductionCollection.Single(c => c.Institution == "Victoria Mutual");
+            vm.EditCompanyDeductionCommand.Execute(null);
+            vm.gCompanyDeduction.BankCode = "004";
+            vm.gCompanyDeduction.AccountName = "VMBS Mortgages";
+            vm.SaveCompanyDeductionCommand.Execute(null);
+            var stored = new DeductionsViewModel(company).CompanyDeductionCollection.Single(c => c.Institution == "Victoria Mutual");
+            Assert.Equal(new[] { "004", "VMBS Mortgages" }, new[] { stored.BankCode, stored.AccountName });
         }
     }
 }
