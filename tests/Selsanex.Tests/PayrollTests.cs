@@ -273,8 +273,16 @@ namespace Selsanex.Tests
             Assert.Equal(2500M, logic.getUserLoan(s.User.userId, true).Single().TotalPayment);
 
             var sel = logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId);
+            var cycle = s.User.UserDepartment.PayrollDepartment.payrollThreshold;
+            var row = Search(cycle, start, end).Single(l => l.userid == s.User.userId);
+            // btnPayrollDel_Click: the slip is deleted, then the employee's row stored as not processed
             Delete(sel);
+            row.processed = "No";
+            logic.createUpdatePayrollLog(row);
 
+            // The next search lists the stored row as not processed, so Process All takes him again
+            var listed = Search(cycle, start, end).Single(l => l.userid == s.User.userId);
+            Assert.Equal(new object[] { row.summaryId, "No" }, new object[] { listed.summaryId, listed.processed });
             Assert.Null(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId));
             Assert.Empty(logic.getUserDeduction(sel.payrollStart, sel.payrollEnd, s.User.userId));
             Assert.Equal(0M, logic.getCompanyPayroll(sel.payrollStart, sel.payrollEnd, company.CompanyId).totalPaid);

@@ -376,6 +376,7 @@ namespace Selsanex.CloudPayroll
                 {
                     deleteProcessedPayroll(gUserPayroll);
                     ((payrollLogSummary)dgUserPayroll.SelectedItem).processed = "No";
+                    logic.createUpdatePayrollLog((payrollLogSummary)dgUserPayroll.SelectedItem);
                 }
             }
 
