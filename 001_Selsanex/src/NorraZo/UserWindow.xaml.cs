@@ -457,7 +457,7 @@ namespace NorraZo
                         if (role == "Clerk" && item.ToString() == "Cashier")
                         {
                             CMessage.Show("User cannot be clerk and cashier");
-                            has = false;
+                            has = true;
                             break;
                         }
 
