@@ -117,12 +117,13 @@ namespace Selsanex.CloudPayroll
 
                 TotalTaxLiability = p.Sum(s => s.ED__Tax + s.HEART + s.Income_Tax + s.NHT + s.NIS);
 
-                gTaxBreakdown.Clear();
-                gTaxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.ED__Tax), description = "ED. Tax"});
-                gTaxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.HEART), description = "HEART"});
-                gTaxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.Income_Tax), description = "Income Tax"});
-                gTaxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.NHT), description = "NHT"});
-                gTaxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.NIS), description = "NIS"});
+                var taxBreakdown = new List<DescriptionAmount>();
+                taxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.ED__Tax), description = "ED. Tax"});
+                taxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.HEART), description = "HEART"});
+                taxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.Income_Tax), description = "Income Tax"});
+                taxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.NHT), description = "NHT"});
+                taxBreakdown.Add(new DescriptionAmount{amount = p.Sum(s => s.NIS), description = "NIS"});
+                gTaxBreakdown = taxBreakdown;
 
                 // This is the mean gross pay per row of up, not a sum. For example, rows of 300,
                 // 450 and 150 give 300.
@@ -181,6 +182,12 @@ namespace Selsanex.CloudPayroll
 
         private void ProcessAllWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                logic.writeLog("ProcessAllWorker_RunWorkerCompleted", e.Error);
+                CMessage.Show("Processing stopped: " + e.Error.Message);
+                return;
+            }
             CMessage.Show("Complete");
         }
 
