@@ -128,11 +128,11 @@ namespace Selsanex.CloudPayroll
                                 {
                                     if (InvalidUsers.Count > 0)
                                     {
-                                        // This task is started but not awaited, so the upload
-                                        // below may begin while the missing employees are still
-                                        // being created.
+                                        // This task is awaited, so the missing employees exist
+                                        // before the upload below begins.
                                         Task addUser = new Task(() => { logic.createMissingEmployee(InvalidUsers, gCompany); });
                                         addUser.Start();
+                                        await addUser;
                                         CMessage.Show("You can edit details while upload continues", "Missing users added");
                                         InvalidUsers.Insert(0, "User IDs not Found");
                                     }
@@ -245,10 +245,10 @@ namespace Selsanex.CloudPayroll
         }
 
         /// <summary>
-        /// Declared async void but never awaits, so it runs to the end on the worker thread.
+        /// Runs to the end on the worker thread.
         /// BackgroundWorker does not see it as finished before the loop is done.
         /// </summary>
-        private async void SelsanexAttendanceExportLoad_DoWork(object sender, DoWorkEventArgs e)
+        private void SelsanexAttendanceExportLoad_DoWork(object sender, DoWorkEventArgs e)
         {
             double tot = SelsanexAttendanceExports.Count();
             int prog = 1;
@@ -284,6 +284,12 @@ namespace Selsanex.CloudPayroll
 
         private void EtimeLoad_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                CMessage.Show("Error occured, fix file and try again");
+                logic.writeLog("EtimeLoad_RunWorkerCompleted", e.Error);
+                return;
+            }
             // EtimePeriods is preferred when set. The Selsanex export count is used only when
             // EtimePeriods is null.
             int records = (EtimePeriods == null)
