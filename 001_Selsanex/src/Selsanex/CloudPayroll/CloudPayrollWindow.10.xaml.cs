@@ -22,8 +22,8 @@ namespace Selsanex.CloudPayroll
         {
             // Tasks are grouped by date and then by department. Each date and department pair gets
             // one attendance record, and all of that pair's tasks are linked to it. A task with no
-            // TaskDate makes .Value throw here.
-            var allDates = gPayrollTask.Select(s => s.TaskDate.Value).Distinct();
+            // TaskDate is left out.
+            var allDates = gPayrollTask.Where(s => s.TaskDate.HasValue).Select(s => s.TaskDate.Value).Distinct();
 
             foreach (var d in allDates)
             {
@@ -54,10 +54,9 @@ namespace Selsanex.CloudPayroll
                         pr = wpayroll.FirstOrDefault();
                     }
 
-                    // TimeSpan.Hours is only the hours component, so 8h45m gives 8 and a 25h span
-                    // gives 1.
+                    // TotalHours keeps the minutes, so 8h45m gives 8.75.
                     var totalH = Convert.ToDateTime(pr.clockouttime) - Convert.ToDateTime(pr.clockintime);
-                    pr.totalworked = System.Convert.ToDecimal(totalH.Hours);
+                    pr.totalworked = Math.Round(System.Convert.ToDecimal(totalH.TotalHours), 4);
                     pr.Department = gtask.TaskDepartment;
                     pr.DepartmentId = gtask.TaskDepartmentId;
                     // This save must run before the tasks are stamped, because each task takes
@@ -72,7 +71,7 @@ namespace Selsanex.CloudPayroll
 
             // Tasks are saved only after every attendance record exists, so each one carries its
             // UserPayrollId. The list is then cleared so another click does not save them again.
-            logic.createUpdateUserTask(gPayrollTask.ToList());
+            logic.createUpdateUserTask(gPayrollTask.Where(s => s.TaskDate.HasValue).ToList());
             updateUserTimeLogGrid(gPeriodStart, null);
             gPayrollTask.Clear();
         }
@@ -98,6 +97,7 @@ namespace Selsanex.CloudPayroll
                 if (!dpTaskDate.SelectedDate.HasValue)
                 {
                     CMessage.Show("No Date Selected");
+                    return;
                 }
 
                 var curItem = e.NewItem as UserPayrollTask;
@@ -163,7 +163,7 @@ namespace Selsanex.CloudPayroll
             {
                 // The time box must hold four digits with no colon, so "0830" on 05/03/2024 parses
                 // as 08:30.
-                var date = dpInOutDate.SelectedDate.Value.ToString("dd/MM/yyyy");
+                var date = dpInOutDate.SelectedDate.Value.ToString("dd/MM/yyyy", culture);
                 var time = dpInOutTime.Text;
                 var dateTime = date + " " + time;
                 if (txtInOutIndicate.Content.ToString() == "OUT")
@@ -172,7 +172,7 @@ namespace Selsanex.CloudPayroll
                 {
                     // Only a clock-in edit moves dateid, so changing the clock-out keeps the shift
                     // on its original date.
-                    gPayrollLog.dateid = Convert.ToDateTime(date);
+                    gPayrollLog.dateid = dpInOutDate.SelectedDate.Value.Date;
                     gPayrollLog.clockintime = DateTime.ParseExact(dateTime, "dd/MM/yyyy HHmm", culture);
                 }
 
@@ -290,8 +290,6 @@ namespace Selsanex.CloudPayroll
                     Amount = totalrate * totalhrs,
                 };
 
-                gUserPayment.Add(p);
-
                 // The special hours are taken out of basic pay. With basic at 40h and 10/h, adding
                 // 6 special hours leaves 34h and 340. The basic line is put back at the top of the
                 // list.
@@ -303,6 +301,7 @@ namespace Selsanex.CloudPayroll
                     bPay.Amount = bPay.HoursDays * bPay.Rate;
                     gUserPayment.Insert(0, bPay);
                 }
+                gUserPayment.Add(p);
                 updatePayroll();
             }
             catch (Exception)
