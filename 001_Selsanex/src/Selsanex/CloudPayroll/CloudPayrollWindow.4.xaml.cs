@@ -45,7 +45,7 @@ namespace Selsanex.CloudPayroll
             set
             {
                 // Unchanged values raise no notification.
-                if (HasDeductions == value)
+                if (HasDeductions == value || gPayrollDepartment == null)
                     return;
 
                 gPayrollDepartment.hasDeductions = value ? "Yes" : "No";
