@@ -44,7 +44,7 @@ namespace Selsanex.CloudPayroll
             {
                 int multiplier = 2;
                 holidayHours = holidayHours == 0 ? (decimal)holidayMulti : holidayHours;
-                int.TryParse(txtMultiplier.Text, out multiplier);
+                if (!int.TryParse(txtMultiplier.Text, out multiplier)) multiplier = 2;
                 CommPayrollTasks.addHolidayPayment(holidayHours, multiplier, gProcessDepartment.getValues(), gUserPayment, gPeriodStart, gPeriodEnd, gUserPayroll);
             }
 
@@ -110,10 +110,8 @@ namespace Selsanex.CloudPayroll
                 {
                     userDeduction selected = (userDeduction)dgUserDed.SelectedItem;
                     if (selected == null) return;
-                    // Looks up by description, so when descriptions repeat the first match is
-                    // shown.
-                    txtAdjustments.Text = gUserDeduction.Where(g => g.deductionDesc == selected.deductionDesc).FirstOrDefault().amount.FormatDP();
-                    txtReason.Text = gUserDeduction.Where(g => g.deductionDesc == selected.deductionDesc).FirstOrDefault().deductionDesc;
+                    txtAdjustments.Text = selected.amount.FormatDP();
+                    txtReason.Text = selected.deductionDesc;
                 }
 
             }
@@ -169,9 +167,9 @@ namespace Selsanex.CloudPayroll
                     decimal amount = Convert.ToDecimal(txtAdjustments.Text);
                     if (amount != 0 && !string.IsNullOrWhiteSpace(txtReason.Text))
                     {
-                        // Changes only the amount, and only on the first deduction with the
-                        // selected description. The reason text is not written back.
-                        gUserDeduction.Where(g => g.deductionDesc == selected.deductionDesc).FirstOrDefault().amount = amount;
+                        // Changes only the amount, and only on the selected deduction. The reason
+                        // text is not written back.
+                        selected.amount = amount;
                        
                         updateNetSalary();
                     }
