@@ -155,6 +155,8 @@ namespace Selsanex.CloudPayroll
                 if (mi.Name == "btnAddTaskWrk")
                 {
                     users = logic.getPayrollUsers().ToList();
+                    gAllUsers.Clear();
+                    users.ForEachIn(u => gAllUsers.Add(u));
                     cbTaskDepartmentLog.ItemsSource = logic.getPayrollDepartment(threshold.ID, gCompany).Where(d => d.IsTaskDepartment == true);
                 }
                 if (mi.Name == "btnAddTaskWrk")
