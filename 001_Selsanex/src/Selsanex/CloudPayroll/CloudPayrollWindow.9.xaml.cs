@@ -46,7 +46,7 @@ namespace Selsanex.CloudPayroll
                         {
                             if (isLeave) return;
 
-                            // Non-numeric text throws here; the empty catch below swallows it and
+                            // Non-numeric text throws here; the catch below reports it and
                             // nothing is saved.
                             item.HoursAdjusted = Convert.ToDecimal(((TextBox)e.EditingElement).Text);
                             item.modified = "Yes";
@@ -149,7 +149,8 @@ namespace Selsanex.CloudPayroll
             }
             catch (Exception ex)
             {
-
+                logic.writeLog("DgUserPayrollDet_CellEditEnding", ex);
+                CMessage.Show("Please check entry and try again");
             }
         }
 
@@ -217,10 +218,15 @@ namespace Selsanex.CloudPayroll
 
         private void BtnAddHoliday_Click(object sender, RoutedEventArgs e)
         {
+            if (!dpSelectedHoliday.SelectedDate.HasValue)
+            {
+                CMessage.Show("Please select a date");
+                return;
+            }
             DateTime selected =dpSelectedHoliday.SelectedDate.Value;
             // Both ends are inclusive, so the first and last days of the period are accepted. The
-            // same date can be added again; nothing here checks for it. SelectedDate.Value throws
-            // when no date is picked.
+            // same date can be added again; nothing here checks for it. With no date picked,
+            // nothing is added.
             if (selected >= gPeriodStart && selected <= gPeriodEnd)
             {
                 _Holidays.Add(selected);
@@ -262,6 +268,11 @@ namespace Selsanex.CloudPayroll
             // A department row must be selected. The employee list is rebuilt from its
             // UserDepartments each time.
             gPayrollDepartment = dgPayroll.SelectedItem as PayrollDepartment;
+            if (gPayrollDepartment == null)
+            {
+                CMessage.Show("Please select a Department");
+                return;
+            }
             UserDepartmentCollection.Clear();
             gPayrollDepartment.UserDepartments.ForEachIn(u => UserDepartmentCollection.Add(u));
             grpUserDepartment.Show();
@@ -432,6 +443,11 @@ namespace Selsanex.CloudPayroll
             // Exemptions are one comma-separated string, and the comma goes in only when something
             // is already there: "" then A gives "A", then B gives "A,B". Adding the same value
             // twice stores it twice.
+            if (cbUDExemptions.SelectedValue == null)
+            {
+                CMessage.Show("Please select an Exemption");
+                return;
+            }
             selected.Exemptions = selected.Exemptions + (string.IsNullOrWhiteSpace(selected.Exemptions) ? "" : ",") + cbUDExemptions.SelectedValue.ToString();
             logic.createUpdateUserDepartment(selected);
         }
@@ -468,7 +484,13 @@ namespace Selsanex.CloudPayroll
             }
             // The task department's hourlyrate is the rate, and the period runs from gPeriodStart
             // to gPeriodEnd.
-            userPayrollPayment upp = new userPayrollPayment { Description = selectedTask.Department, Rate = selectedTask.hourlyrate, HoursDays = Convert.ToDecimal(txtTaskAmount.Text), userId = gUserPayroll.userid,
+            decimal taskAmount;
+            if (!decimal.TryParse(txtTaskAmount.Text, out taskAmount))
+            {
+                CMessage.Show("Please enter a valid amount");
+                return;
+            }
+            userPayrollPayment upp = new userPayrollPayment { Description = selectedTask.Department, Rate = selectedTask.hourlyrate, HoursDays = taskAmount, userId = gUserPayroll.userid,
                 periodStart = gPeriodStart.FormatDateCode(), periodEnd = gPeriodEnd.FormatDateCode()
             };
             // Rate times HoursDays with no rounding: rate 12.50 for 3 gives 37.50.
