@@ -233,7 +233,7 @@ namespace Selsanex.CloudPayroll
       /// <summary>
       /// Runs on the BackgroundWorker thread, so it must not touch controls; results go to
       /// deviceLogs and progress. Any exception, such as a non-numeric enroll number or an invalid
-      /// date, is logged at Info level and ends the loop, so no later records are read in that run.
+      /// date, is logged at Info level and only that record is skipped.
       /// </summary>
       private void Load_DoWork(object sender, DoWorkEventArgs e)
       {
@@ -254,6 +254,8 @@ namespace Selsanex.CloudPayroll
             while (this.objZkeeper.SSR_GetGeneralLogData(this.gAttendanceDevice.Id, out sEnrollNumber, out idwVerifyMode, out idwInOutMode, out idwYear, out idwMonth, out idwDay, out idwHour, out idwMinute, out idwSecond, ref idwWorkcode))
             {
                ++cur;
+               try
+               {
                
                DateTime logDate = new DateTime(idwYear, idwMonth, idwDay, idwHour, idwMinute, idwSecond);
 
@@ -291,6 +293,11 @@ namespace Selsanex.CloudPayroll
                      this.deviceLogs.Remove(deviceLog);
                   }
                }
+               }
+               catch (Exception recordEx)
+               {
+                  logic.getLog().Log(LogLevel.Info, "Method: Load_DoWork Exception: " + recordEx.Message + Environment.NewLine + "Inner: " + recordEx.InnerException?.ToString());
+               }
                // Reports the running count of records read, not a percentage, and the progress bar
                // value is set straight from it.
                this.load.ReportProgress(cur);
@@ -317,7 +324,7 @@ namespace Selsanex.CloudPayroll
          this.userLoad.RunWorkerAsync();
       }
 
-      private void UserLoad_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => CMessage.Show("User info uploaded to Attendance Device!");
+      private void UserLoad_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => CMessage.Show(e.Error == null ? "User info uploaded to Attendance Device!" : "User upload failed: " + e.Error.Message);
 
       private void UserLoad_DoWork(object sender, DoWorkEventArgs e)
       {
@@ -329,7 +336,7 @@ namespace Selsanex.CloudPayroll
             string sPassword = "";
             bool bEnabled = false;
             // The device stays disabled while users are written and is enabled again only after
-            // the last one. An exception skips the re-enable and is rethrown to the worker.
+            // the last one. An exception re-enables it and is rethrown to the worker.
             this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, false);
             List<user> users = logic.getUsersForUpload(this.gCompany);
             int cnt = 0;
@@ -354,6 +361,8 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception exception)
          {
+            if (this.objZkeeper != null && this.gAttendanceDevice != null)
+               this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, true);
             throw exception;
          }
       }
