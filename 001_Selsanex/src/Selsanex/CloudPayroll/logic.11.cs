@@ -255,7 +255,7 @@ namespace Selsanex.CloudPayroll
                             clockintime = t.ClockedIn, clockouttime = t.ClockedOut,
                             OrigClockInTime = t.ClockedIn, OrigClockOutTime = t.ClockedOut,
                             dateid = t.ClockedIn.Date,
-                            hoursworked = t.Hoursworked, totalworked = t.Totalworked, overtimeAmount = t.Overtimeworked,
+                            hoursworked = t.Hoursworked, totalworked = t.Totalworked, overtimeworked = t.Overtimeworked,
                             userid = user.userId,
                             modifiedBy = t.ModifiedBy
                         };
