@@ -33,7 +33,7 @@ namespace Selsanex.CloudPayroll
 						dateid = t.ClockedIn.Date,
 						hoursworked = t.Hoursworked,
 						totalworked = t.Totalworked,
-						overtimeAmount = t.Overtimeworked,
+						overtimeworked = t.Overtimeworked,
 						userid = u.userId,
 						HoursAdjusted = default(decimal),
 						LunchHourAdjusted = default(decimal),
