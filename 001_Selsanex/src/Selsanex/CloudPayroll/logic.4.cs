@@ -132,14 +132,14 @@ namespace Selsanex.CloudPayroll
                         if (InventoryDelivery == "Yes")
                         {
                             if (it.deliveryAmount < 0 && gSaleTransaction.transactionStatus == "Refund" && gSaleTransaction.cancelled == "Yes")
-                                inventory = (it.deliveryAmount < 0 ? it.deliveryAmount * decRemover : it.deliveryAmount) * defInventoryQuantity;
+                                inventory = it.deliveryAmount < 0 ? it.deliveryAmount * decRemover : it.deliveryAmount;
                             else
                                 inventory = it.deliveryAmount;
                         }
                         else
                         {
                             if (it.quantityTendered < 0 && gSaleTransaction.transactionStatus == "Refund" && gSaleTransaction.cancelled == "Yes")
-                                inventory = (it.quantityTendered < 0 ? it.quantityTendered * decRemover : it.quantityTendered) * defInventoryQuantity;
+                                inventory = it.quantityTendered < 0 ? it.quantityTendered * decRemover : it.quantityTendered;
                             else
                                 inventory = it.quantityTendered;
                         }
