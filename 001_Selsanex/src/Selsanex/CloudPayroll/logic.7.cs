@@ -48,10 +48,10 @@ namespace Selsanex.CloudPayroll
                 using (SelsanexDb gDB = new SelsanexDb(getConnection()))
                 {
                     // Both bounds are cut to midnight. A start later in the day still includes
-                    // that whole day, but entries after 00:00 on the end day fall outside the
-                    // range.
+                    // that whole day, and the end day is included up to its last moment.
+                    DateTime endExclusive = end.Date.AddDays(1);
                     var c = from k in gDB.systemLogs
-                            where k.dateLogged >= start.Date && k.dateLogged <= end.Date
+                            where k.dateLogged >= start.Date && k.dateLogged < endExclusive
                             select k;
                     return c.ToList();
                 }
@@ -147,7 +147,7 @@ namespace Selsanex.CloudPayroll
         {
             try
             {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
+                using (SelsanexDb gDB = new SelsanexDb(getConnection()))
                 using (var command = gDB.Database.Connection.CreateCommand())
                 {
                     // A command built from the context's connection needs that connection open, so
@@ -168,7 +168,7 @@ namespace Selsanex.CloudPayroll
         {
             try
             {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
+                using (SelsanexDb gDB = new SelsanexDb(getConnection()))
                 using (var command = gDB.Database.Connection.CreateCommand())
                 {
                     gDB.Database.Connection.Open();
@@ -396,7 +396,7 @@ namespace Selsanex.CloudPayroll
         {
             try
             {
-                SelsanexDb gDB = new SelsanexDb(getConnection());
+                using (SelsanexDb gDB = new SelsanexDb(getConnection()))
                 using (var command = gDB.Database.Connection.CreateCommand())
                 {
                    
