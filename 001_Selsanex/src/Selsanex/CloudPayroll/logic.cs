@@ -399,8 +399,10 @@ namespace Selsanex.CloudPayroll
             try
             {
                 SelsanexDb db = new SelsanexDb(getConnection());
+                DateTime yearStart = new DateTime(year, 1, 1);
                 DateTime? maxDate = db.userPayrollSummaries
-                    .Where(u => u.userid == payrollSummary.userid && payrollSummary.dateStart != u.dateStart)
+                    .Where(u => u.userid == payrollSummary.userid && payrollSummary.dateStart != u.dateStart
+                        && u.dateStart < payrollSummary.dateStart && u.dateEnd >= yearStart)
                     .Max(m => m.dateStart);
                 userPayrollSummary maxPayroll = db.userPayrollSummaries
                     .Where(u => u.userid == payrollSummary.userid && maxDate == u.dateStart)
