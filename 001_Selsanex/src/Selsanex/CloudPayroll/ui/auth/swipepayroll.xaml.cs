@@ -26,6 +26,7 @@ namespace Selsanex.CloudPayroll.ui.auth
     public partial class SwipePayroll : MetroWindow
     {
         System.Windows.Controls.PasswordBox gTextOnFocus;
+        bool gReshown;
         Brush back;
         public Company gCompany { get; set; }
         /// <summary>
@@ -93,9 +94,9 @@ namespace Selsanex.CloudPayroll.ui.auth
                     Lbltime.Text = DateTime.Now.ToString("hh:mm:ss tt");
                     txtTitleTime.Text = DateTime.Now.ToString("dddd") + ", " + DateTime.Now.ToString("MMMM") + " " + DateTime.Now.ToString("dd") + ", " + DateTime.Now.ToString("yyyy");
                 });
-                // Runs for the lifetime of the task, refreshing once a second. It stops only when
-                // an exception escapes the loop.
-                while (true)
+                // Runs while the window is loaded, refreshing once a second. It stops when the
+                // window unloads or an exception escapes the loop.
+                while (this.Dispatcher.Invoke(() => this.IsLoaded))
                 {
                     this.Dispatcher.Invoke(action);
                     Thread.Sleep(1000);
@@ -190,10 +191,14 @@ namespace Selsanex.CloudPayroll.ui.auth
                 }
                 else if (e.Key == Key.Escape)
                 {
-                    // ShowDialog blocks this handler until the window closes, so the password box
-                    // gets focus only after that.
-                    this.Hide();
-                    this.ShowDialog();
+                    // On the first press ShowDialog blocks this handler until the window closes, so
+                    // the password box gets focus only after that.
+                    if (!gReshown)
+                    {
+                        gReshown = true;
+                        this.Hide();
+                        this.ShowDialog();
+                    }
                     txtPassword.Focus();
                 }
             }
