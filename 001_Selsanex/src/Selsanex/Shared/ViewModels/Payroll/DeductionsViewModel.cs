@@ -248,7 +248,8 @@ namespace Selsanex.Shared.ViewModels.Payroll
                 SalaryDeductionPayment.userId = u.userId;
 
                 // The grid is reloaded only after the save, so it shows the stored entry.
-                PayrollLogic.createUpdateUserLoan(SalaryDeductionPayment);
+                if (!PayrollLogic.createUpdateUserLoan(SalaryDeductionPayment))
+                    throw new InvalidOperationException("the database did not store it");
 
                 updateSalaryDeductionsGrid();
 
@@ -281,12 +282,17 @@ namespace Selsanex.Shared.ViewModels.Payroll
                     SalaryDeductionPayment = new userPayment();
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                showSaveError(ex);
                 
             }
             
         }
+        /// <summary>
+        /// In its own method, so the message box assembly is loaded only when a save fails.
+        /// </summary>
+        private static void showSaveError(Exception ex) => NorraZo.CMessage.Show("The deduction could not be saved: " + ex.Message);
         private void NewDeductionCommand_Click()
         {
             //Update user list
