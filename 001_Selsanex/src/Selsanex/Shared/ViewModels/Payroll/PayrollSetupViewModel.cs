@@ -127,7 +127,7 @@ namespace Selsanex.Shared.ViewModels.Payroll
                 if (Equals(IsEmployee, value)) return;
                 // Only turning this on changes dedType; turning it off is done by turning the
                 // other option on.
-                if (value)
+                if (value && SelectedPayrollDeduction != null)
                     SelectedPayrollDeduction.dedType = "Deduction";
 
             }
@@ -145,7 +145,7 @@ namespace Selsanex.Shared.ViewModels.Payroll
             set
             {
                 if (Equals(IsEmployer, value)) return;
-                if (value)
+                if (value && SelectedPayrollDeduction != null)
                     SelectedPayrollDeduction.dedType = "Contribution";
             }
         }
@@ -168,7 +168,7 @@ namespace Selsanex.Shared.ViewModels.Payroll
                     // A placeholder of 1 makes the getter read true until the real amount is
                     // entered. The other flag is then cleared.
                     gPayrollDeduction.percentage = 1;
-                    IsDollar = false;
+                    gPayrollDeduction.dollar = decimal.Zero;
                 }
             }
         }
@@ -186,10 +186,10 @@ namespace Selsanex.Shared.ViewModels.Payroll
             {
                 if (Equals(IsDollar, value)) return;
 
-                if (value)
+                if (value && gPayrollDeduction != null)
                 {
                     gPayrollDeduction.dollar = 1;
-                    IsPercentage = false;
+                    gPayrollDeduction.percentage = decimal.Zero;
                 }
             }
         }
@@ -214,10 +214,11 @@ namespace Selsanex.Shared.ViewModels.Payroll
                 if (gPayrollDeduction == null)
                     gPayrollDeduction = new payrollDeduction();
 
-                // The value is written only to the field whose flag is on; the other field is
-                // zeroed.
-                gPayrollDeduction.dollar = IsDollar ? value : decimal.Zero;
-                gPayrollDeduction.percentage = IsPercentage ? value : decimal.Zero;
+                // The value goes to dollar in dollar mode and to percentage otherwise; the other
+                // field is zeroed.
+                bool dollarMode = IsDollar;
+                gPayrollDeduction.dollar = dollarMode ? value : decimal.Zero;
+                gPayrollDeduction.percentage = dollarMode ? decimal.Zero : value;
             }
         }
 
