@@ -38,8 +38,6 @@ namespace Selsanex.Database.Migrations
         {
             DropForeignKey("dbo.UserSaleSession", "userId", "dbo.user");
             DropForeignKey("dbo.payrollLogSummary", "userid", "dbo.user");
-            DropForeignKey("dbo.UserTransaction", "DelClerkId", "dbo.user");
-            DropForeignKey("dbo.UserTransaction", "clerkId", "dbo.user");
             DropIndex("dbo.payrollLogSummary", new[] { "userid" });
             DropIndex("dbo.UserSaleSession", new[] { "userId" });
         }
