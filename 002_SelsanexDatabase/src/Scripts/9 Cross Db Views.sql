@@ -295,11 +295,11 @@ tp.DepartmentCode TaskCode, tp.Department Task, tp.hourlyrate TaskRate
 ,[overtimeAmount]      ,[bonusAmount],[totalAmount],[approved],[modified],[modifiedBy],[OrigClockInTime]
 ,[OrigClockOutTime],[HoursAdjusted],[LunchHourAdjusted],[TotalHours],
 coalesce(TotalHours*cp.hourlyrate + TotalHours * lp.hourlyrate,0) GrossPayout,
-coalesce(TotalHours*tp.hourlyrate + TotalHours * tp.hourlyrate,0) TaskGrossPayout
+coalesce(TotalHours*tp.hourlyrate,0) TaskGrossPayout
 from userPayroll up 
 left outer join PayrollDepartment lp on up.DepartmentCode = lp.DepartmentCode
 left outer join TaskType tt on lp.TaskTypeId = tt.Id
-left outer join PayrollDepartment cp on substring(lp.DepartmentCode,1,CHARINDEX('-',lp.departmentcode)-1) = cp.DepartmentCode
+left outer join PayrollDepartment cp on substring(lp.DepartmentCode,1,nullif(CHARINDEX('-',lp.departmentcode),0)-1) = cp.DepartmentCode
 and cp.IsTaskDepartment is null
 left outer join PayrollDepartment tp on up.TaskCode = tp.DepartmentCode
 GO
