@@ -31,6 +31,7 @@ namespace Selsanex.Database.Migrations
             DropForeignKey("dbo.ProductIngredient", "ingredientId", "dbo.Product");
             DropIndex("dbo.ProductIngredient", new[] { "ingredientId" });
             DropIndex("dbo.ProductIngredient", new[] { "productId" });
+            Sql("update ProductIngredient set productdescription = ingredientDescription");
             DropColumn("dbo.ProductIngredient", "ingredientDescription");
         }
         
