@@ -10,6 +10,7 @@ namespace Selsanex.Database.Migrations
             DropForeignKey("dbo.ProductModifier", "productId", "dbo.Product");
             AddColumn("dbo.ProductModifier", "modifierDescription", c => c.String());
             AddColumn("dbo.ProductModifier", "Product_productId", c => c.Int(nullable: false));
+            Sql("UPDATE dbo.ProductModifier SET Product_productId = productId");
             CreateIndex("dbo.ProductModifier", "modifierId");
             CreateIndex("dbo.ProductModifier", "Product_productId");
             AddForeignKey("dbo.ProductModifier", "modifierId", "dbo.Product", "productId");
