@@ -127,8 +127,8 @@ namespace Selsanex.Database.Models
         public string TransactionId { get; set; }
         public string DateTime { get; set; }
         public string PaymentStatus { get; set; }
-        public OnlineOrderCustomer Customer { get; }
-        public ICollection<OnlineOrderItem> OrderItems { get; }
+        public OnlineOrderCustomer Customer { get; set; }
+        public ICollection<OnlineOrderItem> OrderItems { get; set; }
     }
 
     public class OnlineOrderCustomer
