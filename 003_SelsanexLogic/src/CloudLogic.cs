@@ -51,6 +51,7 @@ namespace Selsanex.Logic
             // no end date only startDate's day is covered, e.g. start 3 Mar gives [3 Mar, 4 Mar).
             if(endDate.HasValue) endDate=endDate.Value.AddDays(1); else endDate = startDate.AddDays(1);
             List<TimeLogView> logs = new List<TimeLogView>();
+            using (db)
             using (var command = db.Database.Connection.CreateCommand())
             {
                 // Rows are grouped per employee per calendar day (style 105 gives dd-mm-yyyy), so
@@ -92,10 +93,10 @@ namespace Selsanex.Logic
                 endParam.ParameterName = "@endDate";
                 endParam.Value = endDate.Value.Date;
                 command.Parameters.Add(endParam);
-                // The connection is opened manually here and is not closed or disposed in this
-                // method.
+                // The connection is opened manually here and is released when the context is
+                // disposed at the end of this method.
                 db.Database.Connection.Open();
-                var reader = command.ExecuteReader();
+                using (var reader = command.ExecuteReader())
                 while(reader.Read())
                 {
                     var list = new TimeLogView()
