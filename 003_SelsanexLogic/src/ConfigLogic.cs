@@ -647,7 +647,7 @@ namespace Selsanex.Logic
         {
             try
             {
-                // isRunning is reset only on the success path below.
+                // isRunning is reset on both the success and the failure path below.
                 Selsanex.Database.Properties.Settings.Default.isRunning = true;
                 List<string> scripts = new List<string>();
                 // Expects at least four comma-separated fields: index 1 is the folder, 2 a day
@@ -710,6 +710,7 @@ namespace Selsanex.Logic
             catch (Exception ex)
             {
                 Selsanex.Core.logging.writeLog("systemBackup", ex, null);
+                Selsanex.Database.Properties.Settings.Default.isRunning = false;
                 return false;
             }
 
@@ -794,6 +795,7 @@ namespace Selsanex.Logic
             catch (Exception ex)
             {
                 Selsanex.Core.logging.writeLog("differentialBackup", ex, null);
+                Selsanex.Database.Properties.Settings.Default.isRunning = false;
                 return false;
             }
 
