@@ -260,9 +260,9 @@ namespace Selsanex.Logic
                             tr.quantityTransferred = tr.quantityTransferred * multiplier;
 
                         var product = Products.FirstOrDefault(d => d.productId == tr.productId);
-                        // These fields are nullable, and null minus or plus a number stays null. A
-                        // location with no stored figure therefore stays empty, whereas
-                        // TransferProduct counts null as 0.
+                        // These fields are nullable, and null minus a number stays null. A source
+                        // with no stored figure therefore stays empty, whereas a destination here
+                        // and TransferProduct count null as 0.
                         if (tr.trasferredFrom == TransferLocation.Shelf)
                             product.quantity = product.quantity - tr.quantityTransferred;
                         else if (tr.trasferredFrom == TransferLocation.Backroom)
@@ -281,16 +281,16 @@ namespace Selsanex.Logic
                         }
 
                         if (tr.trasferredTo == TransferLocation.Shelf)
-                            product.quantity = product.quantity + tr.quantityTransferred;
+                            product.quantity = (product.quantity ?? 0) + tr.quantityTransferred;
                         else if (tr.trasferredTo == TransferLocation.Backroom)
-                            product.totalBackroom = product.totalBackroom + tr.quantityTransferred;
+                            product.totalBackroom = (product.totalBackroom ?? 0) + tr.quantityTransferred;
                         else if (tr.trasferredTo == TransferLocation.Warehouse)
-                            product.totalWarehouseQuantity = product.totalWarehouseQuantity + tr.quantityTransferred;
+                            product.totalWarehouseQuantity = (product.totalWarehouseQuantity ?? 0) + tr.quantityTransferred;
                         else
                         {
                             var pl = product.ProductLocations.Where(d => d.InventoryLocation.InvLocation == tr.trasferredTo).FirstOrDefault();
                             if (pl != null)
-                                pl.Quantity = pl.Quantity + tr.quantityTransferred;
+                                pl.Quantity = (pl.Quantity ?? 0) + tr.quantityTransferred;
                         }
 
                         // Shrinkage always comes off the shelf figure, whatever the source or
@@ -479,7 +479,7 @@ namespace Selsanex.Logic
                 if (gLocation.Id > 0)
                 {
 
-                    db.InventoryLocations.Remove(gLocation);
+                    db.InventoryLocations.Remove(db.InventoryLocations.Find(gLocation.Id));
                     db.SaveChanges();
 
                 }
