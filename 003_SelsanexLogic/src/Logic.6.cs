@@ -24,6 +24,7 @@ namespace Selsanex.Logic
                 };
 
                 var company = new Selsanex.Database.Db.Company();
+                using (con)
                 using (var cmd = new SqlCommand())
                 {
                     cmd.Connection = con;
@@ -33,7 +34,7 @@ namespace Selsanex.Logic
                     var sql = @"select companyId, licenseKey, companyname, CompanyStreet1, CompanyStreet2, CompanyParish, CompanyGctNo, CompanyPhone, CompanyEmail, generalNote from company where iscurrent = 'Yes'";
                     cmd.CommandText = sql;
                     con.Open();
-                    var re = await cmd.ExecuteReaderAsync();
+                    using (var re = await cmd.ExecuteReaderAsync())
                     // LicenseKey is parsed with Guid.Parse, so a null or malformed key throws, and
                     // the catch then returns an empty Company.
                     while (re.Read())
@@ -91,6 +92,7 @@ namespace Selsanex.Logic
                 };
 
                 var timeOffs = new TimeOff();
+                using (con)
                 using (var cmd = new SqlCommand())
                 {
                     cmd.Connection = con;
@@ -107,7 +109,7 @@ namespace Selsanex.Logic
                     cmd.Parameters.AddWithValue("@year", year);
                     cmd.Parameters.AddWithValue("@timeOff", (object)timeOff ?? DBNull.Value);
                     con.Open();
-                    var re = cmd.ExecuteReader();
+                    using (var re = cmd.ExecuteReader())
                     // At most one row is expected because of the grouping; if several came back,
                     // the last one read would win.
                     while (re.Read())

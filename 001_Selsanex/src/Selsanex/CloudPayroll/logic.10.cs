@@ -483,6 +483,7 @@ namespace Selsanex.CloudPayroll
                 SelsanexDb db = new SelsanexDb(getConnection());
                 var timeOffTaken = new TimeOff();
                
+                using (db)
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     //Get all for a specific type and user
@@ -497,7 +498,7 @@ namespace Selsanex.CloudPayroll
                     command.Parameters.Add(timeOffParameter);
 
                     db.Database.Connection.Open();
-                    var reader = command.ExecuteReader();
+                    using (var reader = command.ExecuteReader())
                     // When several rows come back, the last one read is kept. When none come back,
                     // an empty TimeOff is returned.
                     while (reader.Read())
