@@ -240,7 +240,7 @@ namespace Selsanex.Logic
                             dateid = t.ClockedIn.Date,
                             hoursworked = t.Hoursworked,
                             totalworked = t.Totalworked,
-                            overtimeAmount = t.Overtimeworked,
+                            overtimeworked = t.Overtimeworked,
                             userid = us.userId,
                             modifiedBy = t.ModifiedBy,
                             HoursAdjusted = 0,
@@ -248,15 +248,14 @@ namespace Selsanex.Logic
                         };
 
                         // These fallbacks only matter for overtimeworked. The two adjustments are
-                        // already set to 0 just above, and overtimeworked is not set in the
-                        // initializer, so it falls back to 0 here.
+                        // already set to 0 just above, and overtimeworked falls back to 0 here
+                        // when no overtime figure was imported.
                         userRol.HoursAdjusted = userRol.HoursAdjusted ?? 0;
                         userRol.LunchHourAdjusted = userRol.LunchHourAdjusted ?? 0;
                         userRol.overtimeworked = userRol.overtimeworked ?? 0;
 
-                        // Because overtimeworked is 0 at this point, TotalHours here equals
-                        // hoursworked minus the adjustments. The imported overtime figure goes
-                        // into overtimeAmount, not into the hours.
+                        // TotalHours here equals hoursworked plus the imported overtime hours,
+                        // minus the adjustments.
                         userRol.TotalHours = userRol.hoursworked + userRol.overtimeworked - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
 
                         userRols.Add(userRol);
@@ -317,7 +316,7 @@ namespace Selsanex.Logic
                         dateid = t.ClockedIn.Date,
                         hoursworked = t.Hoursworked,
                         totalworked = t.Totalworked,
-                        overtimeAmount = t.Overtimeworked,
+                        overtimeworked = t.Overtimeworked,
                         userid = us.userId,
                         modifiedBy = t.ModifiedBy,
                         HoursAdjusted = 0,
