@@ -13,7 +13,7 @@ namespace Selsanex.Logic
         {
             try
             {
-                SqlConnection conn = new SqlConnection{ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true)};
+                using (SqlConnection conn = new SqlConnection{ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true)})
                 using (SqlCommand cmd = new SqlCommand()){
                     cmd.Connection = conn;
                     string stm = "INSERT INTO userPayrollYTD(USERID, payrollYear, description, PayrollId ,amountYTD)";
@@ -184,8 +184,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) };
                 List<liYTD> YTD = new List<liYTD>();
+                using (SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) })
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     cmd.Connection = conn;
@@ -195,12 +195,12 @@ namespace Selsanex.Logic
                     cmd.Parameters.AddWithValue("@end", (object)end ?? DBNull.Value);
                     cmd.Parameters.AddWithValue("@userid", (object)userid ?? DBNull.Value);
                     conn.Open();
-                    SqlDataReader rd = cmd.ExecuteReader();
+                    using (SqlDataReader rd = cmd.ExecuteReader())
                     while (rd.Read()){
                         liYTD li = new liYTD();
-                        li.payrollYear = (int?)rd[0];
-                        li.description = (string)rd[1];
-                        li.amountYTD = (decimal?)rd[2];
+                        li.payrollYear = rd.IsDBNull(0) ? (int?)null : (int?)rd[0];
+                        li.description = rd.IsDBNull(1) ? null : (string)rd[1];
+                        li.amountYTD = rd.IsDBNull(2) ? (decimal?)null : (decimal?)rd[2];
                         YTD.Add(li);
                     }
                     return YTD;

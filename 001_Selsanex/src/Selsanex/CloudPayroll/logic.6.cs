@@ -347,6 +347,7 @@ namespace Selsanex.CloudPayroll
             try
             {
                 var db = new SelsanexDb(getConnection());
+                using (db)
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     // The year comes from dateEnd, so a summary without dateEnd fails here and the
@@ -635,6 +636,7 @@ namespace Selsanex.CloudPayroll
 
                 List<liYTD> li = new List<liYTD>();
 
+                using (db)
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     // The columns are read back by position, so their order here must stay
@@ -646,15 +648,15 @@ namespace Selsanex.CloudPayroll
                     addParameter(command, "@userid", userid);
 
                     db.Database.Connection.Open();
-                    var res = command.ExecuteReader();
+                    using (var res = command.ExecuteReader())
 
                     while (res.Read())
                     {
                         liYTD t = new liYTD()
                         {
-                            payrollYear = (int)res[0],
-                            description = (string)res[1],
-                            amountYTD = (decimal?)res[2]
+                            payrollYear = res.IsDBNull(0) ? (int?)null : (int)res[0],
+                            description = res.IsDBNull(1) ? null : (string)res[1],
+                            amountYTD = res.IsDBNull(2) ? (decimal?)null : (decimal?)res[2]
                         };
                         li.Add(t);
                     }
