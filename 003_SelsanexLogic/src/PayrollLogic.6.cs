@@ -239,6 +239,7 @@ namespace Selsanex.Logic
             try
             {
                 var connection = new SqlConnection() {ConnectionString = logic.getConnection(DatabaseConnectionType.Database, true).Trim()};
+                using (connection)
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     connection.Open();
@@ -279,6 +280,7 @@ namespace Selsanex.Logic
             {
                 var xDevice = new SqlConnection() {ConnectionString = logic.getConnection(DatabaseConnectionType.Database, true) };
                 List<BiometricAttendance> attendance = new List<BiometricAttendance>();
+                using (xDevice)
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     cmd.Connection = xDevice;
@@ -288,7 +290,7 @@ namespace Selsanex.Logic
                     cmd.Parameters.Add("@start", SqlDbType.DateTime).Value = start.Date;
                     cmd.Parameters.Add("@end", SqlDbType.DateTime).Value = end.Date;
                     xDevice.Open();
-                    var reader = cmd.ExecuteReader();
+                    using (var reader = cmd.ExecuteReader())
                     while (reader.Read())
                     {
                         var obj = new BiometricAttendance()
@@ -509,6 +511,7 @@ namespace Selsanex.Logic
                     statements.Add(new KeyValuePair<string, userDeduction>("update userpayment set totalpayment = (select sum(amount) from userdeduction where userid = userpayment.userid and deductiondesc = userpayment.loandescription) where userid = @userid and loandescription = @loandescription", l));
                     statements.Add(new KeyValuePair<string, userDeduction>("update userpayment set balance = loantotal - totalpayment where userid = @userid and loandescription = @loandescription", l));
                 });
+                using (selsanexdb)
                 using (var cmd = selsanexdb.Database.Connection.CreateCommand())
                 {
                     selsanexdb.Database.Connection.Open();

@@ -50,7 +50,8 @@ namespace Selsanex.CloudPayroll
                 cmd.Parameters.AddWithValue("@end", end.Date);
 
                 con.Open();
-                var reader = cmd.ExecuteReader();
+                using (con)
+                using (var reader = cmd.ExecuteReader())
 
                 while (reader.Read())
                 {
