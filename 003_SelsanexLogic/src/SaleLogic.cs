@@ -299,6 +299,7 @@ namespace Selsanex.Logic
 
                 List<SnapshotActivity> an = new List<SnapshotActivity>();
                 
+                using (sc)
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     cmd.Connection = sc;
@@ -311,7 +312,7 @@ namespace Selsanex.Logic
                     // it.
                     cmd.Parameters.AddWithValue("@year", (object)year ?? DBNull.Value);
                     sc.Open();
-                    SqlDataReader dr = cmd.ExecuteReader();
+                    using (SqlDataReader dr = cmd.ExecuteReader())
                     while (dr.Read())
                     {
                         SnapshotActivity sa = new SnapshotActivity();
