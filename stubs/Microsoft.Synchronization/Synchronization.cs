@@ -42,7 +42,8 @@ namespace Microsoft.Synchronization.Data
 {
     public enum DbSyncCreationOption
     {
-        Create
+        Create,
+        CreateOrUseExisting
     }
 
     public enum DbConflictType

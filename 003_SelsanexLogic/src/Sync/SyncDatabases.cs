@@ -44,7 +44,7 @@ namespace Selsanex.Logic.Sync
             clientProvision.PopulateFromScopeDescription(scopeDesc);
             // Tables missing on this side are created from the description when the scope is
             // applied.
-            clientProvision.SetCreateTableDefault(DbSyncCreationOption.Create);
+            clientProvision.SetCreateTableDefault(DbSyncCreationOption.CreateOrUseExisting);
 
             clientProvision.Apply();
         }
