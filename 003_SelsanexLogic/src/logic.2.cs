@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Entity;
+using System.Data.Entity.Migrations;
 using System.Linq;
 using System.Runtime.CompilerServices;
 
@@ -191,11 +192,11 @@ namespace Selsanex.Logic
             {
                 using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
-                    // Every payment is added as a new row, even one that already has an id,
-                    // despite the method name.
+                    // Each payment updates the row with the same key, or is added as a new row
+                    // when none exists.
                     payments.ForEach(p =>
                     {
-                        jam.ExpensePayments.Add(p);
+                        jam.ExpensePayments.AddOrUpdate(p);
                     });
                     jam.SaveChanges();
                 }
@@ -215,8 +216,8 @@ namespace Selsanex.Logic
                 using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
 
-                    // Always inserts; there is no update path here.
-                    jam.ExpensePayments.Add(p);
+                    // Updates the row with the same key, or adds a new row when none exists.
+                    jam.ExpensePayments.AddOrUpdate(p);
                     jam.SaveChanges();
                 }
                 return true;
@@ -272,10 +273,10 @@ namespace Selsanex.Logic
         public static void createUpdateReportSchedule(ReportSchedule reportschedule) {
             try
             {
-                // Always adds a new row, so passing an existing schedule inserts it again rather
-                // than updating it; failures are only logged and the caller gets no result.
+                // Updates the row with the same key, or adds a new row when none exists;
+                // failures are only logged and the caller gets no result.
                 var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
-                jam.ReportSchedules.Add(reportschedule);
+                jam.ReportSchedules.AddOrUpdate(reportschedule);
                 jam.SaveChanges();
             }
             catch (Exception e)
