@@ -312,15 +312,22 @@ namespace Selsanex.Logic
                 }
                 // When ExtendSale is "Yes", the isSideA setting is flipped before a second Sale
                 // connection is opened, so that query reads the other side's sales. The flag is
-                // not switched back afterwards, which means every later getConnection call sees
-                // the toggled value.
+                // switched back once that query finishes, so later getConnection calls see the
+                // original value.
                 if (Selsanex.Database.Properties.Settings.Default.ExtendSale == "Yes")
                 {
                     Selsanex.Database.Properties.Settings.Default.isSideA = Selsanex.Database.Properties.Settings.Default.isSideA ? false : true;
+                    try
+                    {
                     using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                     {
                         DateTime date = DateTime.Now.AddDays(-60);
                         sideSales = obj1Context.ProductSaleViews.Where(s => s.orderDate >= date).ToList();
+                    }
+                    }
+                    finally
+                    {
+                        Selsanex.Database.Properties.Settings.Default.isSideA = !Selsanex.Database.Properties.Settings.Default.isSideA;
                     }
                 }
 
@@ -378,8 +385,9 @@ namespace Selsanex.Logic
             try
             {
                 List<ProductActivityView> lpa = new List<ProductActivityView>();
-                // The connection is not in a using block and is not closed on the success path.
-                SqlConnection obj1Connection = new SqlConnection();
+                // The connection is in a using block and is closed on every path.
+                using (SqlConnection obj1Connection = new SqlConnection())
+                {
                 obj1Connection.ConnectionString = getConnection(DatabaseConnectionType.Database);
                 using (SqlCommand obj1Command = new SqlCommand())
                 {
@@ -408,7 +416,7 @@ namespace Selsanex.Logic
                         sql += " where activitydate between '" + start.Value.ToString("dd-MMM-yyyy") + "' and '" + end.Value.AddDays(1).ToString("dd-MMM-yyyy") + "'";
                     obj1Command.CommandText = sql;
                     obj1Connection.Open();
-                    SqlDataReader obj1DataReader = obj1Command.ExecuteReader();
+                    using (SqlDataReader obj1DataReader = obj1Command.ExecuteReader())
                     while (obj1DataReader.Read())
                     {
                         // Every column is checked for DBNull before it is converted. A null
@@ -429,6 +437,7 @@ namespace Selsanex.Logic
                         });
                     }
 
+                }
                 }
                 return lpa;
             }

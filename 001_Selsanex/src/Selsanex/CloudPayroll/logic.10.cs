@@ -259,7 +259,7 @@ namespace Selsanex.CloudPayroll
             try
             {
                 List<ProductActivityView> activities = new List<ProductActivityView>();
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var command = db.Database.Connection.CreateCommand())
                 {
 
@@ -284,7 +284,7 @@ namespace Selsanex.CloudPayroll
 
                     command.CommandText = query;
                     db.Database.Connection.Open();
-                    var reader = command.ExecuteReader();
+                    using (var reader = command.ExecuteReader())
                     while (reader.Read())
                     {
                         // Null columns fall back to defaults: the requested productId, the current
