@@ -501,7 +501,7 @@ namespace Selsanex.Logic
                     end = DateTime.Now;
                 }
                 // Both bounds are inclusive.
-                var list = db.ProductSaleViews.Where(s => s.orderDate >= start && s.orderDate <= end).ToList();
+                var list = db.ProductSaleViews.Where(s => s.orderDate >= start && (end == null || s.orderDate <= end)).ToList();
                 return list;
             }
             catch(Exception)

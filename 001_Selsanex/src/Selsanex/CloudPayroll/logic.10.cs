@@ -393,7 +393,7 @@ namespace Selsanex.CloudPayroll
                     start = DateTime.Now.AddMonths(-3);
                     end = DateTime.Now;
                 }
-                var records = db.ProductSaleViews.Where(s => s.orderDate >= start && s.orderDate <= end).ToList();
+                var records = db.ProductSaleViews.Where(s => s.orderDate >= start && (end == null || s.orderDate <= end)).ToList();
                 return records;
             }
             catch (Exception)
