@@ -245,6 +245,7 @@ namespace Selsanex.Logic
 
 
                 List<PopularItems> li = new List<PopularItems>();
+                using (con)
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     cmd.Connection = con;
@@ -253,7 +254,7 @@ namespace Selsanex.Logic
                     // even when ties would give more.
                     string sql = "select * from (select *, ROW_NUMBER() over (order by popularity) roww from ( select productId, barcode, description, total, RANK() over(order by total desc) popularity from ( SELECT productId, barcode, description, sum(quantitytendered) total FROM ProductSaleView WHERE TRANSACTIONDATE >= GETDATE() - 21 AND transactionType != 'Quote' group by productId, description, barcode )t )t1 where popularity <= 21)tt where roww <= 21";
                     cmd.CommandText = sql;
-                    // The connection is opened here but not closed or disposed in this method.
+                    // The connection is opened here and disposed when the using block ends.
                     con.Open();
                     SqlDataReader re = await cmd.ExecuteReaderAsync();
                     while (re.Read())
@@ -289,6 +290,7 @@ namespace Selsanex.Logic
 
                 
                 List<PayablesAging> li = new List<PayablesAging>();
+                using (con)
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     cmd.Connection = con;
