@@ -154,8 +154,8 @@ namespace Selsanex.Logic
             try
             {
                 // This uses the Database connection type, not the Payroll one that the Entity
-                // Framework methods use. The connection is opened but never disposed here.
-                SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) };
+                // Framework methods use. The connection is disposed when the call ends.
+                using (SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) })
                 using (SqlCommand cmd = new SqlCommand())
                 {
                     conn.Open();
@@ -181,7 +181,7 @@ namespace Selsanex.Logic
             try
             {
                 List<payrollSummary> summaries = new List<payrollSummary>();
-                SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) };
+                using (SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) })
 
                 using (SqlCommand cmd = new SqlCommand())
                 {
@@ -194,7 +194,7 @@ namespace Selsanex.Logic
 
                     cmd.CommandText = query;
                     conn.Open();
-                    SqlDataReader sdr = cmd.ExecuteReader();
+                    using (SqlDataReader sdr = cmd.ExecuteReader())
                     while (sdr.Read())
                     {
                         payrollSummary summ = new payrollSummary
@@ -230,7 +230,7 @@ namespace Selsanex.Logic
                 // Dates are turned into the int date codes that payrollend stores.
                 int start = gPeriodStart.Value.FormatDateCode();
                 int end = gPeriodEnd.Value.FormatDateCode();
-                SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) };
+                using (SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) })
 
                 using (SqlCommand cmd = new SqlCommand())
                 {
@@ -244,7 +244,7 @@ namespace Selsanex.Logic
                     cmd.Parameters.AddWithValue("@start", start);
                     cmd.Parameters.AddWithValue("@end", end);
                     conn.Open();
-                    SqlDataReader sdr = cmd.ExecuteReader();
+                    using (SqlDataReader sdr = cmd.ExecuteReader())
                     while (sdr.Read())
                     {
                         payrollSummary summ = new payrollSummary
@@ -279,7 +279,7 @@ namespace Selsanex.Logic
                 // Both dates are required, and a null one ends in an empty list through the catch.
                 int start = gPeriodStart.Value.FormatDateCode();
                 int end = gPeriodEnd.Value.FormatDateCode();
-                SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) };
+                using (SqlConnection conn = new SqlConnection { ConnectionString = logic.getConnection(Core.DatabaseConnectionType.Database, true) })
 
                 using (SqlCommand cmd = new SqlCommand())
                 {
@@ -325,7 +325,7 @@ END";
                     cmd.Parameters.AddWithValue("@start", start);
                     cmd.Parameters.AddWithValue("@end", end);
                     conn.Open();
-                    SqlDataReader sdr = cmd.ExecuteReader();
+                    using (SqlDataReader sdr = cmd.ExecuteReader())
                     while (sdr.Read())
                     {
                         // The reader takes columns by position. Columns 3 to 7 are read as

@@ -205,7 +205,7 @@ namespace Selsanex.CloudPayroll
             try
             {
                 List<payrollSummary> summaries = new List<payrollSummary>();
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var cmd = db.Database.Connection.CreateCommand())
                 {
                     // Grouping is on the raw PayrollCycle, so a null cycle and an empty cycle form
@@ -217,7 +217,7 @@ namespace Selsanex.CloudPayroll
                     cmd.CommandText = sql;
                     addParameter(cmd, "@companyId", gCompany.CompanyId);
                     db.Database.Connection.Open();
-                    var re = cmd.ExecuteReader();
+                    using (var re = cmd.ExecuteReader())
 
                     while (re.Read())
                     {
@@ -254,7 +254,7 @@ namespace Selsanex.CloudPayroll
                 int start = Extensions.FormatDateCode(gPeriodStart.Value);
                 int end = Extensions.FormatDateCode(gPeriodEnd.Value);
 
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var cmd = db.Database.Connection.CreateCommand())
                 {
                     // Both ends of the between are inclusive. Periods are chosen by their end code
@@ -267,7 +267,7 @@ namespace Selsanex.CloudPayroll
                     addParameter(cmd, "@end", end);
                     addParameter(cmd, "@companyId", gCompany.CompanyId);
                     db.Database.Connection.Open();
-                    var re = cmd.ExecuteReader();
+                    using (var re = cmd.ExecuteReader())
 
                     while (re.Read())
                     {
@@ -299,7 +299,7 @@ namespace Selsanex.CloudPayroll
                 int start = Extensions.FormatDateCode(gPeriodStart.Value);
                 int end = Extensions.FormatDateCode(gPeriodEnd.Value);
 
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var cmd = db.Database.Connection.CreateCommand())
                 {
                     // The pivot column list is built at run time from every distinct non-empty
@@ -344,7 +344,7 @@ namespace Selsanex.CloudPayroll
                     addParameter(cmd, "@end", end);
                     addParameter(cmd, "@companyId", companyId);
                     db.Database.Connection.Open();
-                    var re = cmd.ExecuteReader();
+                    using (var re = cmd.ExecuteReader())
 
                     while (re.Read())
                     {
