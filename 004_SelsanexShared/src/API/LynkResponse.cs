@@ -105,9 +105,8 @@ namespace Selsanex.Shared.API
                 }
                 catch (Exception ex)
                 { Core.logging.writeLog("sendLynkPaymentOrder", ex); return new LynkResponse { status = false, message = getMessage(((int)response.StatusCode).ToString()) }; }
-                // response.Content.ToString() gives a type name, not the body, so this message
-                // falls through to "Request Failed!" unless that name contains "404" or "500".
-                return new LynkResponse { status = response.IsSuccessStatusCode, message = getMessage(response.Content.ToString()) };
+                // On success the message is the response body returned by Lynk.
+                return new LynkResponse { status = response.IsSuccessStatusCode, message = await response.Content.ReadAsStringAsync() };
             }
              return new LynkResponse { status = false, message = "Connect Failed"  }; 
         }
