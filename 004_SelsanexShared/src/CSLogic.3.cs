@@ -236,7 +236,7 @@ namespace Selsanex.Shared
                     });
                 // This is true when any line has a discount above zero, and that includes
                 // discounts set before this method was called.
-                var hasNodiscount = gProductSale.Any(d => d.discount > 0);
+                var hasNodiscount = gProductSale != null && gProductSale.Any(d => d.discount > 0);
                 return hasNodiscount;
             }
             return false;
@@ -311,7 +311,7 @@ namespace Selsanex.Shared
                     tr.accountNum = gClientTransaction.accountNum;
                     tr.outstandingBalance = gClientTransaction.outstandingBalance;
                     tr.loyaltyEarned = gClientTransaction.loyaltyEarned;
-                    tr.availableLoyalty = gSaleClient.availableLoyalty;
+                    tr.availableLoyalty = gSaleClient != null ? gSaleClient.availableLoyalty : tr.availableLoyalty;
                     tr.invoiceId = gSaleTransaction.invoiceId;
                     tr.transactionId = gSaleTransaction.transactionId;
                     tr.orderDate = gSaleTransaction.orderDate;
