@@ -269,10 +269,9 @@ namespace Selsanex.Shared
             {
                 gProductSale.ForEachIn(s => { s.OrderNumber = gSaleTransaction.OrderNumber; s.SessionId = gSaleTransaction.sessionId; s.transactionId = gSaleTransaction.transactionId;     
                     if(gSaleTransaction.invoiceId > 0){
-                        // A leading "-" is stripped only on lines of an invoiced sale. The
-                        // description needs at least two characters here, otherwise the exception
-                        // makes the method return false.
-                        if (s.description.Substring(0, 2).Trim() == "-")
+                        // A leading "-" is stripped only on lines of an invoiced sale. A
+                        // description shorter than two characters is left as it is.
+                        if (s.description != null && s.description.Length >= 2 && s.description.Substring(0, 2).Trim() == "-")
                             s.description = s.description.Substring(2).Trim();
                     }
                 });
