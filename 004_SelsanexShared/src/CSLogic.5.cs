@@ -95,7 +95,7 @@ namespace Selsanex.Shared
                     gSaleTransaction.subTotal = gProductSale.Sum(s => s.sellingPrice);
                     gSaleTransaction.totalTax = gProductSale.Sum(s => s.sellingTax);
                     gSaleTransaction.grandTotal = gProductSale.Sum(s => s.sellingPriceTax);
-                    gSaleTransaction.grandTotal = gSaleTransaction.grandTotal + (gSaleTransaction.serviceCharge ?? 0);
+                    gSaleTransaction.grandTotal = gSaleTransaction.grandTotal + (gSaleTransaction.totalServiceCharge ?? gSaleTransaction.serviceCharge ?? 0);
 
                     if (Settings.Default.ProductDiscount == "Yes")
                     {
@@ -143,9 +143,9 @@ namespace Selsanex.Shared
                         gSaleTransaction.grandTotalFX = gSaleTransaction.grandTotalFX - (gSaleTransaction.totalDiscountFX ?? 0);
                     }
                 }
-                // Loyalty and other tenders are held only in local currency, so they are converted
+                // Charge, loyalty and other tenders are held only in local currency, so they are converted
                 // by FXRate. The cash, cheque and card tenders already have FX fields.
-                gSaleTransaction.billBalanceFX = ((gSaleTransaction.grandTotalFX - ((gSaleTransaction.cashTenderredFX ?? 0) + (gSaleTransaction.chequeTenderredFX ?? 0) + (gSaleTransaction.creditDebitTenderredFX ?? 0) + ((gSaleTransaction.loyaltyUsed ?? 0) / gSaleTransaction.FXRate) + (gSaleTransaction.otherTendered ?? 0) / gSaleTransaction.FXRate)));
+                gSaleTransaction.billBalanceFX = ((gSaleTransaction.grandTotalFX - ((gSaleTransaction.cashTenderredFX ?? 0) + (gSaleTransaction.chequeTenderredFX ?? 0) + (gSaleTransaction.creditDebitTenderredFX ?? 0) + ((gSaleTransaction.chargeAmount ?? 0) / gSaleTransaction.FXRate) + ((gSaleTransaction.loyaltyUsed ?? 0) / gSaleTransaction.FXRate) + (gSaleTransaction.otherTendered ?? 0) / gSaleTransaction.FXRate)));
                 //add tip if specified
                 var tip = gSaleTransaction.tipAmountFX == null ? 0 : gSaleTransaction.tipAmountFX;
                 gSaleTransaction.billBalanceFX = gSaleTransaction.billBalanceFX + tip;
