@@ -58,8 +58,6 @@ namespace Selsanex.Shared
                 // blocks the sale.
                 if (pro.active != null && pro.active != "Yes")
                     isAvailable = false;
-                else if (!inStock(pro, gProductSale) && negativeQty != "Yes")
-                    isAvailable = false;
                 else if (!inStock(pro, gProductSale) && pro.trackItem == "Yes" && negativeQty != "Yes")
                     isAvailable = false;
                 else
@@ -188,7 +186,7 @@ namespace Selsanex.Shared
                     }
                     else if (NewLine == "No" && !isModifier)
                     {
-                        gProductSale.Where(s => s.isModifier == "Yes" || s.isPackage == "Yes").ForEachIn(s => { if (s.productId == gSelectedItem.productId && !isModifier)removeModifier(s); });
+                        gProductSale.Where(s => s.isModifier == "Yes" || s.isPackage == "Yes").ForEachIn(s => { if (s.productId == gSelectedItem?.productId && !isModifier)removeModifier(s); });
                         // With NewLine set to "No" the existing plain line for this product is
                         // returned instead of the new one, so the caller adds to that line; this
                         // is null when no such line exists.
@@ -292,6 +290,7 @@ namespace Selsanex.Shared
                     decimal? transProdQty = SaleTransProds.Where(p => p.productId == sale.productId && p.saleIndex == sale.saleIndex).First().quantityTendered;
                     if (refunds.Count > 0)
                     {
+                        decimal? totalRefunded = 0;
                         foreach (var refund in refunds)
                         {
                             List<ProductSaleTransaction> saleRefundTrans = logic.getProductSaleTrans(refund.refundTransactionId.Value).ToList();
@@ -306,9 +305,11 @@ namespace Selsanex.Shared
 
                             refundedQty = it > 0 ? refundedQty : 0;
 
-                            // Each earlier refund is checked on its own: its refunded amount plus
+                            totalRefunded += refundedQty;
+
+                            // Earlier refunds are added up: their refunded amounts plus
                             // what is asked now must not exceed the sold quantity.
-                            if (refundedQty + sale.quantityTendered > transProdQty)
+                            if (totalRefunded + sale.quantityTendered > transProdQty)
                                 products.Add(false);
                             else
                                 products.Add(true);
@@ -347,8 +348,8 @@ namespace Selsanex.Shared
                     decimal? d, c;
                     if (type == "Payment")
                     {
-                        var c1 = gSaleTransaction.cashTenderred;
-                        // Cash is not defaulted, so a null cash amount makes the whole total null.
+                        var c1 = gSaleTransaction.cashTenderred == null ? 0 : gSaleTransaction.cashTenderred;
+                        // A null cash amount counts as zero.
                         var c2 = gSaleTransaction.chequeTenderred == null ? 0 : gSaleTransaction.chequeTenderred;
                         d = c1 + c2;
                         c = gSaleTransaction.creditDebitTenderred == null ? 0 : gSaleTransaction.creditDebitTenderred;
@@ -361,7 +362,7 @@ namespace Selsanex.Shared
                         // A layaway bill records what was tendered rather than the charge amount.
                         if (gSaleTransaction.transactionType == "Layaway")
                         {
-                            var c1 = gSaleTransaction.cashTenderred;
+                            var c1 = gSaleTransaction.cashTenderred == null ? 0 : gSaleTransaction.cashTenderred;
                             var c2 = gSaleTransaction.chequeTenderred == null ? 0 : gSaleTransaction.chequeTenderred;
                             c = c1 + c2;
                             d = gSaleTransaction.creditDebitTenderred == null ? 0 : gSaleTransaction.creditDebitTenderred;
@@ -410,10 +411,10 @@ namespace Selsanex.Shared
         public static Product createModifierItem(Product item, ProductSaleTransaction gSelectedItem)
         {
             string modifierDescription = " - " + item.description;
-            if (item.sellingPrice > 0)
+            if (item.sellingPrice > 0 && gSelectedItem != null)
             {
                 // The modifier price and unit are taken only when the item has a positive selling
-                // price; a free item keeps its own unit and price and only gets the " - "
+                // price and a sale line is selected; otherwise the item keeps its own unit and price and only gets the " - "
                 // description prefix and the modifier link.
                 ProductModifierView Modifier = logic.getProductModifierView(item.productId, (int)gSelectedItem.productId);
                 item.mainUnit = Modifier.modifierUnit;
