@@ -68,8 +68,8 @@ namespace Selsanex.Shared.Logic
         gUserDepartment.Exemptions.Split(',').ForEachIn(ex =>
         {
           // Exemption names must match a deduction description exactly. The text is split on
-          // commas without trimming, so a space after a comma stops the match.
-          glPayrollDeduction.RemoveAll(d => d.description == ex);
+          // commas and each name is trimmed, so a space after a comma still matches.
+          glPayrollDeduction.RemoveAll(d => d.description == ex.Trim());
         });
 
       return glPayrollDeduction;
