@@ -61,7 +61,7 @@ namespace Selsanex.Shared.Logic
                     newTrans.FXRate = tr.FXRate == null ? Settings.Default.FXRate : tr.FXRate;
                     newTrans.orderDate = tr.InvoiceDate;
                     newTrans.orderStart = tr.InvoiceDate;
-                    newTrans.PaymentType = tr.TenderType.ToUpper();
+                    newTrans.PaymentType = tr.TenderType?.ToUpper();
                     newTrans.transactionDate = tr.InvoiceDate.Value.Date;
                     newTrans.transactionStatus = TransactionStatus.Pending;
                     newTrans.transactionType = TransactionType.Quote;
@@ -150,10 +150,14 @@ namespace Selsanex.Shared.Logic
                     gTrans.cashTenderred = !string.IsNullOrWhiteSpace(tr.TenderType) && tr.TenderType != "Cash" ? 0 : tr.AmountTendered;
                     gTrans.creditDebitTenderred = string.IsNullOrWhiteSpace(tr.TenderType) || tr.TenderType != "Card" ? 0 : tr.AmountTendered;
 
-                    if (!string.IsNullOrWhiteSpace(tr.TenderType) && gTrans.cashTenderred == null && gTrans.creditDebitTenderred == null)
+                    if (!string.IsNullOrWhiteSpace(tr.TenderType) && tr.TenderType != "Cash" && tr.TenderType != "Card")
                     {
                         gTrans.otherTendered = tr.AmountTendered;
                         gTrans.otherTenderType = tr.TenderType;
+                    }
+                    else
+                    {
+                        gTrans.otherTendered = 0;
                     }
 
                     gTrans.change = tr.Change ?? 0;
@@ -218,11 +222,11 @@ namespace Selsanex.Shared.Logic
 
         public static List<Transaction> addGlobalFoodSales(List<Order> orders)
         {
+            var transList = new List<Transaction>();
+
             try
             {
                 var db = new SelsanexDb(Selsanex.Logic.logic.getConnection(DatabaseConnectionType.Sale, true));
-
-                var transList = new List<Transaction>();
 
                 orders.ForEach(tr =>
                 {
@@ -232,6 +236,15 @@ namespace Selsanex.Shared.Logic
 
                     //find rep in database
                     var rep = PayrollLogic.getUser(tr.SaleRep);
+
+                    if (rep == null)
+                    {
+                        var name = string.IsNullOrWhiteSpace(tr.SaleRep) ? "Online" : tr.SaleRep;
+
+                        rep = new user { username = name, firstname = "Online", lastname = "Orders" };
+
+                        PayrollLogic.createUpdateUser(rep);
+                    }
 
                     //begin of new transaction
                     if (tr.TransactionId == null || tr.TransactionId == 0)
@@ -364,7 +377,7 @@ namespace Selsanex.Shared.Logic
             {
                 logging.writeLog("addOnlineSales(GlobalFood)", ex);
 
-                return new List<Transaction>();
+                return transList;
             }
         }
 
@@ -383,6 +396,15 @@ namespace Selsanex.Shared.Logic
                 var prods = trans.ProductSaleTransactions;
 
                 var rep = PayrollLogic.getUser(tr.SaleRep);
+
+                if (rep == null)
+                {
+                    var name = string.IsNullOrWhiteSpace(tr.SaleRep) ? "Online" : tr.SaleRep;
+
+                    rep = new user { username = name, firstname = "Online", lastname = "Orders" };
+
+                    PayrollLogic.createUpdateUser(rep);
+                }
 
                 var client = ClientLogic.getClient(tr.ClientName);
 
@@ -419,6 +441,7 @@ namespace Selsanex.Shared.Logic
                     else
                     {
                         newInv.Committed = "Yes";
+                        newInv.transactionType = TransactionType.Bill;
                         newInv.billBalance = 0;
                         newInv.billBalanceFX = 0;
                     }
@@ -519,8 +542,8 @@ namespace Selsanex.Shared.Logic
                     newInv.totalTax = tr.TotalTax;
                     newInv.subTotal = tr.SubTotal;
                     newInv.grandTotal = tr.GrandTotal;
-                    newInv.transactionStatus = TransactionStatus.Paid;
-                    newInv.Committed = "Yes";
+                    if (newInv.transactionStatus != TransactionStatus.Pending)
+                        newInv.Committed = "Yes";
 
                     if (tr.Status == "Paid")
                     {
@@ -586,7 +609,7 @@ namespace Selsanex.Shared.Logic
                         newInv.orderDate = tr.InvoiceDate;
                         newInv.orderStart = tr.InvoiceDate;
                         newInv.orderEnd = tr.InvoiceDate;
-                        newInv.PaymentType = tr.TenderType.ToUpper();
+                        newInv.PaymentType = tr.TenderType?.ToUpper();
                         newInv.transactionDate = tr.InvoiceDate.Date;
                         newInv.transactionStatus = tr.Status;
                         newInv.transactionType = "Bill";
@@ -608,9 +631,9 @@ namespace Selsanex.Shared.Logic
 
                         var userTrans = new UserTransaction
                         {
-                            userId = rep.userId,
+                            userId = rep?.userId,
                             username = tr.SaleRep,
-                            DelClerkId = rep.userId,
+                            DelClerkId = rep?.userId,
                             DelClerkName = tr.DeliveryRep,
                             transactionId = gInv.transactionId
                         };
