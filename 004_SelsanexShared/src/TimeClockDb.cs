@@ -35,7 +35,8 @@ namespace Selsanex.Shared
                     DbPath = string.Format(@"\\{0}\SelsaNexPOS\", Settings.Default.ServerName);
                 }
 
-                OleDbConnection con = new OleDbConnection(string.Format(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}att2000.mdb", DbPath));
+                using (OleDbConnection con = new OleDbConnection(string.Format(@"Provider=Microsoft.Jet.OLEDB.4.0;Data Source={0}att2000.mdb", DbPath)))
+                {
                 OleDbCommand cmd = con.CreateCommand();
                 con.Open();
                 // The day is passed as text in two forms, such as "05/03/2024" and "5/3/2024", so
@@ -51,7 +52,8 @@ namespace Selsanex.Shared
                     cmd.CommandText = "SELECT * FROM(SELECT USERINFO.badgenumber, checktime, checktype, datevalue(checktime) as checkday FROM CHECKINOUT, USERINFO WHERE USERINFO.userid = CHECKINOUT.userid) USERINFO WHERE CHECKDAY = DATE()";
                 }
                 logging.writeLog("gettimelogs query " + cmd.CommandText);
-                OleDbDataReader reader = cmd.ExecuteReader();
+                using (OleDbDataReader reader = cmd.ExecuteReader())
+                {
                 var userLogs = new List<TimeClock>();
                 // Logged so that an empty day can be told apart from a failed query.
                 string rowfound = reader.HasRows == true ? "True" : "False";
@@ -79,6 +81,8 @@ namespace Selsanex.Shared
                     // recorded as "Out".
                     PayrollLogic.AddTimeLog(s.userid, s.checktime, s.checktype == "I" ? "In" : "Out");
                 });
+                }
+                }
 
             }
             catch (Exception ex)
