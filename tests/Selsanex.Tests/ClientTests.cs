@@ -97,6 +97,11 @@ namespace Selsanex.Tests
             Assert.Equal("Charged Bill (Charged) Invoice #9", history[0].description);
             Assert.Equal(175, history[1].adjustedAmount);
             Assert.Equal(72, history[0].TransactionId);
+
+            // A payment by cheque alone records the cheque
+            var other = newClient("Bev");
+            CSLogic.updateClientHistory("Payment", other, new Transaction { transactionId = 73, transactionType = TransactionType.AccountPayment, transactionStatus = TransactionStatus.Paid, chequeTenderred = 40 });
+            Assert.Equal(40, Assert.Single(ClientLogic.getClientCreditHistory(other.ClientId)).adjustedAmount);
         }
 
         [Fact]

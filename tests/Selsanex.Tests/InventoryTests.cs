@@ -172,6 +172,15 @@ namespace Selsanex.Tests
             var restored = logic.getProduct(sugar.productId);
             Assert.Equal(10m, restored.totalBackroom);
             Assert.Equal(2m, restored.quantity);
+
+            // An empty backroom receives the stock
+            var tea = NewProduct("Tea", shelf: 5m, backroom: null);
+            var toBackroom = new UserProductTransfer { transferStatus = "Committed", dateTransferred = DateTime.Now, Deleted = "No", createdbyUserId = 8 };
+            Assert.True(logic.createUpdateTransfer(toBackroom));
+            Assert.Equal("success", logic.createUpdateTransfer(new ProductTransfer { transferId = toBackroom.transferId, productId = tea.productId, barcode = tea.barcode,
+                quantityTransferred = 3m, trasferredFrom = "Shelf", trasferredTo = "Backroom", Deleted = "No" }));
+            Assert.True(InventoryLogic.commitTransfer(toBackroom));
+            Assert.Equal(new decimal?[] { 2m, 3m }, new[] { logic.getProduct(tea.productId).quantity, logic.getProduct(tea.productId).totalBackroom });
         }
 
         [Fact]

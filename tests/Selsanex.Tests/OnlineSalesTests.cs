@@ -85,6 +85,15 @@ namespace Selsanex.Tests
             Assert.Equal(1, invoices(order.TransactionId));
             Assert.Equal("Yes", bill.Committed);
             Assert.Equal(18, logic.getProduct(jerk.productId).quantity);
+
+            // A quote made with a part payment stays a quote when that payment is lowered
+            var part = new Order { SaleRep = rep, ClientName = "Ann Lee", BillingAddress = "1 Hope Rd", InvoiceDate = new DateTime(2024, 5, 2, 12, 0, 0),
+                TenderType = "Cash", AmountTendered = 1500, SubTotal = 2000, TotalTax = 300, GrandTotal = 2300 };
+            part.OrderItems.Add(new OrderItem { ProductId = jerk.productId, Barcode = jerk.barcode, ItemDescription = "Online Jerk", AmountSold = 2, UnitPrice = 1000, TaxRate = 15, SubTotal = 2000, TotalTax = 300 });
+            Assert.True(await MobileSales.addOnlineSales(part));
+            part.AmountTendered = 1000;
+            Assert.True(await MobileSales.addOnlineSales(part));
+            Assert.Equal(TransactionStatus.Pending, stored(part.TransactionId).transactionStatus);
         }
 
         [Fact]

@@ -235,6 +235,11 @@ namespace Selsanex.Tests
             vm.SaveDeductionCommand.Execute(null);
             var dues = vm.deductionCollection.Single(d => d.description == "Union Dues");
             Assert.Equal(new object[] { "Deduction", 250M, 0M }, new object[] { dues.dedType, dues.dollar, dues.percentage });
+            // Switched to a percentage, the amount goes to the percentage alone
+            vm.SelectedPayrollDeduction = dues;
+            vm.IsPercentage = true;
+            vm.deductionAmount = 5M;
+            Assert.Equal(new object[] { 0M, 5M }, new object[] { dues.dollar, dues.percentage });
 
             vm.NewPaymentCommand.Execute(null);
             vm.SelectedPayCycle = vm.thresholdCollection.Single();
@@ -310,6 +315,8 @@ namespace Selsanex.Tests
             var moved = logic.getUserDepartments(market.payrollid).Single();
             Assert.Equal(new object[] { 600M, "tbailey", "Market" }, new object[] { moved.hourlyrate, moved.user.username, moved.Department });
             Assert.DoesNotContain(CommPayrollTasks.addSalaryDeductions(moved), d => d.description == "Falmouth Levy");
+            // Typed into the grid with a space after the comma, the exemption still holds
+            Assert.DoesNotContain(CommPayrollTasks.addSalaryDeductions(new UserDepartment { Exemptions = "NHT, Falmouth Levy" }), d => d.description == "Falmouth Levy");
 
             logic.deleteUserDepartment(moved);
             Assert.Empty(logic.getUserDepartments(market.payrollid));

@@ -160,6 +160,7 @@ namespace Selsanex.Tests
             var attendance = Assert.Single(logic.getDepartmentAttendance(all.Select(t => t.userpayrollid).Distinct().ToList()));
             Assert.Equal(new[] { "Kingston", "Cleaning" }, new[] { attendance.LocationDescription, attendance.Task });
             Assert.Equal(location.hourlyrate, attendance.LocationRate);
+            Assert.Equal(10 * service.hourlyrate, attendance.TaskGrossPayout);
 
             foreach (var name in new[] { "Employee Time Sheet", "Employee Hours Breakdown", "Employee Hours Breakdown Summary" })
                 AssertBinds(Embedded(name), ("DSUserPayroll", typeof(UserPayrollView)));

@@ -170,6 +170,16 @@ namespace Selsanex.Tests
             Assert.Equal(19, logic.getProduct(paint.productId).quantity);
             Assert.False(SharedLogic.CommitSale(sale.transactionId).Result);
             Assert.Equal(47, logic.getProduct(nails.productId).quantity);
+
+            // A line with a one-letter description is saved too
+            var second = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, FXCurrency = "JMD", FXRate = 1 };
+            var one = new ObservableCollection<ProductSaleTransaction>();
+            CSLogic.populateSaleProduct(newProduct("Q", 100), one, second, null, new List<ProductSaleTransaction>());
+            CSLogic.calculateSubTotal(second, one);
+            second.cashTenderred = second.grandTotal;
+            Assert.True(CSLogic.commitSaleTransaction(second));
+            Assert.True(CSLogic.commitProductTransaction(one, second));
+            Assert.Equal("Q", Assert.Single(logic.getProductSaleTrans(second.transactionId)).description);
         }
 
         [Fact]
@@ -267,6 +277,14 @@ namespace Selsanex.Tests
             var noteSale = logic.getClientTransaction(note.TransactionId);
             Assert.Equal("Unused", noteSale.paymentStatus);
             Assert.Equal(TransactionType.CreditNote, logic.getTransaction(note.TransactionId).transactionType);
+
+            // Earlier refunds are added up: with 2 and 2 of the 5 refunded, 2 more is too many
+            var second = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Refund, cancelled = "No" };
+            second.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = hose, saleIndex = 0, quantityTendered = -2, description = "Hose" });
+            logic.createUpdateTransaction(second);
+            Assert.Equal("success", logic.createUpdateRefundTransaction(new RefundTransaction { billTransactionId = sale.transactionId, refundTransactionId = second.transactionId, refundAmount = 200, refundDate = DateTime.Now }));
+            asked[0].quantityTendered = 2;
+            Assert.False(CSLogic.validateRefund(sale, asked));
         }
 
         [Fact]
