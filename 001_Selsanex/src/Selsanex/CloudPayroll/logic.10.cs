@@ -259,7 +259,7 @@ namespace Selsanex.CloudPayroll
             try
             {
                 List<ProductActivityView> activities = new List<ProductActivityView>();
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var command = db.Database.Connection.CreateCommand())
                 {
 
@@ -284,7 +284,7 @@ namespace Selsanex.CloudPayroll
 
                     command.CommandText = query;
                     db.Database.Connection.Open();
-                    var reader = command.ExecuteReader();
+                    using (var reader = command.ExecuteReader())
                     while (reader.Read())
                     {
                         // Null columns fall back to defaults: the requested productId, the current
@@ -393,7 +393,7 @@ namespace Selsanex.CloudPayroll
                     start = DateTime.Now.AddMonths(-3);
                     end = DateTime.Now;
                 }
-                var records = db.ProductSaleViews.Where(s => s.orderDate >= start && s.orderDate <= end).ToList();
+                var records = db.ProductSaleViews.Where(s => s.orderDate >= start && (end == null || s.orderDate <= end)).ToList();
                 return records;
             }
             catch (Exception)
@@ -483,6 +483,7 @@ namespace Selsanex.CloudPayroll
                 SelsanexDb db = new SelsanexDb(getConnection());
                 var timeOffTaken = new TimeOff();
                
+                using (db)
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     //Get all for a specific type and user
@@ -497,7 +498,7 @@ namespace Selsanex.CloudPayroll
                     command.Parameters.Add(timeOffParameter);
 
                     db.Database.Connection.Open();
-                    var reader = command.ExecuteReader();
+                    using (var reader = command.ExecuteReader())
                     // When several rows come back, the last one read is kept. When none come back,
                     // an empty TimeOff is returned.
                     while (reader.Read())
