@@ -364,7 +364,7 @@ namespace Selsanex.Tests
             Assert.Equal(8M, Assert.Single(payments).HoursDays);
         }
 
-        #region A day's task rows are viewed and deleted; a clock fix updates the hours paid (issue 21)
+        #region A day's task rows are viewed and deleted; a clock fix updates the hours paid
 
         [Fact]
         public void TaskRowsOfADayAreListedAndOneDeleted()

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Selsanex.Tests
 {
-    /// <summary>Inventory jobs of 003 (J11 products, stock, transfers, import/export; J12 purchase orders) on the stand-in.</summary>
+    /// <summary>Inventory jobs of 003 (products, stock, transfers, import/export; purchase orders) on the stand-in.</summary>
     [Collection("Database")]
     public class InventoryTests
     {

@@ -25,7 +25,7 @@ using logic = Selsanex.CloudPayroll.logic;
 namespace Selsanex.Tests
 {
     /// <summary>
-    /// The cloud payroll's setup jobs (jobs-001-ui.md J1-J3, J5-J9) through the calls its windows make.
+    /// The cloud payroll's setup jobs through the calls its windows make.
     /// </summary>
     [Collection("Database")]
     public class PayrollSetupTests
@@ -322,7 +322,7 @@ namespace Selsanex.Tests
             Assert.Empty(logic.getUserDepartments(market.payrollid));
         }
 
-        #region Fresh install, payroll options after a restart, forms that store what they show (issue 20)
+        #region Fresh install, payroll options after a restart, forms that store what they show
 
         [Fact]
         public void NewLocalDatabaseHoldsTheVersionTheStartReads()

@@ -16,8 +16,8 @@ using Xunit;
 namespace Selsanex.Tests
 {
     /// <summary>
-    /// Payroll for a period as CloudPayrollWindow runs it: loadPayroll/updatePayroll's 004 rules (J17),
-    /// savePayroll (J19), deleteProcessedPayroll (J20), the period review (J23), bank payment (J26), deductions (J27).
+    /// Payroll for a period as CloudPayrollWindow runs it: loadPayroll/updatePayroll's 004 rules,
+    /// savePayroll, deleteProcessedPayroll, the period review, bank payment, deductions.
     /// </summary>
     [Collection("Database")]
     public class PayrollTests : IDisposable
@@ -48,7 +48,7 @@ namespace Selsanex.Tests
             store.Dispose();
         }
 
-        /// <summary>An hourly employee of a monthly cycle with a car loan (J27's data), as stored by the user and cycle screens.</summary>
+        /// <summary>An hourly employee of a monthly cycle with a car loan, as stored by the user and cycle screens.</summary>
         private user Employee(string name, string bankCode = "077")
         {
             using (var db = fixture.Open())
@@ -357,7 +357,7 @@ namespace Selsanex.Tests
             Assert.Equal(91500M, logic.getCompanyPayroll(start.FormatDateCode(), end.FormatDateCode(), company.CompanyId).totalPaid);
         }
 
-        #region Payroll run rules (issue 22): company total, loan installments, draft rows, pro-rating
+        #region Payroll run rules: company total, loan installments, draft rows, pro-rating
 
         [Fact]
         public void CompanyTotalHoldsTheGrossOfEachSlip()

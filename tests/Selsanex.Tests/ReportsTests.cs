@@ -19,7 +19,7 @@ using logic = Selsanex.CloudPayroll.logic;
 namespace Selsanex.Tests
 {
     /// <summary>
-    /// Payroll reports (J21, J22, J24, J25): the data each report is given, computed from a payroll
+    /// Payroll reports: the data each report is given, computed from a payroll
     /// processed through the payroll window's logic, and the report definitions declaring it.
     /// </summary>
     [Collection("Database")]
