@@ -51,59 +51,59 @@ namespace Selsanex.CloudPayroll
 
         public List<DescriptionAmount> gPaymentBreakdown
         {
-            get => this.abu;
+            get => this._gPaymentBreakdown;
             private set
             {
-                if (Equals(this.abu, value)) return;
-                this.abu = value;
+                if (Equals(this._gPaymentBreakdown, value)) return;
+                this._gPaymentBreakdown = value;
                 this.OnPropertyChanged(nameof(gPaymentBreakdown));
             }
         }
 
         public List<DescriptionAmount> gTaxBreakdown
         {
-            get => this.abv;
+            get => this._gTaxBreakdown;
             private set
             {
                 // Equals on a list compares references, so changes made in place to the same list
                 // raise no notification.
-                if (Equals(this.abv, value)) return;
-                this.abv = value;
+                if (Equals(this._gTaxBreakdown, value)) return;
+                this._gTaxBreakdown = value;
                 this.OnPropertyChanged(nameof(gTaxBreakdown));
             }
         }
 
         public decimal? TotalTaxLiability
         {
-            get => this.abw;
+            get => this._TotalTaxLiability;
             set
             {
                 // Nullable.Equals treats two nulls as equal, while a change from null to 0 still
                 // notifies.
-                if (Nullable.Equals(this.abw, value)) return;
-                this.abw = value;
+                if (Nullable.Equals(this._TotalTaxLiability, value)) return;
+                this._TotalTaxLiability = value;
                 this.OnPropertyChanged(nameof(TotalTaxLiability));
             }
         }
 
         public decimal? TotalEmployeeCost
         {
-            get => this.abx;
+            get => this._TotalEmployeeCost;
             set
             {
-                if (Nullable.Equals(this.abx, value)) return;
-                this.abx = value;
+                if (Nullable.Equals(this._TotalEmployeeCost, value)) return;
+                this._TotalEmployeeCost = value;
                 this.OnPropertyChanged(nameof(TotalEmployeeCost));
             }
         }
 
         public DescriptionAmount gMaxDepartment
         {
-            get => this.aby;
+            get => this._gMaxDepartment;
             set
             {
-                if (Equals(this.aby, value)) return;
-                this.aby = value;
+                if (Equals(this._gMaxDepartment, value)) return;
+                this._gMaxDepartment = value;
                 this.OnPropertyChanged(nameof(gMaxDepartment));
             }
         }

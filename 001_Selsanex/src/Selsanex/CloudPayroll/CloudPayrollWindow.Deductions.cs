@@ -102,33 +102,33 @@ namespace Selsanex.CloudPayroll
         }
         public userPayrollSummary gUserPayroll
         {
-            get => abj;
+            get => _gUserPayroll;
             set
             {
-                if (Equals(abj, value)) return;
-                abj = value;
+                if (Equals(_gUserPayroll, value)) return;
+                _gUserPayroll = value;
                 OnPropertyChanged(nameof(gUserPayroll));
             }
         }
 
         public payrollLogSummary gPayrollLogSummary
         {
-            get => abk;
+            get => _gPayrollLogSummary;
             set
             {
-                if (Equals(abk, value)) return;
-                abk = value;
+                if (Equals(_gPayrollLogSummary, value)) return;
+                _gPayrollLogSummary = value;
                 OnPropertyChanged(nameof(gPayrollLogSummary));
             }
         }
 
         public List<payrollDeduction> glPayrollDeduction
         {
-            get => abl;
+            get => _glPayrollDeduction;
             set
             {
-                if (Equals(abl, value)) return;
-                abl = value;
+                if (Equals(_glPayrollDeduction, value)) return;
+                _glPayrollDeduction = value;
                 OnPropertyChanged(nameof(glPayrollDeduction));
             }
         }
@@ -139,33 +139,33 @@ namespace Selsanex.CloudPayroll
 
         public companyPayroll gComPayroll
         {
-            get => abm;
+            get => _gComPayroll;
             set
             {
-                if (Equals(abm, value)) return;
-                abm = value;
+                if (Equals(_gComPayroll, value)) return;
+                _gComPayroll = value;
                 OnPropertyChanged(nameof(gComPayroll));
             }
         }
 
         public user gUser
         {
-            get => abn;
+            get => _gUser;
             set
             {
-                if (Equals(abn, value)) return;
-                abn = value;
+                if (Equals(_gUser, value)) return;
+                _gUser = value;
                 OnPropertyChanged(nameof(gUser));
             }
         }
 
         public PayrollDepartment gPayrollDepartment
         {
-            get => abo;
+            get => _gPayrollDepartment;
             set
             {
-                if (Equals( abo, value)) return;
-                abo = value;
+                if (Equals( _gPayrollDepartment, value)) return;
+                _gPayrollDepartment = value;
                 // HasDeductions is raised as well, so bindings on it refresh when the department
                 // changes.
                 OnPropertyChanged(nameof(HasDeductions));
@@ -175,22 +175,22 @@ namespace Selsanex.CloudPayroll
 
         public UserDepartment gUserDepartment
         {
-            get => abp;
+            get => _gUserDepartment;
             set
             {
-                if (Equals(abp, value)) return;
-                abp = value;
+                if (Equals(_gUserDepartment, value)) return;
+                _gUserDepartment = value;
                 OnPropertyChanged(nameof(gUserDepartment));
             }
         }
 
         public ProcessDepartment gProcessDepartment
         {
-            get => abq;
+            get => _gProcessDepartment;
             set
             {
-                if (Equals(abq, value)) return;
-                abq = value;
+                if (Equals(_gProcessDepartment, value)) return;
+                _gProcessDepartment = value;
                 OnPropertyChanged(nameof(gProcessDepartment));
             }
         }

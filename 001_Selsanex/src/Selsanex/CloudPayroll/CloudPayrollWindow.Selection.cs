@@ -56,13 +56,13 @@ namespace Selsanex.CloudPayroll
 
         public bool IsProcessed
         {
-            get => abr;
+            get => _IsProcessed;
             set
             {
-                if (abr == value)
+                if (_IsProcessed == value)
                     return;
 
-                abr = value;
+                _IsProcessed = value;
                 OnPropertyChanged(nameof(IsProcessed));
             }
         }

@@ -144,13 +144,13 @@ namespace Selsanex.CloudPayroll
 
       public AttendanceDevice gAttendanceDevice
       {
-         get => this.abz;
+         get => this._gAttendanceDevice;
          set
          {
             // Assigning an equal device raises no PropertyChanged.
-            if (object.Equals((object)this.abz, (object)value))
+            if (object.Equals((object)this._gAttendanceDevice, (object)value))
                return;
-            this.abz = value;
+            this._gAttendanceDevice = value;
             this.OnPropertyChanged(nameof(gAttendanceDevice));
          }
       }
@@ -387,12 +387,12 @@ namespace Selsanex.CloudPayroll
 
       public user gTaskWorker
       {
-         get => this.aca;
+         get => this._gTaskWorker;
          set
          {
-            if (object.Equals((object)this.aca, (object)value))
+            if (object.Equals((object)this._gTaskWorker, (object)value))
                return;
-            this.aca = value;
+            this._gTaskWorker = value;
             this.OnPropertyChanged(nameof(gTaskWorker));
          }
       }

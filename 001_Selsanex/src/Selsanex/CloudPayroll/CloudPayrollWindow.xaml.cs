@@ -124,22 +124,22 @@ namespace Selsanex.CloudPayroll
         [field: NonSerialized]
         public event PropertyChangedEventHandler PropertyChanged;
 
-        private userPayrollSummary abj;
-        private payrollLogSummary abk;
-        private List<payrollDeduction> abl;
-        private companyPayroll abm;
-        private user abn;
-        private PayrollDepartment abo;
-        private UserDepartment abp;
-        private ProcessDepartment abq;
-        private bool abr;
-        private List<DescriptionAmount> abu;
-        private List<DescriptionAmount> abv = new List<DescriptionAmount>();
-        private decimal? abw;
-        private decimal? abx;
-        private DescriptionAmount aby;
-        private AttendanceDevice abz;
-        private user aca;
+        private userPayrollSummary _gUserPayroll;
+        private payrollLogSummary _gPayrollLogSummary;
+        private List<payrollDeduction> _glPayrollDeduction;
+        private companyPayroll _gComPayroll;
+        private user _gUser;
+        private PayrollDepartment _gPayrollDepartment;
+        private UserDepartment _gUserDepartment;
+        private ProcessDepartment _gProcessDepartment;
+        private bool _IsProcessed;
+        private List<DescriptionAmount> _gPaymentBreakdown;
+        private List<DescriptionAmount> _gTaxBreakdown = new List<DescriptionAmount>();
+        private decimal? _TotalTaxLiability;
+        private decimal? _TotalEmployeeCost;
+        private DescriptionAmount _gMaxDepartment;
+        private AttendanceDevice _gAttendanceDevice;
+        private user _gTaskWorker;
         private List<payrollPayment> _gPayrollPayments;
         private payrollThreshold _gThreshold;
 
