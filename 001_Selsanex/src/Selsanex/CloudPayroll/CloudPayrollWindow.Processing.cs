@@ -700,11 +700,7 @@ namespace Selsanex.CloudPayroll
                 // An entry whose text contains "Paid" (case-sensitive) selects paid rows. Any
                 // other entry selects unpaid rows.
                 bool isPaid = cbProcessedPaid.SelectedItem.ToString().Contains("Paid");
-                bool flexSearch = true;
-
-                flexSearch = curItem.PaymentGenerated == isPaid;
-
-                return flexSearch;
+                return curItem.PaymentGenerated == isPaid;
             }
             catch (Exception ex)
             {
