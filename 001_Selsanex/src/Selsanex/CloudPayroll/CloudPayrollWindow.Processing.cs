@@ -659,25 +659,25 @@ namespace Selsanex.CloudPayroll
                 if (curItem == null)
                     return false;
 
-                bool flexSearch = false;
+                bool matches = false;
                 // FlexSearch "Yes" matches anywhere in a name. Any other value matches only at the
                 // start.
                 if (Settings.Default.FlexSearch == "Yes")
                 {
-                    flexSearch =
+                    matches =
                     curItem.username.ToString().ToUpper().Contains(_searchTerm.ToUpper()) ||
                     curItem.firstname.ToString().ToUpper().Contains(_searchTerm.ToUpper()) ||
                     curItem.lastname.ToString().ToUpper().Contains(_searchTerm.ToUpper());
                 }
                 else
                 {
-                    flexSearch =
+                    matches =
                     curItem.username.ToString().ToUpper().StartsWith(_searchTerm.ToUpper()) ||
                     curItem.firstname.ToString().ToUpper().StartsWith(_searchTerm.ToUpper()) ||
                     curItem.lastname.ToString().ToUpper().StartsWith(_searchTerm.ToUpper());
                 }
 
-                return flexSearch;
+                return matches;
             }
             catch (Exception ex)
             {
