@@ -538,7 +538,7 @@ namespace Selsanex.CloudPayroll
             user user = (user)item;
             if (user == null)
                return false;
-            bool flag = false;
+            bool matches = false;
             if (this.cbDepartmentAdd.SelectedIndex >= 0 && !string.IsNullOrWhiteSpace(this._searchTerm))
             {
                PayrollDepartment selectedItem = this.cbDepartmentAdd.SelectedItem as PayrollDepartment;
@@ -547,27 +547,27 @@ namespace Selsanex.CloudPayroll
                // The department test requires HasValue, so a user with no department never
                // matches, even when payrollid is 0. This branch always uses Contains, whatever
                // FlexSearch is set to.
-               flag = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue && ((user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper()));
+               matches = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue && ((user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper()));
             }
             else if (this.cbDepartmentAdd.SelectedIndex >= 0)
             {
                PayrollDepartment selectedItem = this.cbDepartmentAdd.SelectedItem as PayrollDepartment;
                int? departmentId = user.UserDepartment.DepartmentId;
                int payrollid = selectedItem.payrollid;
-               flag = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue;
+               matches = departmentId.GetValueOrDefault() == payrollid & departmentId.HasValue;
             }
             else if (!string.IsNullOrWhiteSpace(this._searchTerm))
             {
                if (Settings.Default.FlexSearch == "Yes")
-                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
+                  matches = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
                else
-                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
+                  matches = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
             }
             else
-               flag = true;
+               matches = true;
             // A null name field throws, is caught below and hides the user rather than failing the
             // view.
-            return flag;
+            return matches;
          }
          catch (Exception ex)
          {
@@ -592,16 +592,16 @@ namespace Selsanex.CloudPayroll
             user user = (user)item;
             if (user == null)
                return false;
-            bool flag = false;
+            bool matches = false;
             if (!string.IsNullOrWhiteSpace(this._searchTerm))
             {
                if (Settings.Default.FlexSearch == "Yes")
-                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
+                  matches = (user.firstname.ToUpper() + user.lastname.ToUpper()).Contains(this._searchTerm.ToUpper()) || user.username.ToUpper().Contains(this._searchTerm.ToUpper());
                else
-                  flag = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
+                  matches = (user.firstname.ToUpper() + user.lastname.ToUpper()).StartsWith(this._searchTerm.ToUpper()) || user.username.ToUpper().StartsWith(this._searchTerm.ToUpper());
             }
             // Unlike searchUserAdd, an empty search term hides every user here.
-            return flag;
+            return matches;
          }
          catch (Exception ex)
          {
