@@ -128,8 +128,7 @@ namespace Selsanex.CloudPayroll
          }
 
          // Only a successful ping shows a message. An unreachable device shows nothing.
-         isValidIp = UniversalStatic.PingTheDevice(iPAddress);
-         if (isValidIp)
+         if (UniversalStatic.PingTheDevice(iPAddress))
          {
             CMessage.Show("Device Active");
             return;
