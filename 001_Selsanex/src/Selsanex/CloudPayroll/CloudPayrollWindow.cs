@@ -304,10 +304,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = logic.getLog();
-            LogLevel info = LogLevel.Info;
-            string message1 = "Method: Load_DoWork Exception: " + ex.Message + Environment.NewLine + "Inner: " + ex.InnerException?.ToString();
-            log.Log(info, message1);
+            logic.getLog().Log(LogLevel.Info, "Method: Load_DoWork Exception: " + ex.Message + Environment.NewLine + "Inner: " + ex.InnerException?.ToString());
          }
       }
 
@@ -420,10 +417,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = logic.getLog();
-            LogLevel info = LogLevel.Info;
-            string message1 = "Method: btnTaskDetail_Click Exception: " + ex.Message + " Inner " + ex.InnerException?.ToString();
-            log.Log(info, message1);
+            logic.getLog().Log(LogLevel.Info, "Method: btnTaskDetail_Click Exception: " + ex.Message + " Inner " + ex.InnerException?.ToString());
          }
       }
 
@@ -570,10 +564,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = logic.getLog();
-            LogLevel info = LogLevel.Info;
-            string message = "Method: searchUserPayroll Exception: " + ex.Message;
-            log.Log(info, message);
+            logic.getLog().Log(LogLevel.Info, "Method: searchUserPayroll Exception: " + ex.Message);
             return false;
          }
       }
@@ -604,10 +595,7 @@ namespace Selsanex.CloudPayroll
          }
          catch (Exception ex)
          {
-            Logger log = logic.getLog();
-            LogLevel info = LogLevel.Info;
-            string message = "Method: searchUserPayroll Exception: " + ex.Message;
-            log.Log(info, message);
+            logic.getLog().Log(LogLevel.Info, "Method: searchUserPayroll Exception: " + ex.Message);
             return false;
          }
       }
