@@ -67,7 +67,7 @@ namespace Selsanex.CloudPayroll
          // DataContext.
          if (this.payrollSetupViewModel.thresholdCollection.Count == limit)
             CMessage.Show("Cycle Limit Reached");
-         ((FrameworkElement)this).DataContext = (object)this.payrollSetupViewModel;
+         this.DataContext = this.payrollSetupViewModel;
       }
 
       private void tbPayroll_Closing(object sender, CancelEventArgs e) => this.grdAllPayroll.IsEnabled = true;
@@ -212,7 +212,7 @@ namespace Selsanex.CloudPayroll
       {
          if (this.deviceLogs.Count > 0)
          {
-            this.dgAttDeviceLog.ItemsSource = (IEnumerable)this.deviceLogs;
+            this.dgAttDeviceLog.ItemsSource = this.deviceLogs;
             CMessage.Show("Attendance Logs Loaded!");
             // Every log added in Load_DoWork has DataDateTime set, so Value does not throw here.
             // The period is the earliest to the latest imported punch.
@@ -224,7 +224,7 @@ namespace Selsanex.CloudPayroll
 
          // This always rebinds the grid to getDeviceLog, so that list is what stays shown whether
          // or not anything was imported.
-         this.dgAttDeviceLog.ItemsSource = (IEnumerable)logic.getDeviceLog();
+         this.dgAttDeviceLog.ItemsSource = logic.getDeviceLog();
       }
 
       private void Load_ProgressChanged(object sender, ProgressChangedEventArgs e) => this.cbProgress.Value = (double)e.ProgressPercentage;
@@ -428,13 +428,13 @@ namespace Selsanex.CloudPayroll
          // if that time is null.
          if (button.Content.ToString().Contains("IN"))
          {
-            this.txtInOutIndicate.Content = (object)"IN";
+            this.txtInOutIndicate.Content = "IN";
             this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockouttime.Value.Date);
          }
          else
          {
             this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockintime.Value.Date);
-            this.txtInOutIndicate.Content = (object)"OUT";
+            this.txtInOutIndicate.Content = "OUT";
          }
          // Rows whose modifiedBy is in leave, such as absence reasons, keep the date set above but
          // do not open the edit dialog.
