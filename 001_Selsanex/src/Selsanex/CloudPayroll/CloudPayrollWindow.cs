@@ -90,20 +90,20 @@ namespace Selsanex.CloudPayroll
             // The checkbox name picks the grid. Any other name selects or clears rows in the
             // summary grid.
             if (cb.Name == "dgCheckBoxDet")
-               this.dgUserPayrollDet.Items.Cast<UserPayrollView>().ForEachIn<UserPayrollView>((Action<UserPayrollView>)(d =>
+               this.dgUserPayrollDet.Items.Cast<UserPayrollView>().ForEachIn<UserPayrollView>(d =>
                {
                   d.IsSelected = cb.IsChecked == true;
-               }));
+               });
             else if (cb.Name == "dgCheckBoxUser")
-               this.dgUserWork.Items.Cast<user>().ForEachIn<user>((Action<user>)(d =>
+               this.dgUserWork.Items.Cast<user>().ForEachIn<user>(d =>
                {
                   d.IsSelected = cb.IsChecked == true;
-               }));
+               });
             else
-               this.dgUserPayrollSum.Items.Cast<userPayrollSummary>().ForEachIn<userPayrollSummary>((Action<userPayrollSummary>)(d =>
+               this.dgUserPayrollSum.Items.Cast<userPayrollSummary>().ForEachIn<userPayrollSummary>(d =>
                {
                   d.IsSelected = cb.IsChecked == true;
-               }));
+               });
          }
       }
 
@@ -163,7 +163,7 @@ namespace Selsanex.CloudPayroll
          // The list is reloaded from the store after saving, so the grid shows the persisted
          // devices.
          this.gAttendanceDevices.Clear();
-         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>(d => this.gAttendanceDevices.Add(d));
       }
 
       private void mnAttDevice_Click(object sender, RoutedEventArgs e)
@@ -171,7 +171,7 @@ namespace Selsanex.CloudPayroll
          this.gAttendanceDevices.Clear();
          this.gAttendanceDevice = new AttendanceDevice();
          this.grpAttDevice.Show();
-         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>((Action<AttendanceDevice>)(d => this.gAttendanceDevices.Add(d)));
+         logic.getAttendanceDevice(this.gCompany).ForEachIn<AttendanceDevice>(d => this.gAttendanceDevices.Add(d));
       }
 
       private void btnAttConnect_Click(object sender, RoutedEventArgs e)
@@ -216,8 +216,8 @@ namespace Selsanex.CloudPayroll
             CMessage.Show("Attendance Logs Loaded!");
             // Every log added in Load_DoWork has DataDateTime set, so Value does not throw here.
             // The period is the earliest to the latest imported punch.
-            this.gPeriodStart = this.deviceLogs.Min<AttendanceDeviceLog, DateTime>((Func<AttendanceDeviceLog, DateTime>)(d => d.DataDateTime.Value));
-            this.gPeriodEnd = this.deviceLogs.Max<AttendanceDeviceLog, DateTime>((Func<AttendanceDeviceLog, DateTime>)(d => d.DataDateTime.Value));
+            this.gPeriodStart = this.deviceLogs.Min<AttendanceDeviceLog, DateTime>(d => d.DataDateTime.Value);
+            this.gPeriodEnd = this.deviceLogs.Max<AttendanceDeviceLog, DateTime>(d => d.DataDateTime.Value);
             this.txtPayStart2.SelectedDate = new DateTime?(this.gPeriodStart);
             this.txtPayEnd2.SelectedDate = new DateTime?(this.gPeriodEnd);
          }
@@ -336,7 +336,7 @@ namespace Selsanex.CloudPayroll
             this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, false);
             List<user> users = logic.getUsersForUpload(this.gCompany);
             int cnt = 0;
-            users.ForEachIn<user>((Action<user>)(u =>
+            users.ForEachIn<user>(u =>
             {
                sdwEnrollNumber = u.userId.ToString();
                sName = u.firstname + " " + u.lastname;
@@ -352,7 +352,7 @@ namespace Selsanex.CloudPayroll
                int percent = cnt * 100 / users.Count;
                this.userLoad.ReportProgress(percent);
                ++cnt;
-            }));
+            });
             this.objZkeeper.EnableDevice(this.gAttendanceDevice.Id, true);
          }
          catch (Exception exception)
@@ -403,13 +403,13 @@ namespace Selsanex.CloudPayroll
             userPayroll userPayroll = logic.getUserPayroll(selectedItem.userpayrollid);
             DateTime? dateid = userPayroll.dateid;
             this.gTaskWorker = userPayroll.user;
-            userPayroll.UserPayrollTasks.ForEachIn<UserPayrollTask>((Action<UserPayrollTask>)(p =>
+            userPayroll.UserPayrollTasks.ForEachIn<UserPayrollTask>(p =>
             {
                // Each task is stamped with the payroll date and worker before display.
                p.TaskDate = dateid;
                p.UserId = new int?(this.gTaskWorker.userId);
                this.gPayrollTask.Add(p);
-            }));
+            });
             // The dialog opens only when the payroll has tasks.
             if (this.gPayrollTask.Count <= 0)
                return;
