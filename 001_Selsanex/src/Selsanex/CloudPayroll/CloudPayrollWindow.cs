@@ -157,8 +157,8 @@ namespace Selsanex.CloudPayroll
       private void btnAddAttDevice_Click(object sender, RoutedEventArgs e)
       {
          // Every saved device gets port 4370, overwriting any entered port.
-         this.gAttendanceDevice.Port = new int?(4370);
-         this.gAttendanceDevice.CompanyId = new int?(this.gCompany.CompanyId);
+         this.gAttendanceDevice.Port = 4370;
+         this.gAttendanceDevice.CompanyId = this.gCompany.CompanyId;
          logic.createUpdateAttendanceDevice(this.gAttendanceDevice);
          // The list is reloaded from the store after saving, so the grid shows the persisted
          // devices.
@@ -218,8 +218,8 @@ namespace Selsanex.CloudPayroll
             // The period is the earliest to the latest imported punch.
             this.gPeriodStart = this.deviceLogs.Min<AttendanceDeviceLog, DateTime>(d => d.DataDateTime.Value);
             this.gPeriodEnd = this.deviceLogs.Max<AttendanceDeviceLog, DateTime>(d => d.DataDateTime.Value);
-            this.txtPayStart2.SelectedDate = new DateTime?(this.gPeriodStart);
-            this.txtPayEnd2.SelectedDate = new DateTime?(this.gPeriodEnd);
+            this.txtPayStart2.SelectedDate = this.gPeriodStart;
+            this.txtPayEnd2.SelectedDate = this.gPeriodEnd;
          }
 
          // This always rebinds the grid to getDeviceLog, so that list is what stays shown whether
@@ -260,10 +260,10 @@ namespace Selsanex.CloudPayroll
 
                AttendanceDeviceLog deviceLog = new AttendanceDeviceLog()
                {
-                  DataDateTime = new DateTime?(logDate),
-                  UserId = new int?(int.Parse(sEnrollNumber)),
-                  EnrollMode = new int?(idwInOutMode),
-                  DeviceId = new int?(this.gAttendanceDevice.Id),
+                  DataDateTime = logDate,
+                  UserId = int.Parse(sEnrollNumber),
+                  EnrollMode = idwInOutMode,
+                  DeviceId = this.gAttendanceDevice.Id,
                   DeviceDescription = this.gAttendanceDevice.Description
                };
 
@@ -407,7 +407,7 @@ namespace Selsanex.CloudPayroll
             {
                // Each task is stamped with the payroll date and worker before display.
                p.TaskDate = dateid;
-               p.UserId = new int?(this.gTaskWorker.userId);
+               p.UserId = this.gTaskWorker.userId;
                this.gPayrollTask.Add(p);
             });
             // The dialog opens only when the payroll has tasks.
@@ -429,11 +429,11 @@ namespace Selsanex.CloudPayroll
          if (button.Content.ToString().Contains("IN"))
          {
             this.txtInOutIndicate.Content = "IN";
-            this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockouttime.Value.Date);
+            this.dpInOutDate.SelectedDate = this.gPayrollLog.clockouttime.Value.Date;
          }
          else
          {
-            this.dpInOutDate.SelectedDate = new DateTime?(this.gPayrollLog.clockintime.Value.Date);
+            this.dpInOutDate.SelectedDate = this.gPayrollLog.clockintime.Value.Date;
             this.txtInOutIndicate.Content = "OUT";
          }
          // Rows whose modifiedBy is in leave, such as absence reasons, keep the date set above but
@@ -471,16 +471,16 @@ namespace Selsanex.CloudPayroll
             {
                userPayroll userPayroll = new userPayroll()
                {
-                  userid = new int?(user.userId),
-                  dateid = new DateTime?(this.gPeriodStart.Date),
-                  clockintime = new DateTime?(this.gPeriodStart.AddHours(8.0)),
-                  clockouttime = new DateTime?(this.gPeriodStart.AddHours(16.0))
+                  userid = user.userId,
+                  dateid = this.gPeriodStart.Date,
+                  clockintime = this.gPeriodStart.AddHours(8.0),
+                  clockouttime = this.gPeriodStart.AddHours(16.0)
                };
                // The clock times are fixed at 08:00 and 16:00, so TimeSpan.Hours is 8 and both
                // totals are stored as 8.
                TimeSpan timeSpan = Convert.ToDateTime((object)userPayroll.clockouttime) - Convert.ToDateTime((object)userPayroll.clockintime);
-               userPayroll.totalworked      = new decimal?((decimal)timeSpan.Hours);
-               userPayroll.TotalHours       = new decimal?((decimal)timeSpan.Hours);
+               userPayroll.totalworked      = timeSpan.Hours;
+               userPayroll.TotalHours       = timeSpan.Hours;
                // modifiedBy carries the absence reason. btnLogAdjustClock_Click compares it
                // against leave to decide whether the row may be edited.
                userPayroll.modifiedBy       = remarks;
@@ -503,20 +503,20 @@ namespace Selsanex.CloudPayroll
                   DateTime newDate  = this.gPeriodStart.AddDays(day);
                   userPayroll userPayroll = new userPayroll()
                   {
-                     userid = new int?(user.userId),
-                     dateid = new DateTime?(newDate.Date),
-                     clockintime = new DateTime?(newDate.AddHours(8.0)),
-                     clockouttime = new DateTime?(newDate.AddHours(16.0))
+                     userid = user.userId,
+                     dateid = newDate.Date,
+                     clockintime = newDate.AddHours(8.0),
+                     clockouttime = newDate.AddHours(16.0)
                   };
                   TimeSpan timeSpan = Convert.ToDateTime((object)userPayroll.clockouttime) - Convert.ToDateTime((object)userPayroll.clockintime);
-                  userPayroll.totalworked = new decimal?((decimal)timeSpan.Hours);
-                  userPayroll.TotalHours = new decimal?((decimal)timeSpan.Hours);
+                  userPayroll.totalworked = timeSpan.Hours;
+                  userPayroll.TotalHours = timeSpan.Hours;
                   userPayroll.modifiedBy = remarks;
                   logic.createUpdateUserPayroll(userPayroll);
                }
             }
 
-            updateUserTimeLogGrid(gPeriodStart, new DateTime?(gPeriodEnd));
+            updateUserTimeLogGrid(gPeriodStart, gPeriodEnd);
          }
          else
          {
