@@ -487,9 +487,7 @@ namespace Selsanex.CloudPayroll
                logic.createUpdateUserPayroll(userPayroll);
             }
 
-            var date = this.gPeriodStart;
-            DateTime? nullable = new DateTime?();
-            this.updateUserPayrollGrid(date, nullable, null);
+            this.updateUserPayrollGrid(this.gPeriodStart, null, null);
          }
          else if (firstDate.Date.CompareTo(endDate.Date) < 0)
          {
