@@ -147,7 +147,7 @@ namespace Selsanex.CloudPayroll
          set
          {
             // Assigning an equal device raises no PropertyChanged.
-            if (object.Equals((object)this._gAttendanceDevice, (object)value))
+            if (object.Equals(this._gAttendanceDevice, value))
                return;
             this._gAttendanceDevice = value;
             this.OnPropertyChanged(nameof(gAttendanceDevice));
@@ -386,7 +386,7 @@ namespace Selsanex.CloudPayroll
          get => this._gTaskWorker;
          set
          {
-            if (object.Equals((object)this._gTaskWorker, (object)value))
+            if (object.Equals(this._gTaskWorker, value))
                return;
             this._gTaskWorker = value;
             this.OnPropertyChanged(nameof(gTaskWorker));
@@ -450,7 +450,7 @@ namespace Selsanex.CloudPayroll
          this._searchTerm = (sender as TextBox).Text;
          // Both search boxes set the Filter of the same default view and share _searchTerm, so
          // whichever box was typed into last decides the filter.
-         CollectionViewSource.GetDefaultView((object)this.usersCollection).Filter = new Predicate<object>(this.searchUserAdd);
+         CollectionViewSource.GetDefaultView(this.usersCollection).Filter = new Predicate<object>(this.searchUserAdd);
       }
 
       private void btnAddAbsence_Click(object sender, RoutedEventArgs e)
@@ -570,7 +570,7 @@ namespace Selsanex.CloudPayroll
       private void txtTaskSearch_TextChanged(object sender, TextChangedEventArgs e)
       {
          this._searchTerm = (sender as TextBox).Text;
-         CollectionViewSource.GetDefaultView((object)this.usersCollection).Filter = new Predicate<object>(this.searchUserTask);
+         CollectionViewSource.GetDefaultView(this.usersCollection).Filter = new Predicate<object>(this.searchUserTask);
       }
 
       public bool searchUserTask(object item)
