@@ -56,8 +56,6 @@ namespace Selsanex.CloudPayroll
 
         public CloudParentWindow()
         {
-            string goingto = string.Empty;
-
             try
             {
                 Thread.CurrentThread.CurrentCulture = SelsanexParentBase.GetCultureInfo();
