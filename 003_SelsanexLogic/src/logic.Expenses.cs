@@ -22,25 +22,25 @@ namespace Selsanex.Logic
         {
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
                 // An Id above zero is treated as an existing row; zero or less inserts the passed
                 // object as a new row.
                 if (gAccountTransaction.Id > 0)
                 {
                     // Find returns null when no row has this Id, and Entry then throws, which ends
                     // in the catch and a false result.
-                    AccountingTransaction trans = jam.AccountingTransactions.Find(gAccountTransaction.Id);
+                    AccountingTransaction trans = db.AccountingTransactions.Find(gAccountTransaction.Id);
                     // SetValues copies the scalar properties of the passed object onto the tracked
                     // row, so the row is updated in place rather than the passed object being
                     // attached.
-                    jam.Entry(trans).CurrentValues.SetValues(gAccountTransaction);
-                    jam.SaveChanges();
+                    db.Entry(trans).CurrentValues.SetValues(gAccountTransaction);
+                    db.SaveChanges();
                 }
 
                 else
                 {
-                    jam.AccountingTransactions.Add(gAccountTransaction);
-                    jam.SaveChanges();
+                    db.AccountingTransactions.Add(gAccountTransaction);
+                    db.SaveChanges();
                 }
 
                 return true;
@@ -57,10 +57,10 @@ namespace Selsanex.Logic
         {
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
                 // Returns null when no account type has this Type; a query failure returns an
                 // empty AccountType instead, without logging.
-                var accounts = jam.AccountTypes.Where(d => d.Type == v).FirstOrDefault();
+                var accounts = db.AccountTypes.Where(d => d.Type == v).FirstOrDefault();
                 return accounts;
             }
             catch (Exception)
@@ -75,8 +75,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
-                var accounts = jam.AccountTypes.Where(d => d.ChartId == chartId).ToList();
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                var accounts = db.AccountTypes.Where(d => d.ChartId == chartId).ToList();
                 return accounts;
             }
             catch (Exception e)
@@ -96,7 +96,7 @@ namespace Selsanex.Logic
 
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
                     // Updates and inserts for the whole list are saved by one SaveChanges call at
                     // the end, so a failure on any item saves none of them.
@@ -106,15 +106,15 @@ namespace Selsanex.Logic
                         {
                             // An id above zero with no matching row gives a null from Find, and
                             // Entry then throws, so the whole batch fails.
-                            ExpenseItem item = jam.ExpenseItems.Find(e.id);
-                            jam.Entry(item).CurrentValues.SetValues(e);
+                            ExpenseItem item = db.ExpenseItems.Find(e.id);
+                            db.Entry(item).CurrentValues.SetValues(e);
                         }
                         else
                         {
-                            jam.ExpenseItems.Add(e);
+                            db.ExpenseItems.Add(e);
                         }
                     });
-                    jam.SaveChanges();
+                    db.SaveChanges();
                     return true;
                 }
             }
@@ -131,7 +131,7 @@ namespace Selsanex.Logic
             var  efItem = new ExpenseItem();
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
                     ExpenseItem expItem = item;
 
@@ -140,7 +140,7 @@ namespace Selsanex.Logic
                     if (expItem.id > 0)
                     {
                         ///Update
-                        efItem = jam.ExpenseItems.Where(x => x.id == expItem.id).FirstOrDefault();
+                        efItem = db.ExpenseItems.Where(x => x.id == expItem.id).FirstOrDefault();
                         efItem.accountId = expItem.accountId;
                         efItem.amount = expItem.amount;
                         efItem.expAccount = expItem.expAccount;
@@ -150,9 +150,9 @@ namespace Selsanex.Logic
                     }
                     else
                     {
-                        jam.ExpenseItems.Add(expItem);
+                        db.ExpenseItems.Add(expItem);
                     }
-                    jam.SaveChanges();
+                    db.SaveChanges();
 
                     return true;
                 }
@@ -172,8 +172,8 @@ namespace Selsanex.Logic
 
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
-                List<ExpensePayment> pays = jam.ExpensePayments.Where(s => s.expenseId == id).ToList();
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                List<ExpensePayment> pays = db.ExpensePayments.Where(s => s.expenseId == id).ToList();
                 return pays;
             }
             catch (Exception e)
@@ -190,15 +190,15 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
                     // Each payment updates the row with the same key, or is added as a new row
                     // when none exists.
                     payments.ForEach(p =>
                     {
-                        jam.ExpensePayments.AddOrUpdate(p);
+                        db.ExpensePayments.AddOrUpdate(p);
                     });
-                    jam.SaveChanges();
+                    db.SaveChanges();
                 }
                 return true;
             }
@@ -213,12 +213,12 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
 
                     // Updates the row with the same key, or adds a new row when none exists.
-                    jam.ExpensePayments.AddOrUpdate(p);
-                    jam.SaveChanges();
+                    db.ExpensePayments.AddOrUpdate(p);
+                    db.SaveChanges();
                 }
                 return true;
             }
@@ -235,10 +235,10 @@ namespace Selsanex.Logic
 
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(Selsanex.Logic.logic.getConnection(DatabaseConnectionType.Log));
+                var db = new Selsanex.Database.Context.SelsanexDb(Selsanex.Logic.logic.getConnection(DatabaseConnectionType.Log));
                 // Returns every schedule row with no filter; a failure yields an empty list
                 // without logging.
-                return jam.ReportSchedules.ToList();
+                return db.ReportSchedules.ToList();
             }
             catch (Exception e )
             {
@@ -275,9 +275,9 @@ namespace Selsanex.Logic
             {
                 // Updates the row with the same key, or adds a new row when none exists;
                 // failures are only logged and the caller gets no result.
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
-                jam.ReportSchedules.AddOrUpdate(reportschedule);
-                jam.SaveChanges();
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                db.ReportSchedules.AddOrUpdate(reportschedule);
+                db.SaveChanges();
             }
             catch (Exception e)
             {
@@ -295,13 +295,13 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
                     // Looks the row up by id in this context before removing it; when none
                     // matches, Remove gets null and throws, which returns false without logging.
-                    var toremove = jam.ExpenseItems.Where(s => s.id == expItem.id).FirstOrDefault();
-                    jam.ExpenseItems.Remove(toremove);
-                    jam.SaveChanges();
+                    var toremove = db.ExpenseItems.Where(s => s.id == expItem.id).FirstOrDefault();
+                    db.ExpenseItems.Remove(toremove);
+                    db.SaveChanges();
 
                     return true;
                 }
@@ -317,11 +317,11 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
-                    var toremove = jam.Expenses.Where(s => s.id == exp.id).FirstOrDefault();
-                    jam.Expenses.Remove(toremove);
-                    jam.SaveChanges();
+                    var toremove = db.Expenses.Where(s => s.id == exp.id).FirstOrDefault();
+                    db.Expenses.Remove(toremove);
+                    db.SaveChanges();
 
                     return true;
                 }
@@ -337,11 +337,11 @@ namespace Selsanex.Logic
 
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log)))
                 {
                    // Returns null when nothing matches; an empty ExpenseItem is returned only when
                    // the query fails.
-                   return jam.ExpenseItems.Where(s=>s.id==i).FirstOrDefault();
+                   return db.ExpenseItems.Where(s=>s.id==i).FirstOrDefault();
 
                 }
             }
@@ -356,8 +356,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
-                List<ExpenseItem> items = jam.ExpenseItems.Where(s=>s.expenseId==ExpenseId).ToList<ExpenseItem>();
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Log));
+                List<ExpenseItem> items = db.ExpenseItems.Where(s=>s.expenseId==ExpenseId).ToList<ExpenseItem>();
                 return items;
             }
             catch (Exception e)
@@ -381,12 +381,12 @@ namespace Selsanex.Logic
             {
                 
 
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Keeps only rows not marked "Yes" in Deleted and belonging to the branch set
                     // in Settings.Default.branchId; a null transactionId compares as false in SQL
                     // and returns nothing.
-                    List<TransactionView> views = jam.TransactionViews.Where(i => i.transactionId == transactionId &&  i.Deleted  != "Yes" && i.branchId == Settings.Default.branchId).ToList();
+                    List<TransactionView> views = db.TransactionViews.Where(i => i.transactionId == transactionId &&  i.Deleted  != "Yes" && i.branchId == Settings.Default.branchId).ToList();
                     return views;
 
                 }
@@ -416,11 +416,11 @@ namespace Selsanex.Logic
 
 
 
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Contains is translated to an IN list over the given ids; the same Deleted
                     // and branch filters apply as for the single-id overload.
-                    List<TransactionView> views = jam.TransactionViews.Where(i => transactionIds.Contains(i.transactionId) && i.Deleted != "Yes" && i.branchId == Settings.Default.branchId).ToList();
+                    List<TransactionView> views = db.TransactionViews.Where(i => transactionIds.Contains(i.transactionId) && i.Deleted != "Yes" && i.branchId == Settings.Default.branchId).ToList();
                     return views;
 
                 }
@@ -450,11 +450,11 @@ namespace Selsanex.Logic
             try
             {
               
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Unlike the transaction view, this is not filtered by branch or by the
                     // Deleted flag.
-                    List<TransactionPaymentView> views = jam.TransactionPaymentViews.Where(i => i.transactionId == transactionId).ToList();
+                    List<TransactionPaymentView> views = db.TransactionPaymentViews.Where(i => i.transactionId == transactionId).ToList();
                     return views;
 
                 }
@@ -480,10 +480,10 @@ namespace Selsanex.Logic
             {
                
               
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Not filtered by branch or by the Deleted flag.
-                    List<TransactionPayDropView> views = jam.TransactionPayDropViews.Where(i => i.transactionId == transactionId).ToList();
+                    List<TransactionPayDropView> views = db.TransactionPayDropViews.Where(i => i.transactionId == transactionId).ToList();
                     return views;
                 }
             }
@@ -553,11 +553,11 @@ namespace Selsanex.Logic
 
             try
             {
-                using (var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Finds the transactions whose refundBillNumber is this id, that is, the
                     // refunds raised against it.
-                    List<Transaction> views = jam.Transactions.Where(s => s.refundBillNumber == transactionId).ToList();
+                    List<Transaction> views = db.Transactions.Where(s => s.refundBillNumber == transactionId).ToList();
 
                     return views;
                 }
@@ -581,9 +581,9 @@ namespace Selsanex.Logic
 
             try
             {
-                var jam = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
+                var db = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
                 List<ProductSaleTransaction> products = new List<ProductSaleTransaction>();
-                List<Transaction> views = jam.Transactions.Where(s => s.refundBillNumber == transactionId).ToList();
+                List<Transaction> views = db.Transactions.Where(s => s.refundBillNumber == transactionId).ToList();
                 // ProductSaleTransactions is read after the query while the context is still open,
                 // so the products of each refund are loaded through it and collected in one flat
                 // list.
@@ -609,7 +609,7 @@ namespace Selsanex.Logic
 
             try
             {
-                using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+                using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
                 {
 
                     // A positive sessionId means update an existing row, otherwise insert a new
@@ -620,8 +620,8 @@ namespace Selsanex.Logic
                         {
                             // First throws when no row has this sessionId; that case is logged and
                             // reported as "fail" before anything is saved.
-                            var sess = jam.UserSaleSessions.Where(s => s.sessionId == obj.sessionId).First();
-                            jam.Entry(sess).CurrentValues.SetValues(obj);
+                            var sess = db.UserSaleSessions.Where(s => s.sessionId == obj.sessionId).First();
+                            db.Entry(sess).CurrentValues.SetValues(obj);
                         }
                         catch (Exception exsaess)
                         {
@@ -630,10 +630,10 @@ namespace Selsanex.Logic
                         }
                     }
                     else
-                        jam.UserSaleSessions.Add(obj);
+                        db.UserSaleSessions.Add(obj);
 
 
-                    jam.SaveChanges();
+                    db.SaveChanges();
                     // After SaveChanges an inserted session has its generated key, so the caller
                     // gets the new id as text; "fail" is the only other result.
                     return obj.sessionId.ToString();
@@ -657,11 +657,11 @@ namespace Selsanex.Logic
 
 			try
 			{
-				using (var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
+				using (var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale)))
 				{
 					// Matches SessionDay exactly, so the date passed must carry the same time part
 					// as the stored value.
-					List<UserSaleSession> sessions = jam.UserSaleSessions.Where(s => s.SessionDay == date).ToList();
+					List<UserSaleSession> sessions = db.UserSaleSessions.Where(s => s.SessionDay == date).ToList();
 					return sessions;
 				}
 			}
@@ -687,8 +687,8 @@ namespace Selsanex.Logic
 
 			try
 			{
-				var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
-				List<UserSaleSession> sessions = jam.UserSaleSessions.Where(s => s.sessionDate >= start && s.sessionDate <= end).ToList();
+				var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
+				List<UserSaleSession> sessions = db.UserSaleSessions.Where(s => s.sessionDate >= start && s.sessionDate <= end).ToList();
                 // Cashier names come from the users table read through the Payroll connection, so
                 // this joins across two connections in memory, loading every user.
                 SelsanexDb jamPayDB = new SelsanexDb(logic.getConnection(DatabaseConnectionType.Payroll));
@@ -719,10 +719,10 @@ namespace Selsanex.Logic
 
             try
             {
-                var jam = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
+                var db = new Selsanex.Database.Context.SelsanexDb(logic.getConnection(DatabaseConnectionType.Sale));
                 // Returns null when no session has this id; an empty UserSaleSession is returned
                 // only on a query failure.
-                return jam.UserSaleSessions.Where(s => s.sessionId == sessionId).FirstOrDefault();
+                return db.UserSaleSessions.Where(s => s.sessionId == sessionId).FirstOrDefault();
 
             }
             catch (System.Data.Entity.Core.EntityException eee)
