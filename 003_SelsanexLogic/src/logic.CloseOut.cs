@@ -22,12 +22,12 @@ namespace Selsanex.Logic
             List<PaymentLog> pay;
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     if (isCharge)
-                        pay = obj1Context.PaymentLogs.Where(s => s.ChargeId == id && s.ClientId == clientId).ToList();
+                        pay = db.PaymentLogs.Where(s => s.ChargeId == id && s.ClientId == clientId).ToList();
                     else
-                        pay = obj1Context.PaymentLogs.Where(s => s.PaymentId == id && s.ClientId == clientId).ToList();
+                        pay = db.PaymentLogs.Where(s => s.PaymentId == id && s.ClientId == clientId).ToList();
                 }
             }
             catch (Exception ex)
@@ -46,12 +46,12 @@ namespace Selsanex.Logic
             List<PaymentLog> pay;
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     if (isPayment)
-                        pay = obj1Context.PaymentLogs.Where(s => s.PaymentId == transactionId).ToList();
+                        pay = db.PaymentLogs.Where(s => s.PaymentId == transactionId).ToList();
                     else
-                        pay = obj1Context.PaymentLogs.Where(s => s.ChargeId == transactionId).ToList(); ;
+                        pay = db.PaymentLogs.Where(s => s.ChargeId == transactionId).ToList(); ;
                 }
             }
             catch (Exception ex)
@@ -69,11 +69,11 @@ namespace Selsanex.Logic
                 // row matches, Remove receives null and throws; the exception is only logged.
                 if (pymnt.Id > 0)
                 {
-                    using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                    using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                     {
-                        var payment = obj1Context.PaymentLogs.Where(s => s.Id == pymnt.Id).FirstOrDefault();
-                        obj1Context.PaymentLogs.Remove(payment);
-                        obj1Context.SaveChanges();
+                        var payment = db.PaymentLogs.Where(s => s.Id == pymnt.Id).FirstOrDefault();
+                        db.PaymentLogs.Remove(payment);
+                        db.SaveChanges();
 
                     }
                 }
@@ -88,13 +88,13 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Each record is added as new, so one that already has a key is still
                     // inserted, not updated. A failure is only logged, and nothing is saved
                     // because SaveChanges runs once at the end.
-                    prList.ForEach(s => obj1Context.ProductSaleDeliveries.Add(s));
-                    obj1Context.SaveChanges();
+                    prList.ForEach(s => db.ProductSaleDeliveries.Add(s));
+                    db.SaveChanges();
                 }
             }
             catch (Exception ex)
@@ -108,8 +108,8 @@ namespace Selsanex.Logic
             {
                 // This context is not disposed, and the list has already been materialised before
                 // it returns.
-                var obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale));
-                List<ProductSaleDelivery> pd = obj1Context.ProductSaleDeliveries.Where(s => s.transactionId == p).ToList();
+                var db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale));
+                List<ProductSaleDelivery> pd = db.ProductSaleDeliveries.Where(s => s.transactionId == p).ToList();
                 return pd;
             }
             catch (Exception ex)
@@ -122,12 +122,12 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Both bounds are inclusive and are not widened to a full day. An empty
                     // cashier list gives no rows, and a null date bound makes the comparison
                     // false, so nothing matches.
-                    List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate <= maxDate && cashier.Contains(s.cashier)).ToList();
+                    List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate <= maxDate && cashier.Contains(s.cashier)).ToList();
                     return pd;
                 }
             }
@@ -141,11 +141,11 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // This is an exact equality match on transactionDate, so it only finds rows
                     // whose stored value is the same instant.
-                    List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => s.transactionDate == date).ToList();
+                    List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => s.transactionDate == date).ToList();
                     return pd;
                 }
             }
@@ -159,7 +159,7 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // When both dates fall on the same calendar day, the upper bound becomes
                     // midnight of the next day, so the exclusive "< maxDate" covers that whole
@@ -168,7 +168,7 @@ namespace Selsanex.Logic
                     // exclusive. Both dates must be non-null or .Value throws, which ends in an
                     // empty list.
                     maxDate = minDate.Value.Date == maxDate.Value.Date ? (DateTime?)maxDate.Value.AddDays(1).Date : maxDate;
-                    List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate).ToList();
+                    List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate).ToList();
                     return pd;
                 }
             }
@@ -182,12 +182,12 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // Same same-day widening as the range report, with the results further
                     // restricted to a single session.
                     maxDate = minDate.Value.Date == maxDate.Value.Date ? (DateTime?)maxDate.Value.AddDays(1).Date : maxDate;
-                    List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate && s.sessionId == sessionId).ToList();
+                    List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate && s.sessionId == sessionId).ToList();
                     return pd;
                 }
             }
@@ -201,10 +201,10 @@ namespace Selsanex.Logic
         {
             try
             {
-                var obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale));
+                var db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale));
                 // Same same-day widening; this context is never disposed.
                 maxDate = minDate.Value.Date == maxDate.Value.Date ? (DateTime?)maxDate.Value.AddDays(1).Date : maxDate;
-                List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate).ToList();
+                List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => s.orderdate >= minDate && s.orderdate < maxDate).ToList();
                 return pd;
             }
             catch (Exception ex)
@@ -217,10 +217,10 @@ namespace Selsanex.Logic
         {
             try
             {
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     // An empty ids list returns no rows.
-                    List<TransCloseOutView> pd = obj1Context.TransCloseOutViews.Where(s => ids.Contains(s.transactionid)).ToList();
+                    List<TransCloseOutView> pd = db.TransCloseOutViews.Where(s => ids.Contains(s.transactionid)).ToList();
                     return pd;
                 }
             }
@@ -254,7 +254,7 @@ namespace Selsanex.Logic
         {
             try
             {
-                SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
+                SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
                 {
                     // All rows are assumed to belong to a single supplier, since only the first
                     // row's supplierId is used. Every existing template row for that supplier is
@@ -262,12 +262,12 @@ namespace Selsanex.Logic
                     // delete and the insert either succeed together or fail together. An empty
                     // list replaces the rows of supplier 0, or of the type's default value.
                     var supplierId = poTemplate.Select(p => p.supplierId).FirstOrDefault();
-                    IQueryable<PurchaseOrderTemplate> oldpotemp = obj1Context.PurchaseOrderTemplates.Where(s => s.supplierId == supplierId);
+                    IQueryable<PurchaseOrderTemplate> oldpotemp = db.PurchaseOrderTemplates.Where(s => s.supplierId == supplierId);
                     if (oldpotemp != null && oldpotemp.Count() > 0)
-                        oldpotemp.ToList().ForEach(o => obj1Context.PurchaseOrderTemplates.Remove(o));
-                    poTemplate.ForEach(n => obj1Context.PurchaseOrderTemplates.Add(n));
+                        oldpotemp.ToList().ForEach(o => db.PurchaseOrderTemplates.Remove(o));
+                    poTemplate.ForEach(n => db.PurchaseOrderTemplates.Add(n));
                 }
-                obj1Context.SaveChanges();
+                db.SaveChanges();
                 return true;
             }
             catch (Exception ex)
@@ -285,8 +285,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
-                return obj1Context.PurchaseOrderTemplates.Where(s => s.supplierId == supplierId).ToList();
+                SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
+                return db.PurchaseOrderTemplates.Where(s => s.supplierId == supplierId).ToList();
             }
             catch (Exception)
             {
@@ -304,10 +304,10 @@ namespace Selsanex.Logic
 
                 var sales = new List<ProductSaleView>();
                 var sideSales = new List<ProductSaleView>();
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                 {
                     DateTime date = DateTime.Now.AddDays(-60);
-                    sales = obj1Context.ProductSaleViews.Where(s => s.orderDate >= date).ToList();
+                    sales = db.ProductSaleViews.Where(s => s.orderDate >= date).ToList();
 
                 }
                 // When ExtendSale is "Yes", the isSideA setting is flipped before a second Sale
@@ -319,10 +319,10 @@ namespace Selsanex.Logic
                     Selsanex.Database.Properties.Settings.Default.isSideA = Selsanex.Database.Properties.Settings.Default.isSideA ? false : true;
                     try
                     {
-                    using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
+                    using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Sale)))
                     {
                         DateTime date = DateTime.Now.AddDays(-60);
-                        sideSales = obj1Context.ProductSaleViews.Where(s => s.orderDate >= date).ToList();
+                        sideSales = db.ProductSaleViews.Where(s => s.orderDate >= date).ToList();
                     }
                     }
                     finally
@@ -331,7 +331,7 @@ namespace Selsanex.Logic
                     }
                 }
 
-                using (SelsanexDb obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory)))
+                using (SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory)))
                 {
                     // If there were no sales at all on the main side, ids is null and the method
                     // returns an empty list instead of every product. In the same way, sales that
@@ -343,7 +343,7 @@ namespace Selsanex.Logic
                         // ids.Contains is translated into a SQL IN list made from every sold row,
                         // and duplicates are not removed, so a busy 60-day window produces a very
                         // long NOT IN clause.
-                        var p = obj1Context.Products.Where(s => !ids.Contains(s.productId)).ToList();
+                        var p = db.Products.Where(s => !ids.Contains(s.productId)).ToList();
                         if (idsa != null)
                             p = p.Where(s => !idsa.Contains(s.productId)).ToList();
                         return p;
@@ -368,12 +368,12 @@ namespace Selsanex.Logic
         {
             try
             {
-                var obj1Context = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
+                var db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
                 // If no ingredient has this Id, Remove receives null and throws; the exception is
                 // only logged.
-                var pi = obj1Context.ProductIngredients.Where(s => s.Id == item.Id).FirstOrDefault();
-                obj1Context.ProductIngredients.Remove(pi);
-                obj1Context.SaveChanges();
+                var pi = db.ProductIngredients.Where(s => s.Id == item.Id).FirstOrDefault();
+                db.ProductIngredients.Remove(pi);
+                db.SaveChanges();
             }
             catch (Exception ex)
             {
