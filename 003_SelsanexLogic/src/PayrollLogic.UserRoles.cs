@@ -18,10 +18,10 @@ namespace Selsanex.Logic
             List<string> roles = new List<string>();
             try
             {
-                var gPortalEntities1 = new SelsanexDb(getConnection());
+                var db = new SelsanexDb(getConnection());
                 // Soft-deleted roles are excluded by comparing Deleted with "Yes". Any other
                 // value, including null, counts as active.
-                var userRoles = gPortalEntities1.UserRoles.Where(r => r.userId == userId && r.Deleted != "Yes");
+                var userRoles = db.UserRoles.Where(r => r.userId == userId && r.Deleted != "Yes");
                 foreach (var userRol in userRoles)
                 {
                     roles.Add(userRol.role);
@@ -39,8 +39,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                var gPortalEntities1 = new SelsanexDb(getConnection());
-                var userRoles = gPortalEntities1.UserRoles.Where(r => r.userId == userId && r.Deleted != "Yes").ToList();
+                var db = new SelsanexDb(getConnection());
+                var userRoles = db.UserRoles.Where(r => r.userId == userId && r.Deleted != "Yes").ToList();
                 return userRoles;
             }
             catch (Exception ex)
@@ -54,10 +54,10 @@ namespace Selsanex.Logic
         {
             try
             {
-                var gPortalEntities1 = new SelsanexDb(getConnection());
+                var db = new SelsanexDb(getConnection());
                 // Unlike the overloads that take a userId, this one returns every role, including
                 // rows marked as deleted.
-                var userRoles = gPortalEntities1.UserRoles.ToList();
+                var userRoles = db.UserRoles.ToList();
                 return userRoles;
             }
             catch (Exception ex)
@@ -108,8 +108,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                var gPortalEntities1 = new SelsanexDb(getConnection());
-                var userRoles = gPortalEntities1.users.Where(c =>
+                var db = new SelsanexDb(getConnection());
+                var userRoles = db.users.Where(c =>
                     c.Deleted != "Yes" &&
                     c.UserRoles.Any(s => s.Deleted != "Yes")).ToList();
 
@@ -181,8 +181,8 @@ namespace Selsanex.Logic
         {
             try
             {
-                var gPortalEntities1 = new SelsanexDb(getConnection());
-                var company = gPortalEntities1.Companies;
+                var db = new SelsanexDb(getConnection());
+                var company = db.Companies;
                 return company.ToList();
             }
             catch (Exception ex)
