@@ -21,7 +21,7 @@ namespace Selsanex.Logic
 
                 var date = clock.Date;
 
-                userPayroll userRol = new userPayroll();
+                userPayroll timeLog = new userPayroll();
 
                 SelsanexDb db = new SelsanexDb(getConnection());
 
@@ -29,27 +29,27 @@ namespace Selsanex.Logic
                 {
 
                     // Look for the record for today
-                    userRol = db.userPayrolls.Where(u => u.userid == userId && u.dateid == date && u.clockouttime == null).FirstOrDefault();
+                    timeLog = db.userPayrolls.Where(u => u.userid == userId && u.dateid == date && u.clockouttime == null).FirstOrDefault();
 
                     /* If the user record is null, there is no open record for today
                      Next is to look for yesterday's date
                      */
-                    if (userRol == null)
+                    if (timeLog == null)
                     {
                         // A shift that started before midnight is stored under the previous day's
                         // dateid, so a clock-out after midnight has to look one day back to find
                         // the open record.
                         var Yesterday = date.AddDays(-1);
 
-                        userRol = db.userPayrolls.Where(u => u.userid == userId && u.dateid == Yesterday && u.clockouttime == null).FirstOrDefault();
+                        timeLog = db.userPayrolls.Where(u => u.userid == userId && u.dateid == Yesterday && u.clockouttime == null).FirstOrDefault();
                     }
 
                     // When Clocking out there's no record created with clock out, so creating the record here
-                    if (userRol == null)
+                    if (timeLog == null)
                     {
                         // A clock-out with no open record from today or yesterday gets its own
                         // record with no clock-in time and no hours computed.
-                        userRol = new userPayroll()
+                        timeLog = new userPayroll()
                         {
                             clockouttime = clock,
                             dateid = clock.Date,
@@ -57,37 +57,37 @@ namespace Selsanex.Logic
                             OrigClockOutTime = clock
                         };
 
-                        db.userPayrolls.Add(userRol);
+                        db.userPayrolls.Add(timeLog);
                     }
                     else
                     {
-                        userRol.clockouttime = clock;
-                        userRol.OrigClockOutTime = clock;
+                        timeLog.clockouttime = clock;
+                        timeLog.OrigClockOutTime = clock;
 
                         //Computing for worked hours
 
-                        TimeSpan? timr = userRol.clockouttime - userRol.clockintime;
+                        TimeSpan? worked = timeLog.clockouttime - timeLog.clockintime;
                         // Subtracting two nullable DateTimes gives null when the open record has
-                        // no clockintime, and reading timr.Value then throws; the catch logs it
+                        // no clockintime, and reading worked.Value then throws; the catch logs it
                         // and the method returns false.
-                        userRol.totalworked = Math.Round(Convert.ToDecimal(timr.Value.TotalHours), 4);
+                        timeLog.totalworked = Math.Round(Convert.ToDecimal(worked.Value.TotalHours), 4);
 
                         // Regular hours are capped at standardHours, e.g. 9.5 worked gives 8
                         // regular and 1.5 overtime; anything at or under 8 is all regular with
                         // zero overtime.
-                        userRol.hoursworked = userRol.totalworked > standardHours ? standardHours : userRol.totalworked;
+                        timeLog.hoursworked = timeLog.totalworked > standardHours ? standardHours : timeLog.totalworked;
 
-                        userRol.overtimeworked = userRol.totalworked - userRol.hoursworked;
+                        timeLog.overtimeworked = timeLog.totalworked - timeLog.hoursworked;
 
-                        userRol.HoursAdjusted = 0;
+                        timeLog.HoursAdjusted = 0;
                         // One lunch hour is deducted only when more than 8 hours were worked and
                         // the user's department has DeductLunchHour set to "Yes". This reads
-                        // userRol.user, so it depends on that navigation property being loaded.
-                        userRol.LunchHourAdjusted = userRol.totalworked > standardHours && (userRol.user.UserDepartment != null && userRol.user.UserDepartment.DeductLunchHour == "Yes") ? 1 : 0;
+                        // timeLog.user, so it depends on that navigation property being loaded.
+                        timeLog.LunchHourAdjusted = timeLog.totalworked > standardHours && (timeLog.user.UserDepartment != null && timeLog.user.UserDepartment.DeductLunchHour == "Yes") ? 1 : 0;
 
                         // With 9.5 worked and the lunch deduction this gives (8 + 1.5) - (0 + 1) =
                         // 8.5.
-                        userRol.TotalHours = (userRol.hoursworked + userRol.overtimeworked) - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
+                        timeLog.TotalHours = (timeLog.hoursworked + timeLog.overtimeworked) - (timeLog.HoursAdjusted + timeLog.LunchHourAdjusted);
                     }
 
                 }
@@ -97,15 +97,15 @@ namespace Selsanex.Logic
 
                     // Looking for the record of the user for today
 
-                    userRol = db.userPayrolls.Where(u => u.userid == userId && u.clockintime == clock).FirstOrDefault();
+                    timeLog = db.userPayrolls.Where(u => u.userid == userId && u.clockintime == clock).FirstOrDefault();
 
                     /*
                     If there's no record found then creating a new record
                     If there is record found it means that the PC/machine was reset after clock in, then just updating the record
                     */
-                    if (userRol == null)
+                    if (timeLog == null)
                     {
-                        userRol = new userPayroll()
+                        timeLog = new userPayroll()
                         {
                             clockintime = clock,
                             OrigClockInTime = clock,
@@ -113,14 +113,14 @@ namespace Selsanex.Logic
                             userid = userId
                         };
 
-                        db.userPayrolls.Add(userRol);
+                        db.userPayrolls.Add(timeLog);
                     }
                 }
 
                 // Every clock-in or clock-out, including a repeated clock-in that matched an
                 // existing record, resets the record to unapproved and unmodified.
-                userRol.approved = "No";
-                userRol.modified = "No";
+                timeLog.approved = "No";
+                timeLog.modified = "No";
 
                 db.SaveChanges();
 
@@ -139,19 +139,19 @@ namespace Selsanex.Logic
             {
                 bool isValid = true;
 
-                userPayroll userRol = new userPayroll();
+                userPayroll timeLog = new userPayroll();
                
 
                 SelsanexDb db = new SelsanexDb(getConnection());
 
                 // Biometric data replaces whatever is stored for that user and day. Only the first
                 // matching record is removed, so any other records for the same day stay.
-                userRol = db.userPayrolls.Where(u => u.userid == biometric.userId && u.dateid == biometric.Date).FirstOrDefault();
+                timeLog = db.userPayrolls.Where(u => u.userid == biometric.userId && u.dateid == biometric.Date).FirstOrDefault();
 
-                if (userRol != null)
-                    db.userPayrolls.Remove(userRol);
+                if (timeLog != null)
+                    db.userPayrolls.Remove(timeLog);
 
-                userRol = new userPayroll()
+                timeLog = new userPayroll()
                 {
                     clockintime = biometric.TimeIn,
                     OrigClockInTime = biometric.TimeIn,
@@ -159,19 +159,19 @@ namespace Selsanex.Logic
                     userid = biometric.userId
                 };
 
-                userRol.clockouttime = biometric.TimeOut;
-                userRol.OrigClockOutTime = biometric.TimeOut;
+                timeLog.clockouttime = biometric.TimeOut;
+                timeLog.OrigClockOutTime = biometric.TimeOut;
 
                 // The hours are worked out before the record is added and before the approval
                 // flags are set.
-                computeWorkedHours(biometric, userRol);
+                computeWorkedHours(biometric, timeLog);
 
-                db.userPayrolls.Add(userRol);
+                db.userPayrolls.Add(timeLog);
 
 
-                userRol.approved = "No";
-                userRol.modified = "No";
-                userRol.modifiedBy = String.Empty;
+                timeLog.approved = "No";
+                timeLog.modified = "No";
+                timeLog.modifiedBy = String.Empty;
 
                 if(isValid)
                    db.SaveChanges();
@@ -191,25 +191,25 @@ namespace Selsanex.Logic
         /// more than 8 were worked and the user's department deducts lunch. A day without both
         /// punches gets no hours.
         /// </summary>
-        private static void computeWorkedHours(BiometricAttendance biometric, userPayroll userRol)
+        private static void computeWorkedHours(BiometricAttendance biometric, userPayroll timeLog)
         {
             int standardHours = 8;
 
-            TimeSpan? timr = userRol.clockouttime - userRol.clockintime;
-            if (timr == null)
+            TimeSpan? worked = timeLog.clockouttime - timeLog.clockintime;
+            if (worked == null)
                 return;
 
-            userRol.totalworked = Math.Round(Convert.ToDecimal(timr.Value.TotalHours), 4);
-            userRol.hoursworked = userRol.totalworked > standardHours ? standardHours : userRol.totalworked;
-            userRol.overtimeworked = userRol.totalworked - userRol.hoursworked;
-            userRol.HoursAdjusted = 0;
+            timeLog.totalworked = Math.Round(Convert.ToDecimal(worked.Value.TotalHours), 4);
+            timeLog.hoursworked = timeLog.totalworked > standardHours ? standardHours : timeLog.totalworked;
+            timeLog.overtimeworked = timeLog.totalworked - timeLog.hoursworked;
+            timeLog.HoursAdjusted = 0;
 
             // The new record is not attached yet, so the department is read by the biometric user id.
             SelsanexDb db = new SelsanexDb(getConnection());
             var userDepartment = db.UserDepartments.Where(d => d.UserId == biometric.userId).FirstOrDefault();
-            userRol.LunchHourAdjusted = userRol.totalworked > standardHours && (userDepartment != null && userDepartment.DeductLunchHour == "Yes") ? 1 : 0;
+            timeLog.LunchHourAdjusted = timeLog.totalworked > standardHours && (userDepartment != null && userDepartment.DeductLunchHour == "Yes") ? 1 : 0;
 
-            userRol.TotalHours = (userRol.hoursworked + userRol.overtimeworked) - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
+            timeLog.TotalHours = (timeLog.hoursworked + timeLog.overtimeworked) - (timeLog.HoursAdjusted + timeLog.LunchHourAdjusted);
         }
 
         public static void AddTimeLog(List<TimeLogView> timeLogs)
@@ -218,7 +218,7 @@ namespace Selsanex.Logic
             {
                 SelsanexDb db = new SelsanexDb(getConnection());
 
-                List<userPayroll> userRols = new List<userPayroll>();
+                List<userPayroll> newTimeLogs = new List<userPayroll>();
 
                 timeLogs.ForEach(t =>
                 {
@@ -230,7 +230,7 @@ namespace Selsanex.Logic
 
                     if (us != null)
                     {
-                        userPayroll userRol = new userPayroll()
+                        userPayroll timeLog = new userPayroll()
                         {
                             approved = "No",
                             clockintime = t.ClockedIn,
@@ -250,20 +250,20 @@ namespace Selsanex.Logic
                         // These fallbacks only matter for overtimeworked. The two adjustments are
                         // already set to 0 just above, and overtimeworked falls back to 0 here
                         // when no overtime figure was imported.
-                        userRol.HoursAdjusted = userRol.HoursAdjusted ?? 0;
-                        userRol.LunchHourAdjusted = userRol.LunchHourAdjusted ?? 0;
-                        userRol.overtimeworked = userRol.overtimeworked ?? 0;
+                        timeLog.HoursAdjusted = timeLog.HoursAdjusted ?? 0;
+                        timeLog.LunchHourAdjusted = timeLog.LunchHourAdjusted ?? 0;
+                        timeLog.overtimeworked = timeLog.overtimeworked ?? 0;
 
                         // TotalHours here equals hoursworked plus the imported overtime hours,
                         // minus the adjustments.
-                        userRol.TotalHours = userRol.hoursworked + userRol.overtimeworked - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
+                        timeLog.TotalHours = timeLog.hoursworked + timeLog.overtimeworked - (timeLog.HoursAdjusted + timeLog.LunchHourAdjusted);
 
-                        userRols.Add(userRol);
+                        newTimeLogs.Add(timeLog);
                     }
                 });
 
 
-                userRols.ForEach(r =>
+                newTimeLogs.ForEach(r =>
                 {
                     r.TotalHours = r.hoursworked + r.overtimeworked - (r.HoursAdjusted + r.LunchHourAdjusted);
 
@@ -298,7 +298,7 @@ namespace Selsanex.Logic
             {
                 SelsanexDb db = new SelsanexDb(getConnection());
 
-                List<userPayroll> userRols = new List<userPayroll>();
+                List<userPayroll> newTimeLogs = new List<userPayroll>();
 
                 var u = db.users.Where(s => s.username == t.Employee_ID && s.Deleted != "Yes").ToList();
 
@@ -306,7 +306,7 @@ namespace Selsanex.Logic
 
                 if (us != null)
                 {
-                    userPayroll userRol = new userPayroll()
+                    userPayroll timeLog = new userPayroll()
                     {
                         approved = "No",
                         clockintime = t.ClockedIn,
@@ -323,16 +323,16 @@ namespace Selsanex.Logic
                         LunchHourAdjusted = 0
                     };
 
-                    userRol.HoursAdjusted = userRol.HoursAdjusted ?? 0;
-                    userRol.LunchHourAdjusted = userRol.LunchHourAdjusted ?? 0;
-                    userRol.overtimeworked = userRol.overtimeworked ?? 0;
+                    timeLog.HoursAdjusted = timeLog.HoursAdjusted ?? 0;
+                    timeLog.LunchHourAdjusted = timeLog.LunchHourAdjusted ?? 0;
+                    timeLog.overtimeworked = timeLog.overtimeworked ?? 0;
 
-                    userRol.TotalHours = userRol.hoursworked + userRol.overtimeworked - (userRol.HoursAdjusted + userRol.LunchHourAdjusted);
+                    timeLog.TotalHours = timeLog.hoursworked + timeLog.overtimeworked - (timeLog.HoursAdjusted + timeLog.LunchHourAdjusted);
 
-                    userRols.Add(userRol);
+                    newTimeLogs.Add(timeLog);
                 }
 
-                userRols.ForEach(r =>
+                newTimeLogs.ForEach(r =>
                 {
                     r.TotalHours = r.hoursworked + r.overtimeworked - (r.HoursAdjusted + r.LunchHourAdjusted);
 
