@@ -83,10 +83,10 @@ namespace Selsanex.Logic
                 SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
                 // Only the barcode match runs in SQL; the Deleted and active checks below run in
                 // memory on every row that shares the barcode.
-                var put = db.Products.Where(p => p.barcode == barcode).ToList();
+                var sameBarcode = db.Products.Where(p => p.barcode == barcode).ToList();
                 // This test is looser than the other lists: a product whose active is neither
                 // "Yes" nor "No" still passes here, but is dropped by the other queries.
-                var det = put.Where(c => c.Deleted != "Yes" && c.active != "No").ToList();
+                var det = sameBarcode.Where(c => c.Deleted != "Yes" && c.active != "No").ToList();
                 // Rows are sorted by mods after loading, so products sharing a barcode come back
                 // with the highest mods value first.
                 var res = det.OrderByDescending(p => p.mods).ToList();
