@@ -1233,13 +1233,13 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb db = new SelsanexDb(getConnection());
-                List<string> lex = new List<string>();
-                List<List<string>> lexcel = new List<List<string>>();
+                List<string> row = new List<string>();
+                List<List<string>> rows = new List<List<string>>();
                 List<ProductExport> pexport = db.ProductExports.ToList();
                 int rowNumber = 0;
                 foreach (var pe in pexport)
                 {
-                    lex = new List<string>
+                    row = new List<string>
                         {
                             pe.productId.ToString(),
                             pe.department??String.Empty,
@@ -1285,10 +1285,10 @@ namespace Selsanex.Logic
                         };
                     // The index always equals the list count, so this appends and keeps the query
                     // order.
-                    lexcel.Insert(rowNumber, lex);
+                    rows.Insert(rowNumber, row);
                     rowNumber++;
                 }
-                return lexcel;
+                return rows;
             }
             catch (Exception ex)
             {
