@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using System.Linq.Expressions;
 using System.Threading.Tasks;
 using Selsanex.Core;
 using Selsanex.Database.Properties;
@@ -21,10 +20,10 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<StockCount> list = _db.StockCounts.Where<StockCount>((Expression<Func<StockCount, bool>>)(r => r.userStockCountId == userStockCountId)).ToList<StockCount>();
+                List<StockCount> list = _db.StockCounts.Where(r => r.userStockCountId == userStockCountId).ToList();
                 // Deleted rows are removed in memory after loading. Every count for the assignment
                 // is still read from the database first.
-                return list.Where<StockCount>((Func<StockCount, bool>)(l => l.Deleted != "Yes")).ToList<StockCount>();
+                return list.Where(l => l.Deleted != "Yes").ToList();
             }
             catch (Exception ex)
             {
@@ -38,11 +37,11 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<StockCount> counts = _db.StockCounts.Where<StockCount>((Expression<Func<StockCount, bool>>)(r => r.productId == p.productId)).ToList<StockCount>();
+                List<StockCount> counts = _db.StockCounts.Where(r => r.productId == p.productId).ToList();
                 // ids stays lazy over the loaded counts. EF turns Contains into an IN list of
                 // userStockCountId values, and null ids match nothing.
-                IEnumerable<int?> ids = counts.Select<StockCount, int?>((Func<StockCount, int?>)(s => s.userStockCountId));
-                return _db.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(s => ids.Contains<int?>((int?)s.userStockCountId))).ToList<UserStockCount>();
+                IEnumerable<int?> ids = counts.Select(s => s.userStockCountId);
+                return _db.UserStockCounts.Where(s => ids.Contains((int?)s.userStockCountId)).ToList();
             }
             catch (Exception ex)
             {
@@ -62,7 +61,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Sale, true));
                 // Matches an exact endDate, including its time part. The first match is returned,
                 // or null if there is none.
-                return _db.SaleRepCommissions.Where<SaleRepCommission>((Expression<Func<SaleRepCommission, bool>>)(s => s.endDate == (DateTime?)date && s.userId == userId)).FirstOrDefault<SaleRepCommission>();
+                return _db.SaleRepCommissions.Where(s => s.endDate == (DateTime?)date && s.userId == userId).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -87,11 +86,11 @@ namespace Selsanex.Logic
                 // given, it is an upper bound. If both or neither are given, the last query is
                 // used.
                 if (dateFrom.HasValue && !dateTo.HasValue)
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateAssigned >= dateFrom)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateAssigned >= dateFrom).ToList();
                 if (dateTo.HasValue && !dateFrom.HasValue)
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateAssigned <= dateTo)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateAssigned <= dateTo).ToList();
                 else
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateAssigned >= dateFrom && (DateTime?)p.dateAssigned <= dateTo)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateAssigned >= dateFrom && (DateTime?)p.dateAssigned <= dateTo).ToList();
             }
             catch (Exception ex)
             {
@@ -106,11 +105,11 @@ namespace Selsanex.Logic
             {
                 SelsanexDb selsanexDb = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
                 if (dateFrom.HasValue && !dateTo.HasValue)
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateCompleted >= dateFrom)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateCompleted >= dateFrom).ToList();
                 if (dateTo.HasValue && !dateFrom.HasValue)
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateCompleted <= dateTo)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateCompleted <= dateTo).ToList();
                 else
-                    return selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => (DateTime?)p.dateCompleted >= dateFrom && (DateTime?)p.dateCompleted <= dateTo)).ToList<UserStockCount>();
+                    return selsanexDb.UserStockCounts.Where(p => (DateTime?)p.dateCompleted >= dateFrom && (DateTime?)p.dateCompleted <= dateTo).ToList();
             }
             catch (Exception ex)
             {
@@ -124,7 +123,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<UserStockCount> list1 = _db.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => p.userId == userId)).ToList<UserStockCount>();
+                List<UserStockCount> list1 = _db.UserStockCounts.Where(p => p.userId == userId).ToList();
                 List<UserStockCount> list2 = list1;
                 return list2;
             }
@@ -140,7 +139,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<UserStockCount> list1 = _db.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(p => p.countStatus == countStat)).ToList<UserStockCount>();
+                List<UserStockCount> list1 = _db.UserStockCounts.Where(p => p.countStatus == countStat).ToList();
                 List<UserStockCount> list2 = list1;
                 return list2;
             }
@@ -159,10 +158,10 @@ namespace Selsanex.Logic
                 {
                     // An id with no existing row, for example 0 on a new object, adds obj as a new
                     // row. Otherwise the listed fields are copied onto the stored row.
-                    List<UserStockCount> list = selsanexDb.UserStockCounts.Where<UserStockCount>((Expression<Func<UserStockCount, bool>>)(u => u.userStockCountId == obj.userStockCountId)).ToList<UserStockCount>();
+                    List<UserStockCount> list = selsanexDb.UserStockCounts.Where(u => u.userStockCountId == obj.userStockCountId).ToList();
                     if (list.Count > 0)
                     {
-                        UserStockCount userStockCount = list.First<UserStockCount>();
+                        UserStockCount userStockCount = list.First();
                         userStockCount.stockCountName = obj.stockCountName;
                         userStockCount.countStatus = obj.countStatus;
                         userStockCount.userId = obj.userId;
@@ -195,10 +194,10 @@ namespace Selsanex.Logic
                 {
                     // On an update only these fields are copied. Fields such as productId,
                     // LocationId and LocationName keep their stored values.
-                    List<StockCount> list = selsanexDb.StockCounts.Where<StockCount>((Expression<Func<StockCount, bool>>)(u => u.stockCountId == obj.stockCountId)).ToList<StockCount>();
+                    List<StockCount> list = selsanexDb.StockCounts.Where(u => u.stockCountId == obj.stockCountId).ToList();
                     if (list.Count > 0)
                     {
-                        StockCount stockCount = list.First<StockCount>();
+                        StockCount stockCount = list.First();
                         stockCount.Deleted = obj.Deleted;
                         stockCount.productBarcode = obj.productBarcode;
                         stockCount.description = obj.description;
@@ -228,7 +227,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                return _db.ProductIngredients.Where<ProductIngredient>((Expression<Func<ProductIngredient, bool>>)(s => s.productId == productId)).ToList<ProductIngredient>();
+                return _db.ProductIngredients.Where(s => s.productId == productId).ToList();
             }
             catch (Exception)
             {
@@ -245,7 +244,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
                 // If no product matches obj.productId, product is null and the next assignment
                 // throws. The catch then logs it and returns "fail" with nothing saved.
-                Product product = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(s => s.productId == obj.productId)).FirstOrDefault<Product>();
+                Product product = _db.Products.Where(s => s.productId == obj.productId).FirstOrDefault();
                 DateTime? nullable1 = new DateTime?(DateTime.Now);
                 product.dateUpdated = nullable1;
                 // Sets dateUpdated before the location branch, so it is saved even when no
@@ -267,7 +266,7 @@ namespace Selsanex.Logic
                         // Looks for an existing row for this product and location. The count
                         // overwrites its Quantity, or a new row is added with the counted
                         // quantity.
-                        ProductLocation productLocation = _db.ProductLocations.Where<ProductLocation>((Expression<Func<ProductLocation, bool>>)(pl => (int?)pl.ProductId == obj.productId && pl.LocationId == obj.LocationId)).FirstOrDefault<ProductLocation>();
+                        ProductLocation productLocation = _db.ProductLocations.Where(pl => (int?)pl.ProductId == obj.productId && pl.LocationId == obj.LocationId).FirstOrDefault();
                         if (productLocation != null)
                             productLocation.Quantity = obj.totalUserCount;
                         else
@@ -299,7 +298,7 @@ namespace Selsanex.Logic
         {
             try
             {
-                return await new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true)).Products.Where<Product>((Expression<Func<Product, bool>>)(c => (c.description != "" && c.Deleted != "Yes"))).ToListAsync<Product>();
+                return await new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true)).Products.Where(c => (c.description != "" && c.Deleted != "Yes")).ToListAsync();
             }
             catch (Exception ex)
             {
@@ -315,7 +314,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
                 // Returns a query that has not run yet. It runs when the caller enumerates it, so
                 // errors raised then are not caught by this catch block.
-                IQueryable<Product> pList = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(c => (c.description != "" && c.Deleted != "Yes")));
+                IQueryable<Product> pList = _db.Products.Where(c => (c.description != "" && c.Deleted != "Yes"));
                 return (IEnumerable<Product>)pList;
             }
             catch (Exception ex)
@@ -330,7 +329,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<Product> list = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(c => (c.description != "" && c.Deleted != "Yes"))).ToList<Product>();
+                List<Product> list = _db.Products.Where(c => (c.description != "" && c.Deleted != "Yes")).ToList();
                 return list;
             }
             catch (Exception ex)
@@ -347,7 +346,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
                 // Returns null when no product has this id. A new empty Product is returned only
                 // when the query throws.
-                Product data = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(p => p.productId == productId)).FirstOrDefault();
+                Product data = _db.Products.Where(p => p.productId == productId).FirstOrDefault();
                 return data;
             }
             catch (Exception ex)
@@ -365,7 +364,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
                 // This query is also deferred. It runs against the context when enumerated, and
                 // only then are the category, Deleted and active filters applied.
-                IOrderedQueryable<Product> pList = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(c => (c.Category.category1 == category && c.Deleted != "Yes") && c.active != "No")).OrderBy<Product, string>((Expression<Func<Product, string>>)(s => s.description));
+                IOrderedQueryable<Product> pList = _db.Products.Where(c => (c.Category.category1 == category && c.Deleted != "Yes") && c.active != "No").OrderBy(s => s.description);
                 return (IEnumerable<Product>)pList;
             }
             catch (Exception ex)
@@ -385,20 +384,20 @@ namespace Selsanex.Logic
                     // With exactly two '%' the term splits into three parts. For "AB%red%tin",
                     // reference codes start with "AB" and descriptions contain both "RED" and
                     // "TIN".
-                    if (_searchTerm.Count<char>((Func<char, bool>)(x => x == '%')) == 2)
+                    if (_searchTerm.Count(x => x == '%') == 2)
                     {
                         string one = _searchTerm.Split('%')[0].ToUpper();
                         string two = _searchTerm.Split('%')[1].ToUpper();
                         string thr = _searchTerm.Split('%')[2].ToUpper();
                         // Both sides are upper-cased, so the match ignores case. An empty part, as
                         // in "%red", matches every reference code.
-                        return _db.Products.Where<Product>((Expression<Func<Product, bool>>)(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one) && vaitem.description.ToUpper().Contains(two) && vaitem.description.ToUpper().Contains(thr) && vaitem.Deleted != "Yes")).ToList<Product>();
+                        return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one) && vaitem.description.ToUpper().Contains(two) && vaitem.description.ToUpper().Contains(thr) && vaitem.Deleted != "Yes").ToList();
                     }
                     // Any other count of '%' uses only the first two parts. For "AB%red", Split
                     // gives "AB" and "red", and any text after a further '%' is ignored.
                     string one1 = _searchTerm.Split('%')[0].ToUpper();
                     string two1 = _searchTerm.Split('%')[1].ToUpper();
-                    return _db.Products.Where<Product>((Expression<Func<Product, bool>>)(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one1) && vaitem.description.ToUpper().Contains(two1) && vaitem.Deleted != "Yes")).ToList<Product>();
+                    return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one1) && vaitem.description.ToUpper().Contains(two1) && vaitem.Deleted != "Yes").ToList();
                 }
                 else
                 {
@@ -408,12 +407,12 @@ namespace Selsanex.Logic
                     if (searchShelf)
                     {
                         if (Settings.Default.FlexSearch == "Yes")
-                            return _db.Products.Where<Product>((Expression<Func<Product, bool>>)(v => v.ShelfNumber1 != null && v.ShelfNumber1.ToUpper().Contains(_searchTerm.ToUpper()))).ToList<Product>();
+                            return _db.Products.Where(v => v.ShelfNumber1 != null && v.ShelfNumber1.ToUpper().Contains(_searchTerm.ToUpper())).ToList();
                         else
-                            return _db.Products.Where<Product>((Expression<Func<Product, bool>>)(v => v.ShelfNumber1 != null && v.ShelfNumber1.ToUpper().StartsWith(_searchTerm.ToUpper()))).ToList<Product>();
+                            return _db.Products.Where(v => v.ShelfNumber1 != null && v.ShelfNumber1.ToUpper().StartsWith(_searchTerm.ToUpper())).ToList();
                     }
                     else
-                        return _db.Products.Where<Product>((Expression<Func<Product, bool>>)(vaitem => (vaitem.description.ToUpper().Contains(_searchTerm.ToUpper()) || vaitem.barcode.ToUpper().Contains(_searchTerm.ToUpper())) && vaitem.Deleted != "Yes")).ToList<Product>();
+                        return _db.Products.Where(vaitem => (vaitem.description.ToUpper().Contains(_searchTerm.ToUpper()) || vaitem.barcode.ToUpper().Contains(_searchTerm.ToUpper())) && vaitem.Deleted != "Yes").ToList();
                 }
             }
             catch (Exception ex)
@@ -428,10 +427,10 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<Product> list1 = _db.Products.Where<Product>((Expression<Func<Product, bool>>)(c => c.Deleted == "Yes")).ToList<Product>();
+                List<Product> list1 = _db.Products.Where(c => c.Deleted == "Yes").ToList();
                 // Sorted in memory, newest dateUpdated first and then newest dateCreated. Nulls
                 // come last in a descending sort.
-                List<Product> list2 = list1.OrderByDescending<Product, DateTime?>((Func<Product, DateTime?>)(p => p.dateUpdated)).ThenByDescending<Product, DateTime?>((Func<Product, DateTime?>)(p => p.dateCreated)).ToList<Product>();
+                List<Product> list2 = list1.OrderByDescending(p => p.dateUpdated).ThenByDescending(p => p.dateCreated).ToList();
                 return list2;
             }
             catch (Exception ex)
