@@ -27,7 +27,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getStockCount), ex, (string)null);
+                logging.writeLog(nameof(getStockCount), ex);
                 return new List<StockCount>();
             }
         }
@@ -45,7 +45,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getStockCount), ex, (string)null);
+                logging.writeLog(nameof(getStockCount), ex);
                 return new List<UserStockCount>();
             }
         }
@@ -65,7 +65,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getCommission), ex, (string)null);
+                logging.writeLog(nameof(getCommission), ex);
                 // On error an empty commission is returned instead of null, so callers cannot tell
                 // a failure from a missing record by checking for null.
                 return new SaleRepCommission();
@@ -94,7 +94,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getStockCountAss", ex, (string)null);
+                logging.writeLog("getStockCountAss", ex);
                 return new List<UserStockCount>();
             }
         }
@@ -113,7 +113,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getStockCountCom", ex, (string)null);
+                logging.writeLog("getStockCountCom", ex);
                 return new List<UserStockCount>();
             }
         }
@@ -129,7 +129,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getStockCount), ex, (string)null);
+                logging.writeLog(nameof(getStockCount), ex);
                 return new List<UserStockCount>();
             }
         }
@@ -145,7 +145,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getStockCount), ex, (string)null);
+                logging.writeLog(nameof(getStockCount), ex);
                 return new List<UserStockCount>();
             }
         }
@@ -179,7 +179,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(createUpdateStockCount), ex, (string)null);
+                logging.writeLog(nameof(createUpdateStockCount), ex);
                 return "fail";
             }
         }
@@ -286,7 +286,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(commitStockCount), ex, (string)null);
+                logging.writeLog(nameof(commitStockCount), ex);
                 return "fail";
             }
         }
@@ -302,7 +302,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getProductSupplierView()", ex, (string)null);
+                logging.writeLog("getProductSupplierView()", ex);
                 return new List<Product>();
             }
         }
@@ -319,7 +319,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getProductSupplierView()", ex, (string)null);
+                logging.writeLog("getProductSupplierView()", ex);
                 return (IEnumerable<Product>)new List<Product>();
             }
         }
@@ -334,7 +334,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getProductSupplierView()", ex, (string)null);
+                logging.writeLog("getProductSupplierView()", ex);
                 return new List<Product>();
             }
         }
@@ -352,7 +352,7 @@ namespace Selsanex.Logic
             catch (Exception ex)
             {
                
-                logging.writeLog("getProductSupplierView(int?)", ex, (string)null);
+                logging.writeLog("getProductSupplierView(int?)", ex);
                 return new Product();
             }
         }
@@ -369,7 +369,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getProductSupplierView(category)", ex, (string)null);
+                logging.writeLog("getProductSupplierView(category)", ex);
                 return (IEnumerable<Product>)new List<Product>();
             }
         }
@@ -417,7 +417,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog("getProductSupplierViewSearch(serach)", ex, (string)null);
+                logging.writeLog("getProductSupplierViewSearch(serach)", ex);
                 return new List<Product>();
             }
         }
@@ -435,7 +435,7 @@ namespace Selsanex.Logic
             }
             catch (Exception ex)
             {
-                logging.writeLog(nameof(getProductSupplierViewDeleted), ex, (string)null);
+                logging.writeLog(nameof(getProductSupplierViewDeleted), ex);
                 return new List<Product>();
             }
         }
