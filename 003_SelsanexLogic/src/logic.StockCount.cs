@@ -41,7 +41,7 @@ namespace Selsanex.Logic
                 // ids stays lazy over the loaded counts. EF turns Contains into an IN list of
                 // userStockCountId values, and null ids match nothing.
                 IEnumerable<int?> ids = counts.Select(s => s.userStockCountId);
-                return _db.UserStockCounts.Where(s => ids.Contains((int?)s.userStockCountId)).ToList();
+                return _db.UserStockCounts.Where(s => ids.Contains(s.userStockCountId)).ToList();
             }
             catch (Exception ex)
             {
@@ -61,7 +61,7 @@ namespace Selsanex.Logic
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Sale, true));
                 // Matches an exact endDate, including its time part. The first match is returned,
                 // or null if there is none.
-                return _db.SaleRepCommissions.Where(s => s.endDate == (DateTime?)date && s.userId == userId).FirstOrDefault();
+                return _db.SaleRepCommissions.Where(s => s.endDate == date && s.userId == userId).FirstOrDefault();
             }
             catch (Exception ex)
             {
@@ -272,7 +272,7 @@ namespace Selsanex.Logic
                         else
                             _db.ProductLocations.Add(new ProductLocation()
                             {
-                                ProductId = new int?(product.productId),
+                                ProductId = product.productId,
                                 LocationId = obj.LocationId,
                                 LocationName = obj.LocationName,
                                 Quantity = obj.totalUserCount
@@ -315,12 +315,12 @@ namespace Selsanex.Logic
                 // Returns a query that has not run yet. It runs when the caller enumerates it, so
                 // errors raised then are not caught by this catch block.
                 IQueryable<Product> pList = _db.Products.Where(c => (c.description != "" && c.Deleted != "Yes"));
-                return (IEnumerable<Product>)pList;
+                return pList;
             }
             catch (Exception ex)
             {
                 logging.writeLog("getProductSupplierView()", ex);
-                return (IEnumerable<Product>)new List<Product>();
+                return new List<Product>();
             }
         }
 
@@ -365,12 +365,12 @@ namespace Selsanex.Logic
                 // This query is also deferred. It runs against the context when enumerated, and
                 // only then are the category, Deleted and active filters applied.
                 IOrderedQueryable<Product> pList = _db.Products.Where(c => (c.Category.category1 == category && c.Deleted != "Yes") && c.active != "No").OrderBy(s => s.description);
-                return (IEnumerable<Product>)pList;
+                return pList;
             }
             catch (Exception ex)
             {
                 logging.writeLog("getProductSupplierView(category)", ex);
-                return (IEnumerable<Product>)new List<Product>();
+                return new List<Product>();
             }
         }
 
