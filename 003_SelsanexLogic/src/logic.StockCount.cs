@@ -123,9 +123,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<UserStockCount> list1 = _db.UserStockCounts.Where(p => p.userId == userId).ToList();
-                List<UserStockCount> list2 = list1;
-                return list2;
+                return _db.UserStockCounts.Where(p => p.userId == userId).ToList();
             }
             catch (Exception ex)
             {
@@ -139,9 +137,7 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<UserStockCount> list1 = _db.UserStockCounts.Where(p => p.countStatus == countStat).ToList();
-                List<UserStockCount> list2 = list1;
-                return list2;
+                return _db.UserStockCounts.Where(p => p.countStatus == countStat).ToList();
             }
             catch (Exception ex)
             {
@@ -245,8 +241,7 @@ namespace Selsanex.Logic
                 // If no product matches obj.productId, product is null and the next assignment
                 // throws. The catch then logs it and returns "fail" with nothing saved.
                 Product product = _db.Products.Where(s => s.productId == obj.productId).FirstOrDefault();
-                DateTime? nullable1 = new DateTime?(DateTime.Now);
-                product.dateUpdated = nullable1;
+                product.dateUpdated = DateTime.Now;
                 // Sets dateUpdated before the location branch, so it is saved even when no
                 // quantity changes, for example an unnamed location with LocationId 0.
                 if (obj.LocationName == "Shelf")
@@ -257,11 +252,9 @@ namespace Selsanex.Logic
                     product.totalWarehouseQuantity = obj.totalUserCount;
                 else
                 {
-                    int? locationId = obj.LocationId;
-                    int num = 0;
                     // This block is skipped only when LocationId is exactly 0. A null LocationId
                     // still enters it and looks up a ProductLocation where LocationId equals null.
-                    if (!(locationId.GetValueOrDefault() == num && locationId.HasValue))
+                    if (obj.LocationId != 0)
                     {
                         // Looks for an existing row for this product and location. The count
                         // overwrites its Quantity, or a new row is added with the counted
@@ -427,11 +420,10 @@ namespace Selsanex.Logic
             try
             {
                 SelsanexDb _db = new SelsanexDb(Selsanex.Logic.logic.getConnection(Selsanex.Core.DatabaseConnectionType.Inventory, true));
-                List<Product> list1 = _db.Products.Where(c => c.Deleted == "Yes").ToList();
+                List<Product> deleted = _db.Products.Where(c => c.Deleted == "Yes").ToList();
                 // Sorted in memory, newest dateUpdated first and then newest dateCreated. Nulls
                 // come last in a descending sort.
-                List<Product> list2 = list1.OrderByDescending(p => p.dateUpdated).ThenByDescending(p => p.dateCreated).ToList();
-                return list2;
+                return deleted.OrderByDescending(p => p.dateUpdated).ThenByDescending(p => p.dateCreated).ToList();
             }
             catch (Exception ex)
             {
