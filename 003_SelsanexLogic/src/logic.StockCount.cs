@@ -379,18 +379,18 @@ namespace Selsanex.Logic
                     // "TIN".
                     if (_searchTerm.Count(x => x == '%') == 2)
                     {
-                        string one = _searchTerm.Split('%')[0].ToUpper();
-                        string two = _searchTerm.Split('%')[1].ToUpper();
-                        string thr = _searchTerm.Split('%')[2].ToUpper();
+                        string codePrefix = _searchTerm.Split('%')[0].ToUpper();
+                        string firstWord = _searchTerm.Split('%')[1].ToUpper();
+                        string secondWord = _searchTerm.Split('%')[2].ToUpper();
                         // Both sides are upper-cased, so the match ignores case. An empty part, as
                         // in "%red", matches every reference code.
-                        return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one) && vaitem.description.ToUpper().Contains(two) && vaitem.description.ToUpper().Contains(thr) && vaitem.Deleted != "Yes").ToList();
+                        return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(codePrefix) && vaitem.description.ToUpper().Contains(firstWord) && vaitem.description.ToUpper().Contains(secondWord) && vaitem.Deleted != "Yes").ToList();
                     }
                     // Any other count of '%' uses only the first two parts. For "AB%red", Split
                     // gives "AB" and "red", and any text after a further '%' is ignored.
-                    string one1 = _searchTerm.Split('%')[0].ToUpper();
-                    string two1 = _searchTerm.Split('%')[1].ToUpper();
-                    return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(one1) && vaitem.description.ToUpper().Contains(two1) && vaitem.Deleted != "Yes").ToList();
+                    string referencePrefix = _searchTerm.Split('%')[0].ToUpper();
+                    string descriptionWord = _searchTerm.Split('%')[1].ToUpper();
+                    return _db.Products.Where(vaitem => vaitem.referenceCode.ToUpper().StartsWith(referencePrefix) && vaitem.description.ToUpper().Contains(descriptionWord) && vaitem.Deleted != "Yes").ToList();
                 }
                 else
                 {
