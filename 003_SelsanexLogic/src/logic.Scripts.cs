@@ -133,9 +133,6 @@ namespace Selsanex.Logic
         /// <param name="newPrice"></param>
         public async static void UpdateProductPrice(int? productId, decimal newPrice)
         {
-            // Declared as an int, this value is promoted to decimal in the division below, so GCT
-            // is treated as a percentage without integer truncation. A GCT of 15 becomes 0.15.
-            int hundrd = 100;
             try
             {
                 // Because the method is async void, callers cannot await it or see its failures.
@@ -149,7 +146,9 @@ namespace Selsanex.Logic
                 prod.sellingPrice = newPrice;
                 // The price including tax is newPrice times (1 + GCT/100). For example, newPrice
                 // 200 with GCT 15 gives 200 + 200 × 0.15 = 230.
-                prod.PriceIncGCT = newPrice + (newPrice * (prod.GCT / hundrd));
+                // The int 100 is promoted to decimal in the division, so GCT is treated as a
+                // percentage without integer truncation. A GCT of 15 becomes 0.15.
+                prod.PriceIncGCT = newPrice + (newPrice * (prod.GCT / 100));
                 await db.SaveChangesAsync();
                 
             }
