@@ -29,8 +29,7 @@ namespace Selsanex.Logic
         public static string getConnection()
         {
             SelsanexConnection selsanexConnection = new SelsanexConnection();
-            string dbBoss = selsanexConnection.getConnection(DatabaseConnectionType.Log, false);
-            return dbBoss;
+            return selsanexConnection.getConnection(DatabaseConnectionType.Log, false);
         }
         /// <summary>
         /// Stages imported bank rows. Each row is set unloaded and stamped with the local time,
