@@ -98,9 +98,7 @@ namespace Selsanex.Logic
                 var now = localConfig.determineDays();
                 // An invoiceId or clientId of 0 and one of null are both treated as unset, so this
                 // returns uninvoiced sales without a client, counted from the window start.
-                var temp = db.TransactionLogViews.Where(s => s.orderDate >= now && (s.invoiceId == 0 || s.invoiceId == null) && (s.clientId == 0 || s.clientId == null));
-                var tempor = temp.ToList();
-                return tempor;
+                return db.TransactionLogViews.Where(s => s.orderDate >= now && (s.invoiceId == 0 || s.invoiceId == null) && (s.clientId == 0 || s.clientId == null)).ToList();
             }
             catch (Exception)
             {
