@@ -141,7 +141,7 @@ namespace Selsanex.Shared.Logic
     //Process Holiday
     public static void addHolidayPayment(decimal? holidayHours, int multiplier, UserDepartment gUserDepartment, ObservableCollection<userPayrollPayment> gUserPayment, DateTime gPeriodStart, DateTime gPeriodEnd, userPayrollSummary gUserPayroll)
     {
-      var hh = 8;
+      var defaultHolidayHours = 8;
       decimal? iRate;
       if (!Selsanex.Database.Properties.Settings.Default.SingleOTRate) iRate = gUserDepartment.hourlyrate;
       else
@@ -152,7 +152,7 @@ namespace Selsanex.Shared.Logic
 
       // Zero holiday hours default to an 8 hour day. A null value stays null, which makes Amount
       // null as well.
-      holidayHours = (holidayHours == 0 ? hh : holidayHours);
+      holidayHours = (holidayHours == 0 ? defaultHolidayHours : holidayHours);
 
 
       gUserPayment.Add(new userPayrollPayment
