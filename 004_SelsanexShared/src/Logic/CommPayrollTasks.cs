@@ -173,11 +173,11 @@ namespace Selsanex.Shared.Logic
       {
         // A payment with no rate is a flat amount. A payment with a rate is paid per hour over the
         // full logged hours of the period.
-        var hRate = i.Rate == null ? i.Amount : (gPayrollLogSummary.totalHours * i.Rate);
+        var amount = i.Rate == null ? i.Amount : (gPayrollLogSummary.totalHours * i.Rate);
         gUserPayment.Add(new userPayrollPayment
         {
           Description = i.Description
-         , Amount = hRate
+         , Amount = amount
          , HoursDays = i.Rate == null ? null : gPayrollLogSummary.totalHours
          , Rate = i.Rate
          , periodStart = gPeriodStart.FormatDateCode()
