@@ -198,7 +198,7 @@ namespace Selsanex.Shared.Logic
           var p = taskTimeOff.Distinct();
           p.ForEachIn(r => {
             const int eightHours = 8;
-            const int twentytwoDaysDays = 22;
+            const int twentyTwoDays = 22;
             const int tenDays = 10;
 
             decimal? lDayHours = Selsanex.Database.Properties.Settings.Default.PayrollPeriod == "Hours" ? TaskorTimeOff.Where(p => p.modifiedBy == r).Sum(s => s.TotalHours) : TaskorTimeOff.Where(p => p.modifiedBy == r).Count();
@@ -215,7 +215,7 @@ namespace Selsanex.Shared.Logic
             // already taken this year. Example: 8 sick days taken and 3 requested gives 10 - 8 =
             // 2. If the cap was already passed the result is negative, and the tHours > 0 check
             // drops the line.
-            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + hh) > tenDays ? (10 - lTimeOff.TotalDays) : hh) : ((lTimeOff.TotalDays + hh) > twentytwoDaysDays ? (22 - lTimeOff.TotalDays) : hh);
+            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + hh) > tenDays ? (10 - lTimeOff.TotalDays) : hh) : ((lTimeOff.TotalDays + hh) > twentyTwoDays ? (22 - lTimeOff.TotalDays) : hh);
             // In day mode lDayHours and hh are both the day count, so the capped days are paid as
             // they are. In hours mode hh is days, so the capped value is turned back into hours at
             // 8 per day.
