@@ -204,7 +204,7 @@ namespace Selsanex.Shared.Logic
             decimal? lDayHours = Selsanex.Database.Properties.Settings.Default.PayrollPeriod == "Hours" ? TaskorTimeOff.Where(p => p.modifiedBy == r).Sum(s => s.TotalHours) : TaskorTimeOff.Where(p => p.modifiedBy == r).Count();
             // In hours mode this turns hours into days at 8 hours per day (40 hours gives 5), so
             // the yearly day caps below can be compared in days.
-            decimal? hh = Selsanex.Database.Properties.Settings.Default.PayrollPeriod == "Hours" ? (lDayHours / eightHours) : TaskorTimeOff.Where(p => p.modifiedBy == r).Count();
+            decimal? requestedDays = Selsanex.Database.Properties.Settings.Default.PayrollPeriod == "Hours" ? (lDayHours / eightHours) : TaskorTimeOff.Where(p => p.modifiedBy == r).Count();
             decimal? iRate;
             if (!Selsanex.Database.Properties.Settings.Default.SingleOTRate) iRate = gUserDepartment.hourlyrate;
             else
@@ -215,11 +215,11 @@ namespace Selsanex.Shared.Logic
             // already taken this year. Example: 8 sick days taken and 3 requested gives 10 - 8 =
             // 2. If the cap was already passed the result is negative, and the tHours > 0 check
             // drops the line.
-            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + hh) > tenDays ? (10 - lTimeOff.TotalDays) : hh) : ((lTimeOff.TotalDays + hh) > twentyTwoDays ? (22 - lTimeOff.TotalDays) : hh);
-            // In day mode lDayHours and hh are both the day count, so the capped days are paid as
-            // they are. In hours mode hh is days, so the capped value is turned back into hours at
-            // 8 per day.
-            var tHours = (lDayHours == hh ? lTimeOffHours : (lTimeOffHours * eightHours));
+            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + requestedDays) > tenDays ? (10 - lTimeOff.TotalDays) : requestedDays) : ((lTimeOff.TotalDays + requestedDays) > twentyTwoDays ? (22 - lTimeOff.TotalDays) : requestedDays);
+            // In day mode lDayHours and requestedDays are both the day count, so the capped days are
+            // paid as they are. In hours mode requestedDays is days, so the capped value is turned
+            // back into hours at 8 per day.
+            var tHours = (lDayHours == requestedDays ? lTimeOffHours : (lTimeOffHours * eightHours));
 
             if (tHours > 0)
               gUserPayment.Add(new userPayrollPayment
