@@ -215,7 +215,7 @@ namespace Selsanex.Shared.Logic
             // already taken this year. Example: 8 sick days taken and 3 requested gives 10 - 8 =
             // 2. If the cap was already passed the result is negative, and the tHours > 0 check
             // drops the line.
-            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + requestedDays) > tenDays ? (10 - lTimeOff.TotalDays) : requestedDays) : ((lTimeOff.TotalDays + requestedDays) > twentyTwoDays ? (22 - lTimeOff.TotalDays) : requestedDays);
+            var lTimeOffHours = r == "Sick Leave" ? ((lTimeOff.TotalDays + requestedDays) > tenDays ? (tenDays - lTimeOff.TotalDays) : requestedDays) : ((lTimeOff.TotalDays + requestedDays) > twentyTwoDays ? (twentyTwoDays - lTimeOff.TotalDays) : requestedDays);
             // In day mode lDayHours and requestedDays are both the day count, so the capped days are
             // paid as they are. In hours mode requestedDays is days, so the capped value is turned
             // back into hours at 8 per day.
