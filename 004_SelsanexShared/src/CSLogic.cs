@@ -29,13 +29,9 @@ namespace Selsanex.Shared
             // Adds up every line of this product already on the sale, so a product on two lines
             // counts as one total.
             decimal? quantityOnSale = gProductSale.Where(p => p.productId == pr.productId).Sum(s => s.quantityTendered);
-            decimal? minQuantity = pr.MinQuantity;
             // True only while the sale total is at or below the product's minimum and that minimum
             // is set; a null MinQuantity always gives false.
-            if ((quantityOnSale.GetValueOrDefault() <= minQuantity.GetValueOrDefault()) && (quantityOnSale != null))
-                if (minQuantity != null)
-                    return true;
-            return false;
+            return quantityOnSale <= pr.MinQuantity;
         }
         public static bool IsItemAvailable(Product pro, ObservableCollection<ProductSaleTransaction> gProductSale)
         {
@@ -433,14 +429,10 @@ namespace Selsanex.Shared
             // Summing nullable decimals skips nulls, so with no matching lines the sum is 0, not
             // null; the null check below guards only the declared type.
             decimal? quantityOnSale = gProductSale.Where(p => p.productId == pr.productId).Sum(s => s.quantityTendered);
-            decimal? qty = pr.quantity;
             // Strictly less: with 5 on hand and 5 already on the sale the product counts as out of
             // stock, so a sixth cannot be added. A null product quantity always means out of
             // stock.
-            if ((quantityOnSale.GetValueOrDefault() < qty.GetValueOrDefault()) && (quantityOnSale != null))
-                if (qty != null)
-                    return true;
-            return false;
+            return quantityOnSale < pr.quantity;
         }
     }
 }
