@@ -236,8 +236,8 @@ namespace Selsanex.Shared
                     });
                 // This is true when any line has a discount above zero, and that includes
                 // discounts set before this method was called.
-                var hasNodiscount = gProductSale != null && gProductSale.Any(d => d.discount > 0);
-                return hasNodiscount;
+                var anyDiscounted = gProductSale != null && gProductSale.Any(d => d.discount > 0);
+                return anyDiscounted;
             }
             return false;
         }
