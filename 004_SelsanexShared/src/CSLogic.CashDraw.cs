@@ -325,12 +325,11 @@ namespace Selsanex.Shared
         }
         public static decimal? getSaleDiscountPrice(Product pr)
         {
-            int v100 = 100;
             // For PERCENTAGE the discount is a percentage of the selling price, so 10 on 50 gives
             // 45. Any other type subtracts the discount as a fixed amount, so 10 on 50 gives 40. A
             // null price or discount gives a null result. A null discount type throws.
             return pr.sellingPrice - (pr.saleOutDiscType.ToUpper() == "PERCENTAGE" ?
-                (pr.saleOutDiscount / v100) * pr.sellingPrice : pr.saleOutDiscount);
+                (pr.saleOutDiscount / 100) * pr.sellingPrice : pr.saleOutDiscount);
         }
 
     }

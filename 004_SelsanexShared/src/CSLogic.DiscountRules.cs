@@ -224,10 +224,9 @@ namespace Selsanex.Shared
                 if (clientCategory != null && clientCategory.discount > 0 && gProductSale != null)
                     gProductSale.ForEach(p =>
                     {
-                        int c = 100;
                         p.unitPrice = p.systemPrice;
                         p.unitPriceFX = p.unitPrice / p.FXRate;
-                        var clientDiscPerc = (clientCategory.discount / c);
+                        var clientDiscPerc = (clientCategory.discount / 100);
                         var clientDisc = clientDiscPerc * p.systemPrice;
                         p.unitPrice = p.unitPrice - clientDisc;
                         p.unitPriceFX = p.unitPrice / p.FXRate;
