@@ -187,8 +187,7 @@ namespace Selsanex.Shared
         {
             int multiplier = 100;
             int numberOfDecimals = 1;
-            decimal dcAmt = 0;
-            dcAmt = Amount;
+            decimal dcAmt = Amount;
 
             try
             {
