@@ -34,7 +34,7 @@ namespace Selsanex.CloudPayroll
             return connection.getConnection(Core.DatabaseConnectionType.Cloud, false);
         }
 
-        public static string getConnection(string conttype, bool trueFalse = false)
+        public static string getConnection(string contType, bool isEntity = false)
         {
             return getConnection();
 
