@@ -440,40 +440,40 @@ namespace Selsanex.CloudPayroll
                     if (obj.userId > 0)
                     {
                         //Need to update
-                        var obf = db.users.Where(u => u.userId == obj.userId).FirstOrDefault();
+                        var storedUser = db.users.Where(u => u.userId == obj.userId).FirstOrDefault();
 
-                        if (obf == null)
+                        if (storedUser == null)
                             return "success";
 
-                        obf.username = obj.username;
-                        obf.firstname = obj.firstname;
-                        obf.lastname = obj.lastname;
-                        obf.password = obj.password;
-                        obf.lastLoginDate = obj.lastLoginDate;
-                        obf.Deleted = obj.Deleted;
-                        obf.dateHired = obj.dateHired;
-                        obf.imageId = obj.imageId;
-                        obf.userImage = obj.userImage;
-                        obf.isAuthorized = obj.isAuthorized;
-                        obf.swipeID = obj.swipeID;
-                        obf.DepartmentId = obj.DepartmentId;
-                        obf.Department = obj.Department;
-                        obf.trnActual = obj.trnActual;
-                        obf.nisNumber = obj.nisNumber;
-                        obf.isLoggedIn = obj.isLoggedIn;
-                        obf.isLocked = obj.isLocked;
-                        obf.lastLoggedInPC = obj.lastLoggedInPC;
-                        obf.LoanTotal = obj.LoanTotal;
-                        obf.Balance = obj.Balance;
-                        obf.Installment = obj.Installment;
-                        obf.LoanDate = obj.LoanDate;
-                        obf.TotalPayment = obj.TotalPayment;
-                        obf.EmailAddress = obj.EmailAddress;
-                        obf.bankName = obj.bankName;
-                        obf.bankAccountName = obj.bankAccountName;
-                        obf.bankAccountNumber = obj.bankAccountNumber;
-                        obf.AccountType = obj.AccountType;
-                        obf.CheckDigit = obj.CheckDigit;
+                        storedUser.username = obj.username;
+                        storedUser.firstname = obj.firstname;
+                        storedUser.lastname = obj.lastname;
+                        storedUser.password = obj.password;
+                        storedUser.lastLoginDate = obj.lastLoginDate;
+                        storedUser.Deleted = obj.Deleted;
+                        storedUser.dateHired = obj.dateHired;
+                        storedUser.imageId = obj.imageId;
+                        storedUser.userImage = obj.userImage;
+                        storedUser.isAuthorized = obj.isAuthorized;
+                        storedUser.swipeID = obj.swipeID;
+                        storedUser.DepartmentId = obj.DepartmentId;
+                        storedUser.Department = obj.Department;
+                        storedUser.trnActual = obj.trnActual;
+                        storedUser.nisNumber = obj.nisNumber;
+                        storedUser.isLoggedIn = obj.isLoggedIn;
+                        storedUser.isLocked = obj.isLocked;
+                        storedUser.lastLoggedInPC = obj.lastLoggedInPC;
+                        storedUser.LoanTotal = obj.LoanTotal;
+                        storedUser.Balance = obj.Balance;
+                        storedUser.Installment = obj.Installment;
+                        storedUser.LoanDate = obj.LoanDate;
+                        storedUser.TotalPayment = obj.TotalPayment;
+                        storedUser.EmailAddress = obj.EmailAddress;
+                        storedUser.bankName = obj.bankName;
+                        storedUser.bankAccountName = obj.bankAccountName;
+                        storedUser.bankAccountNumber = obj.bankAccountNumber;
+                        storedUser.AccountType = obj.AccountType;
+                        storedUser.CheckDigit = obj.CheckDigit;
                     }
                     else
                     {
@@ -512,16 +512,16 @@ namespace Selsanex.CloudPayroll
             {
                 using (var db = new SelsanexDb(getConnection()))
                 {
-                    var obf = db.users.Where(u => u.userId == obj.userId).First();
-                    obf.firstname = obj.firstname;
-                    obf.lastname = obj.lastname;
-                    obf.username = obj.username;
-                    obf.trn = obj.trn;
-                    obf.lastLoginDate = obj.lastLoginDate;
-                    obf.password = obj.password;
-                    obf.Deleted = obj.Deleted;
-                    obf.isAuthorized = obj.isAuthorized;
-                    obf.swipeID = obj.swipeID;
+                    var storedUser = db.users.Where(u => u.userId == obj.userId).First();
+                    storedUser.firstname = obj.firstname;
+                    storedUser.lastname = obj.lastname;
+                    storedUser.username = obj.username;
+                    storedUser.trn = obj.trn;
+                    storedUser.lastLoginDate = obj.lastLoginDate;
+                    storedUser.password = obj.password;
+                    storedUser.Deleted = obj.Deleted;
+                    storedUser.isAuthorized = obj.isAuthorized;
+                    storedUser.swipeID = obj.swipeID;
 
                     var uRole = getUserRole(Convert.ToInt32(obj.userId));
                     bool isExists = false;
@@ -541,7 +541,7 @@ namespace Selsanex.CloudPayroll
                         }
                         if (!isExists)
                         {
-                            db.UserRoles.Add(new UserRole { userId = obf.userId, role = r });
+                            db.UserRoles.Add(new UserRole { userId = storedUser.userId, role = r });
                         }
                     }
 
