@@ -72,10 +72,10 @@ namespace Selsanex.CloudPayroll
             try
             {
                 SelsanexDb db = new SelsanexDb(getConnection());
-                var camp = db.userPayments.Where(s => s.paymentId == loan.paymentId).FirstOrDefault();
-                // If the loan no longer exists, camp is null, Remove throws, and the method
+                var storedLoan = db.userPayments.Where(s => s.paymentId == loan.paymentId).FirstOrDefault();
+                // If the loan no longer exists, storedLoan is null, Remove throws, and the method
                 // returns false.
-                db.userPayments.Remove(camp);
+                db.userPayments.Remove(storedLoan);
                 db.SaveChanges();
 
                 return true;
