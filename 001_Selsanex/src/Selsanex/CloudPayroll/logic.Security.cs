@@ -87,9 +87,8 @@ namespace Selsanex.CloudPayroll
 
         public static decimal? calculateTax(decimal? amount, decimal? prodTax)
         {
-            int prodTax2 = 100;
             decimal? _tax = 0;
-            _tax = amount * (prodTax / prodTax2);
+            _tax = amount * (prodTax / 100);
             return _tax;
         }
 
