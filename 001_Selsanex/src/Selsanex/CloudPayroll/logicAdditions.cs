@@ -361,19 +361,17 @@ namespace Selsanex.CloudPayroll
 
         /// <summary>
         /// A null price returns 0, not null. A null gct makes the lifted arithmetic return null.
-        /// gct / divide2 is decimal division because gct is decimal?, so 15 gives 0.15, not 0.
+        /// gct / 100 is decimal division because gct is decimal?, so 15 gives 0.15, not 0.
         /// </summary>
         public static decimal? getPriceExTax(decimal? price, decimal? gct, bool round = false)
         {
-            int divide1 = 1;
-            int divide2 = 100;
             if (!price.HasValue)
                 return 0;
 
             if (round)
-                return (price - (price - ((price) / (divide1 + (gct / divide2)))));
+                return (price - (price - ((price) / (1 + (gct / 100)))));
             else
-                return (price - (price - ((price) / (divide1 + (gct / divide2)))));
+                return (price - (price - ((price) / (1 + (gct / 100)))));
         }
 
         public static decimal getPriceIncTax(decimal price, decimal gct, bool round = false)
