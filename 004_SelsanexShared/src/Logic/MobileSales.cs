@@ -27,16 +27,7 @@ namespace Selsanex.Shared.Logic
 
 
                 //find rep in database
-                var rep = PayrollLogic.getUser(tr.SaleRep);
-
-                if (rep == null)
-                {
-                    var name = string.IsNullOrWhiteSpace(tr.SaleRep) ? "Online" : tr.SaleRep;
-
-                    rep = new user { username = name, firstname = "Online", lastname = "Orders" };
-
-                    PayrollLogic.createUpdateUser(rep);
-                }
+                var rep = getOrAddRep(tr.SaleRep);
 
                 //begin of new transaction
                 if (tr.TransactionId == null || tr.TransactionId == 0)
@@ -220,6 +211,26 @@ namespace Selsanex.Shared.Logic
             }
         }
 
+        /// <summary>
+        /// The user named as an order's sales rep. A rep not found is added as an "Online Orders"
+        /// user under that name, or under "Online" when the order names none.
+        /// </summary>
+        private static user getOrAddRep(string saleRep)
+        {
+            var rep = PayrollLogic.getUser(saleRep);
+
+            if (rep == null)
+            {
+                var name = string.IsNullOrWhiteSpace(saleRep) ? "Online" : saleRep;
+
+                rep = new user { username = name, firstname = "Online", lastname = "Orders" };
+
+                PayrollLogic.createUpdateUser(rep);
+            }
+
+            return rep;
+        }
+
         public static List<Transaction> addGlobalFoodSales(List<Order> orders)
         {
             var transList = new List<Transaction>();
@@ -235,16 +246,7 @@ namespace Selsanex.Shared.Logic
                     var prods = tr.OrderItems;
 
                     //find rep in database
-                    var rep = PayrollLogic.getUser(tr.SaleRep);
-
-                    if (rep == null)
-                    {
-                        var name = string.IsNullOrWhiteSpace(tr.SaleRep) ? "Online" : tr.SaleRep;
-
-                        rep = new user { username = name, firstname = "Online", lastname = "Orders" };
-
-                        PayrollLogic.createUpdateUser(rep);
-                    }
+                    var rep = getOrAddRep(tr.SaleRep);
 
                     //begin of new transaction
                     if (tr.TransactionId == null || tr.TransactionId == 0)
@@ -395,16 +397,7 @@ namespace Selsanex.Shared.Logic
 
                 var prods = trans.ProductSaleTransactions;
 
-                var rep = PayrollLogic.getUser(tr.SaleRep);
-
-                if (rep == null)
-                {
-                    var name = string.IsNullOrWhiteSpace(tr.SaleRep) ? "Online" : tr.SaleRep;
-
-                    rep = new user { username = name, firstname = "Online", lastname = "Orders" };
-
-                    PayrollLogic.createUpdateUser(rep);
-                }
+                var rep = getOrAddRep(tr.SaleRep);
 
                 var client = ClientLogic.getClient(tr.ClientName);
 
