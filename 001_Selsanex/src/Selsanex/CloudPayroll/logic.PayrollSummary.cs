@@ -346,8 +346,7 @@ namespace Selsanex.CloudPayroll
         {
             try
             {
-                var db = new SelsanexDb(getConnection());
-                using (db)
+                using (var db = new SelsanexDb(getConnection()))
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     // The year comes from dateEnd, so a summary without dateEnd fails here and the
