@@ -427,16 +427,17 @@ namespace Selsanex.Logic
                     // default of 10 applies. If the user has no UserDepartment row, pr is null and
                     // this line throws into the catch, so nothing is saved.
                     regularHour = pr.PayrollDepartment.regularhours > 0 ? (decimal)pr.PayrollDepartment.regularhours : regularHour;
-                    // A row with neither time set is preferred over a merely open one. Both
+                    // For a clock-in, a row with neither time set is preferred over a merely open one. Both
                     // queries load the whole table with ToList and filter in memory, taking the
                     // highest userpayrollid.
                     var objExists = db.userPayrolls.ToList().OrderByDescending(m => m.userpayrollid).FirstOrDefault(m => m.userid == userId && m.clockintime == null && m.clockouttime == null);
                    
-                    if (objExists == null)
+                    if (objExists == null || typ != "Clock-In")
                     {
                         // This picks the newest row for the user that has a clock-in but no
-                        // clock-out, that is, the shift still open.
-                        objExists = db.userPayrolls.ToList().OrderByDescending(m => m.userpayrollid).FirstOrDefault(m => m.userid == userId && m.clockouttime == null);
+                        // clock-out, that is, the shift still open; a clock-out closes it rather
+                        // than a row with no clock-in.
+                        objExists = db.userPayrolls.ToList().OrderByDescending(m => m.userpayrollid).FirstOrDefault(m => m.userid == userId && m.clockintime != null && m.clockouttime == null);
                     }
                    
 

@@ -91,6 +91,20 @@ namespace Selsanex.Tests
             var casualDay = await logic.createUpdateUserPayroll(casual.userId, Monday.AddHours(17), "Out");
             Assert.Equal("Unassigned", casualDay.Department);
             Assert.Equal(10M, casualDay.TotalHours);
+
+            // A row with neither time set is not the shift a clock-out closes, here or through PayrollLogic
+            var blank = Worker("blank", out _);
+            var other = Worker("blank2", out _);
+            var otherShift = await PayrollLogic.createUpdateUserPayroll(other.userId, Monday.AddHours(8), "Clock-In");
+            using (var db = fixture.Open())
+            {
+                db.userPayrolls.Add(new userPayroll { userid = blank.userId, dateid = Monday });
+                db.userPayrolls.Add(new userPayroll { userid = other.userId, dateid = Monday });
+                db.SaveChanges();
+            }
+            var blankShift = await logic.createUpdateUserPayroll(blank.userId, Monday.AddHours(8), "In");
+            Assert.Equal(blankShift.userpayrollid, (await logic.createUpdateUserPayroll(blank.userId, Monday.AddHours(16), "Out")).userpayrollid);
+            Assert.Equal(otherShift.userpayrollid, (await PayrollLogic.createUpdateUserPayroll(other.userId, Monday.AddHours(16), "Clock-Out")).userpayrollid);
         }
 
         [Fact]
@@ -270,18 +284,18 @@ namespace Selsanex.Tests
             var worker = Worker("upload", out PayrollDepartment dep);
             var zkeeper = Connect(dep, out AttendanceDevice device);
 
-            // UserLoad_DoWork: every employee of the company, the enroll number padded to four digits as the password
+            // UserLoad_DoWork: every employee of the company, with no device password
             zkeeper.EnableDevice(device.Id, false);
             foreach (var u in logic.getUsersForUpload(new Company { CompanyId = dep.CompanyId.Value }))
             {
                 var enroll = u.userId.ToString();
-                zkeeper.SSR_SetUserInfo(device.Id, enroll, u.firstname + " " + u.lastname, enroll.PadLeft(4, '0'), 0, true);
+                zkeeper.SSR_SetUserInfo(device.Id, enroll, u.firstname + " " + u.lastname, "", 0, true);
                 zkeeper.RefreshData(device.Id);
             }
             zkeeper.EnableDevice(device.Id, true);
             var held = Assert.Single(zkeeper.Users);
             Assert.Equal(worker.userId.ToString(), held.Key);
-            Assert.Equal(("upload Worker", worker.userId.ToString().PadLeft(4, '0'), 0, true), held.Value);
+            Assert.Equal(("upload Worker", "", 0, true), held.Value);
         }
 
         #endregion

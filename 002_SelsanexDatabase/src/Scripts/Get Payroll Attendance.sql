@@ -6,7 +6,7 @@ select * from
 		( 
 		select d_date, userid, punchMinute, count(*) 
 		over (partition by d_date, userid order by d_date, userid) totalPunch, row_number() 
-		over (partition by d_date, userid order by d_date, userid) punch from 
+		over (partition by d_date, userid order by punchMinute) punch from 
 			( 
 				select d_date, userid, punchMinute, count(*) punches from
 				( 
@@ -27,7 +27,7 @@ select * from
 		( 
 		select d_date, userid, punchMinute, count(*) 
 		over (partition by d_date, userid order by d_date, userid) totalPunch, row_number() 
-		over (partition by d_date, userid order by d_date, userid) punch from 
+		over (partition by d_date, userid order by punchMinute) punch from 
 			( 
 				select d_date, userid, punchMinute, count(*) punches from
 				( 

@@ -340,9 +340,8 @@ namespace Selsanex.CloudPayroll
             {
                sdwEnrollNumber = u.userId.ToString();
                sName = u.firstname + " " + u.lastname;
-               // The device password is the enroll number left-padded to four digits: userId 7
-               // becomes "0007", and 12345 stays "12345".
-               sPassword = sdwEnrollNumber.PadLeft(4, '0');
+               // No device password is set (sPassword stays empty), so nobody can punch as another
+               // user by typing their enroll number; users verify with what is enrolled at the device.
                bEnabled = true;
                this.objZkeeper.SSR_SetUserInfo(this.gAttendanceDevice.Id, sdwEnrollNumber, sName, sPassword, iPrivilege, bEnabled);
                this.objZkeeper.RefreshData(this.gAttendanceDevice.Id);
