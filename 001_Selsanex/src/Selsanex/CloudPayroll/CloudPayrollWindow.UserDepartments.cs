@@ -562,8 +562,8 @@ namespace Selsanex.CloudPayroll
                 if (uploadStatus)
                 {
                     // Both answers write the flag. Yes marks the rows paid; No sets
-                    // PaymentGenerated to false and saves that too, which also clears rows already
-                    // marked paid. Nothing is marked when the upload fails.
+                    // PaymentGenerated to false on the rows not yet paid and saves that too, so
+                    // rows already marked paid stay paid. Nothing is marked when the upload fails.
                     if (result == MessageBoxResult.Yes)
                     {
                         userSelected.ForEachIn(s => s.PaymentGenerated = true);
@@ -571,7 +571,7 @@ namespace Selsanex.CloudPayroll
                     }
                     else
                     {
-                        userSelected.ForEachIn(s => s.PaymentGenerated = false);
+                        userSelected.Where(s => s.PaymentGenerated != true).ForEachIn(s => s.PaymentGenerated = false);
                         logic.MarkPayrollAsPaid(userSelected);
                     }
                 }
