@@ -102,13 +102,13 @@ namespace Selsanex.Logic
                 SelsanexDb db = new SelsanexDb(getConnection());
                 foreach(userDeduction obj in li){
                     userDeduction o = db.userDeductions.Where(c => c.userid == obj.userid && c.periodStart == obj.periodStart && c.periodEnd == obj.periodEnd && c.deductionDesc == obj.deductionDesc && c.PayrollId == PayrollId).FirstOrDefault();
+                    obj.PayrollId = PayrollId;
                     if (o != null)
                     {
                         db.Entry<userDeduction>(o).CurrentValues.SetValues(obj);
                     }
                     else
                     {
-                        obj.PayrollId = PayrollId;
                         db.userDeductions.Add(obj);
                     }
                 }
