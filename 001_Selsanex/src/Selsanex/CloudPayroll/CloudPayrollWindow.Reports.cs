@@ -315,12 +315,19 @@ namespace Selsanex.CloudPayroll
             userPayrollPayment ups = (userPayrollPayment)dgUserPmt.SelectedItem;
             if (ups == null) return;
 
-            if (ups.Description != "Base Pay")
+            if (ups.Description != "Base Pay" && ups.Description != "Overtime" && ups.Description != "Bonus")
             {
-                // The old amount is kept for the audit text.
+                // The amount is read before the row leaves the list; the old one is kept for the
+                // audit text.
+                decimal amount;
+                if (!decimal.TryParse(txtPmtAmount.Text, out amount))
+                {
+                    CMessage.Show("Please enter a valid amount");
+                    return;
+                }
                 decimal? old = ups.Amount;
                 gUserPayment.Remove(ups);
-                ups.Amount = decimal.Parse(txtPmtAmount.Text);
+                ups.Amount = amount;
                 gUserPayment.Add(ups);
                 PayrollAuditLog p = new PayrollAuditLog();
                 p.Action = "Update Payment";
