@@ -345,10 +345,10 @@ namespace Selsanex.CloudPayroll
                         return false;
                     }
                 }
-                else if (period <= 30 || prorationThreshold != null && prorationThreshold.Period == "Monthly")
+                else
                 {
-                    // The seven-day cap is scaled by the monthly factor, so 1,200 becomes about
-                    // 5,200.
+                    // Any longer period is monthly, the longest cycle. The seven-day cap is scaled
+                    // by the monthly factor, so 1,200 becomes about 5,200.
                     statTax = statTax / 7 * 30.3334951119739M;
                     gStatIncome = gUserPayroll.grossPay - totalDeduction -
                                                  (NISDeduction >= statTax ? statTax : NISDeduction);
