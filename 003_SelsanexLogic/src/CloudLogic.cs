@@ -56,7 +56,7 @@ namespace Selsanex.Logic
             {
                 // Rows are grouped per employee per calendar day (style 105 gives dd-mm-yyyy), so
                 // DateId is a string, not a sortable date. For the listed company keys, an hour is
-                // subtracted from worked, overtime and total hours when the day reaches 5 hours,
+                // subtracted from worked and total hours (not overtime) when the day reaches 5 hours,
                 // the employee has MinusLunchHr set, and the entry is not Vacation or Sick Leave;
                 // e.g. 8.5 hours becomes 7.5. ModifiedBy is part of the grouping, so one day can
                 // yield several rows if entries carry different ModifiedBy values.
@@ -66,7 +66,7 @@ namespace Selsanex.Logic
                     "then Hoursworked-1 else Hoursworked end else Hoursworked end Hoursworked, "+
                     "case when companyKey IN('B17F016C-2F97-491B-96D7-14084A7FCA7A', '37BD1A28-301E-4A60-80BE-C3BBB0F9A8AA', '44891ac7-774a-4236-ab65-5509e5b1a7ea') "+
                     "then case when Hoursworked >= 5 and MinusLunchHr = 1 and coalesce(ModifiedBy,'') not in ('Vacation', 'Sick Leave') "+
-                    "then Overtimeworked-1 else Overtimeworked end else Overtimeworked end Overtimeworked, "+
+                    "then Overtimeworked else Overtimeworked end else Overtimeworked end Overtimeworked, "+
                     "case when companyKey IN('B17F016C-2F97-491B-96D7-14084A7FCA7A', '37BD1A28-301E-4A60-80BE-C3BBB0F9A8AA', '44891ac7-774a-4236-ab65-5509e5b1a7ea') "+
                     "then case when Hoursworked >= 5 and MinusLunchHr = 1 and coalesce(ModifiedBy,'') not in ('Vacation', 'Sick Leave') "+
                     "then Totalworked-1 else Totalworked end else Totalworked end Totalworked, ModifiedBy "+
