@@ -160,12 +160,17 @@ namespace Selsanex.Tests
             {
                 db.Transactions.Add(new Transaction { transactionDate = month, invoiceId = 9001, grandTotal = 5000M });
                 db.Transactions.Add(new Transaction { transactionDate = month, invoiceId = 0, grandTotal = 777M });
+                db.Transactions.Add(new Transaction { transactionDate = month.AddMonths(1), invoiceId = 9002, grandTotal = 900M });
                 db.SaveChanges();
             }
             logic.createUpdateExpense(new Expense { amount = 1200M, dateReceived = month });
 
-            var row = Assert.Single(AccountsLogic.getCashFlow(), r => r.Year == month.Year && r.Month == month.Month);
+            var flow = AccountsLogic.getCashFlow();
+            var row = Assert.Single(flow, r => r.Year == month.Year && r.Month == month.Month);
             Assert.Equal(new[] { 5000M, -1200M, 3800M }, new[] { row.InFlow, row.OutFlow, row.NetChange });
+            // A month with sales and no expenses nets its whole inflow
+            row = Assert.Single(flow, r => r.Year == month.AddMonths(1).Year && r.Month == month.AddMonths(1).Month);
+            Assert.Equal(new[] { 900M, 0M, 900M }, new[] { row.InFlow, row.OutFlow, row.NetChange });
         }
 
         [Fact]
