@@ -676,9 +676,9 @@ namespace Selsanex.Logic
                     // place of field 0. Date.ToString() follows the current culture's format.
                     Selsanex.Database.Properties.Settings.Default.SystemBackup = SystemBackup = getDate.Date.ToString() + "," + path + "," + retention + "," + retentionInt;
                     // Old folders are pruned before the new one is created, so a run leaves
-                    // retentionInt older folders plus its own; with 4 kept, five folders remain.
-                    // Differential date folders share basePath and are counted and pruned
-                    // alongside these, newest LastWriteTime first.
+                    // retentionInt older full backups plus its own; with 4 kept, five remain.
+                    // Differential date folders share basePath and are not counted; they go with
+                    // the full backups they follow.
                     DeleteDirectory(basePath, retentionInt);
                 }                
 
@@ -724,9 +724,12 @@ namespace Selsanex.Logic
             try
             {
                 var dirInfo = new DirectoryInfo(baseDir);
-                // Keeps the first retention folders by newest LastWriteTime and deletes the rest;
-                // a retention of 0 deletes every folder.
-                var directories = dirInfo.GetDirectories().OrderByDescending(x => x.LastWriteTime).Skip(retention);
+                // Keeps the newest retention full backups (yyyyMMdd_HHmmss) by LastWriteTime, with
+                // the differential date folders made since the oldest of them, and deletes the
+                // rest; a retention of 0 deletes every folder.
+                var all = dirInfo.GetDirectories().OrderByDescending(x => x.LastWriteTime).ToList();
+                var oldestKept = all.Where(x => x.Name.Contains("_")).Skip(retention - 1).FirstOrDefault();
+                var directories = retention == 0 ? all : all.SkipWhile(x => x != oldestKept).Skip(1);
                 directories.ForEachIn(dir =>
                 {
                     var files = dir.GetFiles();

@@ -163,11 +163,15 @@ namespace Selsanex.Tests
             string dir = Path.Combine(Path.GetTempPath(), "selsanex-backup-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             string kept = dir + "\\Selsanex Backup\\";
+            // Full backups (yyyyMMdd_HHmmss) one to four days old, each but the oldest followed by a differential date folder (yyyyMMdd)
             for (int i = 1; i <= 4; i++)
-                Directory.CreateDirectory(Path.Combine(kept, "run" + i)).LastWriteTime = DateTime.Now.AddDays(-i);
+            {
+                Directory.CreateDirectory(Path.Combine(kept, "2024080" + i + "_010000")).LastWriteTime = DateTime.Now.AddDays(-i);
+                if (i < 4) Directory.CreateDirectory(Path.Combine(kept, "2024081" + i)).LastWriteTime = DateTime.Now.AddDays(0.5 - i);
+            }
 
             Assert.True(ConfigLogic.systemBackup("No", "None," + dir + ",7,2", true));
-            Assert.Equal(new[] { "run1", "run2" }, new DirectoryInfo(kept).GetDirectories().Select(d => d.Name).OrderBy(n => n));
+            Assert.Equal(new[] { "20240801_010000", "20240802_010000", "20240811", "20240812" }, new DirectoryInfo(kept).GetDirectories().Select(d => d.Name).OrderBy(n => n));
             var next = localConfig.getSystemSetting("System Backup").settingsDescription.Split(',');
             Assert.Equal(new[] { DateTime.Today.AddDays(7), (object)dir, "7", "2" }, new object[] { DateTime.Parse(next[0]), next[1], next[2], next[3] });
 
