@@ -58,12 +58,13 @@ namespace Selsanex.Shared
         public static void sortSubGroupProductSaleTransactions(ObservableCollection<ProductSaleTransaction> gProductSale, ProductSaleTransaction p, ProductSaleTransaction gSelectedItem)
         {
             var lastItem = gProductSale.Where(i => i.parentSaleIndex == gSelectedItem.saleIndex);
-            // Places the add-on after the parent's last existing add-on, or else at the parent's
-            // saleIndex used as a list position.
-            int indexToInsert = lastItem.Count() > 0 ? gProductSale.IndexOf(lastItem.Last()) : gSelectedItem.saleIndex.Value;
+            // Places the add-on after the parent's last existing add-on, or else after the parent,
+            // and numbers it one above the line it follows.
+            var previous = lastItem.Count() > 0 ? lastItem.Last() : gSelectedItem;
+            int indexToInsert = gProductSale.IndexOf(previous);
 
             indexToInsert++;
-            p.saleIndex = indexToInsert;
+            p.saleIndex = previous.saleIndex + 1;
 
             p.amountSentToKitchen = p.quantityTendered;
 
@@ -71,7 +72,7 @@ namespace Selsanex.Shared
             gProductSale.Insert(indexToInsert, p);
 
 
-            var newIndex = indexToInsert;
+            var newIndex = p.saleIndex;
             // Items numbered above the new one are renumbered consecutively in their existing
             // order.
             gProductSale.Where(s => s.saleIndex >= newIndex && s != p).OrderBy(i => i.saleIndex)

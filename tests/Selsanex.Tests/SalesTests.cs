@@ -75,6 +75,16 @@ namespace Selsanex.Tests
             Assert.Equal(new[] { "Burger", "Cheese", "Fries" }, cart.Select(s => s.description));
             Assert.Equal(first.saleIndex, cart[1].parentSaleIndex);
             Assert.Equal(cart.Count, cart.Select(s => s.saleIndex).Distinct().Count());
+
+            // Once the line before it is removed, a modifier still goes right after its parent
+            var order = new ObservableCollection<ProductSaleTransaction>();
+            CSLogic.populateSaleProduct(fries, order, sale, null, new List<ProductSaleTransaction>());
+            var second = CSLogic.populateSaleProduct(burger, order, sale, null, new List<ProductSaleTransaction>());
+            CSLogic.RemoveSaleItem(new List<ProductSaleTransaction> { order[0] }, order, new List<ProductSaleTransaction>());
+            CSLogic.populateSaleProduct(cheese, order, sale, second, new List<ProductSaleTransaction>());
+            Assert.Equal(new[] { "Burger", "Cheese" }, order.Select(s => s.description));
+            Assert.Equal(second.saleIndex, order[1].parentSaleIndex);
+            Assert.True(order[1].saleIndex > second.saleIndex);
         }
 
         [Fact]
