@@ -446,6 +446,27 @@ namespace Selsanex.Tests
             Assert.True(drawer.DrawerOpened);
             Assert.False(drawer.Claimed);
             Assert.Equal(Microsoft.PointOfService.ControlState.Closed, drawer.State);
+
+            // A drawer another program holds: the failed claim is logged, the drawer closed, and the sale goes on
+            var held = new HeldDrawer();
+            SharedHelpers.ejectDraw(held);
+            Assert.Equal(Microsoft.PointOfService.ControlState.Closed, held.State);
+        }
+
+        /// <summary>A cash drawer claimed by another program: it opens, but claiming it fails, as does releasing what was never claimed.</summary>
+        private sealed class HeldDrawer : Microsoft.PointOfService.CashDrawer
+        {
+            private bool open;
+            public override Microsoft.PointOfService.ControlState State => open ? Microsoft.PointOfService.ControlState.Idle : Microsoft.PointOfService.ControlState.Closed;
+            public override bool DeviceEnabled { get => false; set => throw new Microsoft.PointOfService.PosControlException("The device is not claimed."); }
+            public override bool Claimed => false;
+            public override bool DrawerOpened => false;
+            public override void Open() => open = true;
+            public override void Close() => open = false;
+            public override void Claim(int timeout) => throw new Microsoft.PointOfService.PosControlException("The device is claimed by another application.");
+            public override void Release() => throw new Microsoft.PointOfService.PosControlException("The device is not claimed.");
+            public override void OpenDrawer() => throw new Microsoft.PointOfService.PosControlException("The device is not enabled.");
+            public override void WaitForDrawerClose(int beepTimeout, int beepFrequency, int beepDuration, int beepDelay) { }
         }
 
         #region Sale and company JSON (FOR JSON PATH)

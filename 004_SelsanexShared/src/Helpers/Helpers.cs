@@ -68,9 +68,9 @@ namespace Selsanex.Shared.Helpers
             {
                 logging.writeLog("ejectDraw", ex);
                 // Release and Close run here as well so that a failed open does not leave the
-                // device claimed by this process.
-                gCashDrawer.Release();
-                gCashDrawer.Close();
+                // device claimed by this process; only what was claimed or opened is let go.
+                if (gCashDrawer.Claimed) gCashDrawer.Release();
+                if (gCashDrawer.State != ControlState.Closed) gCashDrawer.Close();
 
             }
         }
