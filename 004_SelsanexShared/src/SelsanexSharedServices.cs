@@ -97,9 +97,8 @@ namespace Selsanex.Shared
 
             // PaymentAmount is held as a string and parsed per row. A value that does not convert
             // throws FormatException before any format is chosen. The total covers every row
-            // passed in, including rows later dropped by the bank, branch and account filters, so
-            // the debit or control total can differ from the sum of the rows actually written
-            // (NCB ELink totals the rows it writes).
+            // passed in; the formats below that drop rows without bank, branch or account total
+            // the rows they write instead (NCB ELink the 077 rows).
             decimal totalAmount = paymentfiles.Sum(s => Convert.ToDecimal(s.PaymentAmount));
             if (type == BankUploadFileType.NCBRTGS)
             {
@@ -157,6 +156,7 @@ namespace Selsanex.Shared
                 // ToList is needed here because alldata is counted twice in the control line and
                 // enumerated once for the detail rows.
                 var alldata = paymentfiles.Where(b => !string.IsNullOrWhiteSpace(b.BankCode) && !string.IsNullOrWhiteSpace(b.BranchCode) && !string.IsNullOrWhiteSpace(b.AccountNumber)).ToList();
+                totalAmount = alldata.Sum(s => Convert.ToDecimal(s.PaymentAmount));
                 // The header is written only when banking details are present. If they are
                 // missing, the later check throws, so a file is never saved without a header.
                 if (!string.IsNullOrWhiteSpace(company.BankCode) && !string.IsNullOrWhiteSpace(company.BranchCode) && !string.IsNullOrWhiteSpace(company.AccountNumber))
@@ -209,6 +209,7 @@ namespace Selsanex.Shared
                 // This is left lazy, so the filter runs again on each Count() below; the counts
                 // match only because paymentfiles is not changed in between.
                 var alldata = paymentfiles.Where(b => !string.IsNullOrWhiteSpace(b.BankCode) && !string.IsNullOrWhiteSpace(b.BranchCode) && !string.IsNullOrWhiteSpace(b.AccountNumber));
+                totalAmount = alldata.Sum(s => Convert.ToDecimal(s.PaymentAmount));
 
                 if (!string.IsNullOrWhiteSpace(company.BankCode) && !string.IsNullOrWhiteSpace(company.BranchCode) && !string.IsNullOrWhiteSpace(company.AccountNumber))
                 {
@@ -266,6 +267,7 @@ namespace Selsanex.Shared
             else if (type == BankUploadFileType.JMMBMoneyline)
             {
                 var allLocalBanks = paymentfiles.Where(b => !string.IsNullOrWhiteSpace(b.BankCode) && !string.IsNullOrWhiteSpace(b.BranchCode) && !string.IsNullOrWhiteSpace(b.AccountNumber));
+                totalAmount = allLocalBanks.Sum(s => Convert.ToDecimal(s.PaymentAmount));
 
                 blankfile.Add(new BlankFile() { line = "Identifier, Account Number, Account Type, Amount, Financial Institution ID, Participant ID, Participant Name, TR Type, Notification, Discretionary Data, Trace ID #, Addenda" });
 
@@ -340,6 +342,7 @@ namespace Selsanex.Shared
             else if (type == BankUploadFileType.JNLive)
             {
                 var allLocalBanks = paymentfiles.Where(b => !string.IsNullOrWhiteSpace(b.BankCode) && !string.IsNullOrWhiteSpace(b.BranchCode) && !string.IsNullOrWhiteSpace(b.AccountNumber));
+                totalAmount = allLocalBanks.Sum(s => Convert.ToDecimal(s.PaymentAmount));
 
                 blankfile.Add(new BlankFile()
                 {
@@ -353,8 +356,8 @@ namespace Selsanex.Shared
 
                 if (!string.IsNullOrWhiteSpace(company.BankCode) && !string.IsNullOrWhiteSpace(company.BranchCode) && !string.IsNullOrWhiteSpace(company.AccountNumber))
                 {
-                    // The header's record count uses every payment passed in, while the detail
-                    // rows below include only those with full bank details.
+                    // The header counts and totals the detail rows below, those with full bank
+                    // details.
                     blankfile.Add(new BlankFile()
                     {
                         line = $"{batch.ToString()}," +
@@ -363,7 +366,7 @@ namespace Selsanex.Shared
                         $",{company.AccountNumber}" +
                         $",JNBS" +
                         $",{DateTime.Now.ToString("dd/MM/yyyy")}" +
-                        $",{paymentfiles.Count.ToString()}" +
+                        $",{allLocalBanks.Count().ToString()}" +
                         $",{totalAmount.ToString()}" +
                         $",JMD" +
                         $",A" +

@@ -339,6 +339,13 @@ namespace Selsanex.Tests
             logic.MarkPayrollAsPaid(toPay);
             Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
 
+            // A payee without an account number is left out of the rows, and of the count and total that balance them
+            toPay.Single(p => p.user.bankName == "002").user.bankAccountNumber = null;
+            var jn = Written(() => SelsanexSharedServices.getBankUpload(toPay, BankUploadFileType.JNLive, company));
+            Assert.Contains(",1,63321.25,JMD,", jn[1]);
+            Assert.Single(jn, l => l.EndsWith(",077,21"));
+            Assert.Equal("C,63321.25,63321.25,1,1,2", Written(() => SelsanexSharedServices.getBankUpload(toPay, BankUploadFileType.SagicorDirectAdvantage, company)).Last());
+
             var deductions = logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode());
             Assert.Equal(new decimal?[] { 500M, 500M }, deductions.Where(d => d.Institution == "Sagicor Bank").Select(d => d.amount));
             var rtgs = Written(() => SelsanexSharedServices.getBankUpload(deductions, BankUploadFileType.NCBRTGS, company));
