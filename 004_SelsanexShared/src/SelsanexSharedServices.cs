@@ -403,7 +403,7 @@ namespace Selsanex.Shared
                     $",{s.PaymentAmount}" +
                     $",JMD" +
                     $",{s.AccountNumber}" +
-                    $",{s.AccountType.Substring(0, 1)}" +
+                    $",{(string.IsNullOrWhiteSpace(s.AccountType) ? "S" : s.AccountType.Substring(0, 1))}" +
                     $",," +
                     $",Credit" +
                     $",A" +

@@ -339,11 +339,13 @@ namespace Selsanex.Tests
             logic.MarkPayrollAsPaid(toPay);
             Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
 
-            // A payee without an account number is left out of the rows, and of the count and total that balance them
+            // A payee without an account number is left out of the rows, and of the count and total that balance them;
+            // one with no account type is written as savings
             toPay.Single(p => p.user.bankName == "002").user.bankAccountNumber = null;
+            toPay.Single(p => p.user.bankName == "077").user.AccountType = null;
             var jn = Written(() => SelsanexSharedServices.getBankUpload(toPay, BankUploadFileType.JNLive, company));
             Assert.Contains(",1,63321.25,JMD,", jn[1]);
-            Assert.Single(jn, l => l.EndsWith(",077,21"));
+            Assert.Single(jn, l => l.Contains(",445566,S,") && l.EndsWith(",077,21"));
             Assert.Equal("C,63321.25,63321.25,1,1,2", Written(() => SelsanexSharedServices.getBankUpload(toPay, BankUploadFileType.SagicorDirectAdvantage, company)).Last());
 
             var deductions = logic.getSalaryDeductions(start.FormatDateCode(), end.FormatDateCode());
