@@ -790,10 +790,11 @@ namespace Selsanex.Logic
                 // runs fall in the same second.
                 scripts.Add("BACKUP DATABASE [SelsanexDb] TO DISK = N'" + PathToBackup.Replace("'", "''") + "SelsanexDb.bak' WITH DIFFERENTIAL, NOFORMAT, NOINIT, NAME = N'SelsanexDb-Diff Database Backup', SKIP, NOREWIND, NOUNLOAD,  STATS = 10");
 
-                logic.runScript(scripts);
+                List<bool> isFine = logic.runScript(scripts);
 
                 Selsanex.Database.Properties.Settings.Default.isRunning = false;
-                return true;
+                // As for the full backup, true only when the backup statement ran.
+                return isFine.Any(a => a == true);
             }
             catch (Exception ex)
             {
