@@ -427,9 +427,9 @@ namespace Selsanex.Logic
                     // default of 10 applies. If the user has no UserDepartment row, pr is null and
                     // this line throws into the catch, so nothing is saved.
                     regularHour = pr.PayrollDepartment.regularhours > 0 ? (decimal)pr.PayrollDepartment.regularhours : regularHour;
-                    // For a clock-in, a row with neither time set is preferred over a merely open one. Both
-                    // queries load the whole table with ToList and filter in memory, taking the
-                    // highest userpayrollid.
+                    // For a clock-in, a row with neither time set is preferred over a merely open
+                    // one. Both queries load the whole table with ToList and filter in memory,
+                    // taking the highest userpayrollid.
                     var objExists = db.userPayrolls.ToList().OrderByDescending(m => m.userpayrollid).FirstOrDefault(m => m.userid == userId && m.clockintime == null && m.clockouttime == null);
                    
                     if (objExists == null || typ != "Clock-In")
