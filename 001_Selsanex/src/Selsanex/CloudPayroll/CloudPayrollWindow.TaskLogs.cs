@@ -407,7 +407,8 @@ namespace Selsanex.CloudPayroll
                 if (done == "success")
                 {
                     //remove the deductions for this saved payroll
-                    logic.createUpdateCompanyPayroll(compPayroll);
+                    if (compPayroll != null && !logic.createUpdateCompanyPayroll(compPayroll))
+                        CMessage.Show("Error Occured, please refresh and try again", "Remove process payslip");
                     logic.undoEmployeeDeduction(userEDeduction);
 
                     var pLog = new PayrollAuditLog()
@@ -435,9 +436,10 @@ namespace Selsanex.CloudPayroll
                     logic.AddPayrollLog(pLog);
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                logic.writeLog("deleteProcessedPayroll", ex);
+                CMessage.Show("Error Occured, please refresh and try again", "Remove process payslip");
             }
         }
 
