@@ -156,10 +156,10 @@ namespace Selsanex.Logic
             string connectionString = new SelsanexDb(getConnection()).Database.Connection.ConnectionString;
             using (SqlConnection conn = new SqlConnection(connectionString))
             {
-                // The date goes into the SQL as text in the "dd-MMM-yyy" format, using the current
-                // culture's month abbreviation. "yyy" still prints all four digits of a four-digit
-                // year, so 5 March 2024 becomes "05-Mar-2024", and the server must be able to
-                // parse that string.
+                // The date goes into the SQL as text in the "dd-MMM-yyy" format, with the English
+                // month abbreviation whatever the culture. "yyy" still prints all four digits of a
+                // four-digit year, so 5 March 2024 becomes "05-Mar-2024", and the server must be
+                // able to parse that string.
                 string sql = $" SELECT    \r\n" +
                     $"     AC.[Description],\r\n\t" +
                     $" ATy.[Type] [AccountType],\r\n\t" +
@@ -167,13 +167,13 @@ namespace Selsanex.Logic
                     $" ACatBal.TransactionAmount, \r\n\t" +
                     $" ACatBal.AccountBalance,\r\n\t" +
                     $" ACatBal.TransactionDate,\r\n\t" +
-                    $" '{Date.ToString("dd-MMM-yyy")}' Date\r\n  " +
+                    $" '{Date.ToString("dd-MMM-yyy", System.Globalization.CultureInfo.InvariantCulture)}' Date\r\n  " +
                     $"FROM [dbo].AccountType ATy WITH (NOLOCK)\r\n  " +
                     $"INNER JOIN [dbo].[AccountChart] AC WITH (NOLOCK) ON ATy.ChartId=AC.Id\r\n  " +
                     $"INNER JOIN [dbo].[AccountCategory] ACat WITH (NOLOCK) ON ATy.Id=ACat.TypeId \r\n  " +
                     $"INNER JOIN [dbo].[AccountCategoryBalance] ACatBal WITH (NOLOCK) ON ACatBal.CategoryId=ACat.Id \r\n" +
                     $" \r\n  WHERE \r\n\t   AC.[Description] NOT IN ('Expenses','Income')\r\n\t   " +
-                    $"AND ACatBal.TransactionDate<='{Date.ToString("dd-MMM-yyy")}'\t ";
+                    $"AND ACatBal.TransactionDate<='{Date.ToString("dd-MMM-yyy", System.Globalization.CultureInfo.InvariantCulture)}'\t ";
 
                 SqlCommand cmd = new SqlCommand(sql, conn);
                 SqlDataAdapter adp = new SqlDataAdapter();
@@ -365,8 +365,9 @@ namespace Selsanex.Logic
             }
         }
         /// <summary>
-        /// Deletes the balance row tied to this transaction and category, then takes the category's
-        /// balance and date from the highest-Id row that remains. If nothing remains, the date
+        /// Deletes the balance row tied to this transaction and category, takes its amount out of
+        /// the later rows, then takes the category's balance and date from the highest-Id row that
+        /// remains. If nothing remains, the date
         /// becomes null and the balance 0.
         /// </summary>
         public static void removeAccountBalance(AccountCategory Category, AccountingTransaction transaction)
@@ -377,7 +378,12 @@ namespace Selsanex.Logic
                 var db = new SelsanexDb(getConnection());
 
                 var balance = db.AccountCategoryBalances.Where(d => d.TransactionId == transaction.Id && d.CategoryId == Category.Id).FirstOrDefault();
-                if (balance != null) db.AccountCategoryBalances.Remove(balance);
+                if (balance != null)
+                {
+                    db.AccountCategoryBalances.Remove(balance);
+                    // The rows after it no longer carry the removed amount in their running balance.
+                    db.AccountCategoryBalances.Where(d => d.CategoryId == Category.Id && d.Id > balance.Id).ToList().ForEach(d => d.AccountBalance -= balance.TransactionAmount);
+                }
                 db.SaveChanges();
                 var prevBal = db.AccountCategoryBalances.Where(d => d.CategoryId == Category.Id).OrderByDescending(d => d.Id).FirstOrDefault();
                 if (prevBal != null)

@@ -86,7 +86,7 @@ namespace Selsanex.Tests
         {
             // A deposit lowers a liability, a charge raises it back; any other chart counts a withdrawal down.
             var card = Category("Liabilities and Credit Cards", "Visa Card");
-            Post(card, 100M, true);
+            var deposit = Post(card, 100M, true);
             var charge = Post(card, 40M, false);
             Assert.Equal(-60M, AccountsLogic.getAccountCategory("Visa Card").RunningBalance);
             AccountsLogic.removeAccountBalance(AccountsLogic.getAccountCategory("Visa Card"), charge);
@@ -102,6 +102,11 @@ namespace Selsanex.Tests
             AccountsLogic.UpdateBalance(new AccountingTransaction { AccountId = cash.Id, CategoryId = card.Id, CreditAmount = 15M, DebitAmount = 99M });
             Assert.Equal(-50M, AccountsLogic.getAccountCategory("Petty Cash").RunningBalance);
             Assert.Equal(-85M, AccountsLogic.getAccountCategory("Visa Card").RunningBalance);
+
+            // Removing an earlier entry takes its amount out of the entries after it
+            Post(card, 30M, false);
+            AccountsLogic.removeAccountBalance(AccountsLogic.getAccountCategory("Visa Card"), deposit);
+            Assert.Equal(30M, AccountsLogic.getAccountCategory("Visa Card").RunningBalance);
         }
 
         [Fact]
@@ -150,6 +155,12 @@ namespace Selsanex.Tests
             var rows = AccountsLogic.getBalanceSheet(DateTime.Today).Rows.Cast<DataRow>().Where(r => ((string)r["Category"]).StartsWith("Sheet ")).ToList();
             Assert.Equal(70M, (decimal)Assert.Single(rows)["AccountBalance"]);
             Assert.Equal("Assets", Assert.Single(rows)["Description"]);
+
+            // The same sheet under a culture with other month names
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+            try { Assert.Single(AccountsLogic.getBalanceSheet(DateTime.Today).Rows.Cast<DataRow>().Where(r => ((string)r["Category"]).StartsWith("Sheet "))); }
+            finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]
