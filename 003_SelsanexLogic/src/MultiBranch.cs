@@ -228,20 +228,10 @@ namespace Selsanex.Logic
 
                             if (CatBranch == null)
                             {
-                                // A new department is inserted only when the branch product has no
-                                // category or its department name differs. Otherwise cat keeps the
-                                // main store's departmentId.
-                                if (productBranch.Category is null || productBranch.Category.Department.department1 != productMain.Category.Department.department1)
-                                {
-                                    var department = (Department)dbmain.Entry(productMain.Category.Department).CurrentValues.ToObject();
-
-                                    department.departmentId = 0;
-                                    dbBranch.Departments.Add(department);
-                                    // Saved before the category is added, so the category can
-                                    // point at the new branch departmentId.
-                                    dbBranch.SaveChanges();
-                                    cat.departmentId = department.departmentId;
-                                }
+                                // The category points at the branch's department of that name,
+                                // which is inserted (and saved) first when the branch has none.
+                                var department = (Department)dbmain.Entry(productMain.Category.Department).CurrentValues.ToObject();
+                                cat.departmentId = AddDepartmentToBranch(department, br.BranchServer).departmentId;
 
                                 cat.categoryId = 0;
                                 dbBranch.Categories.Add(cat);
@@ -384,7 +374,7 @@ namespace Selsanex.Logic
                 Product newproduct = (Product)dbmain.Entry(product).CurrentValues.ToObject();
                 Department department;
                 Category category;
-                Supplier supplier;
+                Supplier supplier = null;
 
                 // The new branch product starts with a quantity of 0. Stock reaches the branch
                 // through transfers, not by copying the main store's count.
@@ -400,13 +390,17 @@ namespace Selsanex.Logic
                 category.departmentId = department.departmentId;
                 category = AddCategoryToBranch(category, c.BranchServer);
 
-                supplier = (Supplier)dbmain.Entry(product.Supplier).CurrentValues.ToObject();
-                supplier = AddSupplierToBranch(supplier, c.BranchServer);
+                // A product without a supplier is copied without one.
+                if (product.Supplier != null)
+                {
+                    supplier = (Supplier)dbmain.Entry(product.Supplier).CurrentValues.ToObject();
+                    supplier = AddSupplierToBranch(supplier, c.BranchServer);
+                }
 
                 // If a helper failed, its empty placeholder gives an id of 0 here, and the product
                 // insert below then fails inside AddProductToBranch and is only logged.
                 newproduct.categoryId = category.categoryId;
-                newproduct.supplierId = supplier.supplierId;
+                newproduct.supplierId = supplier?.supplierId;
 
                 AddProductToBranch(newproduct, c.BranchServer);
 

@@ -170,7 +170,7 @@ namespace Selsanex.Logic
             }
         }
 
-        public static void createUpdateProductLocation(List<ProductLocation> l)
+        public static bool createUpdateProductLocation(List<ProductLocation> l)
         {
             try
             {
@@ -182,8 +182,8 @@ namespace Selsanex.Logic
                     if (d.Id > 0)
                     {
                         // If no row has that Id, up is null and the assignment throws. The catch
-                        // logs the error, and nothing in the batch is saved because SaveChanges is
-                        // never reached.
+                        // logs the error and returns false, and nothing in the batch is saved
+                        // because SaveChanges is never reached.
                         var up = db.ProductLocations.Where(p => p.Id == d.Id).FirstOrDefault();
                         up.LocationId = d.LocationId;
                         up.Quantity = d.Quantity;
@@ -197,10 +197,12 @@ namespace Selsanex.Logic
                 // All inserts and updates in the list are saved in one SaveChanges call, so they
                 // either all succeed or all fail together.
                 db.SaveChanges();
+                return true;
             }
             catch (Exception ex)
             {
                 logging.writeLog("createUpdateProductLocation", ex);
+                return false;
             }
         }
 

@@ -413,14 +413,14 @@ namespace Selsanex.Logic
         
 
         //Create or update the ProductIngredient
-        public static void createUpdateProductIngredient(ProductIngredient obj)
+        public static bool createUpdateProductIngredient(ProductIngredient obj)
         {
             try
             {
                 SelsanexDb db = new SelsanexDb(getConnection(DatabaseConnectionType.Inventory));
 
                 // An Id above zero means an existing row; if no row has that Id, Entry receives
-                // null and the failure is only logged, as the method returns nothing.
+                // null and the failure is logged and returned as false.
                 if (obj.Id > 0)
                 {
                     var oReceipt = db.ProductIngredients.Where(s => s.Id == obj.Id).FirstOrDefault();
@@ -434,10 +434,12 @@ namespace Selsanex.Logic
                     db.ProductIngredients.Add(obj);
                 }
                 db.SaveChanges();
+                return true;
             }
             catch (Exception ex)
             {
                 logging.writeLog("createUpdateProductIngredient", ex);
+                return false;
             }
         }
 

@@ -50,8 +50,11 @@ namespace Selsanex.Tests
             Assert.Equal(soda.productId, byCase.productId);
             Assert.Equal("Soda-Case", byCase.description);
             InventoryLogic.createUpdateProductModifier(new List<ProductModifier> { new ProductModifier { productId = soda.productId, modifierId = juice.productId, modifierDescription = "Juice" } });
-            logic.createUpdateProductIngredient(new ProductIngredient { productId = soda.productId, ingredientId = juice.productId, quantity = 2m, ingredientDescription = "Juice" });
+            Assert.True(logic.createUpdateProductIngredient(new ProductIngredient { productId = soda.productId, ingredientId = juice.productId, quantity = 2m, ingredientDescription = "Juice" }));
             Assert.Equal(2m, Assert.Single(logic.getIngredient(soda.productId)).quantity);
+            // An ingredient or location under an id that is not stored is reported as not saved
+            Assert.False(logic.createUpdateProductIngredient(new ProductIngredient { Id = int.MaxValue, productId = soda.productId, quantity = 1m }));
+            Assert.False(logic.createUpdateProductLocation(new List<ProductLocation> { new ProductLocation { Id = int.MaxValue, ProductId = soda.productId, Quantity = 1m } }));
             Assert.Equal("success", logic.createUpdateSimilarProduct(new ProductSimilarTo { productId = soda.productId, similaryProductId = juice.productId, similarProductName = "Juice", Deleted = "No" }));
             Assert.Equal(juice.productId, Assert.Single(logic.getProductSimilarTo(soda.productId)).similaryProductId);
             Assert.Equal("success", logic.createUpdateProductSupplier(new ProductSupplier { productId = soda.productId, supplierId = juice.supplierId, cost = 55m, mainSupplier = "No", Deleted = "No" }));
@@ -295,6 +298,15 @@ namespace Selsanex.Tests
                 Assert.Equal("success", InventoryLogic.createUpdateProduct(pear));
                 for (int i = 0; i < 100 && Copy().sellingPrice != 120m; i++) System.Threading.Thread.Sleep(100);
                 Assert.Equal(new decimal?[] { 120m, 100m }, new[] { Copy().sellingPrice, Copy().prevSellingPrice });
+
+                // A category new to the branch takes the branch's department of the same name
+                string Placed() { using (var branchDb = new Selsanex.Database.Context.SelsanexDb(builder.ConnectionString)) return branchDb.Products.Where(p => p.barcode == "PEAR-1").Select(p => p.Category.category1 + "/" + p.Category.Department.department1).FirstOrDefault(); }
+                var ripe = new Category { category1 = "Ripe Pear Cat", departmentId = InventoryLogic.getDepartment(pear.categoryId).departmentId, Deleted = "No" };
+                Assert.Equal("success", InventoryLogic.createUpdateCategory(ripe));
+                pear.categoryId = ripe.categoryId;
+                Assert.Equal("success", InventoryLogic.createUpdateProduct(pear));
+                for (int i = 0; i < 100 && Placed() != "Ripe Pear Cat/Pear Dept"; i++) System.Threading.Thread.Sleep(100);
+                Assert.Equal("Ripe Pear Cat/Pear Dept", Placed());
             }
             finally
             {
@@ -333,6 +345,12 @@ namespace Selsanex.Tests
                 Assert.Single(branchDb.Categories);
             }
             Assert.Equal("Cheese", MultiBranch.getProductFromBranch(cheese, branchServer).description);
+            // A product with no supplier is copied without one
+            var cocoa = new Product { barcode = "COCOA-1", description = "Cocoa", categoryId = milk.categoryId, quantity = 5m, sellingPrice = 80m };
+            Assert.Equal("success", InventoryLogic.createUpdateProduct(cocoa));
+            MultiBranch.AddNewProductToBranch(cocoa, branch);
+            var copied = MultiBranch.getProductFromBranch(cocoa, branchServer);
+            Assert.Equal(new object[] { "Cocoa", null }, new object[] { copied?.description, copied?.supplierId });
 
             var lines = new List<ProductTransfer> { new ProductTransfer { barcode = "MILK-1", productId = milk.productId, quantityTransferred = 3m, trasferredFrom = "Main", trasferredTo = "Shelf" } };
             Assert.True(MultiBranch.AddTransferToBranch(new UserProductTransfer { transferStatus = "Incoming", Deleted = "No" }, lines, branch));
