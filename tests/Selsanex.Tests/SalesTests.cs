@@ -259,6 +259,48 @@ namespace Selsanex.Tests
             var kept = new ObservableCollection<ProductSaleTransaction>(logic.getProductSaleTrans(consign.transactionId).Select(s => new ProductSaleTransaction { productTransactionId = s.productTransactionId, quantityTendered = 1 }));
             Assert.True(CSLogic.returnConsignment(consign, kept));
             Assert.Equal(70, logic.getProduct(tiles.productId).quantity);
+
+            // In delivery mode the delivered amount is taken in stock units too: one box of ten
+            var delivered = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, invoiceId = 8, cancelled = "No" };
+            delivered.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = tiles.productId, quantityTendered = 2, deliveryAmount = 1, sellingUnit = "Box" });
+            logic.createUpdateTransaction(delivered);
+            Assert.True(SharedLogic.CommitSale(delivered.transactionId, "Yes").Result);
+            Assert.Equal(60, logic.getProduct(tiles.productId).quantity);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task StockFallingBelowItsMinimumSendsTheLowStockNotice()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                var received = ServicesTests.ReceiveMail(listener);
+                Settings.Default.AlertEmail = new StringCollection();
+                Settings.Default.AlertEmail.AddRange(new[] { "alerts@bmt.example", "pw", "127.0.0.1", ((System.Net.IPEndPoint)listener.LocalEndpoint).Port.ToString(), "false" });
+                Settings.Default.NotifyEmail = "Stock|stock@bmt.example";
+                Settings.Default.Notify = true;
+                var rope = newProduct("Rope", 40, quantity: 10);
+                using (var db = fixture.Open(DatabaseConnectionType.Inventory))
+                {
+                    db.Products.Find(rope.productId).MinQuantity = 5;
+                    db.SaveChanges();
+                }
+                var sale = new Transaction { transactionType = TransactionType.Bill, transactionStatus = TransactionStatus.Paid, invoiceId = 9, cancelled = "No" };
+                sale.ProductSaleTransactions.Add(new ProductSaleTransaction { productId = rope.productId, quantityTendered = 7, sellingUnit = "Each" });
+                logic.createUpdateTransaction(sale);
+
+                Assert.True(await SharedLogic.ReturnSaleItems(sale.transactionId));
+                Assert.Equal(3, logic.getProduct(rope.productId).quantity);
+                Assert.Same(received, await System.Threading.Tasks.Task.WhenAny(received, System.Threading.Tasks.Task.Delay(10000)));
+                Assert.Equal("Items Low", received.Result.Subject);
+                Assert.Equal("stock@bmt.example", received.Result.To.Mailboxes.Single().Address);
+            }
+            finally
+            {
+                Settings.Default.Notify = false;
+                listener.Stop();
+            }
         }
 
         [Fact]

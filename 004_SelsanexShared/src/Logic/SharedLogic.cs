@@ -314,7 +314,7 @@ namespace Selsanex.Shared.Logic
 
         /// <summary>
         /// Applies a sale's pending items to inventory according to the transaction's type and status,
-        /// marks the sale committed and sends a notice for items at their minimum quantity.
+        /// marks the sale committed and sends a notice for items at or below their minimum quantity.
         /// Handles delivery vs. quantity-based amounts and updates location or global inventory accordingly.
         /// </summary>
         /// <param name="transactionId">The transaction ID to return items from.</param>
@@ -491,13 +491,21 @@ namespace Selsanex.Shared.Logic
                         valueUpdated = await baseselsanexDb.SaveChangesAsync();
                     }
 
-                    // Only exact equality with the minimum triggers a notice. The notice is sent
-                    // with no Notify check and with the whole notify setting as the address.
-                    if (prods.Any(s => s.quantity == s.MinQuantity))
+                    // Items at or below their minimum get a notice while Notify is on, sent to the
+                    // address in the second part of the pipe-separated notify setting.
+                    // As in CommitSale, a setting with no pipe is only logged, so the result stands.
+                    if (Selsanex.Database.Properties.Settings.Default.Notify && prods.Any(s => s.quantity <= s.MinQuantity))
                     {
-                        string body = EmailService.getBody(prods.Where(s => s.MinQuantity == s.quantity).ToList());
+                        try
+                        {
+                            string body = EmailService.getBody(prods.Where(s => s.quantity <= s.MinQuantity).ToList());
 
-                        await EmailService.sendMail(Selsanex.Database.Properties.Settings.Default.NotifyEmail, string.Empty, "Items Low", body);
+                            await EmailService.sendMail(Selsanex.Database.Properties.Settings.Default.NotifyEmail.Split('|')[1], string.Empty, "Items Low", body);
+                        }
+                        catch (Exception ex)
+                        {
+                            Selsanex.Core.logging.writeLog("ReturnSaleItems(Notify)", ex);
+                        }
                     }
 
                     return valueUpdated >= 1;
@@ -551,12 +559,12 @@ namespace Selsanex.Shared.Logic
             int negate = -1;
 
             // A delivery amount is used only when delivery mode is "Yes" and the line has one;
-            // otherwise the tendered quantity is used. A negative value on a refund is flipped
-            // positive and scaled by unitAmt.
+            // otherwise the tendered quantity is used. Either is scaled by unitAmt, and a negative
+            // value on a refund is flipped positive first.
             if (InventoryDelivery == "Yes" && it.deliveryAmount.HasValue)
                 return it.deliveryAmount < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund
                        ? it.deliveryAmount * negate * unitAmt
-                       : it.deliveryAmount;
+                       : it.deliveryAmount * unitAmt;
 
             return it.quantityTendered < 0 && gSaleTransaction.transactionStatus == TransactionStatus.Refund
                    ? it.quantityTendered * negate * unitAmt
