@@ -876,9 +876,12 @@ namespace Selsanex.Shared
 
         public static void SendToKitchen(KitchenOrder order)
         {
-            // The Messaging instance is never disposed here, unlike the other senders.
             Messaging messagingServiceLocal = new Messaging("local");
-            Task.Run(() => messagingServiceLocal.SendToKitchen(order));
+            Task.Run(() =>
+            {
+                messagingServiceLocal.SendToKitchen(order);
+                messagingServiceLocal.Dispose();
+            });
         }
 
         public static void CancelToKitchen(List<ProductSaleTransaction> productSaleTransactions, int? RefundBillNumber = null)
@@ -904,7 +907,11 @@ namespace Selsanex.Shared
                 Messaging messagingServiceLocal = new Messaging("local");
                 // kitchenItems is a lazy query that runs inside the task, so exceptions thrown
                 // there escape this try block.
-                Task.Run(() => messagingServiceLocal.CancelToKitchen(kitchenItems));
+                Task.Run(() =>
+                {
+                    messagingServiceLocal.CancelToKitchen(kitchenItems);
+                    messagingServiceLocal.Dispose();
+                });
             }
             catch (Exception ex)
             {

@@ -372,29 +372,37 @@ namespace Selsanex.Shared.Helpers
         }
         /// <summary>
         /// Renders the previous day's audit log to PDF and mails it to the first address in the
-        /// comma-separated NotifyEmail setting. The body is dated with the sending day.
+        /// comma-separated NotifyEmail setting. The body is dated with the sending day. Failures
+        /// are logged rather than thrown.
         /// </summary>
         public static async void sendAudit()
         {
-            DateTime dateNow = DateTime.Now;
-            dateNow = dateNow.AddDays(-1);
-            // This string is the key passed to getAuditLog to select the day's audit rows.
-            string date = dateNow.ToString("yyyyMMdd");
-            List<TableAudit> audits = ConfigLogic.getAuditLog(date);
-            ReportViewer rv = new ReportViewer();
-            var ds = new ReportDataSource()
+            try
             {
-                Name = "DSAudit",
-                Value = audits
-            };
-            rv.LocalReport.DataSources.Add(ds);
-            rv.LocalReport.ReportPath = getReceiptLocation("\\AuditRep.rdlc");
-            // The report is rendered to PDF right after the refresh, so nothing needs to be shown
-            // on screen.
-            rv.RefreshReport();
-            var attach = rv.LocalReport.Render("PDF");
-            var add = Database.Properties.Settings.Default.NotifyEmail.Split(',')[0];
-            await EmailService.sendMail(add, attach, "Audit Report", "Report", "See attached Audit information for " + DateTime.Now.ToString("dd MMM yyyy"));
+                DateTime dateNow = DateTime.Now;
+                dateNow = dateNow.AddDays(-1);
+                // This string is the key passed to getAuditLog to select the day's audit rows.
+                string date = dateNow.ToString("yyyyMMdd");
+                List<TableAudit> audits = ConfigLogic.getAuditLog(date);
+                ReportViewer rv = new ReportViewer();
+                var ds = new ReportDataSource()
+                {
+                    Name = "DSAudit",
+                    Value = audits
+                };
+                rv.LocalReport.DataSources.Add(ds);
+                rv.LocalReport.ReportPath = getReceiptLocation("\\AuditRep.rdlc");
+                // The report is rendered to PDF right after the refresh, so nothing needs to be
+                // shown on screen.
+                rv.RefreshReport();
+                var attach = rv.LocalReport.Render("PDF");
+                var add = Database.Properties.Settings.Default.NotifyEmail.Split(',')[0];
+                await EmailService.sendMail(add, attach, "Audit Report", "Report", "See attached Audit information for " + DateTime.Now.ToString("dd MMM yyyy"));
+            }
+            catch (Exception ex)
+            {
+                logging.writeLog("sendAudit", ex);
+            }
         }
         /// <summary>
         /// Renders the given viewer's report to PDF and mails it to ReportEmail, using the title as
