@@ -83,6 +83,9 @@ namespace Selsanex.CloudPayroll
 
                         startDate = txtPayStart2.SelectedDate;                       
                     }
+                    // With auto-fill off and no start date, the period collapses to the end date.
+                    else if (txtPayStart2.SelectedDate == null)
+                        startDate = endDate;
                 }
 
                 gPeriodStart =(DateTime) startDate;
@@ -406,8 +409,10 @@ namespace Selsanex.CloudPayroll
                         // threshold.
                         deduct.amount = SelsanexSharedServices.calculatePercentage(gStatIncome, item.percentage);
                     }
+                    // A pension set as a dollar amount is listed at that amount, as in the first
+                    // pass that took it off statutory income.
                     else if (item.description.Contains("Pension"))
-                        deduct.amount =
+                        deduct.amount = item.dollar > 0 ? item.dollar :
                             SelsanexSharedServices.calculatePercentage(gUserPayroll.grossPay, item.percentage);
                     else
                         deduct.amount =

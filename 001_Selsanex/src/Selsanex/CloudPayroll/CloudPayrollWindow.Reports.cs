@@ -90,8 +90,13 @@ namespace Selsanex.CloudPayroll
             gPayrollLog.approved = "No";
             gPayrollLog.modifiedBy = Settings.Default.username;
             logic.createUpdateUserPayroll(gPayrollLog);
-            userPayrollCollection.Where(s => s.userpayrollid == gPayrollLog.userpayrollid).FirstOrDefault().approved = gPayrollLog.approved;
-            userPayrollCollection.Where(s => s.userpayrollid == gPayrollLog.userpayrollid).FirstOrDefault().modifiedBy = gPayrollLog.modifiedBy;
+            // A log that is not in the grid collection has nothing there to update.
+            var listed = userPayrollCollection.Where(s => s.userpayrollid == gPayrollLog.userpayrollid).FirstOrDefault();
+            if (listed != null)
+            {
+                listed.approved = gPayrollLog.approved;
+                listed.modifiedBy = gPayrollLog.modifiedBy;
+            }
         }
 
         //method to convert report to stream for printing on report viewer

@@ -411,7 +411,7 @@ namespace Selsanex.CloudPayroll
             {
                 decimal dec = new decimal();
                 result = dec;
-                SelsanexDb db = new SelsanexDb(getConnection());
+                using (SelsanexDb db = new SelsanexDb(getConnection()))
                 using (var command = db.Database.Connection.CreateCommand())
                 {
                     //Set first week start
@@ -444,7 +444,7 @@ namespace Selsanex.CloudPayroll
                                 string.Join(",", dateParameterNames) + ")and userid =" + userid + " group by userid, datepart(week, clockintime)) d group by userid";
                     command.CommandText = st;
                     db.Database.Connection.Open();
-                    var reader = command.ExecuteReader();
+                    using (var reader = command.ExecuteReader())
                     while (reader.Read())
                     {
                         result = (decimal)reader[1];
