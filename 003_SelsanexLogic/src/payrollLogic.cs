@@ -328,21 +328,25 @@ END";
                     using (SqlDataReader sdr = cmd.ExecuteReader())
                     while (sdr.Read())
                     {
-                        // The reader takes columns by position. Columns 3 to 7 are read as
-                        // ED__Tax, HEART, Income_Tax, NHT and NIS, so this holds only while the
-                        // pivot returns exactly those deductions, in that order, after the first
-                        // three columns. A deduction added or renamed in payrollDeductions moves
-                        // the columns.
+                        // Each deduction column is found by its name, since the pivot's columns
+                        // follow the deduction descriptions; one that is not configured reads 0.
+                        decimal Amount(string name)
+                        {
+                            for (int i = 3; i < sdr.FieldCount; i++)
+                                if (string.Equals(sdr.GetName(i), name, StringComparison.OrdinalIgnoreCase))
+                                    return sdr.IsDBNull(i) ? decimal.Zero : Convert.ToDecimal(sdr[i]);
+                            return decimal.Zero;
+                        }
                         payrollSummaryView summ = new payrollSummaryView
                         {
                             payrollStart = Convert.ToInt32(sdr[0]),
                             payrollEnd = Convert.ToInt32(sdr[1]),
                             dedType = sdr.IsDBNull(2) ? string.Empty : sdr[2].ToString(),
-                            ED__Tax = sdr.IsDBNull(3) ? decimal.Zero : Convert.ToDecimal(sdr[3]),
-                            HEART = sdr.IsDBNull(4) ? decimal.Zero : Convert.ToDecimal(sdr[4]),
-                            Income_Tax = sdr.IsDBNull(5) ? decimal.Zero : Convert.ToDecimal(sdr[5]),
-                            NHT = sdr.IsDBNull(6) ? decimal.Zero : Convert.ToDecimal(sdr[6]),
-                            NIS = sdr.IsDBNull(7) ? decimal.Zero : Convert.ToDecimal(sdr[7])
+                            ED__Tax = Amount("Ed. Tax"),
+                            HEART = Amount("HEART"),
+                            Income_Tax = Amount("Income Tax"),
+                            NHT = Amount("NHT"),
+                            NIS = Amount("NIS")
                         };
 
                         summaries.Add(summ);

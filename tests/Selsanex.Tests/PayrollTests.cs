@@ -301,10 +301,20 @@ namespace Selsanex.Tests
             Assert.Equal(new object[] { 183000M, 2 * (91500M - 2058.75M - 22875M - 2745M - 500M), "Monthly" }, new object[] { period.grossPay, period.netPay, period.PayrollCycle });
             Assert.Single(logic.getPayrollSummary(start, end, company));
 
-            var taxes = logic.getPayrollSummaryView(start, end, company.CompanyId);
-            var deduction = taxes.Single(t => t.dedType == "Deduction");
-            Assert.Equal(new decimal?[] { 4117.5M, 0M, 45750M, 0M, 5490M }, new decimal?[] { deduction.ED__Tax, deduction.HEART, deduction.Income_Tax, deduction.NHT, deduction.NIS });
-            Assert.Equal(5490M, taxes.Single(t => t.dedType == "Contribution").HEART);
+            // A deduction named ahead of the statutory ones takes the first pivot column
+            var advance = new payrollDeduction { description = "Advance", dedType = "Deduction" };
+            using (var db = fixture.Open()) { db.payrollDeductions.Add(advance); db.SaveChanges(); }
+            try
+            {
+                var taxes = logic.getPayrollSummaryView(start, end, company.CompanyId);
+                var deduction = taxes.Single(t => t.dedType == "Deduction");
+                Assert.Equal(new decimal?[] { 4117.5M, 0M, 45750M, 0M, 5490M }, new decimal?[] { deduction.ED__Tax, deduction.HEART, deduction.Income_Tax, deduction.NHT, deduction.NIS });
+                Assert.Equal(5490M, taxes.Single(t => t.dedType == "Contribution").HEART);
+            }
+            finally
+            {
+                using (var db = fixture.Open()) { db.payrollDeductions.Remove(db.payrollDeductions.Find(advance.deductionid)); db.SaveChanges(); }
+            }
         }
 
         /// <summary>Runs a bank upload, answers getBankFile's save dialog with a fresh file name, and returns the lines written.</summary>
@@ -336,7 +346,8 @@ namespace Selsanex.Tests
             Assert.EndsWith("077 21   000445566        JMD     63321.25CR", elink[0]);
             Assert.EndsWith("077 00021123456789        JMD     63321.25DR", elink[1]);
             toPay.ForEach(p => p.PaymentGenerated = true);
-            logic.MarkPayrollAsPaid(toPay);
+            Assert.True(logic.MarkPayrollAsPaid(toPay));
+            Assert.False(logic.MarkPayrollAsPaid(new List<userPayrollSummary> { new userPayrollSummary { id = -1, PaymentGenerated = true } }));
             Assert.True(logic.getUserPayrollSummary(start, end, s.User.userId, company.CompanyId).PaymentGenerated);
 
             // A payee without an account number is left out of the rows, and of the count and total that balance them;

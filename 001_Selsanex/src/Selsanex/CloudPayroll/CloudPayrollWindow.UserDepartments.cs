@@ -567,12 +567,14 @@ namespace Selsanex.CloudPayroll
                     if (result == MessageBoxResult.Yes)
                     {
                         userSelected.ForEachIn(s => s.PaymentGenerated = true);
-                        logic.MarkPayrollAsPaid(userSelected);
+                        if (!logic.MarkPayrollAsPaid(userSelected))
+                            CMessage.Show("Error Occured, please refresh and try again", "Bank Upload");
                     }
                     else
                     {
                         userSelected.Where(s => s.PaymentGenerated != true).ForEachIn(s => s.PaymentGenerated = false);
-                        logic.MarkPayrollAsPaid(userSelected);
+                        if (!logic.MarkPayrollAsPaid(userSelected))
+                            CMessage.Show("Error Occured, please refresh and try again", "Bank Upload");
                     }
                 }
             }

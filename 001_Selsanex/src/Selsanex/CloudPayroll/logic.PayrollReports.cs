@@ -348,20 +348,25 @@ namespace Selsanex.CloudPayroll
 
                     while (re.Read())
                     {
-                        // Columns 3 to 7 are read by position as ED__Tax, HEART, Income_Tax, NHT
-                        // and NIS, so the pivot must produce those five deduction columns in that
-                        // order. Further pivot columns are ignored. Fewer than five makes the read
-                        // throw, and the method then returns an empty list.
+                        // Each deduction column is found by its name, since the pivot's columns
+                        // follow the deduction descriptions; one that is not configured reads 0.
+                        decimal Amount(string name)
+                        {
+                            for (int i = 3; i < re.FieldCount; i++)
+                                if (string.Equals(re.GetName(i), name, StringComparison.OrdinalIgnoreCase))
+                                    return re.IsDBNull(i) ? decimal.Zero : Convert.ToDecimal(re[i]);
+                            return decimal.Zero;
+                        }
                         payrollSummaryView ps = new payrollSummaryView()
                         {
                             payrollStart = Convert.ToInt32(re[0]),
                             payrollEnd = Convert.ToInt32(re[1]),
                             dedType = re.IsDBNull(2) ? string.Empty : re[2].ToString(),
-                            ED__Tax = re.IsDBNull(3) ? decimal.Zero : Convert.ToDecimal(re[3]),
-                            HEART = re.IsDBNull(4) ? decimal.Zero : Convert.ToDecimal(re[4]),
-                            Income_Tax = re.IsDBNull(5) ? decimal.Zero : Convert.ToDecimal(re[5]),
-                            NHT = re.IsDBNull(6) ? decimal.Zero : Convert.ToDecimal(re[6]),
-                            NIS = re.IsDBNull(7) ? decimal.Zero : Convert.ToDecimal(re[7])
+                            ED__Tax = Amount("Ed. Tax"),
+                            HEART = Amount("HEART"),
+                            Income_Tax = Amount("Income Tax"),
+                            NHT = Amount("NHT"),
+                            NIS = Amount("NIS")
                         };
                         summaryView.Add(ps);
                     }

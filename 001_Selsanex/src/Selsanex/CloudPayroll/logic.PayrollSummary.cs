@@ -115,7 +115,7 @@ namespace Selsanex.CloudPayroll
             }
         }
 
-        public static void MarkPayrollAsPaid(List<userPayrollSummary> obj)
+        public static bool MarkPayrollAsPaid(List<userPayrollSummary> obj)
         {
             try
             {
@@ -138,14 +138,14 @@ namespace Selsanex.CloudPayroll
                     });
 
                     db.SaveChanges();
-
+                    return true;
                 }
             }
             catch (Exception ex)
             {
 
                 writeLog("Method: createupdatePayrollSummary", ex);
-
+                return false;
             }
         }
         #region PAYROLL -> Company Payroll
