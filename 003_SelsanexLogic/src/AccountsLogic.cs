@@ -367,8 +367,7 @@ namespace Selsanex.Logic
         /// <summary>
         /// Deletes the balance row tied to this transaction and category, takes its amount out of
         /// the later rows, then takes the category's balance and date from the highest-Id row that
-        /// remains. If nothing remains, the date
-        /// becomes null and the balance 0.
+        /// remains. If nothing remains, the date becomes null and the balance 0.
         /// </summary>
         public static void removeAccountBalance(AccountCategory Category, AccountingTransaction transaction)
         {
