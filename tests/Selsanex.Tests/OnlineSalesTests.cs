@@ -169,6 +169,7 @@ namespace Selsanex.Tests
             PayrollLogic.createUpdateUser(new user { username = rep, firstname = "Bea", lastname = "Batch" });
             TransactionViewModel first = delivery(soup, TransactionStatus.Paid, rep), second = delivery(soup, TransactionStatus.Paid, rep);
             second.Transaction.InvoiceNumber = "D-2";
+            second.Transaction.TransactionId = 0;
 
             MobileSales.addDeliverySales(new List<TransactionViewModel> { first, second });
             using (var db = fixture.Open(DatabaseConnectionType.Sale))

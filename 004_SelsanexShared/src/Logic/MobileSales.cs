@@ -581,7 +581,7 @@ namespace Selsanex.Shared.Logic
                     var rep = PayrollLogic.getUser(tr.SaleRep);
 
                     //20200606 add new transaction
-                    if (tr.TransactionId == null)
+                    if (tr.TransactionId == null || tr.TransactionId == 0)
                     {
                         var newInv = new Transaction();
                         newInv.billBalance = 0;
